@@ -1,0 +1,9 @@
+namespace dalraRa.Common
+{
+    /// <summary>
+    /// Adds no members; every summary type comes from the shared base class.
+    /// </summary>
+    public class SummaryTypes : dalraRa.Shared.BDSVariableSummaryTypes
+    {
+    }
+}
