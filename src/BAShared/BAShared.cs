@@ -1,0 +1,4 @@
+// The namespace BAShared is imported by the files; no type of it is used yet.
+namespace BAShared
+{
+}

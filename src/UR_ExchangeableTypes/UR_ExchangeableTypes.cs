@@ -1,0 +1,4 @@
+// The namespace UR_ExchangeableTypes is imported by the files; no type of it is used yet.
+namespace UR_ExchangeableTypes
+{
+}

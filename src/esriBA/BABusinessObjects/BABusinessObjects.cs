@@ -1,0 +1,4 @@
+// The namespace esriBA.BABusinessObjects is imported by the files; no type of it is used yet.
+namespace esriBA.BABusinessObjects
+{
+}
