@@ -6,7 +6,6 @@ namespace dalraRa.Common
 {
   #if DESKTOP
 
-  using DBUtilities = BADataAccess.DBUtilities;
 
   public sealed class BAOutputFormatTypes
   {

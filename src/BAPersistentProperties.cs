@@ -11,6 +11,7 @@ using ESRI.ArcGIS.esriSystem;
 
 
 using BAInterfaces;
+using dalraRa.BAInterfaces;
 using BAShared;
 
 namespace dalraRa.Common

@@ -56,7 +56,7 @@ namespace dalraRa.Common
                 XmlSerializer ser = new Microsoft.Xml.Serialization.GeneratedAssembly.ProjectMetadataSerializer();
                 // The time stamp and file writing are handled by ProjectMetadata.Serialize, which
                 // receives the serializer and the current time string.
-                metadata.Serialize(ser, folderPath, esriBA.Utilities.Utilities.GetCurrentDateTimeString());
+                metadata.Serialize(ser, folderPath, Utilities.GetCurrentDateTimeString());
             }
             catch (BAException ex) { throw new BAException(ex.Message, ex); }
             catch (System.Exception ex) { throw new BAException("Can't save report metadata", ex); }

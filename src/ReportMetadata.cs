@@ -3,7 +3,7 @@ using System.IO;
 using System.Runtime.InteropServices;
 
 using BAInterfaces;
-using esriBA.Utilities;
+using dalraRa.BAInterfaces;
 using esriBA.Core;
 using esriBA.Datasets;
 using esriBA.Extensions;
@@ -583,7 +583,7 @@ namespace dalraRa.Common
         {
             // The modification time is stamped on every save, and the creation time only when it
             // is still empty, so it stays at the first save.
-            LastModificationTime = esriBA.Utilities.Utilities.GetCurrentDateTimeString();
+            LastModificationTime = Utilities.GetCurrentDateTimeString();
             if (CreationTime == string.Empty)
                 CreationTime = LastModificationTime;
 

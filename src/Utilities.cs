@@ -23,6 +23,7 @@ using ESRI.ArcGIS.Search;
 
 using BACommonInterfacesLib;
 using BAInterfaces;
+using dalraRa.BAInterfaces;
 using BDSLib;
 using BABusinessObjectsLib;
 using BA9AlgorithmsLib;

@@ -9,7 +9,7 @@ using BAInterfaces;
 using BAShared;
 
 using dalraRa.Common;
-using dalraRa.Common.MetadataValues;
+using static dalraRa.Common.MetadataValues;
 
 using Geometry = ESRI.ArcGIS.Geometry;
 using BAEnums = dalraRa.Common.Enumerators.esriBAMetadataStdGeographyLevel;

@@ -1,0 +1,4 @@
+// The namespace BAAlgorithms is imported by the files; no type of it is used.
+namespace BAAlgorithms
+{
+}

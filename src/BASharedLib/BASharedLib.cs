@@ -1,0 +1,4 @@
+// The namespace BASharedLib is imported by the files; no type of it is used.
+namespace BASharedLib
+{
+}

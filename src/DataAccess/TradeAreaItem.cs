@@ -1,0 +1,11 @@
+using System;
+
+namespace dalraRa.Common.DataAccess
+{
+
+    /// <summary>Used by DataAccess/FolderTypes.cs.</summary>
+    public class TradeAreaItem
+    {
+        public TradeAreaItem(Folder folder) { }
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+
+namespace dalraRa.Common
+{
+
+    /// <summary>Used by ValueCell.cs.</summary>
+    public enum DependenceEnum
+    {
+        Primary,
+        Dependent,
+    }
+}

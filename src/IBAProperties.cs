@@ -1,0 +1,10 @@
+using System;
+
+namespace dalraRa.Common
+{
+
+    /// <summary>Used by BAPropertySetWrap.cs.</summary>
+    public interface IBAProperties
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace dalraRa.BA
+{
+
+    /// <summary>Used by ReportTemplateMetadata.cs.</summary>
+    public enum CalcTypeEnum
+    {
+        DB,
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace dalraRa.BAInterfaces
+{
+
+    /// <summary>Used by BAComponentProcess.cs.</summary>
+    public interface IBAComponentProcess
+    {
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace dalraRa.BAInterfaces
+{
+
+    /// <summary>Used by BADatasetProperties.cs.</summary>
+    public interface IBADatasetProperties
+    {
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+using ESRI.ArcGIS.Geodatabase;
+
+namespace dalraRa.BAInterfaces
+{
+
+    /// <summary>Used by LocatorManager.cs, LocatorUtilities.cs.</summary>
+    public interface IBALocatorManager
+    {
+        ILocator GetDefaultLocator();
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace dalraRa.BAInterfaces
+{
+
+    /// <summary>Used by Variable.cs.</summary>
+    public interface IBAVariable
+    {
+    }
+}

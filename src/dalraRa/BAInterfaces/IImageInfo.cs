@@ -1,0 +1,10 @@
+using System;
+
+namespace dalraRa.BAInterfaces
+{
+
+    /// <summary>Used by ReportMetadata.cs.</summary>
+    public interface IImageInfo
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace dalraRa.BAInterfaces
+{
+
+    /// <summary>Used by ReportMetadata.cs.</summary>
+    public interface IImageInfo2 : IImageInfo
+    {
+        string ImageObjectName { get; }
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace dalraRa.BAInterfaces
+{
+
+    /// <summary>Used by ReportMetadata.cs, ReportTemplateMetadata.cs.</summary>
+    public interface IImageInfos
+    {
+        IImageInfo this[int index] { get; }
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace dalraRa.BAInterfaces
+{
+
+    /// <summary>Used by ReportTemplateMetadata.cs.</summary>
+    public interface IMetadataProperties
+    {
+    }
+}

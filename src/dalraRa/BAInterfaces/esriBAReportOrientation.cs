@@ -1,0 +1,13 @@
+using System;
+
+namespace dalraRa.BAInterfaces
+{
+
+    /// <summary>Used by ReportTemplateMetadata.cs.</summary>
+    public enum esriBAReportOrientation
+    {
+        esriBAPortrait,
+        esriBALandscape,
+        esriBANone,
+    }
+}

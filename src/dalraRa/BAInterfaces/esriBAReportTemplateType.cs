@@ -1,0 +1,12 @@
+using System;
+
+namespace dalraRa.BAInterfaces
+{
+
+    /// <summary>Used by ReportTemplateMetadata.cs.</summary>
+    public enum esriBAReportTemplateType
+    {
+        esriBAReportTemplateTypeTable,
+        esriBAReportTemplateTypeCrystal,
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace dalraRa.ReportTemplates
+{
+
+    /// <summary>Used by Utilities.cs.</summary>
+    public class DEGdbUtilitiesClass
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace dalraRa.ReportTemplates
+{
+
+    /// <summary>Used by Utilities.cs.</summary>
+    public interface IBARepositoryFactory
+    {
+        IBARepository Repository { get; }
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace dalraRa.ReportingCoreBase
+{
+
+    /// <summary>Used by DataAccess/FolderItem.cs.</summary>
+    public class FileContainer
+    {
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace dalraRa.Shared
+{
+
+    /// <summary>Used by SummaryTypes.cs.</summary>
+    public class BDSVariableSummaryTypes
+    {
+    }
+}

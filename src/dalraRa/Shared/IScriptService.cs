@@ -1,0 +1,10 @@
+using System;
+
+namespace dalraRa.Shared
+{
+
+    /// <summary>Used by ScriptServiceDesktop.cs.</summary>
+    public interface IScriptService
+    {
+    }
+}
