@@ -111,7 +111,8 @@ namespace dalraRa.Common
         {
             Shapefile = 0,
             PersonalGeodatabase = 1,
-            FileBasedGeodatabase = 2
+            FileBasedGeodatabase = 2,
+            ExcelFile = 3
         }
         #endregion
 

@@ -133,7 +133,7 @@ namespace dalraRa.Common
             if (indexFileName == "")
             {
                 string hierarchyName = Path.GetFileNameWithoutExtension(hierarchy.FileName);
-                indexFileName = Path.Combine(hierarchyName, ".bdi");
+                indexFileName = hierarchyName + ".bdi";
             }
 
 

@@ -103,7 +103,7 @@ namespace dalraRa.Common {
 
 			// If we have extra fields in our geocoding address, remove those from the propertyset as well
 			foreach(AddressEntry entry in m_entries)
-				propSet.RemoveProperty(entry.DisplayName);
+				propSet.RemoveProperty(entry.Name);
 		}
 
 		/// <summary>

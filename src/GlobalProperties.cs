@@ -62,7 +62,7 @@ namespace dalraRa.Common
 
         public static string ActiveWorkspace
         {
-            get { return getValue("ActiveWorspace"); }
+            get { return getValue("ActiveWorkspace"); }
 
         }
 
@@ -456,7 +456,7 @@ namespace dalraRa.Common
 
         public static bool UseLocalizedToolboxName
         {
-            get { return getBoolValue("UseLocalizedToolboxName "); }
+            get { return getBoolValue("UseLocalizedToolboxName"); }
         }
 
         public static string ScaleDependenciesFolder

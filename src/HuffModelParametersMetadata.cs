@@ -146,7 +146,7 @@ namespace dalraRa.Common
         /// </summary>
         public ITable OpenDriveTimeTable()
         {
-            IFeatureWorkspace fw = DBUtilities.OpenWorkspace(FolderPath, DBUtilities.WorkspaceType.fw_Gdb) as IFeatureWorkspace;
+            IFeatureWorkspace fw = DBUtilities.OpenWorkspace(FolderPath, DBUtilities.WorkspaceType.FileBasedGeodatabase) as IFeatureWorkspace;
             return fw.OpenTable(DriveTimeTableName);
         }
 
@@ -186,7 +186,7 @@ namespace dalraRa.Common
                 fldEdit.Type_2 = esriFieldType.esriFieldTypeDouble;
                 fieldsTemp.AddField(fldEdit);
 
-                IFeatureWorkspace fw = DBUtilities.OpenWorkspace(FolderPath, DBUtilities.WorkspaceType.fw_Gdb) as IFeatureWorkspace;
+                IFeatureWorkspace fw = DBUtilities.OpenWorkspace(FolderPath, DBUtilities.WorkspaceType.FileBasedGeodatabase) as IFeatureWorkspace;
                 IFieldChecker fieldChecker = new FieldCheckerClass();
                 fieldChecker.ValidateWorkspace = fw as IWorkspace;
                 IEnumFieldError fieldErrors;

@@ -275,10 +275,11 @@ namespace dalraRa.Common
 		{
 			Logger.Trace("BALocatorManager.GetSegmentationLocatorByDataset [start]", "Locators", TraceLevel.Error);
 			Logger.Indent();
+			ILocator locator = null;
 
 			try
 			{
-				LocatorUtilities.GetSegmentationLocator(false);
+				locator = LocatorUtilities.GetSegmentationLocator(false);
 			}
 			catch
 			{
@@ -286,8 +287,8 @@ namespace dalraRa.Common
 			}
 
 			Logger.Unindent();
-			Logger.Trace("BALocatorManager.GetSegmentationLocatorByDataset [finish] - NULL", "Locators", TraceLevel.Error);
-			return null;
+			Logger.Trace("BALocatorManager.GetSegmentationLocatorByDataset [finish]", "Locators", TraceLevel.Error);
+			return locator;
 		}
 
 		public string GetSegmentationLocatorPath()

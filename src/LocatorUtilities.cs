@@ -273,7 +273,7 @@ namespace dalraRa.Common
 		{
 			Logger.Trace("LocatorUtilitites.GetBALocatorManager [start]", "Locators", System.Diagnostics.TraceLevel.Error);
 			Logger.Indent();
-			IBALocatorManagerProvider provider = new dalraRa.BALocatorManagerProvider();
+			IBALocatorManagerProvider provider = new BALocatorManagerProvider();
 			IBALocatorManager manager = provider.GetLocatorManager();
 			if(manager == null)
 			{

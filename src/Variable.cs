@@ -80,13 +80,13 @@ namespace dalraRa.Common
             // Each variable type maps to one field type; any other type throws.
             switch (s.Type)
             {
-                case dalraRa.Shared.BDSVariableType.Summary:
+                case dalraRa.Shared.BDSVariableType.Rate:
                     FieldType = ESRI.ArcGIS.Geodatabase.esriFieldType.esriFieldTypeDouble;
                     break;
-                case dalraRa.Shared.BDSVariableType.Average:
+                case dalraRa.Shared.BDSVariableType.Quantitative:
                     FieldType = ESRI.ArcGIS.Geodatabase.esriFieldType.esriFieldTypeInteger;
                     break;
-                case dalraRa.Shared.BDSVariableType.Median:
+                case dalraRa.Shared.BDSVariableType.Category:
                     FieldType = ESRI.ArcGIS.Geodatabase.esriFieldType.esriFieldTypeString;
                     break;
                 default:

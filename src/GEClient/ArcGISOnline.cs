@@ -63,7 +63,7 @@ namespace dalraRa.Common.GEClient
                 // request goes out without one.
                 if (string.IsNullOrEmpty(token))
                 {
-                    AGOUtilities.AttemptSignIn(forceTilecacheSignIn: false);
+                    AGOUtilities.AttemptSignIn(null);
                     AGOUtilities.GetToken(out token, out referer);
                 }
                 if (!string.IsNullOrEmpty(token))
@@ -277,7 +277,7 @@ namespace dalraRa.Common.GEClient
                 }
             }
         }
-        public static string getResponse(string endPointUrl, string postData, CancellationToken cancellationToken, bool useToken = true)
+        public static string getResponse(string endPointUrl, string postData, CancellationToken cancellationToken = null, bool useToken = true)
         {
             WebResponse response = null;
             try

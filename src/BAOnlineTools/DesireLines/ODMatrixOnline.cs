@@ -297,7 +297,7 @@ namespace dalraRa.Common.BAOnlineTools.DesireLines
       else if (results.JobStatusInfo.Status != esriJobStatus.esriJobSucceeded) // if job failed
       {
         msg = string.Format(localization.IDS_ONLINE_JOB_FAILED_WITH_MESSAGES, results.JobStatusInfo.Status.ToString().Replace("esriJobStatus.esriJob", ""),
-         string.Join(Environment.NewLine, results.JobStatusInfo.messages.Cast<IMessage>().Select(m => m.ToString())));
+         string.Join(Environment.NewLine, results.JobStatusInfo.messages.Select(m => m.ToString())));
       }
       if (msg != null)
       {

@@ -17,8 +17,9 @@ namespace dalraRa.Common.BAOnlineTools.DesireLines
   {
     public class Message
     {
-      string type;
-      string description;
+      public string type;
+      public string description;
+      public override string ToString() { return type + ": " + description; }
     }
     public string jobId;
     public string jobStatus;
@@ -79,7 +80,7 @@ namespace dalraRa.Common.BAOnlineTools.DesireLines
   {
     public static string GetRESTResponse(string url, string parameters = null)
     {
-      var response = GEClient.ArcGISOnline.getResponse(url, parameters, ingoreToken: true);
+      var response = GEClient.ArcGISOnline.getResponse(url, parameters, useToken: false);
       return response;
     }
 

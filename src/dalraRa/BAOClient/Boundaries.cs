@@ -75,7 +75,7 @@ namespace dalraRa.BAOClient
 
         private BoundariesSettings settings;
 
-        public Boundaries(IGeometry shape, bool recordsetRequired)
+        public Boundaries(IGeometry shape, bool recordsetRequired = false)
         {
             // The settings field still holds its default here, so the builder starts from empty
             // settings. BuildJson then replaces them with the settings it produces.
@@ -88,7 +88,7 @@ namespace dalraRa.BAOClient
             Json = json;
         }
 
-        public Boundaries(IEnumerable<IGeometry> geoms, bool recordsetRequired, GeneralizationOptions generalizationOptions = null)
+        public Boundaries(IEnumerable<IGeometry> geoms, bool recordsetRequired = false, GeneralizationOptions generalizationOptions = null)
         {
             // Each shape is built on its own and the results are joined into one JSON array, so no
             // input gives "[]". The shapes are enumerated once, here in the constructor.

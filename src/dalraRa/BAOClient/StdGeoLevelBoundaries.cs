@@ -116,7 +116,7 @@ namespace dalraRa.BAOClient {
         ids = geographyIDs,
         hierarchy = metadata.OnlineHierarchy
       };
-      var geJson = Json.Serialize(jsonClass);
+      var geJson = dalraRa.BAOClient.Json.Serialize(jsonClass);
 
       boundaries.GeographyIDs = geographyIDs;
       // The service expects an array of selections, so the single serialized object is wrapped in

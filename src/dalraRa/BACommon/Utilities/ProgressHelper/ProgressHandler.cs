@@ -55,7 +55,7 @@ namespace dalraRa.BACommon.Utilities.ProgressHelper
 		//e.g. time unit is second, and we have 5 actions lasting 10, 20 sec, 10, 30, 30 sec respectively
 
 		//action that does not have steps can be tracked by invoking Step() and by setting ISingleAction progress
-		public void AddSingleAction(string name, double duration)
+		public void AddSingleAction(string name, double duration = 1)
 		{
 			if (duration < 0)
 			{
@@ -73,7 +73,7 @@ namespace dalraRa.BACommon.Utilities.ProgressHelper
 		//e.g. iteration which is expected to last 200 sec, can be counted as 20 steps of 10 sec length
 
 		//Iteration can be tracked by invoking Step() and by setting IIteration.NewProgress property
-		public void AddIteration(string name, int stepsNumber, int stepSize)
+		public void AddIteration(string name, int stepsNumber, int stepSize = 1)
 		{
 			if(stepsNumber < 0)
 			{
