@@ -1,19 +1,26 @@
-// Stand-in for the GIS host's ESRI.ArcGIS namespace, which can't be had here: declarations of what the library uses.
-using System;
-
+// Stand-in for the GIS host's root ESRI.ArcGIS namespace (the runtime the process is bound to),
+// which can't be had here.
 namespace ESRI.ArcGIS
 {
-
-    /// <summary>Used by Utilities.cs.</summary>
     public enum ProductCode
     {
+        Engine,
         Desktop,
         Server,
-        Engine,
     }
-    /// <summary>Used by Utilities.cs.</summary>
-    public class RuntimeManager
+
+    /// <summary>The host runtime a process is bound to.</summary>
+    public abstract class RuntimeInfo
     {
-        public static dynamic ActiveRuntime { get; set; }
+        public abstract ProductCode Product { get; }
+    }
+
+    public static class RuntimeManager
+    {
+        /// <summary>No host runtime is bound in this process, so this is null.</summary>
+        public static RuntimeInfo ActiveRuntime
+        {
+            get { return null; }
+        }
     }
 }

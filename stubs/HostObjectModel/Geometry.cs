@@ -1,246 +1,153 @@
-// Stand-in for the GIS host's ESRI.ArcGIS.Geometry namespace, which can't be had here: declarations of what the library uses.
-using System;
-using ESRI.ArcGIS.Carto;
-using ESRI.ArcGIS.Geodatabase;
+// Stand-in for the GIS host's ESRI.ArcGIS.Geometry namespace (geometry and spatial reference
+// interfaces and enumerations), which can't be had here. The classes are in Geometry.Shapes.cs and
+// Geometry.SpatialReference.cs.
 
 namespace ESRI.ArcGIS.Geometry
 {
+    public enum esriGeometryType
+    {
+        esriGeometryNull,
+        esriGeometryPoint,
+        esriGeometryPolyline,
+        esriGeometryPolygon,
+        esriGeometryLine,
+    }
 
-    /// <summary>Used by BAOnlineTools/DesireLines/ODMatrixOnline.cs.</summary>
-    public class DistanceUnit
-    {
-        public static string ToString() { throw new NotImplementedException(); }
-    }
-    /// <summary>Used by GEClient/Entities.cs, ImageCreator.cs.</summary>
-    public class EnvelopeClass
-    {
-        public object SpatialReference { get; set; }
-    }
-    /// <summary>Used by BAOnlineTools/DesireLines/ODMatrixOnline.cs, Centers.cs, GeoenrichmentDemoCalc.cs, HuffModelParametersMetadata.cs.</summary>
+    /// <summary>How distances to and around sites are measured.</summary>
     public enum esriDistanceCalcType
     {
         esriDistanceCalcInvalid,
-        CenterToCenterDriveTime,
         esriDistanceCalcStraightLine,
         esriDistanceCalcMaximumDriveDistance,
         esriDistanceCalcMaximumDriveTime,
+        CenterToCenterDriveTime,
         esriDistanceCalcTypeUnknown,
-        esriDistanceCalcTypeDriveTime,
-        esriDistanceCalcTypeDriveDistance,
         esriDistanceCalcTypeStraightLine,
+        esriDistanceCalcTypeDriveDistance,
+        esriDistanceCalcTypeDriveTime,
     }
-    /// <summary>Used by BaseGPFunction.3.cs, DBUtilities.cs, DemoCalcIndexManager.cs, FeatureLayerWrap.cs, GEClient/AGOServiceAreaSolver.cs, GPFunctionUtilities.cs, RendererUtilities.cs, TAFieldsGenerator.cs, Utilities.cs, dalraRa/BAOClient/BoundariesBuilder.cs.</summary>
-    public enum esriGeometryType
-    {
-        esriGeometryPolygon,
-        esriGeometryPoint,
-        esriGeometryLine,
-        esriGeometryPolyline,
-        esriGeometryNull,
-    }
-    /// <summary>Used by FindSimilarUtilities.cs, GEClient/AGOLocationAllocationSolver.cs, GeoenrichmentDemoCalc.cs, Utilities.cs.</summary>
-    public enum esriSpatialRelEnum
-    {
-        esriSpatialRelIntersects,
-        esriSpatialRelContains,
-    }
-    /// <summary>Used by ProjectionsTask.cs.</summary>
-    public enum esriSRGeoCS2Type
-    {
-    }
-    /// <summary>Used by ProjectionsTask.cs.</summary>
-    public enum esriSRGeoCS3Type
-    {
-    }
-    /// <summary>Used by ProjectionsTask.cs, SRUtilities.cs.</summary>
+
+    /// <summary>Geographic coordinate systems; each value is the system's factory code.</summary>
     public enum esriSRGeoCSType
     {
-        esriSRGeoCS_NAD1983,
-        esriSRGeoCS_WGS1984,
-        esriSRGeoCS_Authalic_1965,
+        esriSRGeoCS_Authalic_1965 = 4035,
+        esriSRGeoCS_NAD1983 = 4269,
+        esriSRGeoCS_WGS1984 = 4326,
     }
-    /// <summary>Used by ProjectionsTask.cs.</summary>
-    public enum esriSRProjCS2Type
-    {
-    }
-    /// <summary>Used by ProjectionsTask.cs.</summary>
-    public enum esriSRProjCS3Type
-    {
-    }
-    /// <summary>Used by ProjectionsTask.cs.</summary>
-    public enum esriSRProjCS4Type
-    {
-    }
-    /// <summary>Used by ProjectionsTask.cs.</summary>
-    public enum esriSRProjCSType
-    {
-    }
-    /// <summary>Used by DBUtilities.cs, GPFunctionUtilities.cs, TAFieldsGenerator.cs.</summary>
-    public class GeometryDefClass
-    {
-    }
-    /// <summary>Used by AGOUtilities.cs, JSON2ObjectForStdLevels.cs.</summary>
-    public interface IAssignableFromDictionary<T0>
-    {
-    }
-    /// <summary>Used by GEClient/AGOLocationAllocationSolver.cs.</summary>
-    public interface IDisplayTable
-    {
-        ISelectionSet DisplaySelectionSet { get; }
-    }
-    /// <summary>Used by GEClient/Entities.cs, GeomUtilities.cs, ImageCreator.cs, SRUtilities.cs, Utilities.cs.</summary>
-    public interface IEnvelope : IGeometry
-    {
-        void Expand(double value, double value2, bool flag);
-        double Height { get; }
-        bool IsEmpty { get; }
-        void Project(ISpatialReference spatialReference);
-        void PutCoords(double value, double value2, double value3, double value4);
-        ISpatialReference SpatialReference { get; set; }
-        double Width { get; }
-        double XMax { get; set; }
-        double XMin { get; set; }
-        double YMax { get; set; }
-        double YMin { get; set; }
-    }
-    /// <summary>Used by SRUtilities.cs.</summary>
-    public interface IGeographicCoordinateSystem : ISpatialReference
-    {
-        void SetFalseOriginAndUnits(double value, double value2, double value3);
-    }
-    /// <summary>Used by SRUtilities.cs.</summary>
-    public interface IGeographicCoordinateSystemEdit
-    {
-        void Define(ref object value, ref object value2, ref object value3, ref object value4, ref object value5, ref object value6, ref object value7, ref object value8);
-    }
-    /// <summary>Used by AGOUtilities.cs, BADSDataReader.cs, Centers.cs, DatasetUtilities.cs, FeatureCursorWrap.cs, FeatureWrap.cs, FindSimilarUtilities.cs, GEClient/AGOLocationAllocationSolver.cs, GEClient/AGOServiceAreaSolver.cs, GEClient/Entities.cs, GPFunctionUtilities.cs, GeoenrichmentDemoCalc.cs, SRUtilities.cs, Utilities.cs, dalraRa/BAOClient/Boundaries.cs, dalraRa/BAOClient/BoundariesBuilder.cs.</summary>
+
+    // The remaining coordinate system lists are only parsed by name or number from dataset files;
+    // a number parses whatever the list holds.
+    public enum esriSRGeoCS2Type { }
+    public enum esriSRGeoCS3Type { }
+    public enum esriSRProjCSType { }
+    public enum esriSRProjCS2Type { }
+    public enum esriSRProjCS3Type { }
+    public enum esriSRProjCS4Type { }
+
     public interface IGeometry
     {
-        void Project(object value);
         ISpatialReference SpatialReference { get; set; }
+        void Project(ISpatialReference newReferenceSystem);
     }
-    /// <summary>Used by AGOUtilities.cs, GEClient/Entities.cs, dalraRa/BAOClient/BoundariesBuilder.cs.</summary>
-    public interface IGeometryCollection
-    {
-        void AddGeometry(object value, ref object value2, ref object value3);
-        int GeometryCount { get; }
-        IGeometry get_Geometry(int index);
-    }
-    /// <summary>Used by GPFunctionUtilities.cs, GeocodingUtilities.cs.</summary>
-    public interface IGeometryDef
-    {
-    }
-    /// <summary>Used by DBUtilities.cs, GPFunctionUtilities.cs, GeocodingUtilities.cs, TAFieldsGenerator.cs.</summary>
-    public interface IGeometryDefEdit
-    {
-        int AvgNumPoints_2 { get; set; }
-        esriGeometryType GeometryType_2 { get; set; }
-        int GridCount_2 { get; set; }
-        bool HasM_2 { get; set; }
-        bool HasZ_2 { get; set; }
-        void set_GridSize(int index, object value);
-        ISpatialReference SpatialReference { get; set; }
-        ISpatialReference SpatialReference_2 { get; set; }
-    }
-    /// <summary>Used by BAOnlineTools/DesireLines/ODMatrixOnline.cs, Centers.cs, GEClient/AGOLocationAllocationSolver.cs, GEClient/AGOServiceAreaSolver.cs, GEClient/Entities.cs, GeoenrichmentDemoCalc.cs, GeomUtilities.cs, SRUtilities.cs, Utilities.cs, dalraRa/BAOClient/BoundariesBuilder.cs.</summary>
+
     public interface IPoint : IGeometry
     {
-        void Project(object value);
-        void PutCoords(object value, object value2);
-        ISpatialReference SpatialReference { get; set; }
-        double X { get; }
-        double Y { get; }
+        double X { get; set; }
+        double Y { get; set; }
+        void PutCoords(double X, double Y);
     }
-    /// <summary>Used by AGOUtilities.cs, BAOnlineTools/DesireLines/ODMatrixOnline.cs, GEClient/Entities.cs, GeomUtilities.cs, dalraRa/BAOClient/BoundariesBuilder.cs.</summary>
+
+    public interface IEnvelope : IGeometry
+    {
+        double XMin { get; set; }
+        double YMin { get; set; }
+        double XMax { get; set; }
+        double YMax { get; set; }
+        double Width { get; }
+        double Height { get; }
+        bool IsEmpty { get; }
+        void PutCoords(double XMin, double YMin, double XMax, double YMax);
+        /// <summary>With asRatio, scales width and height by dx and dy about the centre; otherwise moves each side out by dx or dy.</summary>
+        void Expand(double dx, double dy, bool asRatio);
+    }
+
+    /// <summary>The vertices of a geometry, across all its parts.</summary>
     public interface IPointCollection
     {
-        void AddPoint(object value, ref object value2, ref object value3);
-        IPoint get_Point(int index);
         int PointCount { get; }
+        IPoint get_Point(int i);
+        /// <summary>Adds a copy of the point; before or after may give the index to insert at, Type.Missing appends.</summary>
+        void AddPoint(IPoint inPoint, ref object before, ref object after);
     }
-    /// <summary>Used by SRUtilities.cs, dalraRa/BAOClient/BoundariesBuilder.cs.</summary>
-    public interface IProjectedCoordinateSystem
+
+    /// <summary>The parts of a geometry, e.g. the rings of a polygon.</summary>
+    public interface IGeometryCollection
     {
-        dynamic CoordinateUnit { get; }
-        object GeographicCoordinateSystem { get; }
-        void set_CentralMeridian(bool flag, object value);
-        double StandardParallel1 { get; set; }
-        double StandardParallel2 { get; set; }
+        int GeometryCount { get; }
+        IGeometry get_Geometry(int index);
+        void AddGeometry(IGeometry inGeometry, ref object before, ref object after);
     }
-    /// <summary>Used by SRUtilities.cs.</summary>
-    public interface IProjectedCoordinateSystemEdit
+
+    public interface ITopologicalOperator
     {
-        void Define(ref object value, ref object value2, ref object value3, ref object value4, ref object value5, ref object value6, ref object value7, ref object value8, ref object value9);
+        IGeometry Buffer(double distance);
+        void Simplify();
     }
-    /// <summary>Used by FeatureLayerWrap.cs, FindSimilarUtilities.cs, GEClient/AGOLocationAllocationSolver.cs, Utilities.cs.</summary>
-    public interface ISpatialFilter : IQueryFilter
+
+    public interface ITopologicalOperator2 : ITopologicalOperator
     {
-        void AddField(string name);
-        IGeometry Geometry { get; set; }
-        object GeometryField { get; set; }
-        esriSpatialRelEnum SpatialRel { get; set; }
-        string SubFields { get; set; }
-        string WhereClause { get; set; }
+        bool IsKnownSimple { get; set; }
     }
-    /// <summary>Used by AGOUtilities.cs, BAOnlineTools/DesireLines/ODMatrixOnline.cs, DBUtilities.cs, FeatureLayerWrap.cs, GEClient/AGOLocationAllocationSolver.cs, GEClient/AGOServiceAreaSolver.cs, GEClient/Entities.cs, GPFunctionUtilities.cs, GeomUtilities.cs, ImageCreator.cs, SRUtilities.cs, TAFieldsGenerator.cs, Utilities.cs, dalraRa/BAOClient/BoundariesBuilder.cs.</summary>
+
     public interface ISpatialReference
     {
-        dynamic FactoryCode { get; }
-        void SetFalseOriginAndUnits(double value, double value2, double value3);
-        object SpatialReferenceImpl { get; }
+        /// <summary>The well-known ID of the system, 0 for a custom or unknown one.</summary>
+        int FactoryCode { get; }
+        /// <summary>Identifies this spatial reference object; two objects never share it.</summary>
+        int SpatialReferenceImpl { get; }
+        void SetFalseOriginAndUnits(double falseX, double falseY, double xyUnits);
     }
-    /// <summary>Used by AGOUtilities.cs, SRUtilities.cs, dalraRa/BAOClient/BoundariesBuilder.cs.</summary>
+
+    public interface IGeographicCoordinateSystem : ISpatialReference
+    {
+    }
+
+    public interface IGeographicCoordinateSystemEdit
+    {
+        /// <summary>Sets the properties that are given; Type.Missing leaves one as it is.</summary>
+        void Define(ref object name, ref object alias, ref object abbreviation, ref object remarks, ref object usage,
+            ref object datum, ref object primeMeridian, ref object angularUnit);
+    }
+
+    public interface ILinearUnit
+    {
+        double MetersPerUnit { get; }
+    }
+
+    public interface IProjectedCoordinateSystem : ISpatialReference
+    {
+        IGeographicCoordinateSystem GeographicCoordinateSystem { get; }
+        ILinearUnit CoordinateUnit { get; }
+        double StandardParallel1 { get; set; }
+        double StandardParallel2 { get; set; }
+        void set_CentralMeridian(bool inDegrees, double Meridian);
+    }
+
+    public interface IProjectedCoordinateSystemEdit
+    {
+        /// <summary>Sets the properties that are given; Type.Missing leaves one as it is.</summary>
+        void Define(ref object name, ref object alias, ref object abbreviation, ref object remarks, ref object usage,
+            ref object geographicCoordinateSystem, ref object projectedUnit, ref object projection, ref object parameters);
+    }
+
     public interface ISpatialReferenceFactory
     {
-        ISpatialReference CreateGeographicCoordinateSystem(int index);
-        dynamic CreateProjectedCoordinateSystem(int index);
+        IGeographicCoordinateSystem CreateGeographicCoordinateSystem(int gcsType);
+        IProjectedCoordinateSystem CreateProjectedCoordinateSystem(int pcsType);
     }
-    /// <summary>Used by GEClient/Entities.cs, SRUtilities.cs.</summary>
-    public interface ISpatialReferenceFactory2
+
+    public interface ISpatialReferenceFactory2 : ISpatialReferenceFactory
     {
-        IGeographicCoordinateSystem CreateGeographicCoordinateSystem(int index);
-        IProjectedCoordinateSystem CreateProjectedCoordinateSystem(int index);
-        ISpatialReference CreateSpatialReference(int index);
-    }
-    /// <summary>Used by AGOUtilities.cs.</summary>
-    public class Point
-    {
-        public void PutCoords(double value, double value2) { throw new NotImplementedException(); }
-    }
-    /// <summary>Used by AGOUtilities.cs, GEClient/Entities.cs, GeomUtilities.cs, SRUtilities.cs.</summary>
-    public class PointClass
-    {
-        public double X { get; set; }
-        public double Y { get; set; }
-    }
-    /// <summary>Used by AGOUtilities.cs.</summary>
-    public class Polygon
-    {
-    }
-    /// <summary>Used by GEClient/Entities.cs, GeomUtilities.cs.</summary>
-    public class PolygonClass
-    {
-        public object SpatialReference { get; set; }
-    }
-    /// <summary>Used by AGOUtilities.cs.</summary>
-    public class Ring
-    {
-        public void Project(object value) { throw new NotImplementedException(); }
-    }
-    /// <summary>Used by GEClient/Entities.cs.</summary>
-    public class RingClass
-    {
-    }
-    /// <summary>Used by FindSimilarUtilities.cs.</summary>
-    public class SpatialFilter
-    {
-    }
-    /// <summary>Used by GEClient/AGOLocationAllocationSolver.cs, Utilities.cs.</summary>
-    public class SpatialFilterClass
-    {
-    }
-    /// <summary>Used by AGOUtilities.cs, GEClient/AGOServiceAreaSolver.cs, GEClient/Entities.cs, SRUtilities.cs, dalraRa/BAOClient/BoundariesBuilder.cs.</summary>
-    public class SpatialReferenceEnvironmentClass
-    {
+        ISpatialReference CreateSpatialReference(int srID);
     }
 }
