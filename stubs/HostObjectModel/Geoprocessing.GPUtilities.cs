@@ -20,7 +20,7 @@ namespace ESRI.ArcGIS.Geoprocessing
     }
 
     /// <summary>Holds a map layer, or only the text it was named by.</summary>
-    internal sealed class GPLayer : GPTextValue, IGPLayer
+    internal class GPLayer : GPTextValue, IGPLayer
     {
         public ILayer Layer;
 
@@ -32,6 +32,23 @@ namespace ESRI.ArcGIS.Geoprocessing
         public override bool IsEmpty()
         {
             return Layer == null && Text.Length == 0;
+        }
+    }
+
+    /// <summary>Holds a feature layer; its data element is named after the layer and has the feature class's shape type.</summary>
+    internal sealed class GPFeatureLayer : GPLayer, IGPFeatureLayer
+    {
+        public IDEFeatureClass DEFeatureClass
+        {
+            get
+            {
+                IFeatureClass featureClass = ((IFeatureLayer)Layer).FeatureClass;
+                return new DEFeatureClassClass
+                {
+                    CatalogPath = Layer.Name,
+                    ShapeType = featureClass != null ? featureClass.ShapeType : default(Geometry.esriGeometryType),
+                };
+            }
         }
     }
 
@@ -120,9 +137,10 @@ namespace ESRI.ArcGIS.Geoprocessing
         {
         }
 
+        /// <summary>A feature layer gives a feature layer value.</summary>
         public IGPLayer MakeGPLayerFromLayer(ILayer layer)
         {
-            return new GPLayer { Layer = layer };
+            return layer is IFeatureLayer ? new GPFeatureLayer { Layer = layer } : new GPLayer { Layer = layer };
         }
 
         public ILayer DecodeLayer(IGPValue value)

@@ -12,9 +12,6 @@ namespace ESRI.ArcGIS.esriSystem
         int Count { get; }
         object get_Element(int index);
         void Add(object unk);
-        void Insert(int index, object unk);
-        void Remove(int index);
-        void RemoveAll();
     }
 
     public interface IArray2 : IArray
@@ -30,9 +27,6 @@ namespace ESRI.ArcGIS.esriSystem
         public int Count { get { return items.Count; } }
         public object get_Element(int index) { return items[index]; }
         public void Add(object unk) { items.Add(unk); }
-        public void Insert(int index, object unk) { items.Insert(index, unk); }
-        public void Remove(int index) { items.RemoveAt(index); }
-        public void RemoveAll() { items.Clear(); }
         public void Replace(int index, object unk) { items[index] = unk; }
     }
 
@@ -231,7 +225,7 @@ namespace ESRI.ArcGIS.esriSystem
 
     public interface ITrackCancel
     {
-        IProgressor Progressor { get; set; }
+        IProgressor Progressor { get; }
         bool Continue();
     }
 
