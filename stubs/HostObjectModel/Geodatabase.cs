@@ -1,23 +1,15 @@
-// Stand-in for the GIS host's ESRI.ArcGIS.Geodatabase namespace, which can't be had here: declarations of what the library uses.
+// Stand-in for the GIS host's ESRI.ArcGIS.Geodatabase namespace, which can't be had here: the
+// interfaces and enums the library uses. The working classes are in Geodatabase.Classes.cs, the
+// in-memory geodatabase in Geodatabase.InMemory.cs, feature layers in Geodatabase.Layers.cs.
 using System;
 using System.Collections.Generic;
 using ESRI.ArcGIS.Carto;
-using ESRI.ArcGIS.Display;
 using ESRI.ArcGIS.Geometry;
 using ESRI.ArcGIS.esriSystem;
 
 namespace ESRI.ArcGIS.Geodatabase
 {
-
-    /// <summary>Used by RendererUtilities.cs.</summary>
-    public class BasicTableHistogramClass
-    {
-    }
-    /// <summary>Used by dalraRa/BAOClient/Boundaries.cs.</summary>
-    public class DatasetInfo
-    {
-    }
-    /// <summary>Used by EsriTypeConvert.cs.</summary>
+    /// <summary>Reporting data type; the library maps field types to it (EsriTypeConvert.cs).</summary>
     public enum DataType
     {
         DATETIME,
@@ -25,12 +17,12 @@ namespace ESRI.ArcGIS.Geodatabase
         INT,
         TEXT,
     }
-    /// <summary>Used by DemoCalcIndexManager.cs.</summary>
+
     public enum esriBaseTypeType
     {
         esriBaseTypeTypeBS,
     }
-    /// <summary>Used by BaseGPFunction.cs, DBUtilities.cs, DatasetUtilities.cs, GeocodingUtilities.cs, NWDataset.cs, NWDataset2.cs, ReportMetadata.cs.</summary>
+
     public enum esriDatasetType
     {
         esriDTAny,
@@ -38,43 +30,58 @@ namespace ESRI.ArcGIS.Geodatabase
         esriDTNetworkDataset,
         esriDTTable,
     }
-    /// <summary>Used by GeoenrichmentDemoCalc.cs.</summary>
+
     public enum esriDriveTimeUnits
     {
         esriDriveTimeUnitsSeconds,
         esriDriveTimeUnitsMinutes,
         esriDriveTimeUnitsHours,
     }
-    /// <summary>Used by BDSVariableSummarization.cs, BaseGPFunction.2.cs, BaseGPFunction.cs, DBUtilities.cs, EsriTypeConvert.cs, FeatureLayerWrap.cs, FindSimilarUtilities.cs, GPFunctionUtilities.cs, GeocodingAddress.cs, GeocodingUtilities.cs, GeoenrichmentDemoCalc.cs, HuffModelParametersMetadata.cs, InMemoryFeatureClass.cs, MetadataValues.cs, RendererUtilities.cs, ReportTemplateMetadata.cs, TAFieldsGenerator.cs, Utilities.cs, Variable.cs, dalraRa/BAOClient/Boundaries.cs.</summary>
+
     public enum esriFieldType
     {
-        esriFieldTypeDouble,
-        esriFieldTypeInteger,
-        esriFieldTypeString,
-        esriFieldTypeGeometry,
-        esriFieldTypeOID,
         esriFieldTypeSmallInteger,
+        esriFieldTypeInteger,
         esriFieldTypeSingle,
-        esriFieldTypeBlob,
+        esriFieldTypeDouble,
+        esriFieldTypeString,
         esriFieldTypeDate,
+        esriFieldTypeOID,
+        esriFieldTypeGeometry,
+        esriFieldTypeBlob,
         esriFieldTypeRaster,
-        esriFieldTypeGlobalID,
         esriFieldTypeGUID,
+        esriFieldTypeGlobalID,
         esriFieldTypeXML,
     }
-    /// <summary>Used by GPFunctionUtilities.cs, Utilities.cs.</summary>
+
+    /// <summary>Kinds of problems a field checker reports for a field name.</summary>
+    public enum esriFieldNameErrorType
+    {
+        esriNoFieldError,
+        esriSQLReservedWord,
+        esriDuplicatedFieldName,
+        esriInvalidCharacter,
+        esriInvalidFieldNameLength,
+    }
+
+    /// <summary>Ordered from least to most severe.</summary>
     public enum esriGPMessageSeverity
     {
+        esriGPMessageSeverityInformative,
         esriGPMessageSeverityWarning,
+        esriGPMessageSeverityError,
     }
-    /// <summary>Used by BAException.cs, BaseGPFunction.3.cs, GPFunctionUtilities.cs.</summary>
+
     public enum esriGPMessageType
     {
+        esriGPMessageTypeEmpty,
+        esriGPMessageTypeInformative,
         esriGPMessageTypeWarning,
         esriGPMessageTypeError,
-        esriGPMessageTypeEmpty,
+        esriGPMessageTypeAbort,
     }
-    /// <summary>Used by GEClient/AGOServiceAreaSolver.cs.</summary>
+
     public enum esriNetworkAttributeUnits
     {
         esriNAUInches,
@@ -94,374 +101,298 @@ namespace ESRI.ArcGIS.Geodatabase
         esriNAUHours,
         esriNAUUnknown,
     }
-    /// <summary>Used by Utilities.cs.</summary>
+
     public enum esriNetworkAttributeUsageType
     {
         esriNAUTHierarchy,
     }
-    /// <summary>Used by GEClient/AGOServiceAreaSolver.cs.</summary>
+
     public enum esriNetworkDatasetType
     {
     }
-    /// <summary>Used by FeatureClassLoadMode.cs, GPFunctionUtilities.cs.</summary>
+
     public enum esriSchemaLock
     {
         esriExclusiveSchemaLock,
         esriSharedSchemaLock,
     }
-    /// <summary>Used by DatasetUtilities.cs.</summary>
+
     public enum esriWorkspaceType
     {
         esriFileSystemWorkspace,
+        esriLocalDatabaseWorkspace,
+        esriRemoteDatabaseWorkspace,
     }
-    /// <summary>Used by BaseGPFunction.cs, GPFunctionUtilities.cs.</summary>
-    public class FeatureClassNameClass
-    {
-    }
-    /// <summary>Used by DatasetUtilities.cs.</summary>
-    public class FeatureLayer
-    {
-    }
-    /// <summary>Used by DBUtilities.cs.</summary>
-    public class FeatureLayerClass
-    {
-    }
-    /// <summary>Used by DBUtilities.cs, HuffModelParametersMetadata.cs, ReportTemplateMetadata.cs.</summary>
-    public class FieldCheckerClass
-    {
-    }
-    /// <summary>Used by DBUtilities.cs, FeatureLayerWrap.cs, GPFunctionUtilities.cs, HuffModelParametersMetadata.cs, InMemoryFeatureClass.cs, ReportTemplateMetadata.cs, TAFieldsGenerator.cs, Utilities.cs.</summary>
-    public class FieldClass
-    {
-    }
-    /// <summary>Used by BaseGPFunction.cs, DBUtilities.cs, DemoCalcIndexManager.cs, GPFunctionUtilities.cs, GeocodingUtilities.cs, HuffModelParametersMetadata.cs, InMemoryFeatureClass.cs, ReportTemplateMetadata.cs, TAFieldsGenerator.cs.</summary>
-    public class FieldsClass
-    {
-    }
-    /// <summary>Used by BaseGPFunction.2.cs, GPFunctionUtilities.cs.</summary>
-    public class FieldTypeClass
-    {
-    }
-    /// <summary>Used by AGOUtilities.cs.</summary>
-    public static class GeodatabaseExtensions
-    {
-        public static object FromDictionary(this object value, Dictionary<string, object> dictionary) { throw new NotImplementedException(); }
-    }
-    /// <summary>Used by GEClient/GEDataCollection.cs.</summary>
-    public class GPMessages
-    {
-    }
-    /// <summary>Used by BaseGPFunction.2.cs, GPFunctionUtilities.cs, Utilities.cs.</summary>
-    public class GPMessagesClass
-    {
-    }
-    /// <summary>Used by BaseGPFunction.3.cs.</summary>
-    public class GPMultiValueType
-    {
-    }
-    /// <summary>Used by GPFunctionUtilities.cs.</summary>
-    public class GPMultiValueTypeClass
-    {
-    }
-    /// <summary>Used by RendererUtilities.cs.</summary>
+
     public interface IBasicHistogram
     {
-        void GetHistogram(out object value, out object value2);
+        void GetHistogram(out object values, out object frequencies);
     }
-    /// <summary>Used by DBUtilities.cs, EnumOIDsFromCursor.cs, ExtensionMethods.cs, FeatureLayerWrap.cs, GEClient/AGOLocationAllocationSolver.cs, ReportTemplateMetadata.cs, Utilities.cs.</summary>
+
     public interface ICursor
     {
-        void InsertRow(IRowBuffer rowBuffer);
         IRow NextRow();
+        object InsertRow(IRowBuffer buffer);
     }
-    /// <summary>Used by BaseGPFunction.cs, DBUtilities.cs, DatasetUtilities.cs, DemoCalcIndexManager.cs, ExtensionMethods.cs, GEClient/AGOLocationAllocationSolver.cs, GPFunctionUtilities.cs, GeocodingUtilities.cs, HuffModelParametersMetadata.cs, NWDataset.cs, ReportTemplateMetadata.cs, Utilities.cs.</summary>
+
     public interface IDataset
     {
         string BrowseName { get; }
         bool CanDelete();
         void Delete();
         IName FullName { get; }
-        string ID { get; }
         string Name { get; }
         IPropertySet PropertySet { get; }
         IWorkspace Workspace { get; }
     }
-    /// <summary>Used by Utilities.cs.</summary>
+
     public interface IDatasetComponent
     {
-        object DataElement { get; }
+        IDataElement DataElement { get; }
     }
-    /// <summary>Used by NWDataset.cs, NWDataset2.cs.</summary>
+
     public interface IDatasetContainer2
     {
-        IDataset get_DatasetByName(esriDatasetType esriDatasetType, string name);
+        IDataset get_DatasetByName(esriDatasetType type, string name);
     }
-    /// <summary>Used by BaseGPFunction.cs.</summary>
+
     public interface IDatasetEdit
     {
         bool IsBeingEdited();
     }
-    /// <summary>Used by BaseGPFunction.cs, DBUtilities.cs, DataAccess/Folder.cs, GPFunctionUtilities.cs, GeocodingUtilities.cs, ReportMetadata.cs.</summary>
+
     public interface IDatasetName
     {
         string Name { get; set; }
         IWorkspaceName WorkspaceName { get; set; }
     }
-    /// <summary>Used by BaseGPFunction.2.cs, BaseGPFunction.3.cs, BaseGPFunction.cs, DBUtilities.cs, TAFieldsGenerator.cs.</summary>
+
+    /// <summary>Data element of a table, as geoprocessing values describe one.</summary>
     public interface IDETable
     {
         IFields Fields { get; }
     }
-    /// <summary>Used by GEClient/AGOServiceAreaSolver.cs, GPFunctionUtilities.cs, Utilities.cs.</summary>
+
+    /// <summary>Road speeds, restrictions and time of day of a drive-time solver.</summary>
     public interface IDriveTimeRoadsSettings
     {
-        void CopyTo(IDriveTimeRoadsSettings driveTimeRoadsSettings);
+        void CopyTo(IDriveTimeRoadsSettings other);
         bool DirectionTowardsFacility { get; set; }
-        void EnableRestriction(string name, bool flag);
-        void SetRoadSpeeds(object value, object value2);
+        void EnableRestriction(string restrictionName, bool enable);
+        void SetRoadSpeeds(object categories, object speeds);
         DateTime TimeOfDay { get; set; }
         bool UseTimeOfDay { get; set; }
     }
-    /// <summary>Used by BaseGPFunction.3.cs.</summary>
+
     public interface IEnumBSTR
     {
         string Next();
         void Reset();
     }
-    /// <summary>Used by GPFunctionUtilities.cs, RendererUtilities.cs.</summary>
-    public interface IEnumColors
-    {
-        dynamic Next();
-        void Reset();
-    }
-    /// <summary>Used by BaseGPFunction.cs, DBUtilities.cs, DatasetUtilities.cs.</summary>
+
     public interface IEnumDataset
     {
         IDataset Next();
         void Reset();
     }
-    /// <summary>Used by DBUtilities.cs, GeocodingUtilities.cs, ReportMetadata.cs.</summary>
+
     public interface IEnumDatasetName
     {
         IDatasetName Next();
         void Reset();
     }
-    /// <summary>Used by DBUtilities.cs, HuffModelParametersMetadata.cs, ReportTemplateMetadata.cs.</summary>
+
     public interface IEnumFieldError
     {
         IFieldError Next();
         void Reset();
     }
-    /// <summary>Used by BaseGPFunction.3.cs.</summary>
+
     public interface IEnumGPValue
     {
         IGPValue Next();
         void Reset();
     }
-    /// <summary>Used by EnumOIDsFromCursor.cs, ExtensionMethods.cs.</summary>
+
     public interface IEnumIDs
     {
         int Next();
         void Reset();
     }
-    /// <summary>Used by BaseGPFunction.cs, DatasetUtilities.cs, ExtensionMethods.cs, Utilities.cs.</summary>
-    public interface IEnumLayer
+
+    public interface IEnumIndex
     {
-        ILayer Next();
+        IIndex Next();
         void Reset();
     }
-    /// <summary>Used by AGOUtilities.cs.</summary>
+
     public interface IEnumLocatorName
     {
     }
-    /// <summary>Used by GPFunctionUtilities.cs.</summary>
+
     public interface IEnumMdElement
     {
         IMdElement Next();
     }
-    /// <summary>Used by dalraRa/BAOClient/BoundariesBuilder.cs.</summary>
-    public interface IEnumSegment
+
+    public interface IFeature : IRow
     {
-        void Next(out ISegment segment, ref int index, ref int index2);
-    }
-    /// <summary>Used by RendererUtilities.cs.</summary>
-    public interface IEnumStyleGalleryItem
-    {
-        IStyleGalleryItem Next();
-        void Reset();
-    }
-    /// <summary>Used by BADSDataReader.cs, BADataCollectionCalcResults.cs, BaseGPFunction.cs, Centers.cs, CursorsWrappers.cs, DBUtilities.cs, DemocalcResult.cs, FeatureCursorWrap.cs, FeatureCursorWrapper.cs, FeatureWrap.cs, FindSimilarUtilities.cs, GEClient/AGOLocationAllocationSolver.cs, GEClient/AGOServiceAreaSolver.cs, GEClient/GEDataCollection.cs, GERetries/OIDInfo.cs, GPFunctionUtilities.cs, GeoenrichmentDemoCalc.cs, RendererUtilities.cs, Utilities.cs, dalraRa/BAOClient/BoundariesBuilder.cs, dalraRa/BAOClient/StdGeoLevelBoundaries.cs.</summary>
-    public interface IFeature
-    {
-        dynamic Class { get; }
+        IFeatureClass Class { get; }
         IFields Fields { get; }
-        string get_Value(int index);
-        bool HasOID { get; }
-        int OID { get; }
-        void set_Value(int index, string name);
-        IGeometry Shape { get; }
+        new object get_Value(int index);
+        void set_Value(int index, object value);
+        /// <summary>The values by field index, read as <c>feature.Value[i]</c>.</summary>
+        IReadOnlyList<object> Value { get; }
+        IGeometry Shape { get; set; }
         IGeometry ShapeCopy { get; }
-        object Table { get; }
-        dynamic Value { get; }
+        ITable Table { get; }
+        void Store();
+        void Delete();
     }
-    /// <summary>Used by BaseGPFunction.cs, InMemoryFeatureClass.cs.</summary>
+
     public interface IFeatureBuffer
     {
         void set_Value(int index, object value);
         IGeometry Shape { get; set; }
     }
-    /// <summary>Used by BADSDataReader.cs, BaseGPFunction.3.cs, BaseGPFunction.cs, CursorsWrappers.cs, DBUtilities.cs, DatasetUtilities.cs, DemoCalcIndexManager.cs, ExtensionMethods.cs, FeatureClassLoadMode.cs, FeatureCursorWrap.cs, FeatureLayerWrap.cs, FindSimilarUtilities.cs, GEClient/AGOLocationAllocationSolver.cs, GEClient/AGOServiceAreaSolver.cs, GPFunctionUtilities.cs, GeocodingUtilities.cs, InMemoryFeatureClass.cs, MetadataValues.cs, RendererUtilities.cs, Utilities.cs, dalraRa/BAOClient/StdGeoLevelBoundaries.cs.</summary>
+
     public interface IFeatureClass
     {
         void AddIndex(IIndex index);
         string AliasName { get; }
         IFeatureBuffer CreateFeatureBuffer();
-        int FeatureCount(IQueryFilter queryFilter);
+        IFeature CreateFeature();
+        int FeatureCount(IQueryFilter filter);
         IFeatureDataset FeatureDataset { get; }
         IFields Fields { get; }
-        int FindField(object value);
-        IFeature GetFeature(object value);
-        IFeatureCursor GetFeatures(int[] ints, bool flag);
+        int FindField(string name);
+        IFeature GetFeature(int oid);
+        IFeatureCursor GetFeatures(object oids, bool recycling);
         bool HasOID { get; }
         IIndexes Indexes { get; }
-        IFeatureCursor Insert(bool flag);
+        IFeatureCursor Insert(bool useBuffering);
         string OIDFieldName { get; }
-        IFeatureCursor Search(object value, bool flag);
-        ISelectionSet Select(QueryFilterClass queryFilterClass, esriSelectionType esriSelectionType, esriSelectionOption esriSelectionOption, IWorkspace workspace);
+        IFeatureCursor Search(IQueryFilter filter, bool recycling);
+        ISelectionSet Select(IQueryFilter filter, esriSelectionType selectionType, esriSelectionOption selectionOption, IWorkspace selectionContainer);
         string ShapeFieldName { get; }
         esriGeometryType ShapeType { get; }
-        Func<IQueryFilter, bool, IFeatureCursor> Update { get; }
+        IFeatureCursor Update(IQueryFilter filter, bool recycling);
     }
-    /// <summary>Used by BaseGPFunction.cs, FeatureClassLoadMode.cs.</summary>
+
     public interface IFeatureClassLoad
     {
         bool LoadOnlyMode { get; set; }
     }
-    /// <summary>Used by BaseGPFunction.cs, GPFunctionUtilities.cs.</summary>
+
     public interface IFeatureClassName
     {
     }
-    /// <summary>Used by BADSDataReader.cs, CursorsWrappers.cs, DBUtilities.cs, DatasetUtilities.cs, EnumOIDsFromCursor.cs, ExtensionMethods.cs, FeatureCursorWrap.cs, FeatureCursorWrapper.cs, FeatureLayerWrap.cs, FindSimilarUtilities.cs, GEClient/AGOLocationAllocationSolver.cs, GEClient/AGOServiceAreaSolver.cs, GEClient/GEDataCollection.cs, GPFunctionUtilities.cs, InMemoryFeatureClass.cs, RendererUtilities.cs, Utilities.cs, dalraRa/BAOClient/BoundariesBuilder.cs.</summary>
+
     public interface IFeatureCursor
     {
         int FindField(string name);
-        void InsertFeature(IFeatureBuffer featureBuffer);
         IFeature NextFeature();
-        Action<IFeature> UpdateFeature { get; }
+        object InsertFeature(IFeatureBuffer buffer);
+        void UpdateFeature(IFeature feature);
     }
-    /// <summary>Used by NWDataset.cs.</summary>
+
     public interface IFeatureDatasetExtension
     {
     }
-    /// <summary>Used by NWDataset.cs.</summary>
+
     public interface IFeatureDatasetExtensionContainer
     {
-        IFeatureDatasetExtension FindExtension(esriDatasetType esriDatasetType);
+        IFeatureDatasetExtension FindExtension(esriDatasetType type);
     }
-    /// <summary>Used by BaseGPFunction.cs, DBUtilities.cs, DatasetUtilities.cs, ExtensionMethods.cs, FeatureLayerWrap.cs, FindSimilarUtilities.cs, GEClient/AGOLocationAllocationSolver.cs, GPFunctionUtilities.cs, MetadataValues.cs, RendererUtilities.cs, Utilities.cs, dalraRa/BAOClient/BoundariesBuilder.cs.</summary>
-    public interface IFeatureLayer : ILayer, IFeatureClass
-    {
-        string DisplayField { get; }
-        IFeatureClass FeatureClass { get; set; }
-        string Name { get; }
-        IFeatureCursor Search(IQueryFilter queryFilter, bool flag);
-        bool Selectable { get; set; }
-    }
-    /// <summary>Used by DBUtilities.cs.</summary>
-    public interface IFeatureLayerDefinition
-    {
-        string DefinitionExpression { get; }
-    }
-    /// <summary>Used by BaseGPFunction.cs, DBUtilities.cs, DataAccess/BALayer.cs, DemoCalcIndexManager.cs, GPFunctionUtilities.cs, GeocodingUtilities.cs, HuffModelParametersMetadata.cs, InMemoryFeatureClass.cs, ReportTemplateMetadata.cs, Utilities.cs.</summary>
+
     public interface IFeatureWorkspace
     {
-        IFeatureClass CreateFeatureClass(string name, IFields fields, UID uID, object value, esriFeatureType esriFeatureType, string name2, string name3);
-        ITable CreateTable(string name, object value, object value2, object value3, string name2);
-        IFeatureClass OpenFeatureClass(object value);
+        IFeatureClass CreateFeatureClass(string name, IFields fields, UID clsid, UID extClsid, esriFeatureType featureType, string shapeFieldName, string configKeyword);
+        ITable CreateTable(string name, IFields fields, UID clsid, UID extClsid, string configKeyword);
+        IFeatureClass OpenFeatureClass(string name);
         ITable OpenTable(string name);
     }
-    /// <summary>Used by DBUtilities.cs.</summary>
+
     public interface IFeatureWorkspaceManage
     {
-        void DeleteByName(IDatasetName datasetName);
+        void DeleteByName(IDatasetName name);
     }
-    /// <summary>Used by BADSDataReader.cs, BaseGPFunction.3.cs, BaseGPFunction.cs, DBUtilities.cs, ExtensionMethods.cs, FeatureCursorWrap.cs, FeatureLayerWrap.cs, FieldsIndexes.cs, FindSimilarUtilities.cs, GPFunctionUtilities.cs, GeocodingAddress.cs, GeocodingUtilities.cs, InMemoryFeatureClass.cs, MetadataValues.cs, RendererUtilities.cs, ReportTemplateMetadata.cs, TAFieldsGenerator.cs, Utilities.cs, Variable.cs.</summary>
+
     public interface IField
     {
         string AliasName { get; }
         bool Editable { get; }
-        object GeometryDef { get; }
+        IGeometryDef GeometryDef { get; }
         int Length { get; }
         string Name { get; }
         int Scale { get; }
-        dynamic Type { get; }
+        esriFieldType Type { get; }
     }
-    /// <summary>Used by DBUtilities.cs, HuffModelParametersMetadata.cs, ReportTemplateMetadata.cs.</summary>
+
     public interface IFieldChecker
     {
-        void Validate(object value, out IEnumFieldError enumFieldError, out IFields fields);
-        void ValidateTableName(string name, out string name2);
+        void Validate(IFields fields, out IEnumFieldError errors, out IFields fixedFields);
+        void ValidateTableName(string tableName, out string fixedName);
         IWorkspace ValidateWorkspace { get; set; }
     }
-    /// <summary>Used by DBUtilities.cs, FeatureLayerWrap.cs, GPFunctionUtilities.cs, GeocodingUtilities.cs, HuffModelParametersMetadata.cs, InMemoryFeatureClass.cs, ReportTemplateMetadata.cs, TAFieldsGenerator.cs, Utilities.cs.</summary>
+
+    /// <summary>
+    /// The settable side of a field. <c>X_2</c> sets X; the plain names set X as well, as the
+    /// callers use both.
+    /// </summary>
     public interface IFieldEdit : IField
     {
-        string AliasName { get; set; }
+        new string AliasName { get; set; }
         string AliasName_2 { get; set; }
         bool DomainFixed_2 { get; set; }
-        bool Editable { get; set; }
+        new bool Editable { get; set; }
         bool Editable_2 { get; set; }
-        IGeometryDef GeometryDef { get; set; }
-        dynamic GeometryDef_2 { get; set; }
+        new IGeometryDef GeometryDef { get; set; }
+        IGeometryDef GeometryDef_2 { get; set; }
         bool IsNullable_2 { get; set; }
-        int Length { get; set; }
+        new int Length { get; set; }
         int Length_2 { get; set; }
-        string Name { get; set; }
+        new string Name { get; set; }
         string Name_2 { get; set; }
         int Precision { get; set; }
         int Precision_2 { get; set; }
         bool Required_2 { get; set; }
-        int Scale { get; set; }
+        new int Scale { get; set; }
         int Scale_2 { get; set; }
-        esriFieldType Type { get; set; }
+        new esriFieldType Type { get; set; }
         esriFieldType Type_2 { get; set; }
     }
-    /// <summary>Used by DBUtilities.cs.</summary>
+
     public interface IFieldError
     {
-        object FieldError { get; }
-        object FieldIndex { get; }
+        esriFieldNameErrorType FieldError { get; }
+        int FieldIndex { get; }
     }
-    /// <summary>Used by FieldList.cs.</summary>
+
+    /// <summary>Display settings of a field in a layer.</summary>
+    public interface IFieldInfo
+    {
+        string Alias { get; }
+    }
+
     public interface IFieldList
     {
     }
-    /// <summary>Used by BADSDataReader.cs, BaseGPFunction.3.cs, BaseGPFunction.cs, DBUtilities.cs, DemoCalcIndexManager.cs, ExtensionMethods.cs, FeatureCursorWrap.cs, FeatureLayerWrap.cs, FeatureWrap.cs, FieldsIndexes.cs, FindSimilarUtilities.cs, GEClient/AGOServiceAreaSolver.cs, GPFunctionUtilities.cs, GeocodingAddress.cs, GeocodingUtilities.cs, HuffModelParametersMetadata.cs, InMemoryFeatureClass.cs, MetadataValues.cs, RendererUtilities.cs, ReportTemplateMetadata.cs, TAFieldsGenerator.cs, Utilities.cs.</summary>
+
     public interface IFields
     {
-        dynamic Field { get; }
+        /// <summary>The fields by index, read as <c>fields.Field[i]</c>.</summary>
+        IReadOnlyList<IField> Field { get; }
         int FieldCount { get; }
-        int FindField(object value);
-        IField get_Field(object value);
+        int FindField(string name);
+        IField get_Field(int index);
     }
-    /// <summary>Used by BaseGPFunction.cs, DBUtilities.cs, GPFunctionUtilities.cs, GeocodingUtilities.cs, HuffModelParametersMetadata.cs, InMemoryFeatureClass.cs, ReportTemplateMetadata.cs, TAFieldsGenerator.cs.</summary>
+
     public interface IFieldsEdit : IFields
     {
-        void AddField(object value);
-        int FieldCount { get; }
+        void AddField(IField field);
     }
-    /// <summary>Used by BaseGPFunction.cs, DBUtilities.cs, FeatureLayerWrap.cs, FindSimilarUtilities.cs, GEClient/AGOLocationAllocationSolver.cs, GPFunctionUtilities.cs, RendererUtilities.cs, Utilities.cs.</summary>
-    public interface IGeoFeatureLayer
-    {
-        IFeatureClass DisplayFeatureClass { get; }
-        string DisplayField { get; set; }
-        IFeatureClass FeatureClass { get; }
-        IFeatureRenderer Renderer { get; set; }
-        UID RendererPropertyPageClassID { get; set; }
-        IFeatureCursor Search(object value, bool flag);
-        IFeatureCursor SearchDisplayFeatures(IQueryFilter queryFilter, bool flag);
-    }
-    /// <summary>Used by BaseGPFunction.3.cs, BaseGPFunction.cs, GPFunctionUtilities.cs, Utilities.cs.</summary>
+
     public interface IGPMessage
     {
         string Description { get; }
@@ -470,43 +401,46 @@ namespace ESRI.ArcGIS.Geodatabase
         bool IsWarning();
         esriGPMessageType Type { get; }
     }
-    /// <summary>Used by BAException.cs, BaseGPFunction.3.cs, GPFunctionUtilities.cs.</summary>
+
+    /// <summary>Adds or sets geoprocessing messages by their numeric ID.</summary>
     public interface IGPMessageManager
     {
-        void AddMessage(esriGPMessageType esriGPMessageType, int index, IGPMessages gPMessages);
-        void AddMessage1Args(esriGPMessageType esriGPMessageType, int index, string name, IGPMessages gPMessages);
-        void AddMessageText(esriGPMessageType esriGPMessageType, int index, string name, IGPMessages gPMessages);
-        string GetMessage(int index);
-        void SetMessage1Args(esriGPMessageType esriGPMessageType, int index, string name, int index2, IGPMessages gPMessages);
-        void SetMessageText(esriGPMessageType esriGPMessageType, int index, string name, int index2, IGPMessages gPMessages);
+        void AddMessage(esriGPMessageType type, int messageId, IGPMessages messages);
+        void AddMessage1Args(esriGPMessageType type, int messageId, string argument, IGPMessages messages);
+        void AddMessageText(esriGPMessageType type, int messageId, string text, IGPMessages messages);
+        string GetMessage(int messageId);
+        void SetMessage1Args(esriGPMessageType type, int messageId, string argument, int index, IGPMessages messages);
+        void SetMessageText(esriGPMessageType type, int messageId, string text, int index, IGPMessages messages);
     }
-    /// <summary>Used by BAException.cs, BaseGPFunction.2.cs, BaseGPFunction.3.cs, BaseGPFunction.cs, GEClient/GEDataCollection.cs, GPFunctionUtilities.cs, Utilities.cs.</summary>
+
     public interface IGPMessages
     {
-        void AddMessage(string name);
+        void Add(IGPMessage message);
+        void AddMessage(string text);
         int Count { get; }
         IGPMessage GetMessage(int index);
-        void InitializeMessages(object value);
+        void InitializeMessages(int count);
         esriGPMessageSeverity MaxSeverity { get; }
-        void Replace(int index, IGPMessage gPMessage);
+        void Replace(int index, IGPMessage message);
     }
-    /// <summary>Used by BaseGPFunction.3.cs, GPFunctionUtilities.cs.</summary>
+
     public interface IGPMultiValue
     {
-        void AddValue(IGPValue gPValue);
+        void AddValue(IGPValue value);
         IEnumGPValue Values { get; }
     }
-    /// <summary>Used by BaseGPFunction.3.cs, BaseGPFunction.cs, GPFunctionUtilities.cs.</summary>
+
     public interface IGPMultiValueType
     {
-        IGPValue CreateValue(string name);
-        dynamic MemberDataType { get; set; }
+        IGPValue CreateValue(string text);
+        IGPDataType MemberDataType { get; set; }
     }
-    /// <summary>Used by GPFunctionUtilities.cs.</summary>
+
     public interface IIndex
     {
+        IFields Fields { get; }
     }
-    /// <summary>Used by GPFunctionUtilities.cs.</summary>
+
     public interface IIndexEdit
     {
         IFields Fields { get; set; }
@@ -514,18 +448,19 @@ namespace ESRI.ArcGIS.Geodatabase
         bool IsUnique { get; set; }
         string Name { get; set; }
     }
-    /// <summary>Used by ExtensionMethods.cs, GPFunctionUtilities.cs.</summary>
+
     public interface IIndexes
     {
-        dynamic FindIndexesByFieldName(string name);
+        IEnumIndex FindIndexesByFieldName(string fieldName);
     }
-    /// <summary>Used by AGOUtilities.cs, AddressesCollection.cs, GeocodingAddress.cs, GeocodingUtilities.cs, LocatorManager.cs, LocatorUtilities.cs.</summary>
+
+    /// <summary>An address locator. Geocoding itself is the host's engine.</summary>
     public interface ILocator
     {
         string Name { get; }
-        dynamic UserInterface { get; }
+        object UserInterface { get; }
     }
-    /// <summary>Used by Utilities.cs.</summary>
+
     public interface ILocatorAnalysisParameters
     {
         IExternalODMatrixSolver ExternalRouteSolver { get; set; }
@@ -536,187 +471,161 @@ namespace ESRI.ArcGIS.Geodatabase
         double SnapTolerance { get; set; }
         int SnapToleranceUnits { get; set; }
     }
-    /// <summary>Used by AGOUtilities.cs, LocatorManager.cs, LocatorUtilities.cs.</summary>
+
     public interface ILocatorDataset
     {
         ILocatorName FullName { get; }
     }
-    /// <summary>Used by LocatorUtilities.cs.</summary>
+
     public interface ILocatorManager
     {
-        ILocatorWorkspace GetLocatorWorkspaceFromPath(string name);
+        ILocatorWorkspace GetLocatorWorkspaceFromPath(string path);
     }
-    /// <summary>Used by AGOUtilities.cs, LocatorManager.cs, LocatorUtilities.cs.</summary>
+
     public interface ILocatorName
     {
         ILocatorWorkspaceName LocatorWorkspaceName { get; }
         string Name { get; }
     }
-    /// <summary>Used by LocatorUtilities.cs.</summary>
+
     public interface ILocatorWorkspace
     {
         ILocator GetLocator(string name);
     }
-    /// <summary>Used by LocatorManager.cs, LocatorUtilities.cs.</summary>
+
     public interface ILocatorWorkspaceName
     {
         string Path { get; }
     }
-    /// <summary>Used by DataAccess/FolderItem.cs, MetadataValues.cs, Portal/PortalUtilities.cs.</summary>
+
     public interface IMetadata
     {
-        string Comments { get; set; }
         IPropertySet Metadata { get; set; }
-        string ReportType { get; }
     }
-    /// <summary>Used by GPFunctionUtilities.cs.</summary>
-    public class IndexClass
-    {
-    }
-    /// <summary>Used by Utilities.cs.</summary>
+
     public interface INetworkAttribute
     {
         esriNetworkAttributeUsageType UsageType { get; }
     }
-    /// <summary>Used by GEClient/AGOLocationAllocationSolver.cs, GEClient/AGOServiceAreaSolver.cs.</summary>
+
     public interface INetworkBarriersManager
     {
     }
-    /// <summary>Used by GEClient/AGOLocationAllocationSolver.cs, NWDataset.cs, NWDataset2.cs, Utilities.cs.</summary>
+
     public interface INetworkDataset
     {
         int AttributeCount { get; }
         INetworkAttribute get_Attribute(int index);
     }
-    /// <summary>Used by AGOUtilities.cs, GeomUtilities.cs, Utilities.cs, dalraRa/BAOClient/BoundariesBuilder.cs.</summary>
-    public interface IPolygon : IGeometry
-    {
-        void Densify(object value, int index);
-        IEnvelope Envelope { get; }
-        void Project(object value);
-        ISpatialReference SpatialReference { get; set; }
-    }
-    /// <summary>Used by BaseGPFunction.3.cs, CursorsWrappers.cs, DBUtilities.cs, DatasetUtilities.cs, ExtensionMethods.cs, FeatureLayerWrap.cs, FindSimilarUtilities.cs, GEClient/AGOServiceAreaSolver.cs, GPFunctionUtilities.cs, RendererUtilities.cs, Utilities.cs.</summary>
+
     public interface IQueryFilter
     {
         void AddField(string name);
-        dynamic SubFields { get; set; }
+        /// <summary>Comma-separated field names; "*" for all.</summary>
+        string SubFields { get; set; }
         string WhereClause { get; set; }
     }
-    /// <summary>Used by FeatureClassLoadMode.cs, GPFunctionUtilities.cs.</summary>
+
     public interface ISchemaLock
     {
-        void ChangeSchemaLock(esriSchemaLock esriSchemaLock);
+        void ChangeSchemaLock(esriSchemaLock schemaLock);
     }
-    /// <summary>Used by BAServiceAreaSolversFactory.cs, GEClient/AGOServiceAreaSolver.cs, Utilities.cs.</summary>
+
     public interface IServiceAreaSolver
     {
     }
-    /// <summary>Used by GEClient/AGOServiceAreaSolver.cs.</summary>
+
     public interface IServiceAreaSolver2
     {
     }
-    /// <summary>Used by BAServiceAreaSolversFactory.cs, GEClient/AGOServiceAreaSolver.cs.</summary>
+
     public interface IServiceAreaSolverInfo
     {
         string Name { get; }
         string SolverID { get; }
     }
-    /// <summary>Used by GEClient/AGOServiceAreaSolver.cs, Utilities.cs.</summary>
+
     public interface ISupportsTimeOfDay
     {
     }
-    /// <summary>Used by BaseGPFunction.3.cs, DBUtilities.cs, FeatureClassLoadMode.cs, FeatureLayerWrap.cs, GEClient/AGOLocationAllocationSolver.cs, GPFunctionUtilities.cs, GeocodingUtilities.cs, HuffModelParametersMetadata.cs, RendererUtilities.cs, ReportTemplateMetadata.cs.</summary>
+
     public interface ITable
     {
         void AddIndex(IIndex index);
+        IRow CreateRow();
         IRowBuffer CreateRowBuffer();
         IFields Fields { get; }
-        int FindField(object value);
+        int FindField(string name);
         IIndexes Indexes { get; }
-        ICursor Insert(bool flag);
-        int RowCount(object value);
-        ICursor Search(object value, bool flag);
+        ICursor Insert(bool useBuffering);
+        int RowCount(IQueryFilter filter);
+        ICursor Search(IQueryFilter filter, bool recycling);
     }
-    /// <summary>Used by FeatureLayerWrap.cs, RendererUtilities.cs, Utilities.cs.</summary>
+
+    /// <summary>The fields of a layer or table view, with their display settings.</summary>
     public interface ITableFields
     {
         int FieldCount { get; }
-        dynamic FieldInfo { get; }
+        /// <summary>The field display settings by index, read as <c>tableFields.FieldInfo[i]</c>.</summary>
+        IReadOnlyList<IFieldInfo> FieldInfo { get; }
         int FindField(string name);
         IField get_Field(int index);
-        dynamic get_FieldInfo(int index);
+        IFieldInfo get_FieldInfo(int index);
     }
-    /// <summary>Used by RendererUtilities.cs.</summary>
+
     public interface ITableHistogram
     {
         string Field { get; set; }
         ITable Table { get; set; }
     }
-    /// <summary>Used by GEClient/AGOServiceAreaSolver.cs.</summary>
+
     public interface ITravelModesManager
     {
     }
-    /// <summary>Used by BaseGPFunction.cs, DBUtilities.cs, DataAccess/FolderItem.cs, DatasetUtilities.cs, DemoCalcIndexManager.cs, GPFunctionUtilities.cs, GeocodingUtilities.cs, HuffModelParametersMetadata.cs, InMemoryFeatureClass.cs, ReportMetadata.cs, ReportTemplateMetadata.cs, Utilities.cs.</summary>
+
     public interface IWorkspace
     {
-        IEnumDatasetName get_DatasetNames(esriDatasetType esriDatasetType);
-        IEnumDataset get_Datasets(esriDatasetType esriDatasetType);
+        IEnumDatasetName get_DatasetNames(esriDatasetType type);
+        IEnumDataset get_Datasets(esriDatasetType type);
         bool IsDirectory();
-        string Name { get; }
         string PathName { get; }
         esriWorkspaceType Type { get; }
         IWorkspaceFactory WorkspaceFactory { get; }
     }
-    /// <summary>Used by NWDataset.cs, NWDataset2.cs.</summary>
+
     public interface IWorkspaceExtensionManager
     {
-        object FindExtension(UID uID);
+        object FindExtension(UID extensionClsid);
     }
-    /// <summary>Used by DBUtilities.cs, DatasetUtilities.cs, DemoCalcIndexManager.cs, GPFunctionUtilities.cs, NWDataset.cs, NWDataset2.cs, ReportMetadata.cs, Utilities.cs.</summary>
+
     public interface IWorkspaceFactory
     {
-        IWorkspaceName Create(string name, string name2, PropertySetClass propertySetClass, int index);
-        dynamic GetClassID();
-        object Open(IPropertySet propertySet, int index);
-        IWorkspace OpenFromFile(object value, int index);
+        IWorkspaceName Create(string parentDirectory, string name, IPropertySet connectionProperties, int hWnd);
+        UID GetClassID();
+        IWorkspace Open(IPropertySet connectionProperties, int hWnd);
+        IWorkspace OpenFromFile(string fileName, int hWnd);
     }
-    /// <summary>Used by BaseGPFunction.cs, DBUtilities.cs, GPFunctionUtilities.cs, InMemoryFeatureClass.cs.</summary>
+
     public interface IWorkspaceName
     {
         string PathName { get; set; }
     }
-    /// <summary>Used by LocatorManager.cs, LocatorUtilities.cs.</summary>
-    public class LocatorManagerClass
+
+    // In-house types the files reach through this namespace. They are not the host's: they belong
+    // in src/ (Boundaries.cs's own namespace, the project repository); kept here until moved.
+
+    public class DatasetInfo
     {
     }
-    /// <summary>Used by DatasetUtilities.cs, FindSimilarUtilities.cs, RendererUtilities.cs.</summary>
-    public class QueryFilter
-    {
-        public object SubFields { get; set; }
-    }
-    /// <summary>Used by DBUtilities.cs, GEClient/AGOLocationAllocationSolver.cs, GEClient/AGOServiceAreaSolver.cs, GPFunctionUtilities.cs, RendererUtilities.cs, Utilities.cs.</summary>
-    public class QueryFilterClass
-    {
-    }
-    /// <summary>Used by dalraRa/BAOClient/Boundaries.cs.</summary>
+
     public class ReportFormats
     {
     }
-    /// <summary>Used by DataAccess/FolderItem.cs, Utilities.cs.</summary>
+
     public class Repository2
     {
         public static string DefaultProjectName { get; set; }
         public static void OnActiveProjectChanged() { throw new NotImplementedException(); }
         public static dynamic Workspaces { get; set; }
-    }
-    /// <summary>Used by InMemoryFeatureClass.cs.</summary>
-    public class WorkspaceFactories
-    {
-        public static dynamic InMemory { get; set; }
-    }
-    /// <summary>Used by DBUtilities.cs.</summary>
-    public class WorkspaceNameClass
-    {
     }
 }
