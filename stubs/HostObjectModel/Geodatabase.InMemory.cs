@@ -456,10 +456,10 @@ namespace ESRI.ArcGIS.Geodatabase
         public int FeatureCount(IQueryFilter filter) { return RowCount(filter); }
         public IFeature GetFeature(int oid) { return (IFeature)GetRow(oid); }
 
-        /// <summary>The features of the given object IDs (an int[]), in that order; missing ones are skipped.</summary>
-        public IFeatureCursor GetFeatures(object oids, bool recycling)
+        /// <summary>The features of the given object IDs, in that order; missing ones are skipped.</summary>
+        public IFeatureCursor GetFeatures(int[] oids, bool recycling)
         {
-            return new MemoryCursor(this, ((IEnumerable<int>)oids).ToList());
+            return new MemoryCursor(this, oids.ToList());
         }
 
         public IFeatureCursor Search(IQueryFilter filter, bool recycling) { return new MemoryCursor(this, Matching(filter)); }

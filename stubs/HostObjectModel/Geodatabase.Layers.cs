@@ -1,7 +1,6 @@
 // Stand-in for the GIS host's feature layers, which can't be had here. Every file that uses them
-// imports this namespace (not all import Carto), so they are declared here. A feature layer is a
-// plain holder of its feature class and settings; drawing is the host's engine.
-using System;
+// imports this namespace, one (BACommonInterfacesLib.cs) not Carto, so they are declared here. A
+// feature layer is a plain holder of its feature class and settings; drawing is the host's engine.
 using System.Collections.Generic;
 using System.Linq;
 using ESRI.ArcGIS.Carto;

@@ -267,7 +267,7 @@ namespace ESRI.ArcGIS.Geodatabase
         IFields Fields { get; }
         int FindField(string name);
         IFeature GetFeature(int oid);
-        IFeatureCursor GetFeatures(object oids, bool recycling);
+        IFeatureCursor GetFeatures(int[] oids, bool recycling);
         bool HasOID { get; }
         IIndexes Indexes { get; }
         IFeatureCursor Insert(bool useBuffering);
@@ -415,6 +415,7 @@ namespace ESRI.ArcGIS.Geodatabase
 
     public interface IGPMessages
     {
+        /// <summary>How a message manager (IGPMessageManager) adds the messages it makes.</summary>
         void Add(IGPMessage message);
         void AddMessage(string text);
         int Count { get; }
