@@ -1,550 +1,426 @@
-// Stand-in for the GIS host's ESRI.ArcGIS.Carto namespace, which can't be had here: declarations of what the library uses.
+// Stand-in for the GIS host's ESRI.ArcGIS.Carto namespace (layers, maps, layer files, map
+// documents), which can't be had here. Maps and group layers hold their layers; drawing and
+// reading map documents are the host's work.
 using System;
-using System.Drawing;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Runtime.InteropServices;
 using ESRI.ArcGIS.Display;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geometry;
+using ESRI.ArcGIS.Geoprocessing;
 using ESRI.ArcGIS.esriSystem;
 
 namespace ESRI.ArcGIS.Carto
 {
+    public interface ILayer
+    {
+        string Name { get; set; }
+    }
 
-    /// <summary>Used by RendererUtilities.cs.</summary>
-    public class AlgorithmicColorRampClass
-    {
-    }
-    /// <summary>Used by Utilities.cs.</summary>
-    public class AoInitializeClass
-    {
-    }
-    /// <summary>Used by Utilities.cs.</summary>
-    public class CharacterMarkerSymbolClass
-    {
-    }
-    /// <summary>Used by RendererUtilities.cs.</summary>
-    public class ClassBreaksRendererClass
-    {
-    }
-    /// <summary>Used by RendererUtilities.cs.</summary>
-    public enum esriColorRampAlgorithm
-    {
-        esriHSVAlgorithm,
-    }
-    /// <summary>Used by DBUtilities.cs.</summary>
-    public enum esriFeatureType
-    {
-        esriFTSimple,
-    }
-    /// <summary>Used by BaseGPFunction.cs, Utilities.cs.</summary>
-    public enum esriLicenseExtensionCode
-    {
-        esriLicenseExtensionCodeBusinessPremium,
-        esriLicenseExtensionCodeBusinessStandard,
-        esriLicenseExtensionCodeNetwork,
-    }
-    /// <summary>Used by Utilities.cs.</summary>
-    public enum esriLicenseProductCode
-    {
-        esriLicenseProductCodeArcServer,
-    }
-    /// <summary>Used by Utilities.cs.</summary>
-    public enum esriLicenseStatus
-    {
-        esriLicenseFailure,
-        esriLicenseNotLicensed,
-        esriLicenseUnavailable,
-    }
-    /// <summary>Used by GPFunctionUtilities.cs.</summary>
-    public enum esriMdConnectionType
-    {
-        esriMdCTModelContainsVariable,
-    }
-    /// <summary>Used by GPFunctionUtilities.cs.</summary>
-    public enum esriMdDirection
-    {
-        esriMdDirectionForward,
-    }
-    /// <summary>Used by GEClient/AGOLocationAllocationSolver.cs.</summary>
-    public enum esriNAImpedanceTransformationType
-    {
-        esriNAImpedanceTransformationLinear,
-        esriNAImpedanceTransformationPower,
-        esriNAImpedanceTransformationExponential,
-    }
-    /// <summary>Used by GEClient/AGOLocationAllocationSolver.cs.</summary>
-    public enum esriNALocationAllocationProblemType
-    {
-        esriNALAMinimizeImpedance,
-        esriNALAMaximizeCoverage,
-        esriNALAMinimizeFacilities,
-        esriNALAMaximizeAttendance,
-        esriNALAMaximizeMarketShare,
-        esriNALATargetMarketShare,
-        esriNALAMaximizeCapacitatedCoverage,
-    }
-    /// <summary>Used by GEClient/AGOLocationAllocationSolver.cs.</summary>
-    public enum esriNATravelDirection
-    {
-        esriNATravelDirectionToFacility,
-        esriNATravelDirectionFromFacility,
-    }
-    /// <summary>Used by GEClient/AGOLocationAllocationSolver.cs, Utilities.cs.</summary>
-    public enum esriSelectionOption
-    {
-        esriSelectionOptionEmpty,
-        esriSelectionOptionNormal,
-    }
-    /// <summary>Used by GEClient/AGOLocationAllocationSolver.cs, Utilities.cs.</summary>
-    public enum esriSelectionType
-    {
-        esriSelectionTypeIDSet,
-    }
-    /// <summary>Used by RendererUtilities.cs.</summary>
-    public enum esriSimpleFillStyle
-    {
-        esriSFSSolid,
-        esriSFSHollow,
-    }
-    /// <summary>Used by RendererUtilities.cs.</summary>
-    public enum esriSimpleLineStyle
-    {
-        esriSLSSolid,
-    }
-    /// <summary>Used by GPFunctionUtilities.cs, RendererUtilities.cs.</summary>
-    public enum esriSimpleMarkerStyle
-    {
-        esriSMSCircle,
-    }
-    /// <summary>Used by ImageCreator.cs.</summary>
-    public class ExportBMPClass
-    {
-    }
-    /// <summary>Used by Utilities.cs.</summary>
-    public class GroupLayer
-    {
-    }
-    /// <summary>Used by Utilities.cs.</summary>
-    public class GroupLayerClass
-    {
-    }
-    /// <summary>Used by ImageCreator.cs, Utilities.cs.</summary>
-    public interface IActiveView
-    {
-        IEnvelope Extent { get; set; }
-        dynamic FocusMap { get; }
-        void Output(int index, int index2, ref tagRECT tagRECT, object value, object value2);
-    }
-    /// <summary>Used by RendererUtilities.cs.</summary>
-    public interface IAlgorithmicColorRamp
-    {
-        esriColorRampAlgorithm Algorithm { get; set; }
-        IRgbColor FromColor { get; set; }
-        int Size { get; set; }
-        IRgbColor ToColor { get; set; }
-    }
-    /// <summary>Used by Utilities.cs.</summary>
-    public interface IAoInitialize
-    {
-        void CheckInExtension(esriLicenseExtensionCode esriLicenseExtensionCode);
-        esriLicenseStatus CheckOutExtension(esriLicenseExtensionCode esriLicenseExtensionCode);
-        esriLicenseProductCode InitializedProduct();
-        bool IsExtensionCheckedOut(esriLicenseExtensionCode esriLicenseExtensionCode);
-        esriLicenseStatus IsExtensionCodeAvailable(esriLicenseProductCode esriLicenseProductCode, esriLicenseExtensionCode esriLicenseExtensionCode);
-    }
-    /// <summary>Used by GEClient/AGOLocationAllocationSolver.cs.</summary>
-    public interface IArea
-    {
-        IPoint Centroid { get; }
-    }
-    /// <summary>Used by ExtensionMethods.cs.</summary>
-    public interface IBdsReference
-    {
-        object BdsFile { get; }
-        object Text { get; }
-    }
-    /// <summary>Used by Utilities.cs.</summary>
-    public interface ICharacterMarkerSymbol
-    {
-        int CharacterIndex { get; set; }
-        IColor Color { get; set; }
-        int Size { get; set; }
-    }
-    /// <summary>Used by RendererUtilities.cs.</summary>
-    public interface IClassBreaksRenderer
-    {
-        int BreakCount { get; set; }
-        string Field { get; set; }
-        double MinimumBreak { get; set; }
-        void set_Break(int index, double value);
-        void set_Label(int index, object value);
-        void set_Symbol(int index, ISymbol symbol);
-    }
-    /// <summary>Used by RendererUtilities.cs.</summary>
-    public interface IClassBreaksUIProperties
-    {
-        string ColorRamp { get; set; }
-        void set_LowBreak(int index, double value);
-        bool ShowClassGaps { get; set; }
-    }
-    /// <summary>Used by RendererUtilities.cs, Utilities.cs.</summary>
-    public interface IColor
-    {
-    }
-    /// <summary>Used by GPFunctionUtilities.cs, RendererUtilities.cs, Utilities.cs.</summary>
-    public interface IColorRamp
-    {
-        IEnumColors Colors { get; }
-        void CreateRamp(out bool flag);
-        IColor get_Color(int index);
-        int Size { get; set; }
-    }
-    /// <summary>Used by DBUtilities.cs, ExtensionMethods.cs, Utilities.cs.</summary>
     public interface ICompositeLayer
     {
         int Count { get; }
         ILayer get_Layer(int index);
     }
-    /// <summary>Used by DBUtilities.cs.</summary>
-    public interface IDELayer
-    {
-    }
-    /// <summary>Used by Utilities.cs.</summary>
-    public interface IDENetworkDataset2
-    {
-        object TrafficData { get; }
-    }
-    /// <summary>Used by ImageCreator.cs.</summary>
-    public interface IExport
-    {
-        void Cleanup();
-        string ExportFileName { get; set; }
-        void FinishExporting();
-        IEnvelope PixelBounds { get; set; }
-        double Resolution { get; set; }
-        int StartExporting();
-    }
-    /// <summary>Used by BaseGPFunction.cs, DBUtilities.cs.</summary>
-    public interface IFeatureDataset
-    {
-        char Name { get; }
-        IEnumDataset Subsets { get; }
-    }
-    /// <summary>Used by GPFunctionUtilities.cs, RendererUtilities.cs.</summary>
-    public interface IFeatureRenderer
-    {
-    }
-    /// <summary>Used by ExtensionMethods.cs, Utilities.cs.</summary>
-    public interface IFeatureSelection
-    {
-        ISelectionSet SelectionSet { get; }
-    }
-    /// <summary>Used by RendererUtilities.cs.</summary>
-    public interface IFillSymbol
-    {
-        IRgbColor Color { get; set; }
-        ISimpleLineSymbol Outline { get; set; }
-    }
-    /// <summary>Used by GPFunctionUtilities.cs.</summary>
-    public interface IGPTool
-    {
-    }
-    /// <summary>Used by GPFunctionUtilities.cs.</summary>
-    public interface IGPToolbox
-    {
-    }
-    /// <summary>Used by Utilities.cs.</summary>
+
+    /// <summary>The interface id is the one the files pass to IMap.get_Layers to find group layers.</summary>
+    [Guid("EDAD6644-1810-11D1-86AE-0000F8751720")]
     public interface IGroupLayer
     {
         void Delete(ILayer layer);
     }
-    /// <summary>Used by Utilities.cs.</summary>
-    public interface IHistoricalTrafficData
+
+    public interface GroupLayer : IGroupLayer
     {
     }
-    /// <summary>Used by AttachedLayerProperties.cs, BaseGPFunction.cs, DBUtilities.cs, DataAccess/BALayer.cs, DatasetUtilities.cs, ExtensionMethods.cs, Utilities.cs, dalraRa/BAOClient/StdGeoLevelBoundaries.cs.</summary>
-    public interface ILayer
+
+    public interface ILayerExtensions
     {
-        string Name { get; set; }
+        int ExtensionCount { get; }
+        object get_Extension(int index);
+        void AddExtension(object extension);
     }
-    /// <summary>Used by RendererUtilities.cs.</summary>
+
     public interface ILayerEffects
     {
         int Transparency { get; set; }
     }
-    /// <summary>Used by AttachedLayerProperties.cs.</summary>
-    public interface ILayerExtensions
+
+    public interface IFeatureSelection
     {
-        void AddExtension(IPropertySet propertySet);
-        int ExtensionCount { get; }
-        object get_Extension(int index);
+        ISelectionSet SelectionSet { get; }
     }
-    /// <summary>Used by DBUtilities.cs.</summary>
-    public interface ILayerFile
+
+    /// <summary>A layer made of the layers added to it, in order.</summary>
+    public class GroupLayerClass : GroupLayer, ILayer, ICompositeLayer, ILayerExtensions
     {
-        void Close();
-        ILayer Layer { get; }
-        void New(string name);
-        void Open(string name);
-        void ReplaceContents(IFeatureLayer featureLayer);
-        void SaveAs(string name);
+        private readonly List<ILayer> m_layers = new List<ILayer>();
+        private readonly List<object> m_extensions = new List<object>();
+
+        public string Name { get; set; }
+
+        public int Count
+        {
+            get { return m_layers.Count; }
+        }
+
+        public ILayer get_Layer(int index)
+        {
+            return m_layers[index];
+        }
+
+        public void Add(ILayer layer)
+        {
+            m_layers.Add(layer);
+        }
+
+        public void Delete(ILayer layer)
+        {
+            m_layers.Remove(layer);
+        }
+
+        public int ExtensionCount
+        {
+            get { return m_extensions.Count; }
+        }
+
+        public object get_Extension(int index)
+        {
+            return m_extensions[index];
+        }
+
+        public void AddExtension(object extension)
+        {
+            m_extensions.Add(extension);
+        }
     }
-    /// <summary>Used by ExtensionMethods.cs.</summary>
-    public interface ILayerReference
-    {
-        object Text { get; }
-    }
-    /// <summary>Used by RendererUtilities.cs.</summary>
-    public interface ILegendInfo
-    {
-        dynamic get_LegendGroup(int index);
-    }
-    /// <summary>Used by RendererUtilities.cs.</summary>
-    public interface ILineSymbol
-    {
-        IColor Color { get; set; }
-        double Width { get; set; }
-    }
-    /// <summary>Used by DatasetUtilities.cs, ExtensionMethods.cs, Utilities.cs.</summary>
+
     public interface IMap
     {
-        void AddLayer(ILayer layer);
-        double ComputeDistance(IPoint point, IPoint point2);
-        esriUnits DistanceUnits { get; set; }
-        IEnumLayer get_Layers(object value, bool flag);
         int LayerCount { get; }
-        esriUnits MapUnits { get; set; }
+        void AddLayer(ILayer layer);
+        IEnumLayer get_Layers(UID uid, bool recursive);
         ISpatialReference SpatialReference { get; set; }
+        esriUnits MapUnits { get; set; }
+        esriUnits DistanceUnits { get; set; }
+        double ComputeDistance(IPoint point1, IPoint point2);
     }
-    /// <summary>Used by Utilities.cs.</summary>
-    public interface IMapReader
+
+    /// <summary>A map holding its layers, with the units it measures distances in.</summary>
+    public class MapClass : IMap
     {
-        IMap get_Map(int index);
-        int MapCount { get; }
-        void Open(string name);
+        private const double EarthRadiusMeters = 6371008.8;
+
+        private readonly List<ILayer> m_layers = new List<ILayer>();
+
+        public ISpatialReference SpatialReference { get; set; }
+        public esriUnits MapUnits { get; set; }
+        public esriUnits DistanceUnits { get; set; }
+
+        public int LayerCount
+        {
+            get { return m_layers.Count; }
+        }
+
+        public void AddLayer(ILayer layer)
+        {
+            m_layers.Add(layer);
+        }
+
+        /// <summary>
+        /// Walks the layers in order, into group layers when recursive. A uid keeps only the layers
+        /// whose class implements an interface of that id; a null uid keeps every layer.
+        /// </summary>
+        public IEnumLayer get_Layers(UID uid, bool recursive)
+        {
+            Guid? id = uid == null ? (Guid?)null : new Guid(uid.Value);
+            var found = new List<ILayer>();
+            Collect(m_layers, recursive, found);
+            return new EnumLayer(found.Where(layer => id == null || layer.GetType().GetInterfaces().Any(i => i.GUID == id)).ToList());
+        }
+
+        /// <summary>
+        /// The distance between two points given in the map units, in the distance units. Points
+        /// in decimal degrees are measured along a great circle of a spherical earth.
+        /// </summary>
+        public double ComputeDistance(IPoint point1, IPoint point2)
+        {
+            double meters;
+            if (MapUnits == esriUnits.esriDecimalDegrees)
+            {
+                double lat1 = point1.Y * Math.PI / 180, lat2 = point2.Y * Math.PI / 180;
+                double dLat = lat2 - lat1, dLon = (point2.X - point1.X) * Math.PI / 180;
+                double a = Math.Pow(Math.Sin(dLat / 2), 2) + Math.Cos(lat1) * Math.Cos(lat2) * Math.Pow(Math.Sin(dLon / 2), 2);
+                meters = 2 * EarthRadiusMeters * Math.Asin(Math.Min(1, Math.Sqrt(a)));
+            }
+            else
+            {
+                double dx = point2.X - point1.X, dy = point2.Y - point1.Y;
+                meters = Math.Sqrt(dx * dx + dy * dy) * MetersPerUnit(MapUnits);
+            }
+            return meters / MetersPerUnit(DistanceUnits);
+        }
+
+        private static double MetersPerUnit(esriUnits units)
+        {
+            switch (units)
+            {
+                case esriUnits.esriMeters: return 1;
+                case esriUnits.esriKilometers: return 1000;
+                case esriUnits.esriDecimeters: return 0.1;
+                case esriUnits.esriCentimeters: return 0.01;
+                case esriUnits.esriMillimeters: return 0.001;
+                case esriUnits.esriMiles: return 1609.344;
+                case esriUnits.esriNauticalMiles: return 1852;
+                case esriUnits.esriYards: return 0.9144;
+                case esriUnits.esriFeet: return 0.3048;
+                default: throw new ArgumentException("No linear length for units " + units + ".");
+            }
+        }
+
+        private static void Collect(IEnumerable<ILayer> layers, bool recursive, List<ILayer> found)
+        {
+            foreach (ILayer layer in layers)
+            {
+                found.Add(layer);
+                var composite = layer as ICompositeLayer;
+                if (recursive && composite != null)
+                {
+                    Collect(Enumerable.Range(0, composite.Count).Select(composite.get_Layer), true, found);
+                }
+            }
+        }
+
+        private class EnumLayer : IEnumLayer
+        {
+            private readonly List<ILayer> m_layers;
+            private int m_next;
+
+            public EnumLayer(List<ILayer> layers)
+            {
+                m_layers = layers;
+            }
+
+            public ILayer Next()
+            {
+                return m_next < m_layers.Count ? m_layers[m_next++] : null;
+            }
+
+            public void Reset()
+            {
+                m_next = 0;
+            }
+        }
     }
-    /// <summary>Used by ExtensionMethods.cs.</summary>
+
     public interface IMaps
     {
         int Count { get; }
         IMap this[int index] { get; }
     }
-    /// <summary>Used by GPFunctionUtilities.cs, RendererUtilities.cs, Utilities.cs.</summary>
-    public interface IMarkerSymbol
+
+    public interface IMapReader
     {
-        IColor Color { get; set; }
+        void Open(string path);
+        int MapCount { get; }
+        IMap get_Map(int index);
     }
-    /// <summary>Used by GPFunctionUtilities.cs.</summary>
-    public interface IMdElement
+
+    /// <summary>
+    /// Reading the maps of a map document is the host's work: an opened document shows no maps
+    /// here, which callers take as a document without a map.
+    /// </summary>
+    public class MapReaderClass : IMapReader
     {
-        IEnumMdElement GetDependents(esriMdDirection esriMdDirection, esriMdConnectionType esriMdConnectionType);
+        public void Open(string path)
+        {
+            if (!File.Exists(path))
+            {
+                throw new FileNotFoundException("No map document at " + path, path);
+            }
+        }
+
+        public int MapCount
+        {
+            get { return 0; }
+        }
+
+        public IMap get_Map(int index)
+        {
+            throw new ArgumentOutOfRangeException("index");
+        }
     }
-    /// <summary>Used by GPFunctionUtilities.cs.</summary>
-    public interface IMdProcess
+
+    public interface ILayerFile
     {
-        IGPTool Tool { get; }
+        void New(string path);
+        void Open(string path);
+        ILayer Layer { get; }
+        void ReplaceContents(ILayer layer);
+        void SaveAs(string path);
+        void Close();
     }
-    /// <summary>Used by GPFunctionUtilities.cs.</summary>
-    public interface IMdVariable
+
+    /// <summary>
+    /// Saving writes the layer's name to the file and keeps the layer, by full path, for this
+    /// process; opening gives back the layer last saved to that path here. Reading a layer file
+    /// written elsewhere is the host's work.
+    /// </summary>
+    public class LayerFileClass : ILayerFile
     {
+        private static readonly Dictionary<string, ILayer> s_saved = new Dictionary<string, ILayer>(StringComparer.OrdinalIgnoreCase);
+
+        public ILayer Layer { get; private set; }
+
+        public void New(string path)
+        {
+            Layer = null;
+        }
+
+        public void Open(string path)
+        {
+            ILayer layer;
+            lock (s_saved)
+            {
+                if (!File.Exists(path) || !s_saved.TryGetValue(Path.GetFullPath(path), out layer))
+                {
+                    throw new FileNotFoundException("No layer file saved at " + path, path);
+                }
+            }
+            Layer = layer;
+        }
+
+        public void ReplaceContents(ILayer layer)
+        {
+            Layer = layer;
+        }
+
+        public void SaveAs(string path)
+        {
+            File.WriteAllText(path, Layer == null ? "" : Layer.Name);
+            lock (s_saved)
+            {
+                s_saved[Path.GetFullPath(path)] = Layer;
+            }
+        }
+
+        public void Close()
+        {
+        }
     }
-    /// <summary>Used by DatasetUtilities.cs.</summary>
-    public interface IMSWorkspaceFactory
+
+    /// <summary>The host's view of a document; drawing into it is the host's work.</summary>
+    public interface IActiveView
     {
+        IEnvelope Extent { get; set; }
+        IMap FocusMap { get; }
+        void Output(int hDC, int dpi, ref tagRECT pixelBounds, object visibleBounds, object trackCancel);
     }
-    /// <summary>Used by Utilities.cs.</summary>
-    public interface IMultiLayerMarkerSymbol : IMarkerSymbol
-    {
-        void AddLayer(ICharacterMarkerSymbol characterMarkerSymbol);
-        IMarkerSymbol get_Layer(int index);
-    }
-    /// <summary>Used by GEClient/AGOLocationAllocationSolver.cs.</summary>
-    public interface INASolver
-    {
-    }
-    /// <summary>Used by Utilities.cs.</summary>
+
     public interface IPageLayout
     {
     }
-    /// <summary>Used by LocatorManager.cs.</summary>
-    public interface IParseNameString
-    {
-        bool CanParse(string name);
-        IName Parse(string name);
-    }
-    /// <summary>Used by FeatureLayerWrap.cs.</summary>
-    public interface IPlugInFastRowCount
-    {
-        int RowCount { get; }
-    }
-    /// <summary>Used by Utilities.cs, dalraRa/BAOClient/BoundariesBuilder.cs.</summary>
-    public interface IPolycurve : IGeometry
-    {
-        void Generalize(double value);
-        double Length { get; }
-        void Project(ISpatialReference spatialReference);
-        object SpatialReference { get; }
-    }
-    /// <summary>Used by dalraRa/BAOClient/BoundariesBuilder.cs.</summary>
-    public interface IPolyline
+
+    public interface IDELayer
     {
     }
-    /// <summary>Used by GPFunctionUtilities.cs, RendererUtilities.cs, Utilities.cs.</summary>
-    public interface IRandomColorRamp : IColorRamp
-    {
-        int EndHue { get; set; }
-        int MaxSaturation { get; set; }
-        int MaxValue { get; set; }
-        int MinSaturation { get; set; }
-        int MinValue { get; set; }
-        int StartHue { get; set; }
-        bool UseSeed { get; set; }
-    }
-    /// <summary>Used by GEClient/AGOLocationAllocationSolver.cs.</summary>
+
     public interface IRecordSet
     {
         ITable Table { get; }
     }
-    /// <summary>Used by DBUtilities.cs, EnumOIDsFromCursor.cs, FeatureLayerWrap.cs, GEClient/AGOLocationAllocationSolver.cs.</summary>
-    public interface IRow
+
+    public interface IMdElement
     {
-        object get_Value(int index);
-        bool HasOID { get; }
-        int OID { get; }
+        IEnumMdElement GetDependents(esriMdDirection direction, esriMdConnectionType connectionType);
     }
-    /// <summary>Used by dalraRa/BAOClient/BoundariesBuilder.cs.</summary>
-    public interface ISegment
+
+    public interface IMdProcess
     {
-        esriGeometryType GeometryType { get; }
+        IGPTool Tool { get; }
     }
-    /// <summary>Used by dalraRa/BAOClient/BoundariesBuilder.cs.</summary>
-    public interface ISegmentCollection
-    {
-        IEnumSegment EnumSegments { get; }
-    }
-    /// <summary>Used by ExtensionMethods.cs, GEClient/AGOLocationAllocationSolver.cs, Utilities.cs.</summary>
-    public interface ISelectionSet
-    {
-        void AddList(int index, ref int index2);
-        int Count { get; }
-        void Search(object value, bool flag, out ICursor cursor);
-        ISelectionSet Select(IQueryFilter queryFilter, esriSelectionType esriSelectionType, esriSelectionOption esriSelectionOption, IWorkspace workspace);
-    }
-    /// <summary>Used by RendererUtilities.cs.</summary>
-    public interface ISimpleFillSymbol : IFillSymbol
-    {
-        IRgbColor Color { get; set; }
-        dynamic Outline { get; set; }
-        esriSimpleFillStyle Style { get; set; }
-    }
-    /// <summary>Used by RendererUtilities.cs.</summary>
-    public interface ISimpleLineSymbol : ILineSymbol
-    {
-        IRgbColor Color { get; set; }
-        esriSimpleLineStyle Style { get; set; }
-        double Width { get; set; }
-    }
-    /// <summary>Used by GPFunctionUtilities.cs, RendererUtilities.cs, Utilities.cs.</summary>
-    public interface ISimpleMarkerSymbol : IMarkerSymbol
-    {
-        dynamic Color { get; set; }
-        bool Outline { get; set; }
-        double Size { get; set; }
-        esriSimpleMarkerStyle Style { get; set; }
-    }
-    /// <summary>Used by RendererUtilities.cs.</summary>
-    public interface ISimpleRenderer
-    {
-        string Description { get; set; }
-        string Label { get; set; }
-        ISymbol Symbol { get; set; }
-    }
-    /// <summary>Used by GPFunctionUtilities.cs, RendererUtilities.cs.</summary>
-    public interface ISymbol
+
+    public interface IMdVariable
     {
     }
-    /// <summary>Used by GPFunctionUtilities.cs.</summary>
-    public interface IToolboxWorkspace
+
+    public enum esriMdDirection
     {
-        IGPToolbox CreateToolbox(string name, string name2);
-        IGPToolbox OpenToolbox(string name);
+        esriMdDirectionForward,
     }
-    /// <summary>Used by Utilities.cs.</summary>
-    public interface IWGS84CirclesBuilder
+
+    public enum esriMdConnectionType
     {
-        IPolygon BuildCircleWOCaching(IPoint point, double value);
+        esriMdCTModelContainsVariable,
     }
-    /// <summary>Used by DBUtilities.cs.</summary>
-    public class LayerFileClass
+
+    public interface IBdsReference
     {
+        string BdsFile { get; }
+        string Text { get; }
     }
-    /// <summary>Used by ExtensionMethods.cs.</summary>
-    public class LayerReference
+
+    public interface ILayerReference
     {
-        public IFeatureClass FeatureClass { get; set; }
+        string Text { get; }
+    }
+
+    /// <summary>A reference to a layer by its Uri, with the layer and feature class it resolved to.</summary>
+    public class LayerReference : ILayerReference
+    {
+        public string Uri { get; set; }
         public IFeatureLayer FeatureLayer { get; set; }
-        public object Uri { get; set; }
+        public IFeatureClass FeatureClass { get; set; }
+
+        public string Text
+        {
+            get { return Uri; }
+        }
+
+        public string GetName()
+        {
+            return FeatureLayer != null ? FeatureLayer.Name : Uri;
+        }
     }
-    /// <summary>Used by Utilities.cs.</summary>
-    public class MapClass
-    {
-    }
-    /// <summary>Used by Utilities.cs.</summary>
-    public class MapReaderClass
-    {
-    }
-    /// <summary>Used by Utilities.cs.</summary>
-    public class MultiLayerMarkerSymbolClass
-    {
-    }
-    /// <summary>Used by RendererUtilities.cs.</summary>
-    public class NaturalBreaks
-    {
-        public object ClassBreaks { get; set; }
-        public void Classify(object value, object value2, ref int index) { throw new NotImplementedException(); }
-    }
-    /// <summary>Used by RendererUtilities.cs.</summary>
-    public class NaturalBreaksClass
-    {
-    }
-    /// <summary>Used by GPFunctionUtilities.cs, RendererUtilities.cs, Utilities.cs.</summary>
-    public class RandomColorRampClass
-    {
-    }
-    /// <summary>Used by Utilities.cs.</summary>
+
     public class SegmentationTask
     {
         public static object CurrentDSTask { get; set; }
-        public static object SegmentationSystem { get; set; }
+        public static string SegmentationSystem { get; set; }
     }
-    /// <summary>Used by RendererUtilities.cs.</summary>
-    public class SimpleFillSymbol
+
+    public interface IWGS84CirclesBuilder
     {
-        public IColor Color { get; set; }
-        public ILineSymbol Outline { get; set; }
-        public esriSimpleFillStyle Style { get; set; }
+        IPolygon BuildCircleWOCaching(IPoint center, double radius);
     }
-    /// <summary>Used by RendererUtilities.cs.</summary>
-    public class SimpleFillSymbolClass
+
+    /// <summary>
+    /// Builds a circle of the radius in metres around a point in decimal degrees, as a ring of 72
+    /// points on a spherical earth.
+    /// </summary>
+    public class WGS84CirclesBuilderClass : IWGS84CirclesBuilder
     {
-    }
-    /// <summary>Used by RendererUtilities.cs.</summary>
-    public class SimpleLineSymbolClass
-    {
-    }
-    /// <summary>Used by GPFunctionUtilities.cs, RendererUtilities.cs.</summary>
-    public class SimpleMarkerSymbolClass
-    {
-    }
-    /// <summary>Used by RendererUtilities.cs.</summary>
-    public class SimpleRendererClass
-    {
-    }
-    /// <summary>Used by GPFunctionUtilities.cs.</summary>
-    public class ToolboxWorkspaceFactoryClass
-    {
-    }
-    /// <summary>Used by Utilities.cs.</summary>
-    public class WGS84CirclesBuilderClass
-    {
+        private const double EarthRadiusMeters = 6371008.8;
+
+        public IPolygon BuildCircleWOCaching(IPoint center, double radius)
+        {
+            IPolygon circle = new PolygonClass() as IPolygon;
+            var points = circle as IPointCollection;
+            double lat = center.Y * Math.PI / 180, lon = center.X * Math.PI / 180, d = radius / EarthRadiusMeters;
+            object missing = Type.Missing;
+            for (int i = 0; i <= 72; i++)
+            {
+                double bearing = i % 72 * 5 * Math.PI / 180;
+                double lat2 = Math.Asin(Math.Sin(lat) * Math.Cos(d) + Math.Cos(lat) * Math.Sin(d) * Math.Cos(bearing));
+                double lon2 = lon + Math.Atan2(Math.Sin(bearing) * Math.Sin(d) * Math.Cos(lat), Math.Cos(d) - Math.Sin(lat) * Math.Sin(lat2));
+                IPoint point = new PointClass() as IPoint;
+                point.PutCoords(lon2 * 180 / Math.PI, lat2 * 180 / Math.PI);
+                points.AddPoint(point, ref missing, ref missing);
+            }
+            circle.SpatialReference = center.SpatialReference;
+            return circle;
+        }
     }
 }

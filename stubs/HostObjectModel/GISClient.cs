@@ -1,12 +1,11 @@
-// Stand-in for the GIS host's ESRI.ArcGIS.GISClient namespace, which can't be had here: declarations of what the library uses.
+// Stand-in for the GIS host's ESRI.ArcGIS.GISClient namespace, which can't be had here:
+// declarations of what the library uses.
 using System;
 
 namespace ESRI.ArcGIS.GISClient
 {
-
-    // The files import this namespace but use none of its types; a namespace of a referenced
-    // assembly exists only through a type declared in it.
-    internal static class NamespaceMarker
+    /// <summary>The factory of workspaces on map servers; the files only test a factory against it.</summary>
+    public interface IMSWorkspaceFactory
     {
     }
 }

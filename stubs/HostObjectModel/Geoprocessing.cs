@@ -1,52 +1,283 @@
-// Stand-in for the GIS host's ESRI.ArcGIS.Geoprocessing namespace, which can't be had here: declarations of what the library uses.
+// Stand-in for the GIS host's ESRI.ArcGIS.Geoprocessing namespace (tool interfaces, field and
+// feature-layer parameter types, toolboxes), which can't be had here. Domains and values keep what
+// is set on them; running host tools is the host's work.
 using System;
+using System.Collections.Generic;
+using System.IO;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.esriSystem;
 
 namespace ESRI.ArcGIS.Geoprocessing
 {
-
-    /// <summary>Used by BaseGPFunction.2.cs.</summary>
-    public class GPFeatureLayerTypeClass
-    {
-    }
-    /// <summary>Used by BaseGPFunction.2.cs.</summary>
-    public class GPFieldDomainClass
-    {
-    }
-    /// <summary>Used by BaseGPFunction.2.cs, BaseGPFunction.cs, DBUtilities.cs.</summary>
-    public interface IGPFeatureLayer
-    {
-        IDEFeatureClass DEFeatureClass { get; }
-    }
-    /// <summary>Used by BaseGPFunction.2.cs, BaseGPFunction.3.cs.</summary>
-    public interface IGPFieldDomain
-    {
-        void AddType(esriFieldType esriFieldType);
-        object get_KeyField(int index);
-        int KeyFieldCount { get; }
-    }
-    /// <summary>Used by GPFunctionUtilities.cs.</summary>
-    public interface IGPFieldInfo
-    {
-        int FindFieldByNewName(string name);
-        string GetFieldName(int index);
-    }
-    /// <summary>Used by BaseGPFunction.2.cs, BaseGPFunction.3.cs, BaseGPFunction.cs, BaseSegmentationGPFunction.cs, GPFunctionUtilities.cs, Utilities.cs.</summary>
+    /// <summary>A geoprocessing tool: its parameters, their validation and its run.</summary>
     public interface IGPFunction
     {
-        void Execute(IArray array, object value, object value2, IGPMessages gPMessages);
         IArray ParameterInfo { get; }
-        IGPMessages Validate(IArray array, bool flag, object value);
+        IGPMessages Validate(IArray paramvalues, bool updateValues, IGPEnvironmentManager envMgr);
+        void Execute(IArray paramvalues, ITrackCancel trackCancel, IGPEnvironmentManager envMgr, IGPMessages message);
     }
-    /// <summary>Used by GPFunctionUtilities.cs.</summary>
+
+    public interface IGPTool
+    {
+    }
+
     public interface IGPFunctionTool
     {
         IGPFunction Function { get; }
     }
-    /// <summary>Used by Utilities.cs.</summary>
+
     public interface IGPUtilities3
     {
-        IGPEnvironment GetEnvironment(object value, string name);
+        IGPEnvironment GetEnvironment(IArray environments, string name);
+    }
+
+    public interface IGPFieldInfo
+    {
+        int FindFieldByNewName(string newName);
+        string GetFieldName(int index);
+    }
+
+    public interface IGPFeatureLayer
+    {
+        IDEFeatureClass DEFeatureClass { get; }
+    }
+
+    /// <summary>The parameter type of feature layers; its values are feature-layer values.</summary>
+    public class GPFeatureLayerTypeClass : IGPDataType
+    {
+        public IGPValue CreateValue(string text)
+        {
+            var value = new GPFeatureLayerValue();
+            value.SetAsText(text);
+            return value;
+        }
+
+        /// <summary>
+        /// A feature-layer value passes, or fails with the domain's message when a domain is given;
+        /// any other value fails.
+        /// </summary>
+        public IGPMessage ValidateValue(IGPValue value, object domain)
+        {
+            if (!(value is IGPFeatureLayer))
+            {
+                return new GPValidationMessage(esriGPMessageType.esriGPMessageTypeError, "The value is not a feature layer.");
+            }
+            var gpDomain = domain as IGPDomain;
+            return gpDomain != null ? gpDomain.MemberOf(value) : new GPValidationMessage(esriGPMessageType.esriGPMessageTypeEmpty, "");
+        }
+    }
+
+    /// <summary>A feature layer given by its text (name or path); the host resolves it to data.</summary>
+    internal class GPFeatureLayerValue : IGPValue, IGPFeatureLayer
+    {
+        private string m_text = "";
+
+        public IDEFeatureClass DEFeatureClass
+        {
+            get { return null; }
+        }
+
+        public string GetAsText()
+        {
+            return m_text;
+        }
+
+        public bool IsEmpty()
+        {
+            return m_text.Length == 0;
+        }
+
+        public void SetAsText(object text)
+        {
+            m_text = Convert.ToString(text) ?? "";
+        }
+    }
+
+    public interface IGPFieldDomain
+    {
+        void AddType(esriFieldType fieldType);
+        int KeyFieldCount { get; }
+        string get_KeyField(int index);
+    }
+
+    /// <summary>The field types a field parameter accepts, in the order added.</summary>
+    public class GPFieldDomainClass : IGPFieldDomain, IGPDomain
+    {
+        private readonly List<esriFieldType> m_types = new List<esriFieldType>();
+        private readonly List<string> m_keyFields = new List<string>();
+
+        public void AddType(esriFieldType fieldType)
+        {
+            if (!m_types.Contains(fieldType))
+            {
+                m_types.Add(fieldType);
+            }
+        }
+
+        public int TypeCount
+        {
+            get { return m_types.Count; }
+        }
+
+        public esriFieldType get_Type(int index)
+        {
+            return m_types[index];
+        }
+
+        public int KeyFieldCount
+        {
+            get { return m_keyFields.Count; }
+        }
+
+        public string get_KeyField(int index)
+        {
+            return m_keyFields[index];
+        }
+
+        /// <summary>
+        /// Field values carry only the field's name here, so any field passes; checking the field's
+        /// type against the table is the host's validation.
+        /// </summary>
+        public IGPMessage MemberOf(IGPValue value)
+        {
+            return new GPValidationMessage(esriGPMessageType.esriGPMessageTypeEmpty, "");
+        }
+    }
+
+    /// <summary>The outcome of validating one value: empty when it passed.</summary>
+    internal class GPValidationMessage : IGPMessage
+    {
+        public GPValidationMessage(esriGPMessageType type, string description)
+        {
+            Type = type;
+            Description = description;
+        }
+
+        public esriGPMessageType Type { get; private set; }
+        public string Description { get; private set; }
+
+        public bool IsError()
+        {
+            return Type == esriGPMessageType.esriGPMessageTypeError;
+        }
+
+        public bool IsWarning()
+        {
+            return Type == esriGPMessageType.esriGPMessageTypeWarning;
+        }
+
+        public bool IsAbort()
+        {
+            return false;
+        }
+    }
+
+    public interface IGPToolbox
+    {
+    }
+
+    public interface IToolboxWorkspace
+    {
+        IGPToolbox OpenToolbox(string name);
+        IGPToolbox CreateToolbox(string name, string alias);
+    }
+
+    /// <summary>Opens a folder as a workspace of toolboxes, each a "name.tbx" file holding its alias.</summary>
+    public class ToolboxWorkspaceFactoryClass : IWorkspaceFactory
+    {
+        public IWorkspace OpenFromFile(object fileName, int hWnd)
+        {
+            string path = Convert.ToString(fileName);
+            if (!Directory.Exists(path))
+            {
+                throw new DirectoryNotFoundException("No toolbox folder at " + path);
+            }
+            return new ToolboxWorkspace(this, path);
+        }
+
+        /// <summary>The callers create the folder before opening it, so only opening by path is supported.</summary>
+        public IWorkspaceName Create(string parentDirectory, string name, PropertySetClass connectionProperties, int hWnd)
+        {
+            throw new NotSupportedException("Create the toolbox folder, then open it.");
+        }
+
+        public object Open(IPropertySet connectionProperties, int hWnd)
+        {
+            throw new NotSupportedException("Open a toolbox folder by its path.");
+        }
+
+        public dynamic GetClassID()
+        {
+            return new UIDClass { Value = GetType().GUID.ToString("B") };
+        }
+
+        private class ToolboxWorkspace : IWorkspace, IToolboxWorkspace
+        {
+            private readonly IWorkspaceFactory m_factory;
+
+            public ToolboxWorkspace(IWorkspaceFactory factory, string path)
+            {
+                m_factory = factory;
+                PathName = path;
+            }
+
+            public string PathName { get; private set; }
+
+            public string Name
+            {
+                get { return Path.GetFileName(PathName); }
+            }
+
+            public esriWorkspaceType Type
+            {
+                get { return esriWorkspaceType.esriFileSystemWorkspace; }
+            }
+
+            public IWorkspaceFactory WorkspaceFactory
+            {
+                get { return m_factory; }
+            }
+
+            public bool IsDirectory()
+            {
+                return true;
+            }
+
+            /// <summary>A toolbox folder holds no datasets.</summary>
+            public IEnumDataset get_Datasets(esriDatasetType datasetType)
+            {
+                throw new NotSupportedException("A toolbox folder holds no datasets.");
+            }
+
+            public IEnumDatasetName get_DatasetNames(esriDatasetType datasetType)
+            {
+                throw new NotSupportedException("A toolbox folder holds no datasets.");
+            }
+
+            public IGPToolbox OpenToolbox(string name)
+            {
+                string file = ToolboxFile(name);
+                if (!File.Exists(file))
+                {
+                    throw new FileNotFoundException("No toolbox " + name, file);
+                }
+                return new Toolbox();
+            }
+
+            public IGPToolbox CreateToolbox(string name, string alias)
+            {
+                File.WriteAllText(ToolboxFile(name), alias ?? "");
+                return new Toolbox();
+            }
+
+            private string ToolboxFile(string name)
+            {
+                return Path.Combine(PathName, name.EndsWith(".tbx", StringComparison.OrdinalIgnoreCase) ? name : name + ".tbx");
+            }
+        }
+
+        private class Toolbox : IGPToolbox
+        {
+        }
     }
 }
