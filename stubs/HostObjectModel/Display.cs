@@ -112,6 +112,10 @@ namespace ESRI.ArcGIS.Display
     {
         private List<IColor> m_colors = new List<IColor>();
 
+        internal ColorRampBase()
+        {
+        }
+
         public int Size { get; set; }
 
         public void CreateRamp(out bool ok)
