@@ -1,11 +1,14 @@
-using System;
-
 namespace dalraRa.Common
 {
-
-    /// <summary>Used by Utilities.cs.</summary>
-    public class BAVersion
+    /// <summary>
+    /// Version of this library.
+    /// </summary>
+    public static class BAVersion
     {
-        public static string SoftVersion { get; set; }
+        /// <summary>The assembly version, e.g. "10.2.0.0".</summary>
+        public static string SoftVersion
+        {
+            get { return typeof(BAVersion).Assembly.GetName().Version.ToString(); }
+        }
     }
 }

@@ -1,12 +1,13 @@
-using System;
-
 namespace dalraRa.Common
 {
-
-    /// <summary>Used by GeocodingUtilities.cs, LicenseCheckerForRequiredLayers.cs, Utilities.cs.</summary>
+    /// <summary>
+    /// Registry hive (and view) that BARegistryUtilities.GetValue/SetValue read or write.
+    /// </summary>
     public enum RegistryRoots
     {
-        LOCAL_MACHINE_x64,
+        CURRENT_USER,
         LOCAL_MACHINE,
+        /// <summary>The 64-bit view of the local machine hive, whatever the process bitness.</summary>
+        LOCAL_MACHINE_x64,
     }
 }
