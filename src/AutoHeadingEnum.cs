@@ -2,11 +2,14 @@ using System;
 
 namespace dalraRa.Common
 {
-
-    /// <summary>Used by ValueCell.cs.</summary>
+    /// <summary>
+    /// Axes on which a report value gets its heading automatically; the values combine as flags.
+    /// </summary>
+    [Flags]
     public enum AutoHeadingEnum
     {
-        Row,
-        Column,
+        None = 0,
+        Row = 1,
+        Column = 2,
     }
 }

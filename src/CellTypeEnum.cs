@@ -1,14 +1,13 @@
-using System;
-
 namespace dalraRa.Common
 {
-
-    /// <summary>Used by HeaderCell.cs, ValueCell.cs.</summary>
+    /// <summary>
+    /// Kind of a report template cell.
+    /// </summary>
     public enum CellTypeEnum
     {
+        Empty,
         Value,
         RingValue,
-        Empty,
         SectionHeader,
         RowHeader,
         ColHeader,

@@ -1,11 +1,11 @@
-using System;
-
 namespace dalraRa.Common
 {
-
-    /// <summary>Used by ValueCell.cs.</summary>
+    /// <summary>
+    /// Place of a value cell in a primary/dependent link.
+    /// </summary>
     public enum DependenceEnum
     {
+        None,
         Primary,
         Dependent,
     }
