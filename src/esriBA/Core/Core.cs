@@ -8,11 +8,4 @@ namespace esriBA.Core
     public enum esriBAExtType
     {
     }
-    /// <summary>Used by ProjectMetadata.cs.</summary>
-    public class ProjectMetadata
-    {
-        public string FolderPath { get; set; }
-        public static dynamic ProjectInfo { get; set; }
-        public void Serialize(XmlSerializer xmlSerializer, string name, object value) { throw new NotImplementedException(); }
-    }
 }
