@@ -1,13 +1,12 @@
-using System;
-
 namespace dalraRa.Common
 {
-
-    /// <summary>Used by GlobalProperties.cs.</summary>
-    public class ChartImageFormat
+    /// <summary>
+    /// Image format of exported charts (GlobalProperties.ChartImageFormat).
+    /// </summary>
+    public enum ChartImageFormat
     {
-        public ChartImageFormat Bmp { get; set; }
-        public ChartImageFormat Png { get; set; }
-        public ChartImageFormat Wmf { get; set; }
+        Wmf,
+        Bmp,
+        Png,
     }
 }

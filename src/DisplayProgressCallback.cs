@@ -1,8 +1,7 @@
-using System;
-
 namespace dalraRa.Common
 {
-
-    /// <summary>Used by TaskProgress.cs.</summary>
-    public delegate void DisplayProgressCallback(object sender, string name);
+    /// <summary>
+    /// Shows the overall progress of a task (in percent) with the current message.
+    /// </summary>
+    public delegate void DisplayProgressCallback(double percents, string message);
 }

@@ -1,12 +1,12 @@
-using System;
-
 namespace dalraRa.Common
 {
-
-    /// <summary>Used by DataAccess/FolderItem.cs, GlobalProperties.cs.</summary>
+    /// <summary>
+    /// Storage of the server repository (GlobalProperties.ServerRepositoryType, parsed ignoring case).
+    /// </summary>
     public enum RepositoryType
     {
         FileBased,
         FGDB,
+        SDE,
     }
 }

@@ -1,9 +1,8 @@
-using System;
-
 namespace dalraRa.Common
 {
-
-    /// <summary>Used by FiltersForSummarizations.cs.</summary>
+    /// <summary>
+    /// Operator that joins the filter conditions of a summarization query.
+    /// </summary>
     public enum SQLBooleanOperator
     {
         AND,

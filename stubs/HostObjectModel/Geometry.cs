@@ -79,10 +79,6 @@ namespace ESRI.ArcGIS.Geometry
     public class GeometryDefClass
     {
     }
-    /// <summary>Used by AGOUtilities.cs, JSON2ObjectForStdLevels.cs.</summary>
-    public interface IAssignableFromDictionary<T0>
-    {
-    }
     /// <summary>Used by GEClient/AGOLocationAllocationSolver.cs.</summary>
     public interface IDisplayTable
     {
