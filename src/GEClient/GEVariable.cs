@@ -1,9 +1,9 @@
-using System;
-
 namespace dalraRa.Common.GEClient
 {
-
-    /// <summary>Used by GEClient/Entities.cs.</summary>
+    /// <summary>
+    /// A variable as a variables reply of the geoenrichment service lists it (JSONGetVariables);
+    /// no field of it is read yet.
+    /// </summary>
     public class GEVariable
     {
     }
