@@ -2,13 +2,27 @@ using System;
 
 namespace dalraRa.BAOClient
 {
-
-    /// <summary>Used by GEClient/ArcGISOnline.cs, Utilities.cs, dalraRa/BAOClient/BaoMaps.cs, dalraRa/BAOClient/GetBAODatasetsHelper.cs.</summary>
-    public class BaoResponseException
+    /// <summary>
+    /// An error reply of an online service: its message, its error code (the service's code, or
+    /// the HTTP status) and the whole reply text, with the request that got it.
+    /// </summary>
+    public class BaoResponseException : Exception
     {
-        public BaoResponseException(object value, object value2, string name, string name2, string name3, object value3) { }
-        public BaoResponseException(string name, int index, string name2, string name3, string name4) { }
-        public int Code { get; set; }
-        public string ResponseString { get; set; }
+        public BaoResponseException(string message, int code, string responseString, string endPointUrl, string postData, Exception innerException = null)
+            : base(message, innerException)
+        {
+            Code = code;
+            ResponseString = responseString;
+            EndPointUrl = endPointUrl;
+            PostData = postData;
+        }
+
+        public int Code { get; private set; }
+
+        public string ResponseString { get; private set; }
+
+        public string EndPointUrl { get; private set; }
+
+        public string PostData { get; private set; }
     }
 }

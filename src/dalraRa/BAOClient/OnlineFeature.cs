@@ -1,14 +1,31 @@
-using System;
 using System.Collections.Generic;
-using dalraRa.Common.GEClient;
 
 namespace dalraRa.BAOClient
 {
-
-    /// <summary>Used by BAOnlineTools/DesireLines/ODMatrixOnline.cs, BAOnlineTools/DesireLines/OD_Matrix_Online_Results.cs.</summary>
+    /// <summary>
+    /// One feature of a feature set sent to or read from an online service, in the services'
+    /// JSON shape {"geometry": ..., "attributes": {...}}.
+    /// </summary>
     public class OnlineFeature
     {
-        public OnlineFeature(JSONPointGeometry jSONPointGeometry, Dictionary<string, object> dictionary) { }
-        public dynamic attributes { get; set; }
+        /// <summary>
+        /// For the JSON reader.
+        /// </summary>
+        public OnlineFeature()
+        {
+        }
+
+        public OnlineFeature(object geometry, Dictionary<string, object> attributes)
+        {
+            this.geometry = geometry;
+            this.attributes = attributes;
+        }
+
+        /// <summary>
+        /// Any JSON geometry object (point, polyline, ...); a read one is a dictionary.
+        /// </summary>
+        public object geometry;
+
+        public Dictionary<string, object> attributes;
     }
 }

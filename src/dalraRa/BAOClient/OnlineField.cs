@@ -1,9 +1,9 @@
-using System;
-
 namespace dalraRa.BAOClient
 {
-
-    /// <summary>Used by BAOnlineTools/DesireLines/ODMatrixOnline.cs, BAOnlineTools/DesireLines/OD_Matrix_Online_Results.cs.</summary>
+    /// <summary>
+    /// One field description of a feature set of an online service. The feature sets sent carry
+    /// none, and no member of a read one is used.
+    /// </summary>
     public class OnlineField
     {
     }

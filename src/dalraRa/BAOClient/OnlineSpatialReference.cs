@@ -1,11 +1,22 @@
-using System;
-
 namespace dalraRa.BAOClient
 {
-
-    /// <summary>Used by BAOnlineTools/DesireLines/ODMatrixOnline.cs, BAOnlineTools/DesireLines/OD_Matrix_Online_Results.cs.</summary>
+    /// <summary>
+    /// Spatial reference of a feature set of an online service, in the JSON shape {"wkid": n}.
+    /// </summary>
     public class OnlineSpatialReference
     {
-        public OnlineSpatialReference(object value) { }
+        /// <summary>
+        /// For the JSON reader.
+        /// </summary>
+        public OnlineSpatialReference()
+        {
+        }
+
+        public OnlineSpatialReference(int wkid)
+        {
+            this.wkid = wkid;
+        }
+
+        public int wkid;
     }
 }
