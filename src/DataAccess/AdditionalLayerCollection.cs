@@ -1,13 +1,38 @@
-using System;
+using System.Collections;
 using System.Collections.Generic;
+using BADataAccessInterfacesLib;
 
 namespace dalraRa.Common.DataAccess
 {
-
-    /// <summary>Used by DataAccess/MultiLayerItem.cs.</summary>
-    public class AdditionalLayerCollection
+    /// <summary>
+    /// The layers of a multi-layer item besides its main layer, wrapped once on first use.
+    /// </summary>
+    public class AdditionalLayerCollection : IEnumerable<BALayer>
     {
-        public AdditionalLayerCollection(MultiLayerItem multiLayerItem) { }
-        public IEnumerator<BALayer> GetEnumerator() { throw new NotImplementedException(); }
+        private readonly MultiLayerItem item;
+        private List<BALayer> layers;
+
+        internal AdditionalLayerCollection(MultiLayerItem item)
+        {
+            this.item = item;
+        }
+
+        public IEnumerator<BALayer> GetEnumerator()
+        {
+            if (layers == null)
+            {
+                layers = new List<BALayer>();
+                foreach (IBALayer layer in item.DataAccessItem.AdditionalLayers)
+                {
+                    layers.Add(new BALayer(layer));
+                }
+            }
+            return layers.GetEnumerator();
+        }
+
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
+        }
     }
 }

@@ -1,13 +1,11 @@
-using System;
-using BADataAccessInterfacesLib;
-
 namespace dalraRa.Common.DataAccess
 {
-
-    /// <summary>Used by DataAccess/FolderItem.cs, DataAccess/FolderItemPath.cs.</summary>
+    /// <summary>
+    /// Workspace, project and (optional) item names that locate an item in the repository.
+    /// </summary>
     public interface IFolderItemPath
     {
-        string Item { get; }
+        string Item { get; set; }
         string Project { get; set; }
         string Workspace { get; set; }
     }

@@ -1,11 +1,21 @@
-using System;
-
 namespace dalraRa.Common.DataAccess
 {
-
-    /// <summary>Used by DataAccess/FolderTypes.cs.</summary>
-    public class ReportItem
+    /// <summary>
+    /// An item of a project's Reports folder.
+    /// </summary>
+    public class ReportItem : FolderItem
     {
-        public ReportItem(Folder folder) { }
+        internal ReportItem(Folder folder)
+            : base(folder)
+        {
+        }
+
+        /// <summary>
+        /// Opens the report the path names, adding it when it does not exist yet.
+        /// </summary>
+        public static ReportItem Open(IFolderItemPath path)
+        {
+            return (ReportItem)Open(path, FolderTypes.Reports);
+        }
     }
 }

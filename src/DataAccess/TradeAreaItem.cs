@@ -1,11 +1,21 @@
-using System;
-
 namespace dalraRa.Common.DataAccess
 {
-
-    /// <summary>Used by DataAccess/FolderTypes.cs.</summary>
-    public class TradeAreaItem
+    /// <summary>
+    /// An item of a project's Trade Areas folder.
+    /// </summary>
+    public class TradeAreaItem : FolderItem
     {
-        public TradeAreaItem(Folder folder) { }
+        internal TradeAreaItem(Folder folder)
+            : base(folder)
+        {
+        }
+
+        /// <summary>
+        /// Opens the trade area the path names, adding it when it does not exist yet.
+        /// </summary>
+        public static TradeAreaItem Open(IFolderItemPath path)
+        {
+            return (TradeAreaItem)Open(path, FolderTypes.TradeAreas);
+        }
     }
 }

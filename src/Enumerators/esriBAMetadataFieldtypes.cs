@@ -1,9 +1,8 @@
-using System;
-
 namespace dalraRa.Common.Enumerators
 {
-
-    /// <summary>Used by dalraRa/BAOClient/StdGeoLevelBoundaries.cs.</summary>
+    /// <summary>
+    /// Field types of layer metadata. Only aliased by StdGeoLevelBoundaries.cs; no value is used.
+    /// </summary>
     public enum esriBAMetadataFieldtypes
     {
     }

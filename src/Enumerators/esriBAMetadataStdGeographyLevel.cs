@@ -1,9 +1,9 @@
-using System;
-
 namespace dalraRa.Common.Enumerators
 {
-
-    /// <summary>Used by dalraRa/BAOClient/StdGeoLevelBoundaries.cs.</summary>
+    /// <summary>
+    /// Standard geography levels of layer metadata. Only aliased by StdGeoLevelBoundaries.cs; no
+    /// value is used.
+    /// </summary>
     public enum esriBAMetadataStdGeographyLevel
     {
     }

@@ -1,9 +1,8 @@
-using System;
-
 namespace dalraRa.Common.Repository
 {
-
-    /// <summary>Used by Portal/PortalUtilities.cs.</summary>
+    /// <summary>
+    /// Narrows a portal item search; a null or empty Owner searches all owners.
+    /// </summary>
     public class SearchParameters
     {
         public string Owner { get; set; }

@@ -1,9 +1,8 @@
-using System;
-
 namespace dalraRa.BA
 {
-
-    /// <summary>Used by ReportTemplateMetadata.cs.</summary>
+    /// <summary>
+    /// How the value of a report field is obtained; DB reads it from the data.
+    /// </summary>
     public enum CalcTypeEnum
     {
         DB,

@@ -1,4 +1,4 @@
-// The namespace dalraRa.LoggingTables is imported by the files; no type of it is used yet.
+// The namespace dalraRa.LoggingTables is imported by the files; no type of it is used.
 namespace dalraRa.LoggingTables
 {
 }

@@ -1,13 +1,18 @@
-using System;
-using ReportPatternSchema;
-
 namespace dalraRa.ReportTemplates
 {
-
-    /// <summary>Used by Utilities.cs.</summary>
+    /// <summary>
+    /// A restriction of a street network (e.g. one-way streets) and whether drive times obey it.
+    /// </summary>
     public class BANetworkRestriction
     {
-        public object Name { get; set; }
-        public object Value { get; set; }
+        public BANetworkRestriction(string name, bool value)
+        {
+            Name = name;
+            Value = value;
+        }
+
+        public string Name { get; private set; }
+
+        public bool Value { get; private set; }
     }
 }

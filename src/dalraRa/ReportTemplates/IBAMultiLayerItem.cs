@@ -1,9 +1,8 @@
-using System;
-
 namespace dalraRa.ReportTemplates
 {
-
-    /// <summary>Used by Utilities.cs.</summary>
+    /// <summary>
+    /// A repository item made of several layers; MainLayerPath is the layer file of the first.
+    /// </summary>
     public interface IBAMultiLayerItem
     {
         string MainLayerPath { get; }

@@ -1,13 +1,14 @@
-using System;
 using BACommonInterfacesLib;
 
 namespace dalraRa.ReportTemplates
 {
-
-    /// <summary>Used by Utilities.cs.</summary>
+    /// <summary>
+    /// The projects repository of the installation.
+    /// </summary>
     public interface IBARepository
     {
         IBAProject GetProject(string name);
-        dynamic ReportTemplatesFolder { get; }
+
+        IBAFolder ReportTemplatesFolder { get; }
     }
 }

@@ -1,9 +1,9 @@
-using System;
-
 namespace dalraRa.ReportTemplates
 {
-
-    /// <summary>Used by Utilities.cs.</summary>
+    /// <summary>
+    /// Gives the repository; a COM class registered under the ProgID
+    /// "dalraRa.Repository.BARepositoryFactory" implements it.
+    /// </summary>
     public interface IBARepositoryFactory
     {
         IBARepository Repository { get; }

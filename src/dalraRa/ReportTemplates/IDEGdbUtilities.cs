@@ -1,12 +1,12 @@
-using System;
 using ESRI.ArcGIS.Geodatabase;
 
 namespace dalraRa.ReportTemplates
 {
-
-    /// <summary>Used by Utilities.cs.</summary>
+    /// <summary>
+    /// Geodatabase helpers for data element dialogs.
+    /// </summary>
     public interface IDEGdbUtilities
     {
-        string GetFieldTypeDescription(esriFieldType esriFieldType);
+        string GetFieldTypeDescription(esriFieldType fieldType);
     }
 }

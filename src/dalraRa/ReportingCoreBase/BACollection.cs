@@ -1,12 +1,25 @@
 using System;
-using dalraRa.Common.DataAccess;
+using System.Collections.ObjectModel;
 
 namespace dalraRa.ReportingCoreBase
 {
-
-    /// <summary>Used by DataAccess/FolderItem.cs.</summary>
-    public class BACollection<T0>
+    /// <summary>
+    /// Items found by name, ignoring case; the name of an item comes from the function given to
+    /// the constructor.
+    /// </summary>
+    public class BACollection<T> : KeyedCollection<string, T>
     {
-        public Folder this[string name] { get { throw new NotImplementedException(); } }
+        private readonly Func<T, string> getName;
+
+        public BACollection(Func<T, string> getName)
+            : base(StringComparer.OrdinalIgnoreCase)
+        {
+            this.getName = getName;
+        }
+
+        protected override string GetKeyForItem(T item)
+        {
+            return getName(item);
+        }
     }
 }

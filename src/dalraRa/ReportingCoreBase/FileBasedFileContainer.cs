@@ -1,13 +1,22 @@
-using System;
+using System.IO;
 
 namespace dalraRa.ReportingCoreBase
 {
-
-    /// <summary>Used by DataAccess/FolderItem.cs, ReportTemplateMetadata.cs.</summary>
-    public class FileBasedFileContainer
+    /// <summary>
+    /// The files of an item kept in one folder on disk.
+    /// </summary>
+    public class FileBasedFileContainer : FileContainer
     {
-        public FileBasedFileContainer(string name) { }
-        public string Directory { get; set; }
-        public dynamic OpenRead(string name) { throw new NotImplementedException(); }
+        public FileBasedFileContainer(string directory)
+        {
+            Directory = directory;
+        }
+
+        public string Directory { get; private set; }
+
+        public override Stream OpenRead(string fileName)
+        {
+            return File.OpenRead(Path.Combine(Directory, fileName));
+        }
     }
 }

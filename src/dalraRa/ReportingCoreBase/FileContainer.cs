@@ -1,10 +1,12 @@
-using System;
+using System.IO;
 
 namespace dalraRa.ReportingCoreBase
 {
-
-    /// <summary>Used by DataAccess/FolderItem.cs.</summary>
-    public class FileContainer
+    /// <summary>
+    /// The files that belong to one repository item, opened by name.
+    /// </summary>
+    public abstract class FileContainer
     {
+        public abstract Stream OpenRead(string fileName);
     }
 }

@@ -1,9 +1,9 @@
-using System;
-
 namespace dalraRa.Shared
 {
-
-    /// <summary>Used by SummaryTypes.cs.</summary>
+    /// <summary>
+    /// Base of the summary-type catalogue of data set variables (dalraRa.Common.SummaryTypes);
+    /// the files use no member of it.
+    /// </summary>
     public class BDSVariableSummaryTypes
     {
     }

@@ -1,9 +1,8 @@
-using System;
-
 namespace dalraRa.Shared
 {
-
-    /// <summary>Used by BDSVariableSummarization.cs, Variable.cs.</summary>
+    /// <summary>
+    /// Kind of a data set variable.
+    /// </summary>
     public enum BDSVariableType
     {
         Summary,

@@ -1,17 +1,51 @@
-using System;
-using ESRI.ArcGIS.Geodatabase;
+using System.IO;
 using dalraRa.Common;
+using ESRI.ArcGIS.Geodatabase;
 
 namespace dalraRa.Shared
 {
-
-    /// <summary>Used by ExtensionMethods.cs.</summary>
+    /// <summary>
+    /// A reference to a data set (.bds) file on this machine, written as the file's path.
+    /// </summary>
     public class DesktopBdsReference
     {
-        public object BdsFile { get; set; }
-        public IFeatureClass FeatureClass { get; set; }
-        public bool IsValid { get; set; }
-        public BDSSummarizationCollection Summarizations { get; set; }
-        public object Text { get; set; }
+        private IFeatureClass featureClass;
+
+        /// <summary>
+        /// The reference as text: the path of the data set file.
+        /// </summary>
+        public string Text { get; set; }
+
+        /// <summary>
+        /// The full path of the referenced file, or null when Text is empty.
+        /// </summary>
+        public string BdsFile
+        {
+            get { return string.IsNullOrEmpty(Text) ? null : Path.GetFullPath(Text); }
+        }
+
+        /// <summary>
+        /// True when the referenced file exists.
+        /// </summary>
+        public bool IsValid
+        {
+            get { return BdsFile != null && File.Exists(BdsFile); }
+        }
+
+        /// <summary>
+        /// The data set opened as a feature class, once; throws when it cannot be opened.
+        /// </summary>
+        public IFeatureClass FeatureClass
+        {
+            get { return featureClass ?? (featureClass = DBUtilities.OpenBDSFeatureClass(BdsFile)); }
+        }
+
+        /// <summary>
+        /// The summarizations the data set offers.
+        /// </summary>
+        public BDSSummarizationCollection Summarizations
+        {
+            get { return new BDSSummarizationCollection(DBUtilities.GetBDSSummarizations(FeatureClass)); }
+        }
     }
 }

@@ -1,14 +1,13 @@
-using System;
-
 namespace dalraRa.Shared
 {
-
-    /// <summary>Used by BDSVariableSummarization.cs, Variable.cs.</summary>
+    /// <summary>
+    /// A variable of a data set: its name, alias, category and kind.
+    /// </summary>
     public interface IBDSVariable
     {
+        string Name { get; }
         string Alias { get; }
         string Category { get; }
-        string Name { get; }
         BDSVariableType Type { get; }
     }
 }

@@ -1,10 +1,12 @@
-using System;
-
 namespace dalraRa.Shared
 {
-
-    /// <summary>Used by BADataCollectionCalcResult.cs, BADataCollectionCalcResults.cs.</summary>
+    /// <summary>
+    /// Values a data collection calculated for one feature.
+    /// </summary>
     public interface IDataCollectionCalcResult
     {
+        int ObjectID { get; }
+
+        double Value(string variableName);
     }
 }

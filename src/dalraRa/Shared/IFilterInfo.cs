@@ -1,9 +1,8 @@
-using System;
-
 namespace dalraRa.Shared
 {
-
-    /// <summary>Used by FSFields.cs, Variable.cs.</summary>
+    /// <summary>
+    /// Something a list can be filtered on by its search keywords (null when it has none).
+    /// </summary>
     public interface IFilterInfo
     {
         string[] Keywords { get; }

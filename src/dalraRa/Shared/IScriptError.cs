@@ -1,9 +1,8 @@
-using System;
-
 namespace dalraRa.Shared
 {
-
-    /// <summary>Used by ScriptServiceDesktop.cs.</summary>
+    /// <summary>
+    /// An error found in a script by a script service; the files read no member of it.
+    /// </summary>
     public interface IScriptError
     {
     }

@@ -1,10 +1,10 @@
-using System;
-
 namespace dalraRa.Shared
 {
-
-    /// <summary>Used by Portal/PortalUtilities.cs.</summary>
+    /// <summary>
+    /// A portal group the signed-in user belongs to, as the portal's self reply lists it.
+    /// </summary>
     public class PortalUserGroup
     {
+        public string[] tags;
     }
 }

@@ -1,11 +1,10 @@
-using System;
-
 namespace dalraRa.Shared
 {
-
-    /// <summary>Used by Portal/ManagingYourOrganization/Community.cs, Portal/PortalUtilities.cs.</summary>
+    /// <summary>
+    /// The portal's reply about the signed-in user (community/self).
+    /// </summary>
     public class PortalUserInfo
     {
-        public object groups { get; set; }
+        public PortalUserGroup[] groups;
     }
 }

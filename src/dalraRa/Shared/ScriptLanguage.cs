@@ -1,14 +1,11 @@
-using System;
-
 namespace dalraRa.Shared
 {
-
-    /// <summary>Used by BDSVariableSummarization.cs, ScriptServiceDesktop.cs, Utilities.cs.</summary>
-    public class ScriptLanguage
+    /// <summary>
+    /// Language of a calculation script.
+    /// </summary>
+    public enum ScriptLanguage
     {
-        public ScriptLanguage esriBASL_Python { get; set; }
-        public ScriptLanguage esriBASL_VBScript { get; set; }
-        // ?? Python
-        // ?? VBScript
+        esriBASL_VBScript,
+        esriBASL_Python,
     }
 }

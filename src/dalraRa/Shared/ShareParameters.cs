@@ -1,13 +1,16 @@
-using System;
+using System.Collections.Generic;
 
 namespace dalraRa.Shared
 {
-
-    /// <summary>Used by Portal/ContentAPI.cs, Portal/ManagingYourOrganization/Content.cs.</summary>
+    /// <summary>
+    /// Whom a portal item is shared with: everyone, the organization, and these group IDs.
+    /// </summary>
     public class ShareParameters
     {
         public bool WithEveryone { get; set; }
-        public object WithGroups { get; set; }
+
         public bool WithOrganization { get; set; }
+
+        public IEnumerable<string> WithGroups { get; set; } = new string[0];
     }
 }

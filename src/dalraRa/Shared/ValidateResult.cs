@@ -1,12 +1,28 @@
-using System;
-
 namespace dalraRa.Shared
 {
-
-    /// <summary>Used by Portal/FeatureServiceNameValidator.cs.</summary>
+    /// <summary>
+    /// Outcome of a name check: valid, or not with the message to show.
+    /// </summary>
     public class ValidateResult
     {
-        public static ValidateResult Error(string name) { throw new NotImplementedException(); }
-        public static ValidateResult Success() { throw new NotImplementedException(); }
+        private ValidateResult(bool isValid, string message)
+        {
+            IsValid = isValid;
+            Message = message;
+        }
+
+        public bool IsValid { get; private set; }
+
+        public string Message { get; private set; }
+
+        public static ValidateResult Success()
+        {
+            return new ValidateResult(true, null);
+        }
+
+        public static ValidateResult Error(string message)
+        {
+            return new ValidateResult(false, message);
+        }
     }
 }

@@ -1,17 +1,23 @@
 using System;
+using System.Runtime.InteropServices;
 
 namespace dalraRa.Shared
 {
-
-    /// <summary>Used by LocatorUtilities.cs, Utilities.cs.</summary>
-    public class Win32
+    /// <summary>
+    /// Calls into the Windows user interface library, with the constants the callers pass.
+    /// </summary>
+    public static class Win32
     {
-        public static dynamic GetWindowLong(IntPtr intPtr, object value) { throw new NotImplementedException(); }
-        public static object GWL_EXSTYLE { get; set; }
-        public static object IDYES { get; set; }
-        public static dynamic MB_ICONEXCLAMATION { get; set; }
-        public static dynamic MB_YESNO { get; set; }
-        public static int MessageBox(IntPtr intPtr, object value, string name, object value2) { throw new NotImplementedException(); }
-        public static dynamic WS_EX_TOPMOST { get; set; }
+        public const int MB_YESNO = 0x4;
+        public const int MB_ICONEXCLAMATION = 0x30;
+        public const int IDYES = 6;
+        public const int GWL_EXSTYLE = -20;
+        public const int WS_EX_TOPMOST = 0x8;
+
+        [DllImport("user32.dll", CharSet = CharSet.Unicode)]
+        public static extern int MessageBox(IntPtr hWnd, string text, string caption, int type);
+
+        [DllImport("user32.dll")]
+        public static extern int GetWindowLong(IntPtr hWnd, int index);
     }
 }

@@ -1,9 +1,8 @@
-using System;
-
 namespace dalraRa.Shared
 {
-
-    /// <summary>Used by FSFields.cs.</summary>
+    /// <summary>
+    /// Whether a field comes from the primary layer or an additional (analysis data) layer.
+    /// </summary>
     public enum enumLayerType
     {
         ADDITIONAL,

@@ -1,9 +1,8 @@
-using System;
-
 namespace dalraRa.BACommon.Geocoding.Locators
 {
-
-    /// <summary>Used by LocatorUtilities.cs.</summary>
+    /// <summary>
+    /// How distances of a locator report are measured; enumDistanceTime means drive time.
+    /// </summary>
     public enum DistanceCalcType
     {
         enumDistanceTime,

@@ -1,12 +1,16 @@
-using System;
-
 namespace dalraRa.BACommon.Utilities.ProgressHelper
 {
-
-    /// <summary>Used by dalraRa/BACommon/Utilities/ProgressHelper/BaseAction.cs, dalraRa/BACommon/Utilities/ProgressHelper/ProgressHandler.cs.</summary>
+    /// <summary>
+    /// One part of a job tracked by ProgressHandler: it is started, reports its progress and is
+    /// finished, once each.
+    /// </summary>
     public interface IAction
     {
-        event ActionProgressChanged ProgressChanged;
         event ActionStarted Started;
+        event ActionProgressChanged ProgressChanged;
+
+        void Start();
+
+        void Finish();
     }
 }

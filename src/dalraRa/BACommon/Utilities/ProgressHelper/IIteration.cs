@@ -1,10 +1,10 @@
-using System;
-
 namespace dalraRa.BACommon.Utilities.ProgressHelper
 {
-
-    /// <summary>Used by dalraRa/BACommon/Utilities/ProgressHelper/Iteration.cs.</summary>
-    public interface IIteration
+    /// <summary>
+    /// An action made of a known number of equal steps.
+    /// </summary>
+    public interface IIteration : IAction
     {
+        void DoStep();
     }
 }

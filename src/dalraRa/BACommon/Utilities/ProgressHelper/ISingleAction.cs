@@ -1,10 +1,10 @@
-using System;
-
 namespace dalraRa.BACommon.Utilities.ProgressHelper
 {
-
-    /// <summary>Used by dalraRa/BACommon/Utilities/ProgressHelper/SingleAction.cs.</summary>
-    public interface ISingleAction
+    /// <summary>
+    /// An action without steps, whose progress is set as a fraction from 0 to 1.
+    /// </summary>
+    public interface ISingleAction : IAction
     {
+        void SetProgress(double newProgress);
     }
 }
