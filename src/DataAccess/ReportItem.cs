@@ -9,13 +9,5 @@ namespace dalraRa.Common.DataAccess
             : base(folder)
         {
         }
-
-        /// <summary>
-        /// Opens the report the path names, adding it when it does not exist yet.
-        /// </summary>
-        public static ReportItem Open(IFolderItemPath path)
-        {
-            return (ReportItem)Open(path, FolderTypes.Reports);
-        }
     }
 }

@@ -9,13 +9,5 @@ namespace dalraRa.Common.DataAccess
             : base(folder)
         {
         }
-
-        /// <summary>
-        /// Opens the trade area the path names, adding it when it does not exist yet.
-        /// </summary>
-        public static TradeAreaItem Open(IFolderItemPath path)
-        {
-            return (TradeAreaItem)Open(path, FolderTypes.TradeAreas);
-        }
     }
 }
