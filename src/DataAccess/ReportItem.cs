@@ -1,11 +1,13 @@
-using System;
-
 namespace dalraRa.Common.DataAccess
 {
-
-    /// <summary>Used by DataAccess/FolderTypes.cs.</summary>
-    public class ReportItem
+    /// <summary>
+    /// An item of a project's Reports folder.
+    /// </summary>
+    public class ReportItem : FolderItem
     {
-        public ReportItem(Folder folder) { }
+        internal ReportItem(Folder folder)
+            : base(folder)
+        {
+        }
     }
 }

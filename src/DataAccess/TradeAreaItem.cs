@@ -1,11 +1,13 @@
-using System;
-
 namespace dalraRa.Common.DataAccess
 {
-
-    /// <summary>Used by DataAccess/FolderTypes.cs.</summary>
-    public class TradeAreaItem
+    /// <summary>
+    /// An item of a project's Trade Areas folder.
+    /// </summary>
+    public class TradeAreaItem : FolderItem
     {
-        public TradeAreaItem(Folder folder) { }
+        internal TradeAreaItem(Folder folder)
+            : base(folder)
+        {
+        }
     }
 }
