@@ -1,6 +1,7 @@
 // Stand-in for the GIS host's layer data-source and display-table interfaces (ESRI.ArcGIS.Carto),
 // which can't be had here; the host's layers implement them.
 using ESRI.ArcGIS.esriSystem;
+using ESRI.ArcGIS.Geodatabase;
 
 namespace ESRI.ArcGIS.Carto
 {

@@ -152,7 +152,7 @@ namespace ESRI.ArcGIS.Display
             }
 
             /// <summary>The next colour, or null past the last one.</summary>
-            public dynamic Next()
+            public IColor Next()
             {
                 return m_next < m_items.Count ? m_items[m_next++] : null;
             }

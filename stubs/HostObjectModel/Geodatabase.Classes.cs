@@ -9,6 +9,7 @@ using System.Linq;
 using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.DataSourcesGDB;
 using ESRI.ArcGIS.Geometry;
+using ESRI.ArcGIS.Location;
 using ESRI.ArcGIS.esriSystem;
 
 namespace ESRI.ArcGIS.Geodatabase
@@ -69,7 +70,7 @@ namespace ESRI.ArcGIS.Geodatabase
 
         public string GetAsText() { return Name; }
         public bool IsEmpty() { return string.IsNullOrEmpty(Name); }
-        public void SetAsText(object text) { Name = Convert.ToString(text, CultureInfo.InvariantCulture); }
+        public IGPMessage SetAsText(string text) { Name = text; return new GPMessageClass(); }
     }
 
     /// <summary>An ordered list of fields; names are found case-insensitively.</summary>
@@ -330,11 +331,12 @@ namespace ESRI.ArcGIS.Geodatabase
         public string GetAsText() { return string.Join(";", _values.Select(v => v.GetAsText())); }
         public bool IsEmpty() { return _values.Count == 0; }
 
-        public void SetAsText(object text)
+        public IGPMessage SetAsText(string text)
         {
             _values.Clear();
-            foreach (var part in Convert.ToString(text, CultureInfo.InvariantCulture).Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
+            foreach (var part in (text ?? "").Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
                 _values.Add(_memberType != null ? _memberType.CreateValue(part) : null);
+            return new GPMessageClass();
         }
     }
 
@@ -351,7 +353,7 @@ namespace ESRI.ArcGIS.Geodatabase
         }
 
         /// <summary>Accepts any list whose members the member type accepts.</summary>
-        public IGPMessage ValidateValue(IGPValue value, object domain)
+        public IGPMessage ValidateValue(IGPValue value, IGPDomain domain)
         {
             var multi = value as IGPMultiValue;
             if (multi == null)
@@ -379,7 +381,7 @@ namespace ESRI.ArcGIS.Geodatabase
             return new FieldClass { Name = text ?? "" };
         }
 
-        public IGPMessage ValidateValue(IGPValue value, object domain)
+        public IGPMessage ValidateValue(IGPValue value, IGPDomain domain)
         {
             if (value == null || value.IsEmpty())
                 return new GPMessageClass(esriGPMessageType.esriGPMessageTypeError, "A field name is required.");

@@ -174,28 +174,6 @@ namespace ESRI.ArcGIS.Geodatabase
         IArray GetLocalEnvironments();
     }
 
-    /// <summary>A message with a type and text.</summary>
-    internal sealed class GPMessage : IGPMessage
-    {
-        public GPMessage(esriGPMessageType type, string description)
-        {
-            Type = type;
-            Description = description;
-        }
-
-        public static readonly GPMessage Empty = new GPMessage(esriGPMessageType.esriGPMessageTypeEmpty, "");
-
-        public static GPMessage Error(string description)
-        {
-            return new GPMessage(esriGPMessageType.esriGPMessageTypeError, description);
-        }
-
-        public esriGPMessageType Type { get; private set; }
-        public string Description { get; private set; }
-        public bool IsError() { return Type == esriGPMessageType.esriGPMessageTypeError; }
-        public bool IsWarning() { return Type == esriGPMessageType.esriGPMessageTypeWarning; }
-        public bool IsAbort() { return false; }
-    }
 
     /// <summary>A value kept as its text; empty when the text is.</summary>
     public abstract class GPTextValue : IGPValue
@@ -210,7 +188,7 @@ namespace ESRI.ArcGIS.Geodatabase
         public virtual IGPMessage SetAsText(string text)
         {
             Text = text ?? "";
-            return GPMessage.Empty;
+            return new GPMessageClass();
         }
 
         public virtual bool IsEmpty()
@@ -237,9 +215,9 @@ namespace ESRI.ArcGIS.Geodatabase
         {
             bool value = false;
             if (!string.IsNullOrEmpty(text) && !bool.TryParse(text, out value))
-                return GPMessage.Error("Not a Boolean: " + text);
+                return new GPMessageClass(esriGPMessageType.esriGPMessageTypeError, "Not a Boolean: " + text);
             Value = value;
-            return GPMessage.Empty;
+            return new GPMessageClass();
         }
 
         public bool IsEmpty()
@@ -261,7 +239,7 @@ namespace ESRI.ArcGIS.Geodatabase
         public override IGPMessage SetAsText(string text)
         {
             if (!string.IsNullOrEmpty(text) && !IsNumber(text, integer))
-                return GPMessage.Error("Not a number: " + text);
+                return new GPMessageClass(esriGPMessageType.esriGPMessageTypeError, "Not a number: " + text);
             return base.SetAsText(text);
         }
 
@@ -341,7 +319,7 @@ namespace ESRI.ArcGIS.Geodatabase
                 }
                 records.Add(record);
             }
-            return GPMessage.Empty;
+            return new GPMessageClass();
         }
 
         public bool IsEmpty()
@@ -366,13 +344,13 @@ namespace ESRI.ArcGIS.Geodatabase
         public IGPMessage ValidateValue(IGPValue value, IGPDomain domain)
         {
             if (value == null)
-                return GPMessage.Error("No value.");
+                return new GPMessageClass(esriGPMessageType.esriGPMessageTypeError, "No value.");
             IGPMessage message = NewValue().SetAsText(value.GetAsText());
             if (message.IsError())
                 return message;
             if (domain != null && !value.IsEmpty())
                 return domain.MemberOf(value);
-            return GPMessage.Empty;
+            return new GPMessageClass();
         }
     }
 
@@ -445,8 +423,8 @@ namespace ESRI.ArcGIS.Geodatabase
             string text = value == null ? null : value.GetAsText();
             foreach (KeyValuePair<string, IGPValue> entry in codes)
                 if (entry.Value.GetAsText() == text)
-                    return GPMessage.Empty;
-            return GPMessage.Error("The value " + text + " is not in the list of allowed values.");
+                    return new GPMessageClass();
+            return new GPMessageClass(esriGPMessageType.esriGPMessageTypeError, "The value " + text + " is not in the list of allowed values.");
         }
     }
 
@@ -469,13 +447,13 @@ namespace ESRI.ArcGIS.Geodatabase
         {
             string text = value == null ? "" : value.GetAsText();
             if (text.Length == 0)
-                return AllowEmpty ? GPMessage.Empty : GPMessage.Error("A value is required.");
+                return AllowEmpty ? new GPMessageClass() : new GPMessageClass(esriGPMessageType.esriGPMessageTypeError, "A value is required.");
             double number;
             if (!double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out number))
-                return GPMessage.Error("Not a number: " + text);
+                return new GPMessageClass(esriGPMessageType.esriGPMessageTypeError, "Not a number: " + text);
             if (number < LowLimit)
-                return GPMessage.Error("The value " + text + " is less than " + LowLimit.ToString(CultureInfo.InvariantCulture) + ".");
-            return GPMessage.Empty;
+                return new GPMessageClass(esriGPMessageType.esriGPMessageTypeError, "The value " + text + " is less than " + LowLimit.ToString(CultureInfo.InvariantCulture) + ".");
+            return new GPMessageClass();
         }
     }
 

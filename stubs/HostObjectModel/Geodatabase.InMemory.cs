@@ -446,10 +446,9 @@ namespace ESRI.ArcGIS.Geodatabase
         public IFeatureDataset FeatureDataset { get { return null; } }
         public bool LoadOnlyMode { get; set; }
 
-        // Read through IGeometryDefEdit while IGeometryDef declares no members (esriSystem/Geometry stand-ins).
-        private IGeometryDefEdit Definition { get { return Fields.get_Field(ShapeIndex).GeometryDef as IGeometryDefEdit; } }
-        public esriGeometryType ShapeType { get { return Definition != null ? Definition.GeometryType_2 : esriGeometryType.esriGeometryNull; } }
-        public ISpatialReference SpatialReference { get { return Definition != null ? Definition.SpatialReference_2 : null; } }
+        private IGeometryDef Definition { get { return Fields.get_Field(ShapeIndex).GeometryDef; } }
+        public esriGeometryType ShapeType { get { return Definition != null ? Definition.GeometryType : esriGeometryType.esriGeometryNull; } }
+        public ISpatialReference SpatialReference { get { return Definition != null ? Definition.SpatialReference : null; } }
 
         public IFeatureBuffer CreateFeatureBuffer() { return NewRow(); }
         public IFeature CreateFeature() { return AddRow(NewRow()); }

@@ -20,37 +20,16 @@ namespace ESRI.ArcGIS.Geodatabase
         esriSpatialRelEnum SpatialRel { get; set; }
     }
 
-    public class SpatialFilter : ISpatialFilter, IClone
+    public class SpatialFilter : QueryFilter, ISpatialFilter
     {
-        public SpatialFilter()
-        {
-            SubFields = "*";
-            WhereClause = "";
-        }
-
-        /// <summary>Comma-separated field names, "*" for all.</summary>
-        public string SubFields { get; set; }
-        public string WhereClause { get; set; }
         public IGeometry Geometry { get; set; }
         public string GeometryField { get; set; }
         public esriSpatialRelEnum SpatialRel { get; set; }
 
-        dynamic IQueryFilter.SubFields
-        {
-            get { return SubFields; }
-            set { SubFields = (string)(object)value; }
-        }
-
-        /// <summary>Adds a field to the subfields; the first one replaces "*".</summary>
-        public void AddField(string name)
-        {
-            SubFields = string.IsNullOrEmpty(SubFields) || SubFields == "*" ? name : SubFields + "," + name;
-        }
-
         /// <summary>A copy with a copy of the geometry.</summary>
-        public object Clone()
+        public override object Clone()
         {
-            SpatialFilter copy = (SpatialFilter)MemberwiseClone();
+            SpatialFilter copy = (SpatialFilter)base.Clone();
             IClone geometry = Geometry as IClone;
             if (geometry != null)
                 copy.Geometry = (IGeometry)geometry.Clone();

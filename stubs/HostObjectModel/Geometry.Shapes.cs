@@ -227,16 +227,6 @@ namespace ESRI.ArcGIS.Geometry
             SpatialReference = newReferenceSystem;
         }
 
-        void IPolygon.Project(object newReferenceSystem)
-        {
-            Project((ISpatialReference)newReferenceSystem);
-        }
-
-        object IPolycurve.SpatialReference
-        {
-            get { return spatialReference; }
-        }
-
         public int GeometryCount { get { return Parts.Count; } }
 
         public IGeometry get_Geometry(int index)
@@ -365,11 +355,6 @@ namespace ESRI.ArcGIS.Geometry
                     centroid.PutCoords(sx / count, sy / count);
                 return centroid;
             }
-        }
-
-        void IPolygon.Densify(object maxSegmentLength, int maxDeviation)
-        {
-            Densify(Convert.ToDouble(maxSegmentLength), maxDeviation);
         }
 
         public void Densify(double maxSegmentLength, double maxDeviation)

@@ -50,6 +50,42 @@ namespace ESRI.ArcGIS.Geometry
         void Project(ISpatialReference newReferenceSystem);
     }
 
+    public interface IPolycurve : IGeometry
+    {
+        double Length { get; }
+        void Generalize(double maxAllowableOffset);
+    }
+
+    public interface IPolygon : IPolycurve
+    {
+        IEnvelope Envelope { get; }
+        void Densify(double maxSegmentLength, double maxDeviation);
+    }
+
+    public interface IPolyline : IPolycurve
+    {
+    }
+
+    public interface IArea
+    {
+        IPoint Centroid { get; }
+    }
+
+    public interface ISegment
+    {
+        esriGeometryType GeometryType { get; }
+    }
+
+    public interface ISegmentCollection
+    {
+        IEnumSegment EnumSegments { get; }
+    }
+
+    public interface IEnumSegment
+    {
+        void Next(out ISegment outSegment, ref int outPartIndex, ref int segmentIndex);
+    }
+
     public interface IPoint : IGeometry
     {
         double X { get; set; }

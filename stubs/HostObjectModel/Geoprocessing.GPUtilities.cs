@@ -224,12 +224,11 @@ namespace ESRI.ArcGIS.Geoprocessing
         }
 
         /// <summary>The environment of that name (ignoring case) in an array of environments, or null.</summary>
-        public IGPEnvironment GetEnvironment(object environments, string name)
+        public IGPEnvironment GetEnvironment(IArray environments, string name)
         {
-            IArray array = environments as IArray;
-            for (int i = 0; array != null && i < array.Count; i++)
+            for (int i = 0; environments != null && i < environments.Count; i++)
             {
-                IGPEnvironment environment = array.get_Element(i) as IGPEnvironment;
+                IGPEnvironment environment = environments.get_Element(i) as IGPEnvironment;
                 if (environment != null && string.Equals(environment.Name, name, StringComparison.OrdinalIgnoreCase))
                     return environment;
             }
@@ -262,12 +261,12 @@ namespace ESRI.ArcGIS.Geoprocessing
 
         public void SetMessage1Args(esriGPMessageType type, int id, string arg, int index, IGPMessages messages)
         {
-            messages.Replace(index, new GPMessage(type, GetMessage(id) + ": " + arg));
+            messages.Replace(index, new GPMessageClass(type, GetMessage(id) + ": " + arg));
         }
 
         public void SetMessageText(esriGPMessageType type, int id, string text, int index, IGPMessages messages)
         {
-            messages.Replace(index, new GPMessage(type, text));
+            messages.Replace(index, new GPMessageClass(type, text));
         }
     }
 }

@@ -56,14 +56,13 @@ namespace ESRI.ArcGIS.Geoprocessing
         /// A feature-layer value passes, or fails with the domain's message when a domain is given;
         /// any other value fails.
         /// </summary>
-        public IGPMessage ValidateValue(IGPValue value, object domain)
+        public IGPMessage ValidateValue(IGPValue value, IGPDomain domain)
         {
             if (!(value is IGPFeatureLayer))
             {
-                return new GPValidationMessage(esriGPMessageType.esriGPMessageTypeError, "The value is not a feature layer.");
+                return new GPMessageClass(esriGPMessageType.esriGPMessageTypeError, "The value is not a feature layer.");
             }
-            var gpDomain = domain as IGPDomain;
-            return gpDomain != null ? gpDomain.MemberOf(value) : new GPValidationMessage(esriGPMessageType.esriGPMessageTypeEmpty, "");
+            return domain != null ? domain.MemberOf(value) : new GPMessageClass(esriGPMessageType.esriGPMessageTypeEmpty, "");
         }
     }
 
@@ -87,9 +86,10 @@ namespace ESRI.ArcGIS.Geoprocessing
             return m_text.Length == 0;
         }
 
-        public void SetAsText(object text)
+        public IGPMessage SetAsText(string text)
         {
-            m_text = Convert.ToString(text) ?? "";
+            m_text = text ?? "";
+            return new GPMessageClass(esriGPMessageType.esriGPMessageTypeEmpty, "");
         }
     }
 
@@ -140,37 +140,10 @@ namespace ESRI.ArcGIS.Geoprocessing
         /// </summary>
         public IGPMessage MemberOf(IGPValue value)
         {
-            return new GPValidationMessage(esriGPMessageType.esriGPMessageTypeEmpty, "");
+            return new GPMessageClass(esriGPMessageType.esriGPMessageTypeEmpty, "");
         }
     }
 
-    /// <summary>The outcome of validating one value: empty when it passed.</summary>
-    internal class GPValidationMessage : IGPMessage
-    {
-        public GPValidationMessage(esriGPMessageType type, string description)
-        {
-            Type = type;
-            Description = description;
-        }
-
-        public esriGPMessageType Type { get; private set; }
-        public string Description { get; private set; }
-
-        public bool IsError()
-        {
-            return Type == esriGPMessageType.esriGPMessageTypeError;
-        }
-
-        public bool IsWarning()
-        {
-            return Type == esriGPMessageType.esriGPMessageTypeWarning;
-        }
-
-        public bool IsAbort()
-        {
-            return false;
-        }
-    }
 
     public interface IGPToolbox
     {
@@ -185,9 +158,8 @@ namespace ESRI.ArcGIS.Geoprocessing
     /// <summary>Opens a folder as a workspace of toolboxes, each a "name.tbx" file holding its alias.</summary>
     public class ToolboxWorkspaceFactoryClass : IWorkspaceFactory
     {
-        public IWorkspace OpenFromFile(object fileName, int hWnd)
+        public IWorkspace OpenFromFile(string path, int hWnd)
         {
-            string path = Convert.ToString(fileName);
             if (!Directory.Exists(path))
             {
                 throw new DirectoryNotFoundException("No toolbox folder at " + path);
@@ -196,17 +168,17 @@ namespace ESRI.ArcGIS.Geoprocessing
         }
 
         /// <summary>The callers create the folder before opening it, so only opening by path is supported.</summary>
-        public IWorkspaceName Create(string parentDirectory, string name, PropertySetClass connectionProperties, int hWnd)
+        public IWorkspaceName Create(string parentDirectory, string name, IPropertySet connectionProperties, int hWnd)
         {
             throw new NotSupportedException("Create the toolbox folder, then open it.");
         }
 
-        public object Open(IPropertySet connectionProperties, int hWnd)
+        public IWorkspace Open(IPropertySet connectionProperties, int hWnd)
         {
             throw new NotSupportedException("Open a toolbox folder by its path.");
         }
 
-        public dynamic GetClassID()
+        public UID GetClassID()
         {
             return new UIDClass { Value = GetType().GUID.ToString("B") };
         }
