@@ -183,19 +183,6 @@ namespace dalraRa.Common
             }
         }
 
-        // The host stand-in declares IGPFunction with untyped tracker and environment arguments
-        // for now; these two pass them on and go once it takes ITrackCancel and
-        // IGPEnvironmentManager.
-        IGPMessages IGPFunction.Validate(IArray paramvalues, bool updateValues, object envMgr)
-        {
-            return Validate(paramvalues, updateValues, envMgr as IGPEnvironmentManager);
-        }
-
-        void IGPFunction.Execute(IArray paramvalues, object trackCancel, object envMgr, IGPMessages messages)
-        {
-            Execute(paramvalues, trackCancel as ITrackCancel, envMgr as IGPEnvironmentManager, messages);
-        }
-
         /// <summary>
         /// Gives each input feature layer whose feature class has no spatial index to the handler,
         /// as parameter name, layer name and message ID.
