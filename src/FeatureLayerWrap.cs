@@ -214,7 +214,7 @@ namespace dalraRa.Common
                 {
                     try
                     {
-                        double value = Convert.ToDouble( fw.get_Value( f.Key ) );
+                        double value = Convert.ToDouble( fw[ f.Key ] );
                         Func<double, bool> op = f.Value;
                         // Under ByAND one failing filter rejects the feature and skips the
                         // remaining filters.
@@ -802,7 +802,7 @@ namespace dalraRa.Common
             while ((fw = fcw.NextFeature()) != null)
             {
                 foreach (int idx in idxSubfields)
-                    rowValues[idx] = fw.get_Value( idx );
+                    rowValues[idx] = fw[ idx ];
                 yield return rowValues;
             }
             fcw.Release();
@@ -848,7 +848,7 @@ namespace dalraRa.Common
                 FeatureWrap fw;
                 while ((fw = cur.NextFeature()) != null)
                 {
-                    object v = fw.get_Value( idxField );
+                    object v = fw[ idxField ];
                     yield return v;
                 }
             }

@@ -20,6 +20,7 @@ using BACommonInterfacesLib;
 using dalraRa.BAO;
 using dalraRa.BAOClient;
 using dalraRa.BACommon.Utilities;
+using ProgressHelper = dalraRa.BACommon.Utilities.ProgressHelper;
 using System.Runtime.Serialization.Json;
 
 using ESRI.ArcGIS.NetworkAnalyst;
