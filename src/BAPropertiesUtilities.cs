@@ -1,7 +1,6 @@
 using ESRI.ArcGIS.esriSystem;
 using System;
 using System.Runtime.InteropServices;
-using BAInterfaces = esriBA.BACommonInterfaces;
 
 //Called BAPropertiesUtilities, since this contains BA IPropertySet-related utilities. Cannot call it BAPropertySetUtilities,
 //since there's such a class in BAGeoProcReporting.dll

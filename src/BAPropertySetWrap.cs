@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using BAInterfaces = esriBA.BACommonInterfaces;
 
 namespace dalraRa.Common
 {

@@ -10,6 +10,7 @@ using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.esriSystem;
 using BACommonInterfacesLib;
 using BAInterfaces;
+using dalraRa.BAInterfaces;
 using dalraRa.LoggingTables;
 using dalraRa.DataAccessLayer;
 

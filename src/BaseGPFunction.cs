@@ -8,6 +8,7 @@ using System.Runtime.InteropServices;
 using System.Text;
 
 using BAInterfaces;
+using dalraRa.BAInterfaces;
 using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.DataSourcesFile;
 using ESRI.ArcGIS.esriSystem;

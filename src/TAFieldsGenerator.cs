@@ -4,6 +4,7 @@ using dalraRa.Common;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geometry;
 using BAInterfaces;
+using dalraRa.BAInterfaces;
 
 namespace dalraRa.Common
 {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using BDSLib;
 using BAInterfaces;
+using dalraRa.BAInterfaces;
 
 using ESRI.ArcGIS.Geodatabase;
 using System.Globalization;

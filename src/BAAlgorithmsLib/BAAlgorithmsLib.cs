@@ -1,11 +1,10 @@
-using System;
-
 namespace BAAlgorithmsLib
 {
-
-    /// <summary>Used by GPFunctionUtilities.cs.</summary>
-    public class Constants
+    public static class Constants
     {
-        public static string DEF_MDB_EXTENSION { get; set; }
+        /// <summary>
+        /// The file extension of personal geodatabases.
+        /// </summary>
+        public const string DEF_MDB_EXTENSION = ".mdb";
     }
 }

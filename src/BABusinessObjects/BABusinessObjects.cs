@@ -1,13 +1,12 @@
-using System;
-
 namespace BABusinessObjects
 {
-
-    /// <summary>Used by DisabledUIElementsInfo.cs.</summary>
+    /// <summary>
+    /// The user-interface elements a host configuration switches off.
+    /// </summary>
     public interface IDisabledUIElements
     {
     }
-    /// <summary>Used by DisabledUIElementsInfo.cs.</summary>
+
     public interface IDisabledUIElementsInfo
     {
     }

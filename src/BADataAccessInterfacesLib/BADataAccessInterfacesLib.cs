@@ -1,11 +1,9 @@
-using System;
 using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.Geodatabase;
 
+// The server repository's data access: projects, their typed folders, and the items in them.
 namespace BADataAccessInterfacesLib
 {
-
-    /// <summary>Used by DataAccess/FolderTypes.cs.</summary>
     public enum esriFolderType
     {
         esriFolderModelAnalyses,
@@ -22,38 +20,79 @@ namespace BADataAccessInterfacesLib
         esriFolderStudyAreas,
         esriFolderTradeAreas,
     }
-    /// <summary>Used by DataAccess/BALayer.cs.</summary>
-    public interface IBALayer
+
+    public interface IProject
     {
-        ILayer Layer { get; set; }
-        void Save();
-        IFeatureWorkspace Workspace { get; }
+        IFolder OpenFolder(esriFolderType folderType);
     }
-    /// <summary>Used by DataAccess/Folder.cs, DataAccess/FolderItem.cs.</summary>
+
     public interface IFolder
     {
-        dynamic CreateItem(string name);
-        IDatasetName GetUnusedFeatureClassName(string name, string name2);
-        bool ItemExist(string name);
         string[] Items { get; }
+        bool ItemExist(string name);
+        IFolderItem CreateItem(string name);
         IFolderItem OpenItem(string name);
+        IDatasetName GetUnusedFeatureClassName(string itemName, string defaultFeatureClassName);
     }
-    /// <summary>Used by DataAccess/FolderItem.cs, DataAccess/FolderTypes.cs.</summary>
+
     public interface IFolderItem
     {
-        IMetadata Metadata { get; }
         string Name { get; }
+        IFolderItemMetadata Metadata { get; }
     }
-    /// <summary>Used by DataAccess/MultiLayerItem.cs.</summary>
+
+    public interface IFolderItemMetadata
+    {
+        string Comments { get; set; }
+    }
+
+    /// <summary>
+    /// An item made of a main layer and additional layers.
+    /// </summary>
     public interface IMultiLayerItem
     {
         IBALayer MainLayer { get; }
     }
-    /// <summary>Used by DataAccess/Folder.cs, DataAccess/FolderItem.cs.</summary>
+
+    /// <summary>
+    /// A layer kept in the repository, saved back on request.
+    /// </summary>
+    public interface IBALayer
+    {
+        ILayer Layer { get; set; }
+        IFeatureWorkspace Workspace { get; }
+        void Save();
+    }
+
+    /// <summary>
+    /// A repository workspace: a named set of projects.
+    /// </summary>
+    public class RepositoryWorkspace
+    {
+        public RepositoryWorkspace(string name)
+        {
+            Name = name;
+        }
+
+        public string Name { get; private set; }
+    }
+
+    /// <summary>
+    /// A project of a repository workspace, over the data-access project its folders open from.
+    /// </summary>
     public class Project
     {
-        public dynamic DataAccessProject { get; set; }
-        public object Name { get; set; }
-        public IWorkspace Workspace { get; set; }
+        public Project(RepositoryWorkspace workspace, string name, IProject dataAccessProject)
+        {
+            Workspace = workspace;
+            Name = name;
+            DataAccessProject = dataAccessProject;
+        }
+
+        public RepositoryWorkspace Workspace { get; private set; }
+
+        public string Name { get; private set; }
+
+        public IProject DataAccessProject { get; private set; }
     }
 }

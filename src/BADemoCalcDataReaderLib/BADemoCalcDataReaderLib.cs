@@ -1,28 +1,28 @@
-using System;
-using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.esriSystem;
+using ESRI.ArcGIS.Geodatabase;
 
 namespace BADemoCalcDataReaderLib
 {
-
-    /// <summary>Used by DemoCalcIndexManager.cs.</summary>
-    public class BADemoCalcIndexBuilder
-    {
-    }
-    /// <summary>Used by DemoCalcIndexManager.cs.</summary>
-    public class BADemoCalcIndexBuilderClass
-    {
-    }
-    /// <summary>Used by DemoCalcIndexManager.cs.</summary>
+    /// <summary>
+    /// Builds the index files a demographic calculation reads: one for the blocks layer with its
+    /// weight fields, and one per geography level.
+    /// </summary>
     public interface IBADemoCalcIndexBuilder
     {
-        void AddBGLayer(object value, IDataset dataset, string name);
-        void AddWeightField(object value, object value2, object value3, object value4, bool flag);
+        string TargetDir { get; set; }
+        string OutBlocksIndexFile { get; set; }
         IDataset BlocksDataset { get; set; }
+        bool UseLicensing { get; set; }
+        void AddWeightField(string fieldName, string diffFieldName, string multFieldName, string baseOIDFieldName, bool isCustom);
+        void AddBGLayer(string oidFieldInBlocksLayer, IDataset levelDataset, string indexFileName);
         void Build(ITrackCancel trackCancel);
         void BuildCustom(ITrackCancel trackCancel);
-        string OutBlocksIndexFile { get; set; }
-        string TargetDir { get; set; }
-        bool UseLicensing { get; set; }
+    }
+
+    /// <summary>
+    /// The index builder as the host passes it.
+    /// </summary>
+    public interface BADemoCalcIndexBuilder : IBADemoCalcIndexBuilder
+    {
     }
 }

@@ -1,37 +1,41 @@
-using System;
 using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.Geodatabase;
 using dalraRa.BAInterfaces;
 
+// The settings and report-info interfaces live in dalraRa.BAInterfaces; these are the types only
+// files importing this namespace at file level use.
 namespace BAInterfaces
 {
-
-    /// <summary>Used by dalraRa/BAOClient/StdGeoLevelBoundaries.cs.</summary>
+    /// <summary>
+    /// Which geography hierarchies a report summarizes.
+    /// </summary>
     public enum esriBAReportSummarizationOptions
     {
         esriBAStdGeoHierarchy,
-        esriBAllQuantitivesForAllGeographies,
         esriBAEstablishmentHierarchy,
+        esriBAllQuantitivesForAllGeographies,
     }
-    /// <summary>Used by Utilities.cs.</summary>
-    public interface IBA9Properties
-    {
-        IBA9PropertySet get_DatasetProperties(object value);
-        IBA9PropertySet PersistentProperties { get; }
-    }
-    /// <summary>Used by dalraRa/BAOClient/StdGeoLevelBoundaries.cs.</summary>
+
+    /// <summary>
+    /// The boundary layer a report runs over.
+    /// </summary>
     public interface IBoundaryInfo
     {
         IFeatureClass FeatureClass { get; }
         ILayer Layer { get; }
         esriBAReportSummarizationOptions SummarizationOptions { get; }
     }
-    /// <summary>Used by Utilities.cs.</summary>
-    public interface IReportEditorConnectionFactory
+
+    /// <summary>
+    /// The extension's persisted and per-dataset settings.
+    /// </summary>
+    public interface IBA9Properties
     {
+        IBA9PropertySet PersistentProperties { get; }
+        IBA9PropertySet get_DatasetProperties(string datasetID);
     }
-    /// <summary>Used by ReportMetadata.cs.</summary>
-    public interface IReportInfo
+
+    public interface IReportEditorConnectionFactory
     {
     }
 }

@@ -1,4 +1,4 @@
-// The namespace BAShared is imported by the files; no type of it is used yet.
+// The namespace BAShared is imported by the files; no type of it is used.
 namespace BAShared
 {
 }

@@ -1,37 +1,56 @@
-using System;
 using dalraRa.Common;
 
+// The pattern a table report template is laid out by: sections, row and column headers, and the
+// value cells with their formats.
 namespace ReportPatternSchema
 {
-
-    /// <summary>Used by HeaderCell.cs.</summary>
-    public class CellsSection
-    {
-        public string Text { get; set; }
-    }
-    /// <summary>Used by HeaderCell.cs.</summary>
-    public class PatternElement
-    {
-        public PatternElementType ElementType { get; set; }
-    }
-    /// <summary>Used by HeaderCell.cs.</summary>
     public enum PatternElementType
     {
         Section,
         RowHeader,
         ColHeader,
     }
-    /// <summary>Used by HeaderCell.cs.</summary>
-    public class PatternHeader
+
+    public class PatternElement
     {
         public PatternElementType ElementType { get; set; }
+    }
+
+    /// <summary>
+    /// A section of cells, with its title.
+    /// </summary>
+    public class CellsSection : PatternElement
+    {
+        public CellsSection()
+        {
+            ElementType = PatternElementType.Section;
+        }
+
+        public string Text { get; set; }
+    }
+
+    /// <summary>
+    /// A row or column header.
+    /// </summary>
+    public class PatternHeader : PatternElement
+    {
         public string Heading { get; set; }
     }
-    /// <summary>Used by Utilities.cs, ValueCell.cs.</summary>
+
+    /// <summary>
+    /// A value cell of the pattern.
+    /// </summary>
     public class Value
     {
+        /// <summary>
+        /// The axes whose headings the cell takes automatically.
+        /// </summary>
         public AutoHeadingEnum AutoHeadingType { get; set; }
-        public string GetAsText() { throw new NotImplementedException(); }
-        public object ValueFormat { get; set; }
+
+        /// <summary>
+        /// The cell's format, a CellValueFormat (dynamic while CellValueFormat.cs is left out of
+        /// the build).
+        /// </summary>
+        public dynamic ValueFormat { get; set; }
     }
 }

@@ -1,4 +1,4 @@
-// The namespace UR_ExchangeableTypes is imported by the files; no type of it is used yet.
+// The namespace UR_ExchangeableTypes is imported by the files; no type of it is used.
 namespace UR_ExchangeableTypes
 {
 }

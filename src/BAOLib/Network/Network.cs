@@ -1,41 +1,43 @@
-using System;
-using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.esriSystem;
+using ESRI.ArcGIS.Carto;
 
 namespace BAOLib.Network
 {
-
-    /// <summary>Used by GEClient/AGOLocationAllocationSolver.cs.</summary>
+    /// <summary>
+    /// The kind of a facility in a location-allocation; the values are the facility type codes
+    /// the online service takes.
+    /// </summary>
     public enum baLAFacilityType
     {
-        CandidateFacility,
-        Unspecified,
-        ExistingFacility,
+        Unspecified = -1,
+        CandidateFacility = 0,
+        ExistingFacility = 1,
     }
-    /// <summary>Used by GEClient/AGOLocationAllocationSolver.cs.</summary>
-    public class BALocationAllocationSolver
-    {
-    }
-    /// <summary>Used by GEClient/AGOLocationAllocationSolver.cs.</summary>
+
     public interface IBALocationAllocationSolver
     {
     }
-    /// <summary>Used by GEClient/AGOLocationAllocationSolver.cs.</summary>
-    public interface IJSONConverterGdb
+
+    /// <summary>
+    /// The location-allocation solver as the host passes it.
+    /// </summary>
+    public interface BALocationAllocationSolver : IBALocationAllocationSolver
     {
-        void ToRecordSet(IJSONObject jSONObject, object value, object value2, out IRecordSet recordSet, out IPropertySet propertySet);
     }
-    /// <summary>Used by GEClient/AGOLocationAllocationSolver.cs.</summary>
+
+    /// <summary>
+    /// A parsed JSON document.
+    /// </summary>
     public interface IJSONObject
     {
-        void ParseString(string name);
+        void ParseString(string json);
     }
-    /// <summary>Used by GEClient/AGOLocationAllocationSolver.cs.</summary>
-    public class JSONConverterGdbClass
+
+    /// <summary>
+    /// Turns a JSON record set into the host's record set, with the statistics it carries.
+    /// </summary>
+    public interface IJSONConverterGdb
     {
-    }
-    /// <summary>Used by GEClient/AGOLocationAllocationSolver.cs.</summary>
-    public class JSONObjectClass
-    {
+        void ToRecordSet(IJSONObject json, object spatialReference, object fieldMap, out IRecordSet recordSet, out IPropertySet statistics);
     }
 }

@@ -1,9 +1,8 @@
-using System;
-
 namespace Interop.TerritoryDesign
 {
-
-    /// <summary>Used by Utilities.cs.</summary>
+    /// <summary>
+    /// The territory-design extension of a layer.
+    /// </summary>
     public interface ITDLayer
     {
     }

@@ -1,19 +1,23 @@
-using System;
-
 namespace ESRI.ArcGIS.esriBA.BACommon.BAAlgorithms
 {
-
-    /// <summary>Used by MetadataValues.cs.</summary>
     public enum esriXmlSetPropertyAction
     {
         esriXSPAAddOrReplace,
         esriXSPAReplaceIfExists,
     }
-    /// <summary>Used by MetadataValues.cs.</summary>
+
+    /// <summary>
+    /// Attributes of the elements of an XML metadata property set, by element path.
+    /// </summary>
     public interface IXmlPropertySet2
     {
-        void GetAttribute(string name, string name2, out object value);
-        string GetXml(string name);
-        void SetAttribute(string name, string name2, string name3, esriXmlSetPropertyAction esriXmlSetPropertyAction);
+        void SetAttribute(string elementPath, string attributeName, string value, esriXmlSetPropertyAction action);
+
+        /// <summary>
+        /// Gives the attribute's values as an object array, one per matching element, or null.
+        /// </summary>
+        void GetAttribute(string elementPath, string attributeName, out object values);
+
+        string GetXml(string elementPath);
     }
 }

@@ -1,14 +1,26 @@
-using System;
+using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.Geodatabase;
 using dalraRa.BAOClient;
 
 namespace esriBA.BADataAccessInterfaces.ValueObjects.Reports.Mapping
 {
-
-    /// <summary>Used by dalraRa/BAOClient/BoundariesBuilder.cs.</summary>
-    public class BaoReports
+    /// <summary>
+    /// The boundaries an online report is run over.
+    /// </summary>
+    public static class BaoReports
     {
-        public static IFeatureCursor CreateFeatureCursor(object value, BoundariesSettings boundariesSettings) { throw new NotImplementedException(); }
-        public static int FeatureLimit { get; set; }
+        /// <summary>
+        /// The most features one report request takes.
+        /// </summary>
+        public const int FeatureLimit = 1000;
+
+        /// <summary>
+        /// A cursor over every feature the layer shows; the caller picks the fields the settings
+        /// name from it.
+        /// </summary>
+        public static IFeatureCursor CreateFeatureCursor(IFeatureLayer layer, BoundariesSettings fields)
+        {
+            return layer.Search(null, false);
+        }
     }
 }
