@@ -118,7 +118,7 @@ namespace dalraRa.Common
                     oidsFiltered = new EnumOIDsFromCursor( cur ).AsEnumerable();
                 // The wrapper iterates the filtered OIDs and takes values for the requested
                 // subfields, summarizations included.
-                return new FeatureCursorWrap( oidsFiltered, qf.SubFields, this, filtersForSumms );
+                return new FeatureCursorWrap( oidsFiltered, qf.SubFields.Split( ',' ), this, filtersForSumms );
             }
             else
                 return new FeatureCursorWrap( FeatureClass_.Search( qf, false ), this );
@@ -134,7 +134,7 @@ namespace dalraRa.Common
                 qfClone.SubFields = OIDFieldName;
                 IFeatureCursor cur = ((IGeoFeatureLayer)FeatureLayer_).SearchDisplayFeatures( qfClone, false );
 
-                return new FeatureCursorWrap( new EnumOIDsFromCursor( cur ).AsEnumerable(), qf.SubFields, this, filtersForSumms );
+                return new FeatureCursorWrap( new EnumOIDsFromCursor( cur ).AsEnumerable(), qf.SubFields.Split( ',' ), this, filtersForSumms );
             }
             else
                 return new FeatureCursorWrap( DisplayFC.Search( qf, false ), this );

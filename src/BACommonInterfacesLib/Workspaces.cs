@@ -59,6 +59,7 @@ namespace BACommonInterfacesLib
 
     public interface IBAFolder
     {
+        string Path { get; }
         object GetItem(string name, string type);
     }
 

@@ -52,6 +52,7 @@ namespace BADataAccessInterfacesLib
     public interface IMultiLayerItem
     {
         IBALayer MainLayer { get; }
+        IBALayer[] AdditionalLayers { get; }
     }
 
     /// <summary>

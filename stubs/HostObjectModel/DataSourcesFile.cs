@@ -5,12 +5,16 @@ using ESRI.ArcGIS.Geodatabase;
 
 namespace ESRI.ArcGIS.DataSourcesFile
 {
-    public class ShapefileWorkspaceFactoryClass : MemoryWorkspaceFactory
+    public class ShapefileWorkspaceFactory : MemoryWorkspaceFactory
     {
-        public ShapefileWorkspaceFactoryClass()
+        public ShapefileWorkspaceFactory()
             : base("{A06ADB96-D95C-11D1-AA81-00C04FA33A15}", esriWorkspaceType.esriFileSystemWorkspace)
         {
         }
+    }
+
+    public class ShapefileWorkspaceFactoryClass : ShapefileWorkspaceFactory
+    {
     }
 
     /// <summary>Folders of compressed (SDC) data.</summary>

@@ -7,29 +7,41 @@ using ESRI.ArcGIS.esriSystem;
 
 namespace ESRI.ArcGIS.DataSourcesGDB
 {
-    public class FileGDBWorkspaceFactoryClass : MemoryWorkspaceFactory
+    public class FileGDBWorkspaceFactory : MemoryWorkspaceFactory
     {
-        public FileGDBWorkspaceFactoryClass()
+        public FileGDBWorkspaceFactory()
             : base("{71FE75F0-EA0C-4406-873E-B7D53748AE7E}", esriWorkspaceType.esriLocalDatabaseWorkspace)
         {
         }
     }
 
-    /// <summary>Personal geodatabases.</summary>
-    public class AccessWorkspaceFactoryClass : MemoryWorkspaceFactory
+    public class FileGDBWorkspaceFactoryClass : FileGDBWorkspaceFactory
     {
-        public AccessWorkspaceFactoryClass()
+    }
+
+    /// <summary>Personal geodatabases.</summary>
+    public class AccessWorkspaceFactory : MemoryWorkspaceFactory
+    {
+        public AccessWorkspaceFactory()
             : base("{DD48C96A-D92A-11D1-AA81-00C04FA33A15}", esriWorkspaceType.esriLocalDatabaseWorkspace)
         {
         }
     }
 
-    public class SdeWorkspaceFactoryClass : MemoryWorkspaceFactory
+    public class AccessWorkspaceFactoryClass : AccessWorkspaceFactory
     {
-        public SdeWorkspaceFactoryClass()
+    }
+
+    public class SdeWorkspaceFactory : MemoryWorkspaceFactory
+    {
+        public SdeWorkspaceFactory()
             : base("{D9B4FA40-D6D9-11D1-AA81-00C04FA33A15}", esriWorkspaceType.esriRemoteDatabaseWorkspace)
         {
         }
+    }
+
+    public class SdeWorkspaceFactoryClass : SdeWorkspaceFactory
+    {
     }
 
     /// <summary>In-memory workspaces: each Create makes a new one, whatever the name.</summary>

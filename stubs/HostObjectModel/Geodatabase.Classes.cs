@@ -480,7 +480,7 @@ namespace ESRI.ArcGIS.Geodatabase
             public string Name { get { return _name.Name; } }
             public ILocatorName FullName { get { return _name; } }
             /// <summary>The host's locator dialogs are not here.</summary>
-            public object UserInterface { get { return null; } }
+            public ILocatorUI UserInterface { get { return null; } }
         }
     }
 

@@ -18,10 +18,6 @@ namespace ESRI.ArcGIS.Geodatabase
         TEXT,
     }
 
-    public enum esriBaseTypeType
-    {
-        esriBaseTypeTypeBS,
-    }
 
     public enum esriDatasetType
     {
@@ -431,9 +427,8 @@ namespace ESRI.ArcGIS.Geodatabase
         IEnumGPValue Values { get; }
     }
 
-    public interface IGPMultiValueType
+    public interface IGPMultiValueType : IGPDataType
     {
-        IGPValue CreateValue(string text);
         IGPDataType MemberDataType { get; set; }
     }
 
@@ -459,7 +454,13 @@ namespace ESRI.ArcGIS.Geodatabase
     public interface ILocator
     {
         string Name { get; }
-        object UserInterface { get; }
+        ILocatorUI UserInterface { get; }
+    }
+
+    /// <summary>The host's dialogs for a locator.</summary>
+    public interface ILocatorUI
+    {
+        void LocatorProperties(int hWnd, ILocator locator, string title);
     }
 
     public interface ILocatorAnalysisParameters

@@ -37,7 +37,7 @@ namespace ESRI.ArcGIS.Geoprocessing
         string GetFieldName(int index);
     }
 
-    public interface IGPFeatureLayer
+    public interface IGPFeatureLayer : IGPLayer
     {
         IDEFeatureClass DEFeatureClass { get; }
     }

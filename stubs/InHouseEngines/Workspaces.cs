@@ -1,7 +1,8 @@
 // Stand-in for the sibling library's workspace factory provider and data-element utilities,
-// which can't be had here. The provider hands out the host stand-in's workspace factories,
-// creating them by class name as the real one creates them by class ID.
+// which can't be had here. The provider hands out the host stand-in's workspace factories.
 using System;
+using ESRI.ArcGIS.DataSourcesFile;
+using ESRI.ArcGIS.DataSourcesGDB;
 using ESRI.ArcGIS.esriSystem;
 using ESRI.ArcGIS.Geodatabase;
 using BACommonInterfacesLib;
@@ -10,30 +11,36 @@ namespace BABusinessObjectsLib
 {
     public class BAWorkspaceFactoryProviderClass : IBAWorkspaceFactoryProvider
     {
-        /// <summary>
-        /// A new factory of the kind asked for. Data-set (BDS) workspaces need the data-set
-        /// engine, so that kind is refused.
-        /// </summary>
+        /// <summary>A new factory of the kind asked for.</summary>
         public IWorkspaceFactory GetWorkspaceFactory(esriBAWorkspaceFactoryTypes factoryType)
         {
             switch (factoryType)
             {
                 case esriBAWorkspaceFactoryTypes.esriBAShapefileWorkspaceFactory:
-                    return Create("ESRI.ArcGIS.DataSourcesFile.ShapefileWorkspaceFactoryClass");
+                    return new ShapefileWorkspaceFactoryClass();
                 case esriBAWorkspaceFactoryTypes.esriBAFileGDBWorkspaceFactory:
-                    return Create("ESRI.ArcGIS.DataSourcesGDB.FileGDBWorkspaceFactoryClass");
+                    return new FileGDBWorkspaceFactoryClass();
                 case esriBAWorkspaceFactoryTypes.esriBAMDBWorkspaceFactory:
-                    return Create("ESRI.ArcGIS.DataSourcesGDB.AccessWorkspaceFactoryClass");
+                    return new AccessWorkspaceFactoryClass();
                 case esriBAWorkspaceFactoryTypes.esriBAWorkspaceFactorySde:
-                    return Create("ESRI.ArcGIS.DataSourcesFile.SDCWorkspaceFactoryClass");
+                    return new SDCWorkspaceFactoryClass();
+                case esriBAWorkspaceFactoryTypes.esriBABDSWorkspaceFactory:
+                    return new BDSLib.BDSWorkspaceFactoryClass();
                 default:
                     throw new NotSupportedException("No workspace factory of kind " + factoryType);
             }
         }
+    }
+}
 
-        private static IWorkspaceFactory Create(string className)
+namespace BDSLib
+{
+    /// <summary>Data-set (BDS) workspaces, held by the in-memory geodatabase like the others.</summary>
+    public class BDSWorkspaceFactoryClass : MemoryWorkspaceFactory, BDSWorkspaceFactory
+    {
+        public BDSWorkspaceFactoryClass()
+            : base("{9E80DD48-E672-4978-A5A1-C03F9C9B29BC}", esriWorkspaceType.esriFileSystemWorkspace)
         {
-            return (IWorkspaceFactory)Activator.CreateInstance(typeof(IWorkspaceFactory).Assembly.GetType(className, true));
         }
     }
 }

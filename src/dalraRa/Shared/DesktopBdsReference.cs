@@ -1,4 +1,6 @@
 using System.IO;
+using System.Linq;
+using BDSLib;
 using dalraRa.Common;
 using ESRI.ArcGIS.Geodatabase;
 
@@ -7,7 +9,7 @@ namespace dalraRa.Shared
     /// <summary>
     /// A reference to a data set (.bds) file on this machine, written as the file's path.
     /// </summary>
-    public class DesktopBdsReference
+    public class DesktopBdsReference : IBdsReference
     {
         private IFeatureClass featureClass;
 
@@ -45,7 +47,11 @@ namespace dalraRa.Shared
         /// </summary>
         public BDSSummarizationCollection Summarizations
         {
-            get { return new BDSSummarizationCollection(DBUtilities.GetBDSSummarizations(FeatureClass)); }
+            get
+            {
+                IBDSSummarizations summarizations = DBUtilities.GetBDSSummarizations(FeatureClass);
+                return new BDSSummarizationCollection(Enumerable.Range(0, summarizations.Count).Select(summarizations.GetSum));
+            }
         }
     }
 }
