@@ -13,7 +13,10 @@ namespace ESRI.ArcGIS.Geometry
         esriGeometryLine,
     }
 
-    /// <summary>How distances to and around sites are measured.</summary>
+    /// <summary>
+    /// How distances are measured. The files spell the kinds in two styles; each name is its own
+    /// value, so a value's name (written to metadata XML) reads back as the same name.
+    /// </summary>
     public enum esriDistanceCalcType
     {
         esriDistanceCalcInvalid,
