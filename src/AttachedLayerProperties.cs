@@ -32,8 +32,7 @@ namespace dalraRa.Common
       if (!create)
         return null;
 
-      // The COM property set is created through its CLSID rather than with new.
-      var hwProperties = (IPropertySet)Activator.CreateInstance(Type.GetTypeFromCLSID(typeof(PropertySetClass).GUID));
+      var hwProperties = new PropertySetClass();
       // The marker key with a null value is what getExtension looks for on later calls.
       hwProperties.SetProperty(AttachedLayerPropertiesId, null);
       lx.AddExtension(hwProperties);

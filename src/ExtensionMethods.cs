@@ -198,44 +198,6 @@ namespace dalraRa.Common
         #region IPropertySet methods
 
         /// <summary>
-        /// Type definitions needed to pull the correct type out of the COM collection.
-        /// </summary>
-        [Guid("F0BA6ABC-8E9F-11D0-B4AB-0000F8037368")]
-        [ComImport]
-        [InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
-        private interface IBAPropertySet
-        {
-            #region Methods
-
-            [DispId(1610678272)]
-            int Count
-            {
-                get;
-            }
-
-            /// <summary>
-            /// PreserveSig makes GetProperty return its status code instead of throwing, which lets
-            /// a missing property be told apart from an error.
-            /// </summary>
-            [PreserveSig]
-            int GetProperty([In] string Name, out object Value);
-
-            void GetProperties([In] object names, out object values);
-
-            void GetAllProperties(out object names, out object values);
-
-            void SetProperty([In] string Name, [In] object Value);
-
-            void SetProperties([In] object names, [In] object values);
-
-            bool IsEqual([In, MarshalAs(UnmanagedType.Interface)] IPropertySet PropertySet);
-
-            void RemoveProperty([In] string Name);
-
-            #endregion
-        }
-
-        /// <summary>
         /// Convenience wrapper for getting a typed property out if it exists.
         /// </summary>
         public static bool TryGetProperty<T>(this IPropertySet properties, string propertyName, out T value)
@@ -247,11 +209,12 @@ namespace dalraRa.Common
                 return false;
             }
             object retValue;
-            // 0 = esriPSSRetrievedOK.
-            const int ok = 0;
-            // Any status other than ok, such as a missing name, gives false before conversion is
-            // tried.
-            if (((IBAPropertySet)properties).GetProperty(propertyName, out retValue) != ok)
+            // A missing name, on which GetProperty throws, gives false before conversion is tried.
+            try
+            {
+                retValue = properties.GetProperty(propertyName);
+            }
+            catch
             {
                 return false;
             }

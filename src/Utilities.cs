@@ -824,12 +824,8 @@ namespace dalraRa.Common
 			IBARepository repository = null;
 			try
 			{
-                Type type = Type.GetTypeFromProgID("dalraRa.Repository.BARepositoryFactory");
-				if (type != null)
-				{
-					IBARepositoryFactory factory = (IBARepositoryFactory)Activator.CreateInstance(type);
-					repository = factory.Repository;
-				}
+				IBARepositoryFactory factory = new dalraRa.Repository.BARepositoryFactory();
+				repository = factory.Repository;
 			}
 			catch { }
 

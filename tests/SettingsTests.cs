@@ -1,10 +1,268 @@
+using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using BDSLib;
+using ESRI.ArcGIS.Carto;
+using ESRI.ArcGIS.esriSystem;
+using ESRI.ArcGIS.Geodatabase;
 using Xunit;
 
 namespace dalraRa.Common.Tests
 {
     public class SettingsTests
     {
+        // A1
+        [Fact]
+        public void GlobalPropertiesReadAndWriteTheRegistrySettings()
+        {
+            using (var scope = new SettingsScope())
+            {
+                scope.SetGlobal("ActiveProject", null);
+                scope.SetGlobal("ActiveWorkspace", null);
+                GlobalProperties.ActiveProject = "Outlets";
+                BAPropertiesUtilities.GetBAGlobalProperties().SetProperty("ActiveWorkspace", "Regional");
+
+                Assert.Equal("Outlets", BARegistryUtilities.GetGlobalProperty("ActiveProject"));
+                Assert.Equal("Regional", GlobalProperties.ActiveWorkspace);
+            }
+        }
+
+        [Theory]
+        [InlineData(null, true, false, true)]
+        [InlineData("False", false, false, false)]
+        [InlineData("TRUE", true, true, true)]
+        [InlineData("yes", true, false, true)]
+        public void GlobalFlagsFallBackToTheirOwnDefaults(string stored, bool serverIntegration, bool scenarios, bool preferOnline)
+        {
+            using (var scope = new SettingsScope())
+            {
+                scope.SetGlobal("EnableBAServerIntegration", stored);
+                scope.SetGlobal("EnableScenarios", stored);
+                scope.SetGlobal("PreferOnlineData", stored);
+
+                Assert.Equal(serverIntegration, GlobalProperties.EnableBAServerIntegration);
+                Assert.Equal(scenarios, GlobalProperties.EnableScenarios);
+                Assert.Equal(preferOnline, GlobalProperties.PreferOnlineData);
+            }
+        }
+
+        // A2
+        [Fact]
+        public void DatasetPropertiesAreKeptPerInstalledDataset()
+        {
+            using (var scope = new SettingsScope())
+            {
+                string id = scope.AddCurrentDataset();
+                string other = scope.AddDataset();
+
+                Assert.True(BAPropertiesUtilities.GetDatasetProperties(id.ToUpperInvariant()).SetProperty("Distance Units", "9"));
+                Assert.Null(BAPropertiesUtilities.GetDatasetProperties("not_installed_" + id));
+
+                Assert.Equal("9", BAPropertiesUtilities.GetCurrentDatasetProperties().GetProperty("Distance Units"));
+                Assert.Equal("9", BARegistryUtilities.GetDatasetProperty(id, "Distance Units"));
+                Assert.Equal("", BAPropertiesUtilities.GetDatasetProperties(other).GetProperty("Distance Units"));
+            }
+        }
+
+        class VariantStream : IVariantStream
+        {
+            public Queue<object> Values = new Queue<object>();
+            public object Read() { return Values.Dequeue(); }
+            public void Write(object value) { Values.Enqueue(value); }
+        }
+
+        // A3
+        [Fact]
+        public void PersistentPropertiesTravelThroughTheDocumentStream()
+        {
+            var saved = new BAPersistentProperties();
+            saved.SetProperty("Repository_ActiveProject", "Stores");
+            var stream = new VariantStream();
+            saved.Save(stream);
+
+            var loaded = new BAPersistentProperties();
+            loaded.Load(stream);
+            Assert.Equal("Stores", loaded.GetProperty("Repository_ActiveProject"));
+            Assert.Null(loaded.GetProperty("Missing"));
+            Assert.Equal("dalraRa.Common.BAPersistentProperties", loaded.ID.Value);
+
+            stream.Write("not a property set");
+            loaded.Load(stream);
+            Assert.Null(loaded.GetProperty("Repository_ActiveProject"));
+        }
+
+        // A4
+        [Fact]
+        public void DemoCalcSettingsComeFromTheCurrentDataset()
+        {
+            using (var scope = new SettingsScope())
+            {
+                string id = scope.AddCurrentDataset();
+                BARegistryUtilities.SetDatasetProperty(id + @"\DemoCalcSettings", "MethodSelectionMode", "Hybrid");
+                string tolerance = id + @"\DemoCalcSettings\Standard\CascadingTolerance";
+                foreach (var pair in new Dictionary<string, string> {
+                    { "SquaredMeasureUnit", "esriKilometers" }, { "ThresholdsCount", "2" },
+                    { "ThresholdArea0", "4" }, { "CalcMethod0", "BlockApportion" }, { "DemoDataLayer0", "BlockGroups" },
+                    { "Threshold1", "9" }, { "CalcMethod1", "CentroidsInPolygon" }, { "DemoDataLayer1", "Tracts" } })
+                    BARegistryUtilities.SetDatasetProperty(tolerance, pair.Key, pair.Value);
+
+                IPropertySet settings = new DemoCalcSettings().GetPropertySet();
+
+                Assert.Equal("Hybrid", settings.GetProperty("MethodSelectionMode"));
+                var cascading = (IPropertySet)settings.GetProperty("CascadingTolerance");
+                Assert.Equal(esriUnits.esriKilometers, cascading.GetProperty("SquaredMeasureUnit"));
+                Assert.Equal("Area", cascading.GetProperty("MeasureType"));
+                Assert.Equal(2, cascading.GetProperty("ThresholdsCount"));
+                Assert.Equal("4", cascading.GetProperty("ThresholdArea0"));
+                Assert.Equal("9", cascading.GetProperty("Threshold1"));
+                Assert.Equal("Tracts", cascading.GetProperty("DemoDataLayer1"));
+            }
+        }
+
+        [Fact]
+        public void DemoCalcSettingsFallBackToTheHierarchyDefaults()
+        {
+            using (var scope = new SettingsScope())
+            {
+                scope.AddCurrentDataset();
+                var hierarchy = new BDSHierarchyFile { Name = "Regions" };
+                hierarchy.Defaults.ThresholdMeasureType = esriBAThresholdMeasureType.esriBAThresholdMeasureTypeLinear;
+                hierarchy.Defaults.Methods.Add(new BDSCalculationMethod { ThresholdArea = "3", CalculationType = "CentroidsInPolygon", LayerName = "Counties" });
+
+                var cascading = (IPropertySet)new DemoCalcSettings().GetPropertySet(hierarchy).GetProperty("CascadingTolerance");
+
+                Assert.Equal("Linear", cascading.GetProperty("MeasureType"));
+                Assert.Equal(esriUnits.esriMiles, cascading.GetProperty("SquaredMeasureUnit"));
+                Assert.Equal(1, cascading.GetProperty("ThresholdsCount"));
+                Assert.Equal("3", cascading.GetProperty("Threshold0"));
+                Assert.Equal("Counties", cascading.GetProperty("DemoDataLayer0"));
+            }
+        }
+
+        // A5
+        [Fact]
+        public void PropertySetWrapReadsEachNamedSettingOnce()
+        {
+            string name = "Wrapped_" + Guid.NewGuid().ToString("N");
+            using (var scope = new SettingsScope())
+            {
+                scope.SetGlobal(name, null);
+                BAPropertySetWrap.GlobalProperties[name] = "on";
+
+                IDictionary<string, object> subset = BAPropertySetWrap.GlobalProperties.GetSubset(new[] { name, name, name + "x" });
+
+                Assert.Equal(new object[] { "on", "" }, subset.Values.ToArray());
+                Assert.Equal("on", BARegistryUtilities.GetGlobalProperty(name));
+            }
+        }
+
+        // A6
+        [Fact]
+        public void SnapToleranceMissingValuesGetDefaultsThatAreStored()
+        {
+            using (var scope = new SettingsScope())
+            {
+                scope.SetGlobal("SnapToleranceMin", "0.5");
+                scope.SetGlobal("SnapToleranceMax", "-1");
+                scope.SetGlobal("SnapToleranceUnits", null);
+                double min, max;
+                esriUnits units;
+
+                BAPropertiesUtilities.GetSnapToleranceProperties(out min, out max, out units);
+
+                Assert.Equal(new object[] { 0.5, 6.0, esriUnits.esriMiles }, new object[] { min, max, units });
+                Assert.Equal("6", BARegistryUtilities.GetGlobalProperty("SnapToleranceMax"));
+                Assert.Equal(((int)esriUnits.esriMiles).ToString(), BARegistryUtilities.GetGlobalProperty("SnapToleranceUnits"));
+            }
+        }
+
+        class DriveTimeFunction : IDriveTimeRoadsSettings
+        {
+            public Dictionary<string, bool> Restrictions = new Dictionary<string, bool>();
+            public object Categories, Speeds;
+            public void CopyTo(IDriveTimeRoadsSettings other) { }
+            public bool DirectionTowardsFacility { get; set; }
+            public void EnableRestriction(string restrictionName, bool enable) { Restrictions[restrictionName] = enable; }
+            public void SetRoadSpeeds(object categories, object speeds) { Categories = categories; Speeds = speeds; }
+            public DateTime TimeOfDay { get; set; }
+            public bool UseTimeOfDay { get; set; }
+        }
+
+        // A6
+        [Fact]
+        public void DriveTimeToolsGetTheNetworkRestrictionsAndRoadSpeeds()
+        {
+            string network = "Streets" + Guid.NewGuid().ToString("N");
+            using (var scope = new SettingsScope())
+            {
+                string id = scope.AddCurrentDataset();
+                BARegistryUtilities.SetDatasetProperty(id, "StreetsNetwork", Path.Combine(scope.Folder, network));
+                scope.SetGlobal("StreetsNetwork", Path.Combine(scope.Folder, network));
+                scope.SetGlobal("DirectionTowardsFacility", "True");
+                BARegistryUtilities.SetGlobalProperty(@"DriveTimeSettings\" + network, "Restrictions", "Oneway=True;Turns=maybe");
+                BARegistryUtilities.SetGlobalProperty(@"DriveTimeSettings\" + network, "RoadSpeeds", "Highway=65;Local=25.5;Ferry=slow");
+                var function = new DriveTimeFunction();
+
+                GPFunctionUtilities.PassDriveTimeRoadsSettings(function);
+                BARegistryUtilities.DeleteGlobalSubKey(@"DriveTimeSettings\" + network);
+
+                Assert.Equal(new Dictionary<string, bool> { { "Oneway", true }, { "Turns", false } }, function.Restrictions);
+                Assert.True(function.DirectionTowardsFacility);
+                Assert.False(function.UseTimeOfDay);
+                Assert.Equal(new[] { "Highway", "Local" }, function.Categories);
+                Assert.Equal(new[] { 65, 25.5 }, function.Speeds);
+            }
+        }
+
+        [Theory]
+        [InlineData(null, null, false)]
+        [InlineData("Monday 08:30", "maybe", false)]
+        public void TimeOfDayOptionsNeedBothDatasetSettings(string timeOfDay, string useTimeOfDay, bool expected)
+        {
+            using (var scope = new SettingsScope())
+            {
+                string id = scope.AddCurrentDataset();
+                BARegistryUtilities.SetDatasetProperty(id, "TimeOfDay", timeOfDay);
+                BARegistryUtilities.SetDatasetProperty(id, "UseTimeOfDay", useTimeOfDay);
+                TimeOfDayOptions options;
+
+                Assert.Equal(expected, BAPropertiesUtilities.TryGetTimeOfDayOptions(out options));
+                Assert.Equal(timeOfDay == null, options == null);
+            }
+        }
+
+        [Theory]
+        [InlineData("Friday 17:45", "1990-01-05T17:45:00", false)]
+        [InlineData("2024-03-05 08:30", "2024-03-05T08:30:00", true)]
+        public void TimeOfDayIsADayOfTheReferenceWeekOrASpecificDate(string value, string expected, bool specificDate)
+        {
+            TimeOfDayOptions options = TimeOfDayOptions.FromProperties(new Dictionary<string, object> {
+                { TimeOfDayOptions.c_UseTimeOfDayPropertyName, "True" }, { TimeOfDayOptions.c_TimeOfDayPropertyName, value } });
+
+            Assert.True(options.UseTimeOfDay);
+            Assert.Equal(specificDate, options.UseSpecificDate);
+            Assert.Equal(DateTime.Parse(expected), options.DateAndTime);
+            Assert.Equal(options.DateAndTime, TimeOfDayOptions.FromProperties(options.Properties).DateAndTime);
+        }
+
+        // A7
+        [Fact]
+        public void LayerKeepsAttachedValuesInOnePropertySetExtension()
+        {
+            ILayer layer = new GroupLayerClass();
+            Assert.Null(layer.GetValue(AttachedLayerProperties.Id));
+
+            layer.SetValue(AttachedLayerProperties.Id, 7);
+            layer.SetValue("Source", "stores.lyr");
+
+            Assert.Equal(7, layer.GetValue(AttachedLayerProperties.Id));
+            Assert.Equal("stores.lyr", layer.GetValue("Source"));
+            Assert.Null(layer.GetValue("Missing"));
+            Assert.Equal(1, ((ILayerExtensions)layer).ExtensionCount);
+        }
+
+        // A8
         [Fact]
         public void ChartPreferencesRoundTripThroughXmlFile()
         {
