@@ -1780,7 +1780,7 @@ namespace dalraRa.Common
 			{
 				if (regProjectsKey != null)
 				{
-					foreach (var subKeyName in regProjectsKey.GetValueNames())
+					foreach (var subKeyName in regProjectsKey.GetValueNames().OrderBy(n => n))
 					{
 						// Substring(0, 7) throws on a value name shorter than seven characters,
 						// and that exception escapes from the enumerator.
@@ -1818,7 +1818,7 @@ namespace dalraRa.Common
                 foreach (var s in projects)
                 {
                     // Values are written as Project1..Project5 with a one-based counter;
-                    // GetRecentProjects reads the same names back in registry enumeration order.
+                    // GetRecentProjects reads the same names back in name order.
                     regKey.SetValue("Project" + (++i), s);
                     // At most five entries are written, so older projects drop off the end of the
                     // list.

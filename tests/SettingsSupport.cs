@@ -2,18 +2,48 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using BADatasetsManagerLib;
+using Microsoft.Win32;
 
 namespace dalraRa.Common.Tests
 {
     /// <summary>
-    /// What a settings test changes, put back on Dispose: global settings it set, datasets it
-    /// registered (and their registry keys), and its temporary folder.
+    /// What a settings test changes, put back on Dispose: global settings it set, registry trees it
+    /// keeps, datasets it registered (and their registry keys), and its temporary folder.
     /// </summary>
     sealed class SettingsScope : IDisposable
     {
         readonly Dictionary<string, object> m_saved = new Dictionary<string, object>();
         readonly List<DSDataset> m_datasets = new List<DSDataset>();
+        readonly List<Action> m_restore = new List<Action>();
         string m_folder;
+
+        /// <summary>Empties a key of the user's registry for the test and puts its tree back at the end.</summary>
+        public void KeepTree(string keyPath)
+        {
+            Action restore = () => { };
+            using (RegistryKey key = Registry.CurrentUser.OpenSubKey(keyPath))
+            {
+                if (key != null)
+                    restore = Snapshot(key, keyPath);
+            }
+            Registry.CurrentUser.DeleteSubKeyTree(keyPath, false);
+            m_restore.Add(() => { Registry.CurrentUser.DeleteSubKeyTree(keyPath, false); restore(); });
+        }
+
+        static Action Snapshot(RegistryKey key, string keyPath)
+        {
+            Action restore = () => Registry.CurrentUser.CreateSubKey(keyPath).Close();
+            foreach (string name in key.GetValueNames())
+            {
+                object value = key.GetValue(name);
+                RegistryValueKind kind = key.GetValueKind(name);
+                restore += () => { using (RegistryKey k = Registry.CurrentUser.CreateSubKey(keyPath)) k.SetValue(name, value, kind); };
+            }
+            foreach (string name in key.GetSubKeyNames())
+                using (RegistryKey sub = key.OpenSubKey(name))
+                    restore += Snapshot(sub, keyPath + @"\" + name);
+            return restore;
+        }
 
         public void SetGlobal(string name, object value)
         {
@@ -55,6 +85,7 @@ namespace dalraRa.Common.Tests
 
         public void Dispose()
         {
+            m_restore.ForEach(restore => restore());
             foreach (var pair in m_saved)
                 BARegistryUtilities.SetGlobalProperty(pair.Key, pair.Value);
             foreach (var dataset in m_datasets)
@@ -63,7 +94,7 @@ namespace dalraRa.Common.Tests
                 BARegistryUtilities.DeleteDatasetsSubKey(dataset.ID);
             }
             if (m_folder != null)
-                Directory.Delete(m_folder, true);
+                IOUtilities.DeleteDirectory(m_folder);
         }
     }
 }

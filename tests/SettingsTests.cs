@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using BDSLib;
+using dalraRa.Shared;
 using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.esriSystem;
 using ESRI.ArcGIS.Geodatabase;
@@ -279,6 +280,108 @@ namespace dalraRa.Common.Tests
             Assert.False(read.IsTrendLineShow(0));
             Assert.True(read.IsTrendLineShow(2));
             Assert.Null(ChartPreferences.DeserializeFromXml(path));
+        }
+        // B11
+        [Fact]
+        public void ActiveProjectComesFromTheRepositoryAndLeadsTheRecentProjects()
+        {
+            using (var scope = new SettingsScope())
+            {
+                scope.KeepTree(BARegistryUtilities.BA_KEY_PATH + @"\Projects");
+                scope.SetGlobal("RepositoryFolder", scope.Folder);
+                scope.SetGlobal("ActiveProject", null);
+                scope.SetGlobal("UseMXDProjectSetting", null);
+                Directory.CreateDirectory(Path.Combine(scope.Folder, "Projects", "Outlets"));
+
+                foreach (string name in new[] { "Stores", "Outlets", "Stores", "Outlets" })
+                    Utilities.SetProjectProperty(null, name);
+
+                Assert.Equal(new[] { "Outlets", "Stores" }, Utilities.GetRecentProjects());
+                Assert.Equal(scope.Folder, Utilities.RepositoryFolderPath);
+                Assert.Equal(Path.Combine(scope.Folder, "Projects", "Outlets", "Analyses"), Utilities.GetActiveProject().AnalysesFolder.Path);
+                GlobalProperties.ActiveProject = "Stores";
+                Assert.Null(Utilities.GetActiveProject());
+            }
+        }
+
+        [Fact]
+        public void TempDirectoryLivesInTheRepositoryUntilDisposed()
+        {
+            using (var scope = new SettingsScope())
+            {
+                scope.SetGlobal("RepositoryFolder", scope.Folder);
+                string path;
+                using (var first = new TempDirectory(true))
+                using (var second = new TempDirectory(true))
+                {
+                    path = first.Path;
+                    Assert.Equal(Path.Combine(scope.Folder, "Temp"), Path.GetDirectoryName(path));
+                    Assert.Equal(2, Path.GetFileName(path).Length);
+                    Assert.True(Directory.Exists(second.Path));
+                }
+                Assert.False(Directory.Exists(path));
+            }
+        }
+
+        // B12
+        [Fact]
+        public void ReportTemplatesAreCopiedIntoTheRepositoryKeepingNewerUserFiles()
+        {
+            using (var scope = new SettingsScope())
+            {
+                scope.SetGlobal("RepositoryFolder", Path.Combine(scope.Folder, "repo"));
+                string id = scope.AddDataset();
+                BARegistryUtilities.SetDatasetProperty(id, "ReportsDir", Path.Combine(scope.Folder, "predefined"));
+                foreach (string file in new[] { @"Retail/summary.xml", @"Retail/detail.xml", @"Retail/old.xml", @"Health/summary.xml" })
+                    scope.WriteFile("predefined/" + file, "predefined");
+                string user = "repo/Report Templates_" + id + "/Retail/";
+                File.SetLastWriteTime(scope.WriteFile(user + "summary.xml", "mine"), DateTime.Now.AddDays(1));
+                File.SetLastWriteTime(scope.WriteFile(user + "old.xml", "mine"), DateTime.Now.AddDays(-1));
+
+                Utilities.CopyReportTemplatesIfNeeded();
+
+                string templates = Path.Combine(scope.Folder, "repo", "Report Templates_" + id);
+                Assert.Equal(new[] { "mine", "predefined", "predefined", "predefined" },
+                    new[] { @"Retail/summary.xml", @"Retail/detail.xml", @"Retail/old.xml", @"Health/summary.xml" }
+                        .Select(file => File.ReadAllText(Path.Combine(templates, file))));
+            }
+        }
+
+        [Theory]
+        [InlineData("SegmentationProfilesDir", "Profiles", "SegProfileMetadata")]
+        [InlineData("TargetGroups", "Target groups", "TargetGroupMetadata")]
+        public void SegmentationItemsAreCopiedIntoEachProjectUnlessFromTheSameSystem(string property, string folder, string metadata)
+        {
+            string system = SegmentationTask.SegmentationSystem;
+            using (var scope = new SettingsScope())
+            {
+                scope.SetGlobal("RepositoryFolder", Path.Combine(scope.Folder, "repo"));
+                string id = scope.AddCurrentDataset();
+                BARegistryUtilities.SetDatasetProperty(id, property, Path.Combine(scope.Folder, "predefined"));
+                string xml = "<" + metadata + "><SegmentationSystem>Lifestyles</SegmentationSystem></" + metadata + ">";
+                scope.WriteFile("predefined/Urban/metadata.xml", xml);
+                scope.WriteFile("predefined/Urban/item.txt", "predefined");
+                string mine = "repo/Projects/A/Segmentation/" + folder + "/Urban/";
+                scope.WriteFile(mine + "metadata.xml", xml);
+                scope.WriteFile(mine + "item.txt", "mine");
+                Directory.CreateDirectory(Path.Combine(scope.Folder, "repo", "Projects", "B"));
+                SegmentationTask.SegmentationSystem = "Lifestyles";
+                try
+                {
+                    if (folder == "Profiles")
+                        Utilities.CopyProfilesIfNeeded();
+                    else
+                        Utilities.CopyTargetGroupsIfNeeded();
+                }
+                finally
+                {
+                    SegmentationTask.SegmentationSystem = system;
+                }
+
+                string projects = Path.Combine(scope.Folder, "repo", "Projects");
+                Assert.Equal("mine", File.ReadAllText(Path.Combine(projects, "A", "Segmentation", folder, "Urban", "item.txt")));
+                Assert.Equal("predefined", File.ReadAllText(Path.Combine(projects, "B", "Segmentation", folder, "Urban", "item.txt")));
+            }
         }
     }
 }
