@@ -30,6 +30,31 @@ namespace dalraRa.Common.Tests
             m_restore.Add(() => { Registry.CurrentUser.DeleteSubKeyTree(keyPath, false); restore(); });
         }
 
+        /// <summary>Deletes at the end the sub-keys of a user's registry key that the test added.</summary>
+        public void DropNewKeys(string keyPath)
+        {
+            string[] before = SubKeyNames(keyPath);
+            m_restore.Add(() =>
+            {
+                foreach (string name in SubKeyNames(keyPath))
+                    if (Array.IndexOf(before, name) < 0)
+                        Registry.CurrentUser.DeleteSubKeyTree(keyPath + @"\" + name, false);
+            });
+        }
+
+        static string[] SubKeyNames(string keyPath)
+        {
+            using (RegistryKey key = Registry.CurrentUser.OpenSubKey(keyPath))
+                return key == null ? new string[0] : key.GetSubKeyNames();
+        }
+
+        /// <summary>A new key of the machine's registry (as an installer writes), deleted at the end.</summary>
+        public RegistryKey MachineKey(string keyPath)
+        {
+            m_restore.Add(() => Registry.LocalMachine.DeleteSubKeyTree(keyPath, false));
+            return Registry.LocalMachine.CreateSubKey(keyPath);
+        }
+
         static Action Snapshot(RegistryKey key, string keyPath)
         {
             Action restore = () => Registry.CurrentUser.CreateSubKey(keyPath).Close();

@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Globalization;
 using System.Linq;
+using System.Threading;
 using BDSLib;
 using dalraRa.Shared;
 using ESRI.ArcGIS.Carto;
@@ -382,6 +384,52 @@ namespace dalraRa.Common.Tests
                 Assert.Equal("mine", File.ReadAllText(Path.Combine(projects, "A", "Segmentation", folder, "Urban", "item.txt")));
                 Assert.Equal("predefined", File.ReadAllText(Path.Combine(projects, "B", "Segmentation", folder, "Urban", "item.txt")));
             }
+        }
+        // B13
+        [Fact]
+        public void StartUpTasksApplyWhatIsInstalledOnceAndSetTheUICulture()
+        {
+            string update = "u_" + Guid.NewGuid().ToString("N"), dataset = "ds_" + Guid.NewGuid().ToString("N");
+            CultureInfo culture = Thread.CurrentThread.CurrentUICulture;
+            using (var scope = new SettingsScope())
+            {
+                scope.KeepTree(BARegistryUtilities.BA_KEY_PATH);
+                scope.DropNewKeys("Software");
+                using (var key = scope.MachineKey(BARegistryUtilities.BA_KEY_PATH + @"\Updates\" + update))
+                    key.CreateSubKey("GlobalProperties").SetValue("StartUpProbe", "updated");
+                scope.MachineKey(BARegistryUtilities.BA_KEY_PATH + @"\Datasets\" + dataset).SetValue("ReportsDir", "reports");
+                try
+                {
+                    Utilities.ExecuteAtBAStarting();
+                    Assert.Equal("updated", BARegistryUtilities.GetGlobalProperty("StartUpProbe"));
+                    BARegistryUtilities.SetGlobalProperty("StartUpProbe", "mine");
+                    Utilities.ExecuteAtBAStarting();
+
+                    Assert.Equal("mine", BARegistryUtilities.GetGlobalProperty("StartUpProbe"));
+                    Assert.NotNull(BARegistryUtilities.GetValue(RegistryRoots.CURRENT_USER, BARegistryUtilities.BA_KEY_PATH + @"\Updates", update));
+                    Assert.Equal("reports", BARegistryUtilities.GetDatasetProperty(dataset, "ReportsDir"));
+                    Assert.False(string.IsNullOrEmpty(GlobalProperties.DatasetID));
+                    Assert.Equal(CultureInfo.InstalledUICulture, Thread.CurrentThread.CurrentUICulture);
+                    Assert.Equal(CultureInfo.InstalledUICulture.TwoLetterISOLanguageName, GlobalProperties.BAToolboxIndexLanguage);
+                }
+                finally
+                {
+                    CultureInfo.DefaultThreadCurrentUICulture = null;
+                    Thread.CurrentThread.CurrentUICulture = culture;
+                }
+            }
+        }
+
+        [Fact]
+        public void UnitListsLineUpWithTheDistanceUnits()
+        {
+            Utilities.InitializeStaticMembers();
+
+            Assert.Equal(new[] { "Minutes" }.Concat(Utilities.DISTANCE_UNITS_IDS), Utilities.DRIVE_TIME_UNITS.Select(item => item.ID));
+            Assert.Equal(Utilities.DISTANCE_UNITS.Cast<int>(), Utilities.DISTANCE_UNITS_WITH_NAMES.Select(item => item.Value));
+            Assert.Equal("Feet", Utilities.DISTANCE_UNITS_WITH_NAMES[2].Name);
+            Assert.Equal("foot", Utilities.DISTANCE_UNITS_SINGLE_NAMES[(int)esriUnits.esriFeet]);
+            Assert.Equal("minute", Utilities.DRIVE_TIME_UNITS[0].NameSingleLowerCased);
         }
     }
 }
