@@ -151,18 +151,18 @@ namespace dalraRa.Common
         }
 
         /// <summary>
-        /// "&amp;amp;" is decoded first, so "&amp;amp;lt;" comes back as "&lt;", not "&amp;lt;".
+        /// "&amp;amp;" is decoded last, so "&amp;amp;lt;" comes back as "&amp;lt;", as EncodeForXml had it.
         /// </summary>
         public static string DecodeFromXml(string s)
         {
             //& < > ' "
             //&amp; &lt;  &gt;  &apos;  &quot;
             string n;
-            n = s.Replace("&amp;", "&");
-            n = n.Replace("&lt;", "<");
+            n = s.Replace("&lt;", "<");
             n = n.Replace("&gt;", ">");
             n = n.Replace("&quot;", "\"");
             n = n.Replace("&apos;", "'");
+            n = n.Replace("&amp;", "&");
             return n;
         }
 

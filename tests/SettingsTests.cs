@@ -1,9 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Globalization;
 using System.Linq;
 using System.Threading;
+using System.Xml;
 using BDSLib;
 using dalraRa.Shared;
 using ESRI.ArcGIS.Carto;
@@ -430,6 +432,154 @@ namespace dalraRa.Common.Tests
             Assert.Equal("Feet", Utilities.DISTANCE_UNITS_WITH_NAMES[2].Name);
             Assert.Equal("foot", Utilities.DISTANCE_UNITS_SINGLE_NAMES[(int)esriUnits.esriFeet]);
             Assert.Equal("minute", Utilities.DRIVE_TIME_UNITS[0].NameSingleLowerCased);
+        }
+        // F11
+        [Fact]
+        public void ErrorMessagesListTheMessageStackWithoutNullReferences()
+        {
+            var error = new BAException("Report failed", new InvalidOperationException("No template\nin folder", new NullReferenceException()));
+
+            Assert.Equal("  Report failed\r\n     No template\n     in folder", MsgUtilities.GetMessagesStack(error, "  ", false));
+            Assert.StartsWith("Error message stack:\r\n  Report failed\r\n     No template", MsgUtilities.GetErrorMessage(error));
+            Assert.Equal("Report failed", MsgUtilities.GetErrorMessage(error, false));
+            Assert.Equal("Unknown error!", MsgUtilities.GetErrorMessage(null, false));
+        }
+
+        [Fact]
+        public void WizardPageDistanceUnitsFallBackToTheResultThenTheSettings()
+        {
+            using (var scope = new SettingsScope())
+            {
+                string kilometers = ((int)esriUnits.esriKilometers).ToString();
+                BARegistryUtilities.SetDatasetProperty(scope.AddCurrentDataset(), "Distance Units", kilometers);
+                scope.SetGlobal("Distance Units", kilometers);
+                IPropertySet wizard = new PropertySetClass(), result = new PropertySetClass();
+
+                Assert.Equal(esriUnits.esriKilometers, WizardUtilities.GetDistanceUnits(wizard, null, "Rings"));
+                result.SetProperty("MeasureUnits", (int)esriUnits.esriFeet);
+                Assert.Equal(esriUnits.esriFeet, WizardUtilities.GetDistanceUnits(wizard, result, "Rings"));
+                WizardUtilities.SetDistanceUnits(wizard, "Rings", esriUnits.esriMeters);
+                Assert.Equal(esriUnits.esriMeters, WizardUtilities.GetDistanceUnits(wizard, result, "Rings"));
+            }
+        }
+
+        [Theory]
+        [InlineData(null, true)]
+        [InlineData("false", false)]
+        [InlineData("False", true)]
+        public void StoreAttributesAreAttachedUnlessTurnedOff(string stored, bool expected)
+        {
+            using (var scope = new SettingsScope())
+            {
+                scope.SetGlobal("AttachStoreAttributesToTradeAreas", stored);
+                Assert.Equal(expected, WizardUtilities.AttachStoreAttributes());
+            }
+        }
+
+        [Fact]
+        public void ListItemsSortByIndexElseByName()
+        {
+            var items = new[] { new ListItemString("Alpha", "a", 2), new ListItemString("Beta", "b", 1) };
+            Array.Sort(items);
+
+            Assert.Equal(new[] { "b", "a" }, items.Select(item => item.Value));
+            Assert.True(new ListItemString("Beta", "b", -1).CompareTo(new ListItemString("Alpha", "a", -1)) > 0);
+            Assert.Equal(0, new ListItemString("", "b", -1).CompareTo(new ListItemString("Alpha", "a", 3)));
+            Assert.Equal(1, items[0].CompareTo(null));
+        }
+
+        // F13
+        [Fact]
+        public void XmlPropertiesAndAttributesAreWrittenAlongPathsTheyCreate()
+        {
+            var doc = new XmlDocument();
+            doc.LoadXml("<Settings/>");
+            XMLUtilities.WriteXMLProperty(doc, "Settings/Report/Page", "Title", "Draft");
+            XMLUtilities.WriteXMLProperty(doc, "Settings/Report/Page", "Title", "Sales & <Costs>");
+            XMLUtilities.WriteXMLAttribute(doc, "Settings/Report/Chart", "type", "bar");
+            XMLUtilities.WriteXMLAttribute(doc, "Settings/Report/Chart", "type", "pie");
+
+            Assert.Equal("<Settings><Report><Page><Title>Sales &amp; &lt;Costs&gt;</Title></Page><Chart type=\"pie\" /></Report></Settings>", doc.OuterXml);
+            Assert.Equal("Sales & <Costs>", XMLUtilities.ReadXMLProperty(doc, "Settings/Report/Page/Title"));
+            Assert.Equal("", XMLUtilities.ReadXMLProperty(doc, "Settings/Missing"));
+            Assert.Equal("pie", XMLUtilities.ReadXMLAttribute(doc, "Settings/Report/Chart", "type"));
+            Assert.Null(XMLUtilities.ReadXMLAttribute(doc, "Settings/Report/Chart", "size"));
+            Assert.Equal("a &amp;lt; &quot;b&quot;", XMLUtilities.EncodeForXml("a &lt; \"b\""));
+            Assert.Equal("a &lt; \"b\"", XMLUtilities.DecodeFromXml(XMLUtilities.EncodeForXml("a &lt; \"b\"")));
+        }
+
+        [Fact]
+        public void ObjectsSerializeToXmlTextAndFiles()
+        {
+            using (var scope = new SettingsScope())
+            {
+                var list = new List<string> { "a", "b" };
+                string xml = XMLUtilities.SerializeToXml(list);
+                string path = Path.Combine(scope.Folder, "list.xml");
+                XMLUtilities.SerializeToFile(list, path);
+
+                Assert.Equal("<ArrayOfString><string>a</string><string>b</string></ArrayOfString>", xml);
+                Assert.Equal(list, XMLUtilities.DeserializeFromXml<List<string>>(xml));
+                Assert.Null(XMLUtilities.DeserializeFromXml<List<string>>("<ArrayOfString>"));
+                Assert.Equal(list, XMLUtilities.DeserializeFromFile(path, typeof(List<string>)));
+                Assert.Equal("b", XMLUtilities.ReadXMLProperty(XMLUtilities.OpenXMLFile(path), "ArrayOfString/string[2]"));
+                Assert.Null(XMLUtilities.OpenXMLFile(path + ".missing"));
+                Assert.Throws<BAException>(() => XMLUtilities.DeserializeFromFile(path + ".missing", typeof(List<string>)));
+            }
+        }
+
+        [Fact]
+        public void PropertySetValuesConvertToTheTypeAsked()
+        {
+            IPropertySet set = new PropertySetClass();
+            Guid id = Guid.NewGuid();
+            set.SetProperty("Count", "42");
+            set.SetProperty("Id", id);
+            set.SetProperty("Name", null);
+            int count;
+            string text;
+
+            Assert.True(set.TryGetProperty("Count", out count) && count == 42);
+            Assert.True(set.TryGetProperty("Id", out text) && text == id.ToString());
+            Assert.True(set.TryGetProperty("Name", out text) && text == null);
+            Assert.False(set.TryGetProperty("Name", out count));
+            Assert.False(set.TryGetProperty("Missing", out text));
+            Dictionary<string, object> values = PropertySetUtils.ToDictionary(set);
+            Assert.Equal(new[] { "Count", "Id", "Name" }, values.Keys);
+            Assert.Equal(7, PropertySetUtils.GetProperty(values, "Missing", 7));
+        }
+
+        [Fact]
+        public void SeededRandomNumbersRepeat()
+        {
+            BARandom.SetSeed(11);
+            var first = new[] { BARandom.Next(1000), BARandom.NextDouble() };
+            BARandom.SetSeed(11);
+
+            Assert.Equal(first, new[] { BARandom.Next(1000), BARandom.NextDouble() });
+        }
+
+        [Fact]
+        public void FileLoggerAppendsLinesToTheProcessLogInTemp()
+        {
+            using (var scope = new SettingsScope())
+            {
+                string temp = Environment.GetEnvironmentVariable("TEMP");
+                Environment.SetEnvironmentVariable("TEMP", scope.Folder);
+                Action trace = () => FileLogger.TraceLine(this, "started");
+                try
+                {
+                    trace();
+                }
+                finally
+                {
+                    Environment.SetEnvironmentVariable("TEMP", temp);
+                }
+
+                string log = Path.Combine(scope.Folder, "BAGPToolsLOG_" + Process.GetCurrentProcess().Id + ".txt");
+                using (var reader = new StreamReader(new FileStream(log, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
+                    Assert.EndsWith(":  SettingsTests -- started", reader.ReadToEnd().TrimEnd());
+            }
         }
     }
 }
