@@ -146,9 +146,9 @@ namespace dalraRa.Common
                         if (inputClass.CanDelete())
                             inputClass.Delete();
                     }
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(datasetName);
+                    if (System.Runtime.InteropServices.Marshal.IsComObject(datasetName)) System.Runtime.InteropServices.Marshal.ReleaseComObject(datasetName);
                 }
-                System.Runtime.InteropServices.Marshal.FinalReleaseComObject(datasetsEnum);
+                if (System.Runtime.InteropServices.Marshal.IsComObject(datasetsEnum)) System.Runtime.InteropServices.Marshal.FinalReleaseComObject(datasetsEnum);
 
                 // pMatchFields is reused to receive the field set actually created, whose names
                 // may differ from the requested ones; positions are assumed to stay aligned with

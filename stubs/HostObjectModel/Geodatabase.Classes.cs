@@ -471,7 +471,11 @@ namespace ESRI.ArcGIS.Geodatabase
             public string ToUpper() { return Name.ToUpper(); }
         }
 
-        private sealed class Locator : ILocator, ILocatorDataset
+        /// <summary>
+        /// Takes a whole address in one field. Matching an address to a place is the host's
+        /// engine: MatchTable writes every row unmatched (status U, score 0, no shape).
+        /// </summary>
+        private sealed class Locator : ILocator, ILocatorDataset, IAddressInputs, IAddressGeocoding
         {
             private readonly LocatorName _name;
 
@@ -481,6 +485,55 @@ namespace ESRI.ArcGIS.Geodatabase
             public ILocatorName FullName { get { return _name; } }
             /// <summary>The host's locator dialogs are not here.</summary>
             public ILocatorUI UserInterface { get { return null; } }
+
+            public IFields AddressFields
+            {
+                get { return Fields(new FieldClass { Name = "Address", Type = esriFieldType.esriFieldTypeString, Length = 100 }); }
+            }
+
+            /// <summary>Shape, Status and Score, in this order.</summary>
+            public IFields MatchFields
+            {
+                get
+                {
+                    var shape = new FieldClass { Name = "Shape", Type = esriFieldType.esriFieldTypeGeometry };
+                    shape.GeometryDef = new GeometryDefClass { GeometryType_2 = esriGeometryType.esriGeometryPoint };
+                    return Fields(shape, new FieldClass { Name = "Status", Type = esriFieldType.esriFieldTypeString, Length = 1 },
+                        new FieldClass { Name = "Score", Type = esriFieldType.esriFieldTypeDouble });
+                }
+            }
+
+            /// <summary>The locator file was there when the locator was opened.</summary>
+            public void Validate() { }
+
+            /// <summary>outputFieldNames names the output's match fields in MatchFields order; fieldsToCopy maps output field names to table field names.</summary>
+            public void MatchTable(ITable addressTable, string addressFieldNames, string whereClause, IFeatureClass outputFeatureClass,
+                string outputFieldNames, IPropertySet fieldsToCopy, ITrackCancel cancelTracker)
+            {
+                string[] matchNames = outputFieldNames.Split(',');
+                object names = new string[0], sources = new object[0];
+                if (fieldsToCopy != null)
+                    fieldsToCopy.GetAllProperties(out names, out sources);
+                ICursor cursor = addressTable.Search(new QueryFilterClass { WhereClause = whereClause ?? "" }, false);
+                for (IRow row = cursor.NextRow(); row != null && (cancelTracker == null || cancelTracker.Continue()); row = cursor.NextRow())
+                {
+                    IFeature feature = outputFeatureClass.CreateFeature();
+                    feature.set_Value(outputFeatureClass.FindField(matchNames[1]), "U");
+                    feature.set_Value(outputFeatureClass.FindField(matchNames[2]), 0.0);
+                    for (int i = 0; i < ((string[])names).Length; i++)
+                        feature.set_Value(outputFeatureClass.FindField(((string[])names)[i]),
+                            row.get_Value(addressTable.FindField((string)((object[])sources)[i])));
+                    feature.Store();
+                }
+            }
+
+            private static IFields Fields(params IField[] fields)
+            {
+                var result = new FieldsClass();
+                foreach (var field in fields)
+                    result.AddField(field);
+                return result;
+            }
         }
     }
 

@@ -1,0 +1,57 @@
+using System.Collections.Generic;
+using System.Linq;
+using dalraRa.BAInterfaces;
+using ESRI.ArcGIS.esriSystem;
+using ESRI.ArcGIS.Geodatabase;
+using Xunit;
+
+namespace dalraRa.Common.Tests
+{
+    public class GeocodingTests
+    {
+        // D1
+        [Fact]
+        public void LocatorManagerOpensTheLocatorsADatasetNames()
+        {
+            using (var loc = new TempLocatorFile())
+            using (var ds = new TempDataset())
+            using (new TempGlobalValue("Locator", loc.LocPath))
+            {
+                ds.Set("Locator", loc.LocPath);
+                ds.Set("SegLocator", loc.LocPath);
+                var manager = (BALocatorManager)new BALocatorManagerProvider().GetLocatorManager();
+
+                ILocator locator = manager.GetLocatorByDataset(ds.ID);
+                Assert.Equal("Streets", locator.Name);
+                Assert.Equal(System.IO.Path.Combine(loc.Folder, "Streets"), manager.GetLocatorPath(locator));
+                Assert.Equal(loc.LocPath, LocatorUtilities.GetLocatorString(locator));
+                Assert.True(LocatorUtilities.AreLocatorsEqual(locator, manager.GetSegmentationLocator()));
+                Assert.True(LocatorUtilities.AreLocatorsEqual(locator, LocatorUtilities.GetDefaultLocator()));
+            }
+        }
+
+        // D2
+        [Fact]
+        public void GeocodeTableWritesEveryRowWithItsCopiedFields()
+        {
+            using (var loc = new TempLocatorFile())
+            {
+                ILocator locator = LocatorUtilities.GetLocatorByPath(loc.LocPath);
+                IFeatureWorkspace ws = MappingData.NewWorkspace();
+                ITable table = MappingData.Table(ws, "Stores",
+                    new[] { MappingData.Field("Address", esriFieldType.esriFieldTypeString), MappingData.Field("Name", esriFieldType.esriFieldTypeString) },
+                    new object[] { "1 Main St", "North" }, new object[] { "2 High St", "South" });
+
+                IPropertySet fieldsToCopy;
+                IFeatureClass fc = GeocodingUtilities.GeocodeTable(ws, "Stores_geocoded", table, locator, "Address", null, out fieldsToCopy);
+
+                Assert.Equal(2, fc.FeatureCount(null));
+                Assert.Equal("Name", fieldsToCopy.GetProperty("Name"));
+                Assert.Equal("Address", fieldsToCopy.GetProperty("Address"));
+                IFeature first = fc.GetFeature(1);
+                Assert.Equal("North", first.get_Value(fc.FindField("Name")));
+                Assert.Equal("U", first.get_Value(fc.FindField("Status")));
+            }
+        }
+    }
+}

@@ -1,0 +1,117 @@
+using System;
+using System.IO;
+using BADatasetsManagerLib;
+using ESRI.ArcGIS.DataSourcesGDB;
+using ESRI.ArcGIS.esriSystem;
+using ESRI.ArcGIS.Geodatabase;
+using Microsoft.Win32;
+
+namespace dalraRa.Common.Tests
+{
+    /// <summary>A temp folder holding an empty locator file, Streets.loc; deleted on dispose.</summary>
+    sealed class TempLocatorFile : IDisposable
+    {
+        public readonly string Folder = Path.Combine(Path.GetTempPath(), "g4_" + Guid.NewGuid().ToString("N"));
+        public readonly string LocPath;
+
+        public TempLocatorFile()
+        {
+            Directory.CreateDirectory(Folder);
+            LocPath = Path.Combine(Folder, "Streets.loc");
+            File.WriteAllText(LocPath, "");
+        }
+
+        public void Dispose() { Directory.Delete(Folder, true); }
+    }
+
+    /// <summary>A global setting (registry value) set for a test; restored on dispose, its key dropped if it was made for it.</summary>
+    sealed class TempGlobalValue : IDisposable
+    {
+        const string GlobalKey = @"Software\dalraRa\BA\GlobalProperties";
+        readonly string name;
+        readonly object former;
+        readonly bool keyMade;
+
+        public TempGlobalValue(string name, string value)
+        {
+            this.name = name;
+            keyMade = Registry.CurrentUser.OpenSubKey(GlobalKey) == null;
+            using (var key = Registry.CurrentUser.CreateSubKey(GlobalKey))
+            {
+                former = key.GetValue(name);
+                key.SetValue(name, value);
+            }
+        }
+
+        public void Dispose()
+        {
+            using (var key = Registry.CurrentUser.CreateSubKey(GlobalKey))
+            {
+                if (former == null) key.DeleteValue(name, false);
+                else key.SetValue(name, former);
+            }
+            if (keyMade)
+                Registry.CurrentUser.DeleteSubKeyTree(GlobalKey, false);
+        }
+    }
+
+    /// <summary>
+    /// A dataset the dataset manager lists, made current; on dispose it is unlisted, its registry
+    /// settings dropped and the former current dataset restored.
+    /// </summary>
+    sealed class TempDataset : IDisposable
+    {
+        public readonly string ID = "G4_" + Guid.NewGuid().ToString("N");
+        readonly DSDataset dataset;
+        readonly TempGlobalValue current;
+
+        public TempDataset()
+        {
+            dataset = new DSDataset { ID = ID };
+            DSManagerFactoryClass.Datasets.Add(dataset);
+            current = new TempGlobalValue("Default Dataset ID", ID);
+        }
+
+        public void Set(string name, string value) { new BADatasetProperties(ID).SetProperty(name, value); }
+
+        public void Dispose()
+        {
+            DSManagerFactoryClass.Datasets.Remove(dataset);
+            BARegistryUtilities.DeleteDatasetsSubKey(ID);
+            current.Dispose();
+        }
+    }
+
+    static class MappingData
+    {
+        /// <summary>A new workspace of the in-memory geodatabase.</summary>
+        public static IFeatureWorkspace NewWorkspace()
+        {
+            return (IFeatureWorkspace)new FileGDBWorkspaceFactoryClass().OpenFromFile("g4_" + Guid.NewGuid().ToString("N") + ".gdb", 0);
+        }
+
+        public static IField Field(string name, esriFieldType type)
+        {
+            return new FieldClass { Name = name, Type = type, Length = 50 };
+        }
+
+        /// <summary>A table of the given fields (an object ID first) holding the given rows.</summary>
+        public static ITable Table(IFeatureWorkspace ws, string name, IField[] fields, params object[][] rows)
+        {
+            var all = new FieldsClass();
+            all.AddField(Field("OBJECTID", esriFieldType.esriFieldTypeOID));
+            foreach (var f in fields)
+                all.AddField(f);
+            ITable table = ws.CreateTable(name, all, new UIDClass(), null, "");
+            ICursor insert = table.Insert(false);
+            foreach (var values in rows)
+            {
+                IRowBuffer buffer = table.CreateRowBuffer();
+                for (int i = 0; i < values.Length; i++)
+                    buffer.set_Value(i + 1, values[i]);
+                insert.InsertRow(buffer);
+            }
+            return table;
+        }
+    }
+}
