@@ -53,5 +53,44 @@ namespace dalraRa.Common.Tests
                 Assert.Equal("U", first.get_Value(fc.FindField("Status")));
             }
         }
+
+        // D3
+        [Fact]
+        public void AddressesRoundTripThroughText()
+        {
+            using (var loc = new TempLocatorFile())
+            {
+                ILocator locator = LocatorUtilities.GetLocatorByPath(loc.LocPath);
+                var home = new GeocodingAddress(locator) { OptionalSiteName = "Home" };
+                home.QueryEntry("Address").CurrentValue = "1 Main St: rear";
+                var shop = new GeocodingAddress(locator);
+                shop.QueryEntry("Address").CurrentValue = "2 High St";
+                var addresses = new AddressesCollection(new System.Collections.ArrayList { home, shop }) { Locator = locator };
+
+                var read = new AddressesCollection { Locator = locator };
+                read.SetAsText(addresses.GetAsText());
+
+                GeocodingAddress[] items = read.Items.Cast<GeocodingAddress>().ToArray();
+                Assert.Equal(2, items.Length);
+                Assert.Equal("1 Main St: rear", items[0].QueryEntry("Address").CurrentValue);
+                Assert.Equal("Home", items[0].OptionalSiteName);
+                Assert.Equal("2 High St", items[1].ToString());
+            }
+        }
+
+        [Fact]
+        public void PurgeRemovesWhatFillWrote()
+        {
+            var address = new GeocodingAddress { OptionalSiteName = "Home" };
+            address.AddEntry("Street", "Street address", "1 Main St");
+            IPropertySet props;
+            address.FillPropertySet(out props);
+            props.SetProperty("Other", 1);
+
+            Assert.Equal("1 Main St", props.GetProperty("Street"));
+            address.PurgePropertySet(props);
+            Assert.Equal(1, props.Count);
+            Assert.Equal(1, props.GetProperty("Other"));
+        }
     }
 }
