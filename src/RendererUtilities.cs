@@ -92,9 +92,7 @@ namespace dalraRa.Common
             if (styles == null)
             {
                 Logger.Trace("Creating ServerStyleGallery", TraceSource, TraceLevel.Verbose);
-                Type t;
-                t = Type.GetTypeFromProgID("esriDisplay.ServerStyleGallery");
-                object o = Activator.CreateInstance(t);
+                object o = new ServerStyleGalleryClass();
 
                 IStyleGalleryStorage galStorage = o as IStyleGalleryStorage;
 
@@ -254,11 +252,11 @@ namespace dalraRa.Common
                         }
                         Marshal.ReleaseComObject(styleItem);
                     }
-                    Marshal.ReleaseComObject(styleItemEnum);
+                    if (Marshal.IsComObject(styleItemEnum)) Marshal.ReleaseComObject(styleItemEnum);
                 }
                 
                 Logger.Trace("Releasing StyleGallery", TraceSource, TraceLevel.Verbose);
-                Marshal.ReleaseComObject(styles);
+                if (Marshal.IsComObject(styles)) Marshal.ReleaseComObject(styles);
                 if (reqSymbol != null)
                 {
                     Logger.Trace("Exiting GetBASymbolEx", TraceSource, TraceLevel.Verbose);
@@ -328,11 +326,11 @@ namespace dalraRa.Common
 						}
 						System.Runtime.InteropServices.Marshal.ReleaseComObject(styleItem);
 					}
-					System.Runtime.InteropServices.Marshal.ReleaseComObject(styleItemEnum);
+					if (System.Runtime.InteropServices.Marshal.IsComObject(styleItemEnum)) System.Runtime.InteropServices.Marshal.ReleaseComObject(styleItemEnum);
 				}
 
 				Logger.Trace("Before releasing StyleGallery", TraceSource, TraceLevel.Verbose);
-				System.Runtime.InteropServices.Marshal.ReleaseComObject(styles);
+				if (System.Runtime.InteropServices.Marshal.IsComObject(styles)) System.Runtime.InteropServices.Marshal.ReleaseComObject(styles);
 			}
 
 			return colorRamp;
@@ -708,7 +706,7 @@ namespace dalraRa.Common
                         }
                     }
 
-                    Marshal.ReleaseComObject(featureCursor);
+                    if (Marshal.IsComObject(featureCursor)) Marshal.ReleaseComObject(featureCursor);
                 }
 
                 // The first three items in the list fill the 1st, 2nd and 3rd ring slots. Every

@@ -4,6 +4,7 @@ using BADatasetsManagerLib;
 using ESRI.ArcGIS.DataSourcesGDB;
 using ESRI.ArcGIS.esriSystem;
 using ESRI.ArcGIS.Geodatabase;
+using ESRI.ArcGIS.Geometry;
 using Microsoft.Win32;
 
 namespace dalraRa.Common.Tests
@@ -93,6 +94,25 @@ namespace dalraRa.Common.Tests
         public static IField Field(string name, esriFieldType type)
         {
             return new FieldClass { Name = name, Type = type, Length = 50 };
+        }
+
+        /// <summary>A feature class of the given shape type and fields (an object ID and Shape first), holding features without shapes of the given values.</summary>
+        public static IFeatureClass FeatureClass(IFeatureWorkspace ws, esriGeometryType shapeType, IField[] fields, params object[][] rows)
+        {
+            var all = new FieldsClass();
+            all.AddField(Field("OBJECTID", esriFieldType.esriFieldTypeOID));
+            all.AddField(new FieldClass { Name = "Shape", Type = esriFieldType.esriFieldTypeGeometry, GeometryDef = new GeometryDefClass { GeometryType_2 = shapeType } });
+            foreach (var f in fields)
+                all.AddField(f);
+            IFeatureClass fc = ws.CreateFeatureClass("fc" + Guid.NewGuid().ToString("N"), all, new UIDClass(), null, esriFeatureType.esriFTSimple, "Shape", "");
+            foreach (var values in rows)
+            {
+                IFeature feature = fc.CreateFeature();
+                for (int i = 0; i < values.Length; i++)
+                    feature.set_Value(i + 2, values[i]);
+                feature.Store();
+            }
+            return fc;
         }
 
         /// <summary>A table of the given fields (an object ID first) holding the given rows.</summary>

@@ -1,4 +1,9 @@
 using System;
+using System.Linq;
+using ESRI.ArcGIS.Carto;
+using ESRI.ArcGIS.Display;
+using ESRI.ArcGIS.Geodatabase;
+using ESRI.ArcGIS.Geometry;
 using ESRI.ArcGIS.esriSystem;
 using Xunit;
 
@@ -16,6 +21,41 @@ namespace dalraRa.Common.Tests
             Assert.Equal(esriLicenseStatus.esriLicenseNotLicensed,
                 Utilities.GetExtensionLicenseStatus(esriLicenseExtensionCode.esriLicenseExtensionCodeNetwork));
             Assert.Throws<BAUserInfoException>(() => Utilities.CheckNetworkAnalystExtension());
+        }
+
+        // F6
+        [Fact]
+        public void RingsGetOneSymbolAndUnitLabelPerRing()
+        {
+            IFeatureClass fc = MappingData.FeatureClass(MappingData.NewWorkspace(), esriGeometryType.esriGeometryPolygon,
+                new[] { MappingData.Field("RING", esriFieldType.esriFieldTypeInteger) }, new object[] { 1 }, new object[] { 2 }, new object[] { 2 }, new object[] { 3 });
+            var layer = new FeatureLayerClass { FeatureClass = fc };
+
+            RendererUtilities.CreateSymbolsRings(layer, "RING", "Miles", false);
+
+            var renderer = (IUniqueValueRenderer)layer.Renderer;
+            Assert.Equal(new[] { "3", "2", "1" }, Enumerable.Range(0, renderer.ValueCount).Select(renderer.get_Value).ToArray());
+            Assert.Equal("2 Miles", renderer.get_Label("2"));
+            var outline = (IRgbColor)((IFillSymbol)renderer.get_Symbol("3")).Outline.Color;
+            Assert.Equal(new[] { 255, 255, 0 }, new[] { outline.Red, outline.Green, outline.Blue });
+            Assert.Equal("RING", layer.DisplayField);
+        }
+
+        [Fact]
+        public void GraduatedSymbolsLabelNaturalBreakClasses()
+        {
+            IFeatureClass fc = MappingData.FeatureClass(MappingData.NewWorkspace(), esriGeometryType.esriGeometryPoint,
+                new[] { MappingData.Field("SALES", esriFieldType.esriFieldTypeDouble) },
+                new object[] { 1.0 }, new object[] { 2.0 }, new object[] { 10.0 }, new object[] { 11.0 }, new object[] { 20.0 }, new object[] { 21.0 });
+            var layer = new FeatureLayerClass { FeatureClass = fc };
+
+            RendererUtilities.CreateSymbolsGraduated(layer, fc.FindField("SALES"), 3, null, 1, "NoSuchRamp");
+
+            var renderer = (ClassBreaksRendererClass)layer.Renderer;
+            Assert.Equal(1.0, renderer.MinimumBreak);
+            Assert.Equal(new[] { "< 2.0", "2.0 - 11.0", "11.0 - 21.0" }, Enumerable.Range(0, renderer.BreakCount).Select(renderer.get_Label).ToArray());
+            Assert.Equal(new[] { 1.0, 2.0, 11.0 }, Enumerable.Range(0, 3).Select(renderer.get_LowBreak).ToArray());
+            Assert.IsType<SimpleMarkerSymbolClass>(renderer.get_Symbol(2));
         }
     }
 }
