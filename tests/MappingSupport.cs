@@ -1,7 +1,9 @@
 using System;
 using System.IO;
 using BADatasetsManagerLib;
+using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.DataSourcesGDB;
+using ESRI.ArcGIS.Display;
 using ESRI.ArcGIS.esriSystem;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geometry;
@@ -83,8 +85,30 @@ namespace dalraRa.Common.Tests
         }
     }
 
+    /// <summary>The host's view of a map: it keeps its extent and records what it is asked to draw.</summary>
+    sealed class HostView : IActiveView
+    {
+        public IEnvelope Extent { get; set; }
+        public IMap FocusMap { get; } = new MapClass();
+        public tagRECT Drawn;
+        public int Dpi;
+
+        public void Output(int hDC, int dpi, ref tagRECT pixelBounds, object visibleBounds, object trackCancel)
+        {
+            Dpi = dpi;
+            Drawn = pixelBounds;
+        }
+    }
+
     static class MappingData
     {
+        public static IEnvelope Envelope(double xMin, double yMin, double xMax, double yMax)
+        {
+            var env = new EnvelopeClass();
+            env.PutCoords(xMin, yMin, xMax, yMax);
+            return env;
+        }
+
         /// <summary>A new workspace of the in-memory geodatabase.</summary>
         public static IFeatureWorkspace NewWorkspace()
         {

@@ -57,5 +57,41 @@ namespace dalraRa.Common.Tests
             Assert.Equal(new[] { 1.0, 2.0, 11.0 }, Enumerable.Range(0, 3).Select(renderer.get_LowBreak).ToArray());
             Assert.IsType<SimpleMarkerSymbolClass>(renderer.get_Symbol(2));
         }
+
+        // F7
+        [Fact]
+        public void ImageExportWidensTheViewToTheImageShape()
+        {
+            var view = new HostView { Extent = MappingData.Envelope(0, 0, 10, 10) };
+            string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".bmp");
+            var rect = new tagRECT { right = 400, bottom = 200 };
+
+            new ImageCreator(view).CreateImage(file, MappingData.Envelope(0, 0, 10, 10), rect);
+            byte[] bmp = System.IO.File.ReadAllBytes(file);
+            System.IO.File.Delete(file);
+
+            Assert.Equal(new[] { -5.0, 0, 15, 10 }, new[] { view.Extent.XMin, view.Extent.YMin, view.Extent.XMax, view.Extent.YMax });
+            Assert.Equal(400, view.Drawn.right);
+            Assert.Equal(96, view.Dpi);
+            Assert.Equal(new[] { 400, 200 }, new[] { BitConverter.ToInt32(bmp, 18), BitConverter.ToInt32(bmp, 22) });
+        }
+
+        [Fact]
+        public void ImageExportCanSwitchTheMapToAConicSystemAboutTheView()
+        {
+            var view = new HostView { Extent = MappingData.Envelope(0, 40, 10, 50) };
+            view.FocusMap.DistanceUnits = esriUnits.esriMiles;
+            string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".bmp");
+
+            using (new TempGlobalValue("UpdateSpatialReference", "True"))
+                new ImageCreator(view).CreateImage(file, MappingData.Envelope(0, 40, 10, 50), new tagRECT { right = 100, bottom = 100 });
+            System.IO.File.Delete(file);
+
+            var sr = (IProjectedCoordinateSystem)view.FocusMap.SpatialReference;
+            Assert.Equal(54027, sr.FactoryCode);
+            Assert.Equal(new[] { 45, 45 - 0.000001 }, new[] { sr.StandardParallel1, sr.StandardParallel2 });
+            Assert.Same(sr, view.Extent.SpatialReference);
+            Assert.Equal(esriUnits.esriMiles, view.FocusMap.DistanceUnits);
+        }
     }
 }
