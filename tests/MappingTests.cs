@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.Display;
@@ -92,6 +93,27 @@ namespace dalraRa.Common.Tests
             Assert.Equal(new[] { 45, 45 - 0.000001 }, new[] { sr.StandardParallel1, sr.StandardParallel2 });
             Assert.Same(sr, view.Extent.SpatialReference);
             Assert.Equal(esriUnits.esriMiles, view.FocusMap.DistanceUnits);
+        }
+
+        // F8
+        [Theory]
+        [InlineData("x", "y", "CODE", "x,y,z")]
+        [InlineData("x", "", "STORE_ID", "7,8,9")]
+        public void FindSimilarKeyIsTheFirstFieldOfUniqueValues(string code1, string code2, string expectedField, string expectedIds)
+        {
+            IFeatureClass fc = MappingData.FeatureClass(MappingData.NewWorkspace(), esriGeometryType.esriGeometryPolygon,
+                new[] { MappingData.Field("NAME", esriFieldType.esriFieldTypeString), MappingData.Field("CODE", esriFieldType.esriFieldTypeString),
+                        MappingData.Field("STORE_ID", esriFieldType.esriFieldTypeInteger) },
+                new object[] { "A", code1, 7 }, new object[] { "A", code2, 8 }, new object[] { "B", "z", 9 });
+            var ids = new Queue<string>();
+            var oids = new Queue<string>();
+            string field;
+
+            FindSimilarUtilities.GetIDs(new FeatureLayerClass { FeatureClass = fc }, null, ref ids, ref oids, out field);
+
+            Assert.Equal(expectedField, field);
+            Assert.Equal(expectedIds, string.Join(",", ids));
+            Assert.Equal("1,2,3", string.Join(",", oids));
         }
     }
 }
