@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using BACommonInterfacesLib;
 using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.Display;
 using ESRI.ArcGIS.Geodatabase;
@@ -114,6 +115,22 @@ namespace dalraRa.Common.Tests
             Assert.Equal(expectedField, field);
             Assert.Equal(expectedIds, string.Join(",", ids));
             Assert.Equal("1,2,3", string.Join(",", oids));
+        }
+
+        // F10
+        [Theory]
+        [InlineData(esriBAScriptLanguage.esriBASL_Python, "[POP] * 2 + [REGION_ID]", "")]
+        [InlineData(esriBAScriptLanguage.esriBASL_VBScript, "!POP! + !HH!", "Unknown field names: HH")]
+        [InlineData(esriBAScriptLanguage.esriBASL_VBScript, "[POP] * 2", "Value expected at 1")]
+        [InlineData(esriBAScriptLanguage.esriBASL_Python, " ", "Script is empty.")]
+        public void ScriptValidationReportsTheFirstProblem(esriBAScriptLanguage language, string script, string expected)
+        {
+            var service = new ScriptServiceDesktop(language);
+
+            var errors = service.ValidateScript(script, new HashSet<string> { "POP" }).Result;
+
+            Assert.Equal(expected, string.Join("|", errors.Select(e => ((ScriptValidationError)e).Message)));
+            Assert.Equal(language, ScriptServiceDesktop.ConvertLangEnum(service.ScriptLanguage));
         }
     }
 }
