@@ -17,15 +17,17 @@ namespace dalraRa.Common.Tests
             using (var ds = new TempDataset())
             using (new TempGlobalValue("Locator", loc.LocPath))
             {
+                string segPath = System.IO.Path.Combine(loc.Folder, "Seg.loc");
+                System.IO.File.WriteAllText(segPath, "");
                 ds.Set("Locator", loc.LocPath);
-                ds.Set("SegLocator", loc.LocPath);
+                ds.Set("SegLocator", segPath);
                 var manager = (BALocatorManager)new BALocatorManagerProvider().GetLocatorManager();
 
                 ILocator locator = manager.GetLocatorByDataset(ds.ID);
                 Assert.Equal("Streets", locator.Name);
                 Assert.Equal(System.IO.Path.Combine(loc.Folder, "Streets"), manager.GetLocatorPath(locator));
                 Assert.Equal(loc.LocPath, LocatorUtilities.GetLocatorString(locator));
-                Assert.True(LocatorUtilities.AreLocatorsEqual(locator, manager.GetSegmentationLocator()));
+                Assert.Equal("Seg", manager.GetSegmentationLocator().Name);
                 Assert.True(LocatorUtilities.AreLocatorsEqual(locator, LocatorUtilities.GetDefaultLocator()));
             }
         }

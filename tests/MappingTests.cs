@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using BACommonInterfacesLib;
+using BADatasetsManagerLib;
 using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.Display;
 using ESRI.ArcGIS.Geodatabase;
@@ -131,6 +132,59 @@ namespace dalraRa.Common.Tests
 
             Assert.Equal(expected, string.Join("|", errors.Select(e => ((ScriptValidationError)e).Message)));
             Assert.Equal(language, ScriptServiceDesktop.ConvertLangEnum(service.ScriptLanguage));
+        }
+
+        // F12
+        [Theory]
+        [InlineData("29.5", 102003, 29.5)]
+        [InlineData("Center", 102003, 0)]
+        [InlineData(null, 4269, 0)]
+        public void DefaultSpatialReferenceComesFromTheDatasetProjections(string parallel1, int expectedCode, double expectedParallel1)
+        {
+            var dataset = new DSDataset { ID = "ds" };
+            if (parallel1 != null)
+            {
+                var srParams = new DSComplexProperty();
+                foreach (var p in new[] { "Type=Projected", "ID=102003", "CentralMeridian=-96", "StandardParallel1=" + parallel1, "StandardParallel2=45.5" })
+                    srParams.SimpleProperties.Add(p.Split('=')[0], p.Split('=')[1]);
+                var task = new DSTask { ID = "Projections" };
+                task.ArrayProperties.Add(new DSArrayProperty { Name = "DefaultSRParams" });
+                task.ArrayProperties[0].Add(srParams);
+                dataset.Tasks.Add(task);
+            }
+
+            ISpatialReference sr = SRUtilities.CreateDefaultSR(dataset);
+
+            Assert.Equal(expectedCode, sr.FactoryCode);
+            Assert.Equal(expectedParallel1, (sr as IProjectedCoordinateSystem)?.StandardParallel1 ?? 0);
+        }
+
+        [Fact]
+        public void EnvelopePolygonIsDensifiedToAHundredthOfItsHeight()
+        {
+            IEnvelope env = MappingData.Envelope(0, 0, 10, 5);
+            env.SpatialReference = SRUtilities.CreateWGS84SR();
+
+            IPolygon polygon = GeomUtilities.BuildPolygon(env);
+
+            Assert.Equal(30 / 0.05 + 1, ((IPointCollection)polygon).PointCount);
+            Assert.Same(env.SpatialReference, polygon.SpatialReference);
+            Assert.Null(GeomUtilities.BuildPolygon(MappingData.Envelope(0, 1, 10, 1)));
+        }
+
+        [Theory]
+        [InlineData(1, 1, "NE")]
+        [InlineData(0, -1, "S")]
+        [InlineData(0, 0, "--")]
+        public void DirectionNamesTheCompassPointOfTheTarget(double x, double y, string expected)
+        {
+            var from = new PointClass();
+            from.PutCoords(0, 0);
+            var to = new PointClass();
+            to.PutCoords(x, y);
+
+            Assert.Equal(expected, GeomUtilities.GetDirection(from, to));
+            Assert.Null(from.SpatialReference);
         }
     }
 }
