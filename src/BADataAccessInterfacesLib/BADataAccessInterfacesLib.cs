@@ -64,36 +64,4 @@ namespace BADataAccessInterfacesLib
         IFeatureWorkspace Workspace { get; }
         void Save();
     }
-
-    /// <summary>
-    /// A repository workspace: a named set of projects.
-    /// </summary>
-    public class RepositoryWorkspace
-    {
-        public RepositoryWorkspace(string name)
-        {
-            Name = name;
-        }
-
-        public string Name { get; private set; }
-    }
-
-    /// <summary>
-    /// A project of a repository workspace, over the data-access project its folders open from.
-    /// </summary>
-    public class Project
-    {
-        public Project(RepositoryWorkspace workspace, string name, IProject dataAccessProject)
-        {
-            Workspace = workspace;
-            Name = name;
-            DataAccessProject = dataAccessProject;
-        }
-
-        public RepositoryWorkspace Workspace { get; private set; }
-
-        public string Name { get; private set; }
-
-        public IProject DataAccessProject { get; private set; }
-    }
 }

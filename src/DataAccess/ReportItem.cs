@@ -9,5 +9,11 @@ namespace dalraRa.Common.DataAccess
             : base(folder)
         {
         }
+
+        /// <summary>Opens the report at the path, adding it when the folder has none of that name.</summary>
+        public static ReportItem Open(IFolderItemPath path)
+        {
+            return (ReportItem)Open(path, FolderTypes.Reports);
+        }
     }
 }

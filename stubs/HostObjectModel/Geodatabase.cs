@@ -614,7 +614,7 @@ namespace ESRI.ArcGIS.Geodatabase
     }
 
     // In-house types the files reach through this namespace. They are not the host's: they belong
-    // in src/ (Boundaries.cs's own namespace, the project repository); kept here until moved.
+    // in src/ (Boundaries.cs's own namespace); kept here until moved.
 
     public class DatasetInfo
     {
@@ -622,12 +622,5 @@ namespace ESRI.ArcGIS.Geodatabase
 
     public class ReportFormats
     {
-    }
-
-    public class Repository2
-    {
-        public static string DefaultProjectName { get; set; }
-        public static void OnActiveProjectChanged() { throw new NotImplementedException(); }
-        public static dynamic Workspaces { get; set; }
     }
 }
