@@ -145,8 +145,7 @@ namespace dalraRa.Common
 				SUMMARIZATION_OPTIONS[1] = new ListItem(RMW.GetStr("IDS_SUMMARIZATION_OPTION_WHOLELAYER", typeof(Utilities)), 1);
 				SUMMARIZATION_OPTIONS[2] = new ListItem(RMW.GetStr("IDS_SUMMARIZATION_OPTION_BOTH", typeof(Utilities)), 2);
 
-				Type aoInitType = Type.GetTypeFromCLSID(typeof(AoInitializeClass).GUID);
-				aoInit = (IAoInitialize)Activator.CreateInstance(aoInitType);
+				aoInit = new AoInitializeClass();
 
                 try
                 {

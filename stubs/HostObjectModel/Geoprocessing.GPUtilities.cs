@@ -241,22 +241,19 @@ namespace ESRI.ArcGIS.Geoprocessing
             return "Message " + id;
         }
 
-        // IGPMessages offers no way to add a message with a type, so added messages keep only
-        // their text; set messages keep their type.
-
         public void AddMessage(esriGPMessageType type, int id, IGPMessages messages)
         {
-            messages.AddMessage(GetMessage(id));
+            messages.Add(new GPMessageClass(type, GetMessage(id)));
         }
 
         public void AddMessage1Args(esriGPMessageType type, int id, string arg, IGPMessages messages)
         {
-            messages.AddMessage(GetMessage(id) + ": " + arg);
+            messages.Add(new GPMessageClass(type, GetMessage(id) + ": " + arg));
         }
 
         public void AddMessageText(esriGPMessageType type, int id, string text, IGPMessages messages)
         {
-            messages.AddMessage(text);
+            messages.Add(new GPMessageClass(type, text));
         }
 
         public void SetMessage1Args(esriGPMessageType type, int id, string arg, int index, IGPMessages messages)
