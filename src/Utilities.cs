@@ -1399,10 +1399,8 @@ namespace dalraRa.Common
 						strType = "DOUBLE";
 						break;
 				}
-				//get the type of the gp add field function
-				Type t = Type.GetTypeFromProgID("esriGeoprocessing.GPAddField");
-				//create a new instance and create it as a gp function
-				IGPFunction addFunc = Activator.CreateInstance(t) as IGPFunction;
+				//create a new instance of the gp add field function
+				IGPFunction addFunc = new GPAddFieldClass() as IGPFunction;
 				//check if that works
 				if (addFunc != null)
 				{

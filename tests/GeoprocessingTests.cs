@@ -1,6 +1,11 @@
+using System;
+using System.IO;
 using System.Linq;
+using ESRI.ArcGIS.Carto;
+using ESRI.ArcGIS.DataSourcesGDB;
 using ESRI.ArcGIS.esriSystem;
 using ESRI.ArcGIS.Geodatabase;
+using ESRI.ArcGIS.Geoprocessing;
 using Xunit;
 
 namespace dalraRa.Common.Tests
@@ -123,6 +128,89 @@ namespace dalraRa.Common.Tests
             Assert.Equal("ByID_Or_ByName", choice.Name);
             Assert.True(choice.Enabled);
             Assert.Equal("ID", choice.Value.GetAsText());
+        }
+
+        // C2
+        [Fact]
+        public void AddFieldToFeatureClassRunsTheHostToolAndReportsItsErrors()
+        {
+            var workspace = (IFeatureWorkspace)new FileGDBWorkspaceFactoryClass().OpenFromFile("g3_" + Guid.NewGuid().ToString("N") + ".gdb", 0);
+            IFields fields;
+            string shapeField;
+            GPFunctionUtilities.CreateBasicFields1(ESRI.ArcGIS.Geometry.esriGeometryType.esriGeometryPoint, null, out fields, out shapeField);
+            IFeatureClass featureClass = workspace.CreateFeatureClass("Stores", fields, null, null, esriFeatureType.esriFTSimple, shapeField, "");
+            featureClass.CreateFeature();
+            IGPValue value = new GPUtilitiesClass().MakeGPLayerFromLayer(new FeatureLayerClass { FeatureClass = featureClass });
+
+            Utilities.AddFieldToFeatureClass(value, "DIST", esriFieldType.esriFieldTypeDouble, 12, 3);
+            var exception = Assert.Throws<BAUserInfoException>(() => Utilities.AddFieldToFeatureClass(value, "DIST", esriFieldType.esriFieldTypeDouble, 12, 3));
+
+            IField field = featureClass.Fields.get_Field(featureClass.FindField("DIST"));
+            Assert.Equal(esriFieldType.esriFieldTypeDouble, field.Type);
+            Assert.Equal(3, field.Scale);
+            Assert.Equal(DBNull.Value, featureClass.GetFeature(1).get_Value(2));
+            Assert.Contains("DIST", exception.Message);
+            ((IDataset)workspace).Delete();
+        }
+
+        [Fact]
+        public void ExceptionsAddInnerGPErrorsFirstButUserInfoOnlyItsOwnMessage()
+        {
+            var messages = new GPMessagesClass();
+            new BAGPException(GPMessageIDs.GPM_EXECUTION_FAILED, new BAGPException(GPMessageIDs.GPM_CANT_CREATE_OUTPUT_FC)).AddToMessages(messages);
+            new BAGPException(GPMessageIDs.GPM_EXECUTION_FAILED, new BAException("plain")).AddToMessages(messages);
+            new BAGPException(GPMessageIDs.GPM_EXECUTION_FAILED, new BAGPUserInfoException(GPMessageIDs.GPM_ANY_CUSTOMERS_NOT_FOUND)).AddToMessages(messages);
+            new AGOException("Sign in first", null, -2147220220).AddToMessages(messages);
+
+            Assert.Equal(5, messages.Count);
+            Assert.Contains("80012", messages.GetMessage(0).Description);
+            Assert.Contains("80022", messages.GetMessage(1).Description);
+            Assert.Contains("80022", messages.GetMessage(2).Description);
+            Assert.Equal("Message 80039", messages.GetMessage(3).Description);
+            Assert.Equal("Sign in first", messages.GetMessage(4).Description);
+            Assert.True(Enumerable.Range(0, 5).All(i => messages.GetMessage(i).IsError()));
+        }
+
+        [Fact]
+        public void CheckMessagesThrowsAllErrorsTogetherOrCancelOnAbort()
+        {
+            var messages = new GPMessagesClass();
+            messages.Add(new GPMessageClass(esriGPMessageType.esriGPMessageTypeError, "one"));
+            messages.Add(new GPMessageClass(esriGPMessageType.esriGPMessageTypeWarning, "careful"));
+            messages.Add(new GPMessageClass(esriGPMessageType.esriGPMessageTypeError, "two"));
+
+            Assert.Equal("one\r\ntwo\r\n", Assert.Throws<BAUserInfoException>(() => GPFunctionUtilities.CheckMessages(messages)).Message);
+            Assert.Equal(new[] { "careful" }, GPFunctionUtilities.GetWarnings(messages).ToArray());
+
+            messages.Add(new GPMessageClass(esriGPMessageType.esriGPMessageTypeAbort, "stop"));
+            var cancel = Assert.Throws<CancelException>(() => GPFunctionUtilities.CheckMessages(messages));
+            Assert.Same(cancel, CancelException.GetFromException(new BAException("outer", new Exception("middle", cancel))));
+        }
+
+        [Theory]
+        [InlineData("%1 of %2", "a of b")]
+        [InlineData("%2 then %s", "b then c")]
+        [InlineData("%s is 100%% %s", "a is 100% b")]
+        public void FormatMessageFillsPercentMarkers(string format, string expected)
+        {
+            Assert.Equal(expected, GPFunctionUtilities.FormatMessage(format, new[] { "a", "b", "c" }));
+        }
+
+        [Theory]
+        [InlineData("out.gdb", "TA", DBUtilities.WorkspaceType.FileBasedGeodatabase, "TA.lyr")]
+        [InlineData("out.mdb", "TA", DBUtilities.WorkspaceType.PersonalGeodatabase, "TA.lyr")]
+        [InlineData("shapes", "TA.shp", DBUtilities.WorkspaceType.Shapefile, "shapes/TA.lyr")]
+        public void ParseDatasetPathTellsWorkspaceTypeAndLayerFile(string workspace, string name, DBUtilities.WorkspaceType type, string layer)
+        {
+            string root = Path.Combine(Path.GetTempPath(), "g3_none");
+            DBUtilities.WorkspaceType wsType;
+            string workspacePath, fcName, layerPath;
+            GPFunctionUtilities.ParseDatasetPath(Path.Combine(root, workspace, name), out wsType, out workspacePath, out fcName, out layerPath);
+
+            Assert.Equal(type, wsType);
+            Assert.Equal(Path.Combine(root, workspace), workspacePath);
+            Assert.Equal("TA", fcName);
+            Assert.Equal(Path.Combine(root, layer), layerPath);
         }
     }
 }

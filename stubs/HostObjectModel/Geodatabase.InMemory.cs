@@ -258,6 +258,16 @@ namespace ESRI.ArcGIS.Geodatabase
 
         public int FindField(string name) { return _fields.FindField(name); }
 
+        /// <summary>Adds a copy of the field at the end; the rows get null in it.</summary>
+        internal void AppendField(IField field)
+        {
+            if (FindField(field.Name) >= 0)
+                throw new COMException("A field named " + field.Name + " already exists in " + Name + ".");
+            _fields.AddField(FieldClass.CopyOf(field));
+            foreach (int oid in _rows.Keys.ToList())
+                _rows[oid] = _rows[oid].Concat(new object[] { DBNull.Value }).ToArray();
+        }
+
         public bool CanDelete() { return true; }
         public void Delete() { ((MemoryWorkspace)Workspace).Remove(this); }
         public void ChangeSchemaLock(esriSchemaLock schemaLock) { }
