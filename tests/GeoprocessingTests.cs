@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.DataSourcesGDB;
 using ESRI.ArcGIS.esriSystem;
@@ -211,6 +212,18 @@ namespace dalraRa.Common.Tests
             Assert.Equal(Path.Combine(root, workspace), workspacePath);
             Assert.Equal("TA", fcName);
             Assert.Equal(Path.Combine(root, layer), layerPath);
+        }
+
+        // C3
+        [Fact]
+        public void MessageCodesAreUniqueInTheirRangeAndClassIDsGiveTheRegistryKey()
+        {
+            Func<Type, int[]> codes = t => t.GetFields(BindingFlags.Public | BindingFlags.Static).Select(f => (int)f.GetValue(null)).ToArray();
+            int[] own = codes(typeof(GPMessageIDs)), std = codes(typeof(GPMessageStdIDs));
+
+            Assert.Equal(own.Length, own.Distinct().Count());
+            Assert.True(own.Min() == GPMessageIDs.GPM_UNKNOWN_ERROR && std.Max() < own.Min());
+            Assert.Equal(@"HKEY_CLASSES_ROOT\CLSID\{84e0b2b0-8dd0-4256-b45a-5d7ad2301f92}", BACATIDs.GetCLSID(typeof(DataAccess.FolderItemPath)), true);
         }
     }
 }
