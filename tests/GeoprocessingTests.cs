@@ -225,5 +225,31 @@ namespace dalraRa.Common.Tests
             Assert.True(own.Min() == GPMessageIDs.GPM_UNKNOWN_ERROR && std.Max() < own.Min());
             Assert.Equal(@"HKEY_CLASSES_ROOT\CLSID\{84e0b2b0-8dd0-4256-b45a-5d7ad2301f92}", BACATIDs.GetCLSID(typeof(DataAccess.FolderItemPath)), true);
         }
+
+        class StoreTable : IDETable
+        {
+            public IFields Fields { get; set; }
+        }
+
+        // C4
+        [Theory]
+        [InlineData("false", true, "Shape AREA_ID STORE_NUM RING RING_DEFN AREA_DESC TA_DESC")]
+        [InlineData("false", false, "Shape AREA_ID STORE_ID RING RING_DEFN AREA_DESC TA_DESC")]
+        [InlineData(null, true, "Shape AREA_ID RING RING_DEFN AREA_DESC TA_DESC")]
+        public void TradeAreaFieldsCarryStoreIDOnlyWhenStoreAttributesAreNotAttached(string attach, bool storeTable, string expected)
+        {
+            var storeFields = new FieldsClass();
+            storeFields.AddField(new FieldClass { Name = "STORE_NUM", Type = esriFieldType.esriFieldTypeInteger });
+            var generator = new TAFieldsGenerator(true, true) { StoreIDFieldNameInStoreLayer = "STORE_NUM" };
+            if (storeTable)
+                generator.StoreDETable = new StoreTable { Fields = storeFields };
+
+            IFields fields;
+            using (new GlobalSetting("AttachStoreAttributesToTradeAreas", attach))
+                fields = generator.GenerateFields();
+
+            Assert.Equal(expected, string.Join(" ", Enumerable.Range(0, fields.FieldCount).Select(i => fields.get_Field(i).Name)));
+            Assert.Equal(storeTable ? esriFieldType.esriFieldTypeInteger : esriFieldType.esriFieldTypeString, fields.get_Field(2).Type);
+        }
     }
 }
