@@ -251,5 +251,35 @@ namespace dalraRa.Common.Tests
             Assert.Equal(expected, string.Join(" ", Enumerable.Range(0, fields.FieldCount).Select(i => fields.get_Field(i).Name)));
             Assert.Equal(storeTable ? esriFieldType.esriFieldTypeInteger : esriFieldType.esriFieldTypeString, fields.get_Field(2).Type);
         }
+
+        class Result : IGeoProcessorResult
+        {
+            public IGPMessages GetResultMessages() { return null; }
+        }
+
+        // C5
+        [Fact]
+        public void ComponentProcessPassesToolArgumentsAsInvariantTextWithHashForMissing()
+        {
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            BAComponentProcess process;
+            try
+            {
+                process = new BAComponentProcess("RingTool", new object[] { "stores", null, 2.5, "", 3 }, true);
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+            var result = new Result();
+            IGeoProcessorResult executed = null;
+            process.ComponentExecuted += (sender, e) => executed = e.GPResult;
+            process.OnPostToolExecute(result);
+
+            Assert.Equal(new object[] { "stores", "#", "2.5", "#", "3" }, Enumerable.Range(0, process.Parameters.Count).Select(process.Parameters.get_Element).ToArray());
+            Assert.True(process.ForceForeground);
+            Assert.Same(result, executed);
+        }
     }
 }
