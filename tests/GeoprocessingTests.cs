@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -7,6 +8,7 @@ using ESRI.ArcGIS.DataSourcesGDB;
 using ESRI.ArcGIS.esriSystem;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geoprocessing;
+using dalraRa.BACommon.Utilities.ProgressHelper;
 using Xunit;
 
 namespace dalraRa.Common.Tests
@@ -280,6 +282,86 @@ namespace dalraRa.Common.Tests
             Assert.Equal(new object[] { "stores", "#", "2.5", "#", "3" }, Enumerable.Range(0, process.Parameters.Count).Select(process.Parameters.get_Element).ToArray());
             Assert.True(process.ForceForeground);
             Assert.Same(result, executed);
+        }
+
+        /// <summary>The host's progress dialog: keeps the range, the positions and messages shown, and the cancel button.</summary>
+        class Progress : ITrackCancel, IStepProgressor
+        {
+            public bool Cancelled;
+            public List<int> Positions = new List<int>();
+            public List<string> Messages = new List<string>();
+            int m_position;
+            public IProgressor Progressor { get { return this; } }
+            public bool Continue() { return !Cancelled; }
+            public string Message { get { return Messages.LastOrDefault(); } set { Messages.Add(value); } }
+            public int MinRange { get; set; }
+            public int MaxRange { get; set; }
+            public int StepValue { get; set; }
+            public int Position { get { return m_position; } set { if (value != m_position) Positions.Add(value); m_position = value; } }
+            public void Show() { }
+            public void Hide() { }
+            public void Step() { Position += StepValue; }
+        }
+
+        // C6
+        [Fact]
+        public void ProgressHandlerMovesTheBarThroughItsActionsAndStopsOnCancel()
+        {
+            var progress = new Progress();
+            var handler = new ProgressHandler(progress);
+            handler.AddIteration("Rings", 4, 25);
+            handler.AddSingleAction("Save", 0.5);
+            handler.FinishInitialize();
+            var rings = (IIteration)handler.Actions.First();
+            var save = (ISingleAction)handler.Actions.Last();
+
+            rings.Start();
+            for (int i = 0; i < 4; i++)
+                rings.DoStep();
+            rings.Finish();
+            save.Start();
+            save.SetProgress(0.5);
+            progress.Cancelled = true;
+            save.Finish();
+
+            Assert.Equal(150, progress.MaxRange);
+            Assert.Equal(new[] { 25, 50, 75, 100, 125, 150 }, progress.Positions);
+            Assert.Equal(new[] { "Rings", "Save" }, progress.Messages);
+
+            handler.ClearHelper();
+            handler.AddIteration("Again", 2);
+            handler.FinishInitialize();
+            var again = (IIteration)handler.Actions.Single();
+            again.Start();
+            Assert.Throws<CancelException>(() => again.DoStep());
+        }
+
+        [Fact]
+        public void PhaseProgressMapsIntoItsPartOfTheMasterBar()
+        {
+            var master = new Progress { MinRange = 0, MaxRange = 200 };
+            ITrackCancel phase = ProgressorUtilities.StartPhase(master, 100, 200, "Rings: {0}");
+            ProgressorUtilities.SetRange(phase, 0, 10, 2);
+            ProgressorUtilities.DoStep(phase, "ring 1");
+            ProgressorUtilities.SetRelativePosition(phase, 0.5);
+            ProgressorUtilities.CompleteProgressor(phase);
+
+            Assert.Equal(new[] { 100, 120, 150, 200 }, master.Positions);
+            Assert.Equal(new[] { "Rings: ring 1" }, master.Messages);
+            master.Cancelled = true;
+            Assert.Throws<CancelException>(() => ProgressorUtilities.DoStep(phase));
+        }
+
+        [Fact]
+        public void TaskProgressScalesSubtaskPercentsIntoItsRange()
+        {
+            var shown = new List<string>();
+            var progress = new TaskProgress((percent, message) => shown.Add(percent + " " + message));
+            progress.StartSubtask(20, 60, "rings");
+            progress.SetProgressOfSubtask(50);
+            progress.Message = "dissolve";
+
+            Assert.Equal(new[] { "0 ", "20 rings", "40 rings", "40 dissolve" }, shown);
         }
     }
 }
