@@ -1128,7 +1128,7 @@ namespace dalraRa.Common
             m_internalData = false;
             if (m_metadata != null)
             {
-                Marshal.ReleaseComObject(m_metadata);
+                if (Marshal.IsComObject(m_metadata)) Marshal.ReleaseComObject(m_metadata);
                 m_metadata = null;
             }
         }
@@ -1265,7 +1265,7 @@ namespace dalraRa.Common
         {
             if (m_metadata != null)
             {
-                Marshal.ReleaseComObject(m_metadata);
+                if (Marshal.IsComObject(m_metadata)) Marshal.ReleaseComObject(m_metadata);
                 m_metadata = null;
             }
         }

@@ -137,11 +137,7 @@ namespace dalraRa.Common.Tests
         [Fact]
         public void AddFieldToFeatureClassRunsTheHostToolAndReportsItsErrors()
         {
-            var workspace = (IFeatureWorkspace)new FileGDBWorkspaceFactoryClass().OpenFromFile("g3_" + Guid.NewGuid().ToString("N") + ".gdb", 0);
-            IFields fields;
-            string shapeField;
-            GPFunctionUtilities.CreateBasicFields1(ESRI.ArcGIS.Geometry.esriGeometryType.esriGeometryPoint, null, out fields, out shapeField);
-            IFeatureClass featureClass = workspace.CreateFeatureClass("Stores", fields, null, null, esriFeatureType.esriFTSimple, shapeField, "");
+            IFeatureClass featureClass = Data.NewFeatureClass("Stores");
             featureClass.CreateFeature();
             IGPValue value = new GPUtilitiesClass().MakeGPLayerFromLayer(new FeatureLayerClass { FeatureClass = featureClass });
 
@@ -153,7 +149,6 @@ namespace dalraRa.Common.Tests
             Assert.Equal(3, field.Scale);
             Assert.Equal(DBNull.Value, featureClass.GetFeature(1).get_Value(2));
             Assert.Contains("DIST", exception.Message);
-            ((IDataset)workspace).Delete();
         }
 
         [Fact]

@@ -39,5 +39,33 @@ namespace dalraRa.Common.Tests
                 Assert.IsType<ReportItem>(ReportItem.Open(new FolderItemPath { Workspace = "W", Project = "P", Item = "R" }));
             }
         }
+
+        // F1
+        [Fact]
+        public void LayerMetadataRoundTripsThroughTheFeatureClass()
+        {
+            IFeatureClass featureClass = Data.NewFeatureClass("TA");
+            var geoLevels = new MetadataValues.StdGeoLevelsMd { DSLayerID = "US.Tracts", UseDataFC = true };
+            geoLevels.AddPair("A7", 3, "0601");
+            geoLevels.AddPair("A7", null, "0602");
+            using (var written = new MetadataValues(featureClass))
+            {
+                written.LayerType = MetadataValues.LayerTypes.TradeAreaLayer;
+                written.Comment = "Q3";
+                written.Fingerprints = 12345678901UL;
+                written.StdGeoLevelMetadata = geoLevels;
+                written.Serialize();
+            }
+
+            var read = new MetadataValues(new FeatureLayerClass { FeatureClass = featureClass });
+            Assert.Equal(MetadataValues.LayerTypes.TradeAreaLayer, read.LayerType);
+            Assert.Equal("Q3", read.Comment);
+            Assert.Equal(12345678901UL, read.Fingerprints);
+            Assert.Equal("US.Tracts", read.StdGeoLevelMetadata.DSLayerID);
+            Assert.True(read.StdGeoLevelMetadata.UseDataFC);
+            Assert.Equal(new[] { "3 0601", " 0602" }, read.StdGeoLevelMetadata.GetValuesByKey("A7").Select(p => p.OidGL + " " + p.Id).ToArray());
+            var abstractText = (object[])((IMetadata)featureClass).Metadata.GetProperty("idinfo/descript/abstract");
+            Assert.EndsWith("\nComments: Q3", (string)abstractText[0]);
+        }
     }
 }

@@ -200,8 +200,17 @@ namespace ESRI.ArcGIS.Geodatabase
     /// its rows are kept by object ID. Searches ignore SubFields (rows carry every field) and
     /// recycling (each row is its own object).
     /// </summary>
-    internal class MemoryTable : ITable, IDataset, ISchemaLock, IDatasetEdit, IIndexes
+    internal class MemoryTable : ITable, IDataset, ISchemaLock, IDatasetEdit, IIndexes, IMetadata
     {
+        private XmlPropertySetClass _metadata = new XmlPropertySetClass();
+
+        /// <summary>A copy of the table's metadata; setting it keeps a copy of the XML property set given.</summary>
+        public IPropertySet Metadata
+        {
+            get { return (IPropertySet)_metadata.Clone(); }
+            set { _metadata = (XmlPropertySetClass)((XmlPropertySetClass)value).Clone(); }
+        }
+
         private readonly SortedDictionary<int, object[]> _rows = new SortedDictionary<int, object[]>();
         private readonly List<IIndex> _indexes = new List<IIndex>();
         private readonly FieldsClass _fields = new FieldsClass();
