@@ -492,7 +492,7 @@ namespace dalraRa.Common
                     Logger.Unindent();
                     if (fHeaderCursor != null)
                     {
-                        Marshal.ReleaseComObject(fHeaderCursor);
+                        if (Marshal.IsComObject(fHeaderCursor)) Marshal.ReleaseComObject(fHeaderCursor);
                     }
                 }
             }
@@ -1504,7 +1504,7 @@ namespace dalraRa.Common
                 // method again does nothing.
                 if (m_itable != null)
                 {
-                    Marshal.ReleaseComObject(m_itable);
+                    if (Marshal.IsComObject(m_itable)) Marshal.ReleaseComObject(m_itable);
                     m_itable = null;
                 }
             }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using dalraRa.Common.DataAccess;
@@ -66,6 +67,57 @@ namespace dalraRa.Common.Tests
             Assert.Equal(new[] { "3 0601", " 0602" }, read.StdGeoLevelMetadata.GetValuesByKey("A7").Select(p => p.OidGL + " " + p.Id).ToArray());
             var abstractText = (object[])((IMetadata)featureClass).Metadata.GetProperty("idinfo/descript/abstract");
             Assert.EndsWith("\nComments: Q3", (string)abstractText[0]);
+        }
+
+        static ReportTemplateMetadata.ReportTableInfo Table(string name, string progName, params ReportTemplateMetadata.ReportTableInfo.FieldInfo[] fields)
+        {
+            var table = new ReportTemplateMetadata.ReportTableInfo { Name = name, ProgName = progName, FileName = "tpl.gdb\\" + name };
+            table.Fields.AddRange(fields);
+            return table;
+        }
+
+        // F2
+        [Fact]
+        public void ReportTemplateLoadsFromItsFolderAndCreatesReportTablesWithHeaderValues()
+        {
+            using (var templateFolder = new TempFolder())
+            using (var reportFolder = new TempFolder())
+            {
+                var template = new ReportTemplateMetadata();
+                template.TemplateInfos.Add(new ReportTemplateMetadata.ReportTemplateInfo
+                {
+                    Title = "Demographics", Orientation = "Landscape", VersionStr = "BA92",
+                    Type = BAInterfaces.esriBAReportTemplateType.esriBAReportTemplateTypeTable,
+                });
+                template.HeaderTableInfos.Add(Table("Header", "HEADER",
+                    new ReportTemplateMetadata.ReportTableInfo.FieldInfo { Name = "TITLE", Type = esriFieldType.esriFieldTypeString, Value = "Site 1" },
+                    new ReportTemplateMetadata.ReportTableInfo.FieldInfo { Name = "AREA", Value = "" }));
+                template.DataTableInfos.Add(Table("Segments", "SEG",
+                    new ReportTemplateMetadata.ReportTableInfo.FieldInfo { Name = "POP", MapTo = "TOTPOP" }));
+                template.Serialize(templateFolder.Path);
+                var objects = new TemplateObjects();
+                objects.AddHeader(new HeaderCell { Name = "h1", Heading = " Population " });
+                objects.Serialize(templateFolder.Path);
+
+                ReportTemplateMetadata loaded = ReportTemplateMetadata.Deserialize(templateFolder.Path);
+                List<object> files;
+                loaded.CreateReportTables(reportFolder.Path, out files);
+                ReportTemplateMetadata.ReportTableInfo header = loaded.GetHeaderTableByProgName("HEADER");
+                ITable headerTable = header.ITable;
+                IRow row = headerTable.Search(null, false).NextRow();
+                loaded.CloseTables();
+
+                Assert.Equal(Path.GetFileName(templateFolder.Path), loaded.TemplateName);
+                Assert.Equal("Demographics", loaded.Comments);
+                Assert.Equal("Landscape", loaded.GetTempateByOrientation(true).Orientation);
+                Assert.Equal(new[] { "TOTPOP" }, loaded.FieldsMapTo);
+                Assert.Equal("Population", ((HeaderCell)loaded.ReportFields.Headers[0]).Heading);
+                Assert.Equal(2, files.Count);
+                Assert.Equal(1, headerTable.RowCount(null));
+                Assert.Equal("Site 1", row.get_Value(headerTable.FindField("TITLE")));
+                Assert.Equal(System.DBNull.Value, row.get_Value(headerTable.FindField("AREA")));
+                Assert.Null(header.ITable);
+            }
         }
     }
 }
