@@ -119,5 +119,35 @@ namespace dalraRa.Common.Tests
                 Assert.Null(header.ITable);
             }
         }
+
+        // F3
+        [Fact]
+        public void ReportMetadataTakesTemplateTablesAndRoundTripsThroughItsFolder()
+        {
+            var template = new ReportTemplateMetadata();
+            template.TemplateInfos.Add(new ReportTemplateMetadata.ReportTemplateInfo { Title = "Demographics", FileName = "demo.rpt" });
+            template.DataTableInfos.Add(Table("Segments", "SEG"));
+            template.HeaderTableInfos.Add(Table("Header", "HEADER"));
+
+            using (var root = new TempFolder())
+            {
+                string folder = Path.Combine(root.Path, "Report 1");
+                var report = new ReportMetadata(template, folder) { SubTitle = "Site 1" };
+                report.Serialize(folder);
+                string created = report.CreationTime;
+
+                ReportMetadata read = ReportMetadata.Deserialize(folder);
+                read.Serialize(folder);
+
+                Assert.Equal("Demographics", read.Report.Title);
+                Assert.Equal("demo.rpt", read.Report.FileName);
+                Assert.Equal("Site 1", read.SubTitle);
+                Assert.Equal(new[] { "Header", "Segments" }, read.Tables.Cast<ReportTemplateMetadata.ReportTableInfo>().Select(t => t.Name).ToArray());
+                Assert.Equal("tpl.gdb\\Header", ((ReportTemplateMetadata.ReportTableInfo)read.Tables[0]).FileName);
+                Assert.Equal(folder, read.FolderPath);
+                Assert.NotEqual("", created);
+                Assert.Equal(created, read.CreationTime);
+            }
+        }
     }
 }
