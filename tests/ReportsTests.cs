@@ -149,5 +149,84 @@ namespace dalraRa.Common.Tests
                 Assert.Equal(created, read.CreationTime);
             }
         }
+
+        // F4
+        [Fact]
+        public void SegmentationStudyRoundTripsWithSubReportParametersAndLoadsGeneratedSubReports()
+        {
+            using (var root = new TempFolder())
+            {
+                string folder = Path.Combine(root.Path, "Study A");
+                Directory.CreateDirectory(folder);
+                var generated = new SubReport("Sub 1", "Profile", SourceTypes.Unknown) { GeneratedSuccessfully = true };
+                generated.Parameters.SetProperty("Rings", 3);
+                generated.Parameters.SetProperty("Title", "North");
+                var study = new SegStudyMetadata();
+                study.SubReports.Add(generated);
+                study.SubReports.Add(new SubReport("Sub 2", "Profile", SourceTypes.Unknown));
+                Assert.Throws<System.ArgumentException>(() => study.SubReports.Add(new SubReport("Sub 1", "Other", SourceTypes.Unknown)));
+                study.Serialize(folder);
+                new ReportMetadata { SubTitle = "North" }.Serialize(Path.Combine(folder, "Sub 1"));
+
+                SegStudyMetadata read = SegStudyMetadata.Deserialize(folder);
+                read.RefreshTableLinks();
+
+                Assert.Equal("Study A", read.SourceName);
+                Assert.Equal("SegStudy.pdf", read.FileName);
+                Assert.True(read.SubReports.Contains("Sub 2"));
+                Assert.Equal(3, read.SubReports[0].Parameters.GetProperty("Rings"));
+                Assert.Equal("North", read.SubReports[0].Parameters.GetProperty("Title"));
+                Assert.Equal(study.CreationTime, read.CreationTime);
+            }
+        }
+
+        [Fact]
+        public void TerritoryLayerPathsInItsFolderMoveWithIt()
+        {
+            using (var oldFolder = new TempFolder())
+            using (var newFolder = new TempFolder())
+            {
+                string elsewhere = Path.Combine(Path.GetTempPath(), "roads.lyr");
+                var territory = new TerritoryMetadata(oldFolder.Path, "main.lyr");
+                territory.set_AdditionalLayer(Path.Combine(oldFolder.Path, "extra.lyr"));
+                territory.set_AdditionalLayer(5, elsewhere);
+                territory.Serialize(oldFolder.Path, newFolder.Path);
+
+                TerritoryMetadata read = TerritoryMetadata.Deserialize(newFolder.Path);
+                Assert.Equal(Path.Combine(newFolder.Path, "main.lyr"), read.MainLayer);
+                Assert.Equal(Path.Combine(newFolder.Path, "extra.lyr"), read.get_AdditionalLayer(0));
+                Assert.Equal(elsewhere, read.get_AdditionalLayer(1));
+                Assert.Equal("", read.get_AdditionalLayer(2));
+            }
+        }
+
+        [Theory]
+        [InlineData("A=01,02; B=07", "A=01,02; B=07")]
+        [InlineData(" A =01,,02;;", "A=01,02")]
+        public void TargetGroupReadsAndWritesItsTextForm(string text, string expected)
+        {
+            var groups = new TargetGroupDataClass(text);
+            Assert.Equal(expected, groups.ToString());
+            Assert.Equal(new[] { "01", "02" }, groups.GetTargetClusters("A"));
+        }
+
+        [Fact]
+        public void ProjectMetadataKeepsItsCreationTimeAndDataset()
+        {
+            using (var root = new TempFolder())
+            {
+                string folder = Path.Combine(root.Path, "Project");
+                var project = new esriBA.Core.ProjectMetadata();
+                project.Info.DatasetName = "USA_2020";
+                ProjectMetadataSerialization.Serialize(project, folder);
+                string created = project.CreationTime;
+                ProjectMetadataSerialization.Serialize(ProjectMetadataSerialization.Deserialize(folder), folder);
+
+                esriBA.Core.ProjectMetadata read = ProjectMetadataSerialization.Deserialize(folder);
+                Assert.Equal("USA_2020", read.Info.DatasetName);
+                Assert.Equal(created, read.CreationTime);
+                Assert.Equal(folder, read.FolderPath);
+            }
+        }
     }
 }

@@ -44,25 +44,6 @@ namespace ESRI.ArcGIS.esriSystem
         void SwitchToActiveProject();
     }
 
-    /// <summary>Where a sub-report comes from.</summary>
-    public enum SourceTypes
-    {
-    }
-
-    /// <summary>
-    /// Orders tool parameters for display: those without a category first, then each category
-    /// together (by name); within a group, by display order.
-    /// </summary>
-    public class GPParamsComparer : IComparer<IGPParameter>
-    {
-        public int Compare(IGPParameter x, IGPParameter y)
-        {
-            IGPParameterEdit a = (IGPParameterEdit)x, b = (IGPParameterEdit)y;
-            int byCategory = string.CompareOrdinal(a.Category ?? "", b.Category ?? "");
-            return byCategory != 0 ? byCategory : a.DisplayOrder.CompareTo(b.DisplayOrder);
-        }
-    }
-
     /// <summary>
     /// Captions for the buttons of the message boxes shown while registered. Replacing the
     /// captions needs a hook into the Windows message loop, which is not installed here, so the
