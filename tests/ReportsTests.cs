@@ -5,6 +5,7 @@ using dalraRa.Common.DataAccess;
 using dalraRa.ReportingCoreBase;
 using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.Geodatabase;
+using ESRI.ArcGIS.Geometry;
 using Xunit;
 
 namespace dalraRa.Common.Tests
@@ -226,6 +227,29 @@ namespace dalraRa.Common.Tests
                 Assert.Equal("USA_2020", read.Info.DatasetName);
                 Assert.Equal(created, read.CreationTime);
                 Assert.Equal(folder, read.FolderPath);
+            }
+        }
+
+        // F5
+        [Fact]
+        public void HuffModelParametersKeepTravelTypeAndReopenTheirDriveTimeTable()
+        {
+            using (var folder = new TempFolder())
+            {
+                var model = new HuffModelParametersMetadata(folder.Path) { TypeOfTravelTimeString = "DriveDistance", HuffModelVariablesFileName = "vars.hmv" };
+                ITable created = model.CreateDriveTimeTable();
+                IRow row = created.CreateRow();
+                model.Serialize(folder.Path);
+
+                HuffModelParametersMetadata read = HuffModelParametersMetadata.Deserialize(folder.Path);
+                ITable table = read.OpenDriveTimeTable();
+
+                Assert.Equal(esriDistanceCalcType.esriDistanceCalcTypeDriveDistance, read.TypeOfTravelTime);
+                Assert.Equal("vars.hmv", read.HuffModelVariablesFileName);
+                Assert.Equal(HuffModelParametersMetadata.DEFAULT_DISTANCES_FILENAME, read.DriveTimeTableName);
+                Assert.Equal(1, table.RowCount(null));
+                Assert.NotEqual(-1, table.FindField(HuffModelParametersMetadata.DISTANCES_FLD_NAME));
+                Assert.Equal(0, model.CreateDriveTimeTable().RowCount(null));
             }
         }
     }
