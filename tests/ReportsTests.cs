@@ -252,5 +252,26 @@ namespace dalraRa.Common.Tests
                 Assert.Equal(0, model.CreateDriveTimeTable().RowCount(null));
             }
         }
+
+        // F9
+        [Theory]
+        [InlineData("out.gdb")]
+        [InlineData("")]
+        public void SuppressionInfoIsWrittenBesideTheGeodatabaseAndReadsBack(string geodatabase)
+        {
+            using (var folder = new TempFolder())
+            {
+                string target = Path.Combine(folder.Path, geodatabase);
+                Directory.CreateDirectory(target);
+                var feature = new DemocalcSuppressionUtilities.FeatureSuppressionInfo { OID = 7, TotalNumber = 2 };
+                feature.FieldsSuppressionInfo.Add(new DemocalcSuppressionUtilities.FieldSuppressionInfo { SumName = "TOTPOP", SuppressedNumber = 2 });
+                DemocalcSuppressionUtilities.SerializeToXML(new List<DemocalcSuppressionUtilities.FeatureSuppressionInfo> { feature }, target);
+
+                var read = (List<DemocalcSuppressionUtilities.FeatureSuppressionInfo>)XMLUtilities.DeserializeFromFile(
+                    Path.Combine(folder.Path, "SuppressionInfo.xml"), typeof(List<DemocalcSuppressionUtilities.FeatureSuppressionInfo>));
+                Assert.Equal(7, read.Single().OID);
+                Assert.Equal("TOTPOP", read.Single().FieldsSuppressionInfo.Single().SumName);
+            }
+        }
     }
 }
