@@ -57,7 +57,7 @@ namespace dalraRa.Common
         public static bool IsLicensedDataset(BACommonInterfacesLib.IDSLayer dsLayer, BACommonInterfacesLib.IDSDataset dataset,
                                              BACommonInterfacesLib.ILicenseChecker licenseChecker)
         {
-            ILicenseCheckerCorrect licenseCheckerCorrect = licenseChecker as ILicenseCheckerCorrect;
+            BACommonInterfacesLib.ILicenseChecker licenseCheckerCorrect = licenseChecker;
             if (dsLayer.WorkspaceType == "BDSWorkspace")
             {
                 string FileToFind = dsLayer.WorkspaceProperties.GetValueByName("FileToFind") + ".bds";
@@ -197,7 +197,7 @@ namespace dalraRa.Common
                 // false and the out flag is used only for non-zero returns. The two methods
                 // therefore treat the same return code differently.
                 if (mainDataset == null ||
-                    (licenseChecker as ILicenseCheckerCorrect).IsLicensedDataset(mainDataset, out externalLicensed) == 0)
+                    licenseChecker.IsLicensedDataset(mainDataset, out externalLicensed) == 0)
                     return false;
                 else
                     return externalLicensed;
@@ -368,14 +368,13 @@ namespace dalraRa.Common
         }
 
         /// <summary>
-        /// Created once and cached in the static field for the rest of the session. The COM object
-        /// is built from a ProgID and given the application window handle.
+        /// Created once and cached in the static field for the rest of the session, and given the
+        /// application window handle.
         /// </summary>
         public static BACommonInterfacesLib.IDataQuery GetBADataQuery()
         {
             if (m_dataQuery != null) return m_dataQuery;
-            Type t1 = Type.GetTypeFromProgID("dalraRa.DSManager.DataQuery");
-            m_dataQuery = Activator.CreateInstance(t1, Utilities.GetApplicationHWHD()) as BACommonInterfacesLib.IDataQuery;
+            m_dataQuery = new BADatasetsManagerLib.DataQueryClass(Utilities.GetApplicationHWHD());
             return m_dataQuery;
         }
         #endregion

@@ -306,7 +306,7 @@ namespace dalraRa.Common
 				bool result = IsFeatureClassBDS(FC);
 				// Only the feature class reference obtained here is released; the layer stays
 				// under the caller's ownership.
-				Marshal.ReleaseComObject(FC);
+				if (Marshal.IsComObject(FC)) Marshal.ReleaseComObject(FC);
 				return result;
 			}
 
@@ -330,8 +330,8 @@ namespace dalraRa.Common
 			// through another factory is not treated as BDS.
 			bool result = ((IUID) wsf.GetClassID()).Value.Equals("{9E80DD48-E672-4978-A5A1-C03F9C9B29BC}");
 
-			Marshal.ReleaseComObject(ws);
-			Marshal.ReleaseComObject(wsf);
+			if (Marshal.IsComObject(ws)) Marshal.ReleaseComObject(ws);
+			if (Marshal.IsComObject(wsf)) Marshal.ReleaseComObject(wsf);
 
 			return result;
 		}

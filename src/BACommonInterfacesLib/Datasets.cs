@@ -115,11 +115,12 @@ namespace BACommonInterfacesLib
     }
 
     /// <summary>
-    /// Tells whether the data of a dataset may be used on this machine.
+    /// Tells whether the data of a dataset may be used on this machine: the call gives its
+    /// HRESULT (0 when the check ran) and the answer in licensed.
     /// </summary>
     public interface ILicenseChecker
     {
-        void IsLicensedDataset(IDataset dataset, out bool licensed);
+        int IsLicensedDataset(IDataset dataset, out bool licensed);
     }
 
     /// <summary>

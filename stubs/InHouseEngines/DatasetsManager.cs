@@ -1,7 +1,7 @@
 // Stand-in for the sibling library that manages the installed demographic datasets and checks
 // their licences, which can't be had here. Its datasets are the ones registered in
 // DSManagerFactoryClass.Datasets (none until a caller adds one), built from the classes below.
-// The licence checker never grants a licence.
+// The licence checker never grants a licence; the data query opens no layer.
 using System;
 using System.Collections.Generic;
 using BACommonInterfacesLib;
@@ -49,13 +49,30 @@ namespace BADatasetsManagerLib
     }
 
     /// <summary>
-    /// Never grants a licence.
+    /// Never grants a licence: the check runs (0) and answers not licensed.
     /// </summary>
     public class LicenseCheckerClass : ILicenseChecker
     {
-        public void IsLicensedDataset(IDataset dataset, out bool licensed)
+        public int IsLicensedDataset(IDataset dataset, out bool licensed)
         {
             licensed = false;
+            return 0;
+        }
+    }
+
+    /// <summary>
+    /// The data query of the dataset manager. Opening a dataset layer's feature class is the
+    /// manager's work: this one refuses, and callers go on without it.
+    /// </summary>
+    public class DataQueryClass : IDataQuery
+    {
+        public DataQueryClass(int hWnd)
+        {
+        }
+
+        public IFeatureClass get_FeatureClass(string layerID, string datasetID)
+        {
+            throw new NotSupportedException("Dataset layers are opened by the dataset manager.");
         }
     }
 

@@ -1,0 +1,115 @@
+using System;
+using System.IO;
+using BADatasetsManagerLib;
+using ESRI.ArcGIS.Geodatabase;
+using ESRI.ArcGIS.Geometry;
+using Microsoft.Win32;
+
+namespace dalraRa.Common.Tests
+{
+    /// <summary>A folder of its own under the temp folder, deleted on Dispose.</summary>
+    sealed class TempDir : IDisposable
+    {
+        public readonly string Path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "g2-" + Guid.NewGuid().ToString("N"));
+
+        public TempDir() { Directory.CreateDirectory(Path); }
+
+        public string this[string name] { get { return System.IO.Path.Combine(Path, name); } }
+
+        public void Dispose() { Directory.Delete(Path, true); }
+    }
+
+    /// <summary>
+    /// A dataset the dataset manager lists, with this folder registered as its data folder, made
+    /// the current dataset; Dispose takes it all back.
+    /// </summary>
+    sealed class DatasetScope : IDisposable
+    {
+        public readonly TempDir Dir = new TempDir();
+        public readonly DSDataset Dataset = new DSDataset { ID = "g2-" + Guid.NewGuid().ToString("N") };
+        readonly string oldID = GlobalProperties.DatasetID;
+
+        public DatasetScope()
+        {
+            DSManagerFactoryClass.Datasets.Add(Dataset);
+            using (RegistryKey key = Registry.CurrentUser.CreateSubKey(RegistryPath))
+                key.SetValue("DemographyDataDir1", Dir.Path);
+            GlobalProperties.DatasetID = Dataset.ID;
+            Reset();
+        }
+
+        string RegistryPath { get { return IOUtilities.REG_PATH_BA_DATASETS + "\\" + Dataset.ID; } }
+
+        public DSLayer AddLayer(string id, string workspaceType, string fileToFind)
+        {
+            var layer = new DSLayer { ID = id, LayerName = id + " layer", WorkspaceType = workspaceType, PathType = "" };
+            layer.WorkspaceProperties.Add("FileToFind", fileToFind);
+            Dataset.Layers.Add(layer);
+            return layer;
+        }
+
+        public DSTask AddTask(string id, string type = "")
+        {
+            var task = new DSTask { ID = id, Type = type };
+            Dataset.Tasks.Add(task);
+            return task;
+        }
+
+        static void Reset()
+        {
+            DatasetUtilities.bDatasetNotAvailable = false;
+            LicenseCheckerForRequiredLayers.ResultOfDefaultCheck = LicenseCheckerForRequiredLayers.CheckResult.NotChecked;
+        }
+
+        public void Dispose()
+        {
+            DSManagerFactoryClass.Datasets.Remove(Dataset);
+            Registry.CurrentUser.DeleteSubKeyTree(RegistryPath);
+            GlobalProperties.DatasetID = oldID;
+            Reset();
+            Dir.Dispose();
+        }
+    }
+
+    static class Data
+    {
+        public static DSComplexProperty Complex(string name, params string[] namesAndValues)
+        {
+            var property = new DSComplexProperty { Name = name };
+            for (int i = 0; i < namesAndValues.Length; i += 2)
+                property.SimpleProperties.Add(namesAndValues[i], namesAndValues[i + 1]);
+            return property;
+        }
+
+        public static DSArrayProperty Array(string name, params DSComplexProperty[] items)
+        {
+            var array = new DSArrayProperty { Name = name };
+            array.AddRange(items);
+            return array;
+        }
+
+        /// <summary>A point feature class with an OID field, a shape field and the given double fields.</summary>
+        public static IFeatureClass PointClass(IWorkspace workspace, string name, params string[] doubleFields)
+        {
+            IFieldsEdit fields = new FieldsClass();
+            fields.AddField(new FieldClass { Name = "OBJECTID", Type = esriFieldType.esriFieldTypeOID });
+            var shapeDef = new GeometryDefClass { GeometryType_2 = esriGeometryType.esriGeometryPoint };
+            fields.AddField(new FieldClass { Name = "Shape", Type = esriFieldType.esriFieldTypeGeometry, GeometryDef = shapeDef });
+            foreach (string field in doubleFields)
+                fields.AddField(new FieldClass { Name = field, Type = esriFieldType.esriFieldTypeDouble });
+            return ((IFeatureWorkspace)workspace).CreateFeatureClass(name, fields, null, null, esriFeatureType.esriFTSimple, "Shape", "");
+        }
+
+        /// <summary>Adds a feature at (x, 0) with the given values of the fields after the shape.</summary>
+        public static void Add(IFeatureClass fc, double x, params object[] values)
+        {
+            IFeature feature = fc.CreateFeature();
+            var point = new PointClass();
+            point.PutCoords(x, 0);
+            feature.Shape = point;
+            for (int i = 0; i < values.Length; i++)
+                feature.set_Value(fc.FindField(fc.ShapeFieldName) + 1 + i, values[i]);
+            feature.Store();
+        }
+    }
+}
