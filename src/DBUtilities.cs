@@ -789,7 +789,7 @@ namespace dalraRa.Common
             fc.ValidateWorkspace = targetWS;
             IEnumFieldError efe;
             fc.Validate(inFields, out efe, out outFields);
-            System.Runtime.InteropServices.Marshal.FinalReleaseComObject(fc);
+            if (Marshal.IsComObject(fc)) System.Runtime.InteropServices.Marshal.FinalReleaseComObject(fc);
             return efe;
         }
 
@@ -892,7 +892,7 @@ namespace dalraRa.Common
             // The table name is also validated, so the created class can have a different name
             // from featureclassName.
             pFieldChecker.ValidateTableName(featureclassName, out validatedName);
-            Marshal.FinalReleaseComObject(pFieldChecker);
+            if (Marshal.IsComObject(pFieldChecker)) Marshal.FinalReleaseComObject(pFieldChecker);
 
             // The first geometry field in outFields becomes the shape field. If there is none, ""
             // is passed.

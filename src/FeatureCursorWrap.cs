@@ -166,8 +166,8 @@ namespace dalraRa.Common
 
             summsCalcs_ = new ScriptCalculator[layer_.SummarizationCount];
 
-            // A lone "*" means every real field and summarization.
-            if (subfields.Length == 1 && subfields[0] == "*")
+            // "*" means every real field and summarization.
+            if (subfields.Contains("*"))
             {
                 subfields = layer_.NamesOfRealFieldsAndSumms;
             }

@@ -36,8 +36,8 @@ namespace dalraRa.Common
             IFieldsEdit fields      = new FieldsClass();
             IFieldEdit  fieldToAdd  = new FieldClass();
 
-            fieldToAdd.Name        = "OID";
-            fieldToAdd.Type        = esriFieldType.esriFieldTypeOID;
+            fieldToAdd.Name_2      = "OID";
+            fieldToAdd.Type_2      = esriFieldType.esriFieldTypeOID;
 
             fields.AddField(fieldToAdd);
 
@@ -64,7 +64,7 @@ namespace dalraRa.Common
                 if (summarizations != null)
                   {
                     fieldToAdd       = new FieldClass();
-                    fieldToAdd.Name  = fieldName;
+                    fieldToAdd.Name_2  = fieldName;
 
                     int  indexOfSumm  =  summarizations.FindSummarization(fieldName);
 
@@ -72,11 +72,11 @@ namespace dalraRa.Common
                       {
                         var summ  =  (IBDSSummarization4) summarizations.GetSum(indexOfSumm);
 
-                        fieldToAdd.AliasName  =  summ.Alias;
-                        fieldToAdd.Type       =  summ.Type;
+                        fieldToAdd.AliasName_2  =  summ.Alias;
+                        fieldToAdd.Type_2       =  summ.Type;
                       }
                     else
-                        fieldToAdd.Type = esriFieldType.esriFieldTypeDouble;
+                        fieldToAdd.Type_2 = esriFieldType.esriFieldTypeDouble;
                   }
                 else
                   {
@@ -86,7 +86,7 @@ namespace dalraRa.Common
                     fieldToAdd  =  (IFieldEdit) field_2.Clone();
                     // Cloned fields may be read-only in the source; the buffer writes below need
                     // them editable.
-                    fieldToAdd.Editable  =  true;
+                    fieldToAdd.Editable_2  =  true;
                   }
 
                 fields.AddField(fieldToAdd);

@@ -88,16 +88,39 @@ namespace dalraRa.Common.Tests
             return array;
         }
 
-        /// <summary>A point feature class with an OID field, a shape field and the given double fields.</summary>
-        public static IFeatureClass PointClass(IWorkspace workspace, string name, params string[] doubleFields)
+        /// <summary>A shape field for points and the given double fields, after an OID field if asked.</summary>
+        public static IFieldsEdit PointFields(bool withOID, params string[] doubleFields)
         {
             IFieldsEdit fields = new FieldsClass();
-            fields.AddField(new FieldClass { Name = "OBJECTID", Type = esriFieldType.esriFieldTypeOID });
+            if (withOID)
+                fields.AddField(new FieldClass { Name = "OBJECTID", Type = esriFieldType.esriFieldTypeOID });
             var shapeDef = new GeometryDefClass { GeometryType_2 = esriGeometryType.esriGeometryPoint };
             fields.AddField(new FieldClass { Name = "Shape", Type = esriFieldType.esriFieldTypeGeometry, GeometryDef = shapeDef });
             foreach (string field in doubleFields)
                 fields.AddField(new FieldClass { Name = field, Type = esriFieldType.esriFieldTypeDouble });
-            return ((IFeatureWorkspace)workspace).CreateFeatureClass(name, fields, null, null, esriFeatureType.esriFTSimple, "Shape", "");
+            return fields;
+        }
+
+        /// <summary>A point feature class with an OID field, a shape field and the given double fields.</summary>
+        public static IFeatureClass PointClass(IWorkspace workspace, string name, params string[] doubleFields)
+        {
+            return ((IFeatureWorkspace)workspace).CreateFeatureClass(name, PointFields(true, doubleFields), null, null, esriFeatureType.esriFTSimple, "Shape", "");
+        }
+
+        /// <summary>Every row of the class as its values after the shape field, with the shape's X first.</summary>
+        public static double[][] Rows(IFeatureClass fc)
+        {
+            var rows = new System.Collections.Generic.List<double[]>();
+            IFeatureCursor cursor = fc.Search(null, false);
+            int shape = fc.FindField(fc.ShapeFieldName);
+            for (IFeature f = cursor.NextFeature(); f != null; f = cursor.NextFeature())
+            {
+                var row = new System.Collections.Generic.List<double> { ((IPoint)f.Shape).X };
+                for (int i = shape + 1; i < f.Fields.FieldCount; i++)
+                    row.Add(System.Convert.ToDouble(f.get_Value(i)));
+                rows.Add(row.ToArray());
+            }
+            return rows.ToArray();
         }
 
         /// <summary>Adds a feature at (x, 0) with the given values of the fields after the shape.</summary>

@@ -79,5 +79,55 @@ namespace dalraRa.Common.Tests
                 Assert.Empty(DatasetUtilities.DemographyDataDirs);
             }
         }
+
+        // B4
+        [Fact]
+        public void InMemoryFeatureClassCopiesChosenFieldsOfTheFeaturesGiven()
+        {
+            using (var dir = new TempDir())
+            {
+                IWorkspace ws = DBUtilities.CreateWorkspace(dir["out.gdb"], DBUtilities.WorkspaceType.FileBasedGeodatabase);
+                IFields created;
+                IFeatureClass stores = DBUtilities.CreateFeatureClass((IFeatureWorkspace)ws, "my stores", Data.PointFields(false, "POP", "HH"), out created);
+                using (new FeatureClassLoadMode(stores))
+                {
+                    for (int i = 1; i <= 3; i++)
+                        Data.Add(stores, i, i * 10, i);
+                    Assert.True(((IFeatureClassLoad)stores).LoadOnlyMode);
+                }
+
+                var big = new QueryFilterClass { WhereClause = "POP > 15" };
+                IFeatureClass copy = InMemoryFeatureClass.Fill(stores, stores.Search(big, false), new[] { "HH", "POP" });
+
+                Assert.Equal("my_stores", ((IDataset)stores).Name);
+                Assert.Equal("OID", stores.OIDFieldName);
+                Assert.False(((IFeatureClassLoad)stores).LoadOnlyMode);
+                Assert.Equal(new[] { "OID", "Shape", "HH", "POP" }, copy.Fields.AsEnumerable().Select(f => f.Name));
+                Assert.Equal(new[] { new[] { 2.0, 2, 20 }, new[] { 3.0, 3, 30 } }, Data.Rows(copy));
+            }
+        }
+
+        // B5
+        [Fact]
+        public void FeatureLayerWrapComputesStatisticsOfAFilteredSummarization()
+        {
+            using (var dir = new TempDir())
+            {
+                IFeatureClass tracts = Data.PointClass(new BDSWorkspaceFactoryClass().OpenFromFile(dir.Path, 0), "tracts", "POP");
+                for (int i = 1; i <= 3; i++)
+                    Data.Add(tracts, i, i * 10);
+                var bds = new BDSReader();
+                bds.Summarizations.Add(new BDSSummarization { Name = "POP2", UsedFields = "POP", SummarizationScript = "POP * 2" });
+                bds.Save(dir["tracts.bds"]);
+                var layer = new FeatureLayerWrap(new FeatureLayerClass { FeatureClass = tracts });
+                var filters = new FiltersForSummarizations(SQLBooleanOperator.AND);
+                filters.Add("POP2", v => v > 25);
+
+                var stats = layer.GetStatisticsForField("POP2", new QueryFilterClass(), filters);
+
+                Assert.True(layer.IsBDS);
+                Assert.Equal(new[] { 2.0, 100, 40, 60 }, new[] { stats.Count, stats.Sum, stats.Minimum, stats.Maximum });
+            }
+        }
     }
 }
