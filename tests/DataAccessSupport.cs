@@ -107,6 +107,21 @@ namespace dalraRa.Common.Tests
             return ((IFeatureWorkspace)workspace).CreateFeatureClass(name, PointFields(true, doubleFields), null, null, esriFeatureType.esriFTSimple, "Shape", "");
         }
 
+        /// <summary>
+        /// A data-set (.bds) point class "tracts" in the folder: POP 10, 20 and 30 at x = 1, 2 and
+        /// 3, and the summarization POP2 = POP * 2.
+        /// </summary>
+        public static IFeatureClass Tracts(TempDir dir)
+        {
+            IFeatureClass tracts = PointClass(new BDSLib.BDSWorkspaceFactoryClass().OpenFromFile(dir.Path, 0), "tracts", "POP");
+            for (int i = 1; i <= 3; i++)
+                Add(tracts, i, i * 10);
+            var bds = new BDSLib.BDSReader();
+            bds.Summarizations.Add(new BDSLib.BDSSummarization { Name = "POP2", Alias = "Twice POP", UsedFields = "POP", SummarizationScript = "POP * 2" });
+            bds.Save(dir["tracts.bds"]);
+            return tracts;
+        }
+
         /// <summary>Every row of the class as its values after the shape field, with the shape's X first.</summary>
         public static double[][] Rows(IFeatureClass fc)
         {

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -113,12 +114,7 @@ namespace dalraRa.Common.Tests
         {
             using (var dir = new TempDir())
             {
-                IFeatureClass tracts = Data.PointClass(new BDSWorkspaceFactoryClass().OpenFromFile(dir.Path, 0), "tracts", "POP");
-                for (int i = 1; i <= 3; i++)
-                    Data.Add(tracts, i, i * 10);
-                var bds = new BDSReader();
-                bds.Summarizations.Add(new BDSSummarization { Name = "POP2", UsedFields = "POP", SummarizationScript = "POP * 2" });
-                bds.Save(dir["tracts.bds"]);
+                IFeatureClass tracts = Data.Tracts(dir);
                 var layer = new FeatureLayerWrap(new FeatureLayerClass { FeatureClass = tracts });
                 var filters = new FiltersForSummarizations(SQLBooleanOperator.AND);
                 filters.Add("POP2", v => v > 25);
@@ -128,6 +124,50 @@ namespace dalraRa.Common.Tests
                 Assert.True(layer.IsBDS);
                 Assert.Equal(new[] { 2.0, 100, 40, 60 }, new[] { stats.Count, stats.Sum, stats.Minimum, stats.Maximum });
             }
+        }
+
+        [Fact]
+        public void InMemoryFeatureClassCalculatesSummarizationsOfADataSetLayer()
+        {
+            using (var dir = new TempDir())
+            {
+                IFeatureClass tracts = Data.Tracts(dir);
+
+                IFeatureClass copy = InMemoryFeatureClass.Fill(tracts, tracts.Search(null, false), new[] { "POP2", "POP" });
+
+                Assert.Equal("Twice POP", copy.Fields.get_Field(2).AliasName);
+                Assert.Equal(new[] { new[] { 1.0, 20, 10 }, new[] { 2.0, 40, 20 }, new[] { 3.0, 60, 30 } }, Data.Rows(copy));
+            }
+        }
+
+        // B6
+        [Theory]
+        [InlineData(esriFieldType.esriFieldTypeString)]
+        [InlineData(esriFieldType.esriFieldTypeInteger)]
+        [InlineData(esriFieldType.esriFieldTypeDouble)]
+        public void VariableOfADataSetVariableKeepsTheSummarizationFieldType(esriFieldType type)
+        {
+            var summ = new BDSSummarization { Name = "POP", Alias = "Population", Category = "People", Type = type };
+
+            var variable = new Variable(new BDSVariableSummarization(summ));
+
+            Assert.Equal(type, variable.FieldType);
+            Assert.Equal("Population", variable.Alias);
+        }
+
+        [Fact]
+        public void IndexBaseValueComesFromTheSummarizationThenItsFieldInTheCollection()
+        {
+            var own = new BDSSummarization { Name = "A", FieldName = "FA", IndexBaseValue = 7 };
+            var byField = new BDSSummarization { Name = "B", FieldName = "FB" };
+            var stored = new BDSSummarization { Name = "B2", FieldName = "FB", IndexBaseValue = 150 };
+            var none = new BDSSummarization { Name = "C", FieldName = "FC", UsedFields = "X,Y" };
+            var all = new BDSSummarizationCollection(new[] { stored, own, none });
+
+            Assert.Equal(7, IndexBaseValueProvider.GetIndexBaseValue(own, all));
+            Assert.Equal(150, IndexBaseValueProvider.GetIndexBaseValue(byField, all));
+            Assert.Equal(0, IndexBaseValueProvider.GetIndexBaseValue(none, all));
+            Assert.Throws<InvalidOperationException>(() => IndexBaseValueProvider.GetIndexBaseValue(new BDSSummarization { FieldName = "FZ" }, all));
         }
     }
 }

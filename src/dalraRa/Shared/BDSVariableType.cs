@@ -5,9 +5,6 @@ namespace dalraRa.Shared
     /// </summary>
     public enum BDSVariableType
     {
-        Summary,
-        Average,
-        Median,
         Category,
         Quantitative,
         Rate,
