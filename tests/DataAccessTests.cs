@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Xml.Serialization;
 using BDSLib;
 using ESRI.ArcGIS.DataSourcesFile;
 using ESRI.ArcGIS.DataSourcesGDB;
@@ -168,6 +169,44 @@ namespace dalraRa.Common.Tests
             Assert.Equal(150, IndexBaseValueProvider.GetIndexBaseValue(byField, all));
             Assert.Equal(0, IndexBaseValueProvider.GetIndexBaseValue(none, all));
             Assert.Throws<InvalidOperationException>(() => IndexBaseValueProvider.GetIndexBaseValue(new BDSSummarization { FieldName = "FZ" }, all));
+        }
+
+        // B7
+        [Fact]
+        public void IndexBuiltForACustomDataSetLayerSitsNextToIt()
+        {
+            using (var scope = new DatasetScope())
+            {
+                IFeatureClass tracts = Data.Tracts(scope.Dir);
+                using (var file = File.Create(scope.Dir["tracts.hrc"]))
+                    new XmlSerializer(typeof(BDSHierarchyFile)).Serialize(file, new BDSHierarchyFile { Name = "Tracts" });
+                var bds = BDSReader.Load(scope.Dir["tracts.bds"]);
+                bds.HierarchyFile = "tracts.hrc";
+                bds.Save(scope.Dir["tracts.bds"]);
+                Assert.False(DemoCalcIndexManager.IndexExists(tracts));
+
+                DemoCalcIndexManager.BuildIndexForCustomBDS(tracts, null);
+
+                Assert.True(DemoCalcIndexManager.IndexExists(tracts));
+                Assert.Equal(new[] { "Blocks=tracts" }, File.ReadAllLines(scope.Dir["tracts.pdi"]));
+            }
+        }
+
+        [Fact]
+        public void HierarchyCheckListsEveryProblemFound()
+        {
+            var hierarchy = new BDSHierarchyFile();
+            hierarchy.IndexedBlockFields.Add(new BDSIndexedBlockField { Name = "Pop" });
+            hierarchy.IndexedBlockFields.Add(new BDSIndexedBlockField { Name = "POP" });
+            hierarchy.BaseTypes.Add(new BDSBaseType { Name = "Households", BaseTypeType = esriBaseTypeType.esriBaseTypeTypeBS, BaseField = "HH" });
+            string message;
+
+            Assert.False(DemoCalcIndexManager.CheckHierarchy(hierarchy, out message));
+            Assert.Equal(new[] {
+                "Both Name and FileName attributes of Blocks layer are empty",
+                "No indexed geography levels found in the hierarchy",
+                "Indexed field POP is listed more than once",
+                "Field HH is missing in IndexedFields section" }, message.Split('\n'));
         }
     }
 }
