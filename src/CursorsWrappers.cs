@@ -52,7 +52,7 @@ namespace dalraRa.Common
             if (previous != null)
             {
                 _comObjects.Remove(previous);
-                Marshal.FinalReleaseComObject(previous);
+                if (Marshal.IsComObject(previous)) Marshal.FinalReleaseComObject(previous);
             }
         }
 
@@ -67,7 +67,7 @@ namespace dalraRa.Common
                 _comObjects.Add(item);
                 yield return item;
                 _comObjects.Remove(item);
-                Marshal.FinalReleaseComObject(item);
+                if (Marshal.IsComObject(item)) Marshal.FinalReleaseComObject(item);
             }
         }
 
@@ -118,7 +118,7 @@ namespace dalraRa.Common
         {
             foreach (var item in _comObjects)
             {
-                Marshal.FinalReleaseComObject(item);
+                if (Marshal.IsComObject(item)) Marshal.FinalReleaseComObject(item);
             }
             foreach (var item in _disposables)
             {

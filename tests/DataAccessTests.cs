@@ -208,5 +208,40 @@ namespace dalraRa.Common.Tests
                 "Indexed field POP is listed more than once",
                 "Field HH is missing in IndexedFields section" }, message.Split('\n'));
         }
+
+        // B15
+        [Fact]
+        public void UpdateFeaturesWritesBackEachMatchingFeature()
+        {
+            using (var dir = new TempDir())
+            {
+                IFeatureClass fc = Data.PointClass(new FileGDBWorkspaceFactoryClass().OpenFromFile(dir["a.gdb"], 0), "t", "POP");
+                for (int i = 1; i <= 3; i++)
+                    Data.Add(fc, i, i * 10);
+                int pop = fc.FindField("POP");
+
+                CursorUtilities.UpdateFeatures(fc, new QueryFilterClass { WhereClause = "POP >= 20" }, f => f.set_Value(pop, (double)f.get_Value(pop) + 1));
+
+                Assert.Equal(new[] { 10.0, 21, 31 }, Data.Rows(fc).Select(r => r[1]));
+            }
+        }
+
+        [Fact]
+        public void CursorWrappersWalkTheFeaturesAndClonedProvidersStartAfresh()
+        {
+            using (var dir = new TempDir())
+            {
+                IFeatureClass fc = Data.PointClass(new FileGDBWorkspaceFactoryClass().OpenFromFile(dir["a.gdb"], 0), "t");
+                for (int i = 1; i <= 3; i++)
+                    Data.Add(fc, i);
+                var provider = CursorProvider.New(() => fc.Search(null, false));
+                provider.Cursor.NextFeature();
+
+                using (var features = new FeaturesReleasingFeatureCursorWrapper(fc.Search, null, false))
+                    Assert.Equal(new[] { 1, 2, 3 }, features.Select(f => f.OID));
+                Assert.Equal(new[] { 2, 3 }, new EnumOIDsFromCursor(provider.Cursor).AsEnumerable());
+                Assert.Equal(new[] { 1, 2, 3 }, new EnumOIDsFromCursor(provider.CloneCursor()).AsEnumerable());
+            }
+        }
     }
 }
