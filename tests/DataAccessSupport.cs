@@ -1,8 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using BADatasetsManagerLib;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geometry;
+using ESRI.ArcGIS.esriSystem;
 using Microsoft.Win32;
 
 namespace dalraRa.Common.Tests
@@ -149,5 +151,33 @@ namespace dalraRa.Common.Tests
                 feature.set_Value(fc.FindField(fc.ShapeFieldName) + 1 + i, values[i]);
             feature.Store();
         }
+    }
+
+    /// <summary>The host's part: the environments a tool runs in, by name.</summary>
+    sealed class ToolEnvironments : Dictionary<string, IGPValue>, IGPEnvironmentManager
+    {
+        public IGPEnvironmentManager Parent { get { return null; } }
+        public IArray GetEnvironments() { return new ArrayClass(); }
+        public IArray GetLocalEnvironments() { return new ArrayClass(); }
+
+        public IGPEnvironment FindEnvironment(string name)
+        {
+            IGPValue value;
+            return TryGetValue(name, out value) ? new Environment { Name = name, Value = value } : null;
+        }
+
+        sealed class Environment : IGPEnvironment
+        {
+            public string Name { get; set; }
+            public IGPValue Value { get; set; }
+        }
+    }
+
+    sealed class GPEnvelope : IGPEnvelope
+    {
+        public IEnvelope Extent { get; set; }
+        public string GetAsText() { return ""; }
+        public IGPMessage SetAsText(string text) { return null; }
+        public bool IsEmpty() { return Extent == null; }
     }
 }

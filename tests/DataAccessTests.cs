@@ -7,6 +7,7 @@ using BDSLib;
 using ESRI.ArcGIS.DataSourcesFile;
 using ESRI.ArcGIS.DataSourcesGDB;
 using ESRI.ArcGIS.Geodatabase;
+using ESRI.ArcGIS.Geometry;
 using Xunit;
 
 namespace dalraRa.Common.Tests
@@ -241,6 +242,32 @@ namespace dalraRa.Common.Tests
                     Assert.Equal(new[] { 1, 2, 3 }, features.Select(f => f.OID));
                 Assert.Equal(new[] { 2, 3 }, new EnumOIDsFromCursor(provider.Cursor).AsEnumerable());
                 Assert.Equal(new[] { 1, 2, 3 }, new EnumOIDsFromCursor(provider.CloneCursor()).AsEnumerable());
+            }
+        }
+
+        // B14
+        [Fact]
+        public void ToolAnalysisExtentBecomesTheGeometryOfTheSearchFilter()
+        {
+            using (var dir = new TempDir())
+            {
+                IFeatureClass fc = Data.PointClass(new FileGDBWorkspaceFactoryClass().OpenFromFile(dir["a.gdb"], 0), "t", "POP");
+                for (int i = 1; i <= 3; i++)
+                    Data.Add(fc, i, i);
+                var extent = new EnvelopeClass();
+                extent.PutCoords(0, 0, 10, 5);
+                var environments = new ToolEnvironments { { "BAAnalysisExtent", new GPEnvelope { Extent = extent } } };
+
+                var filter = (ISpatialFilter)Utilities.CreateSAGeometryFilter(fc, new[] { "POP", "Shape" }, environments);
+                environments["UseAnalysisExtent"] = new GPBooleanClass { Value = false };
+
+                Assert.Equal("POP,Shape", filter.SubFields);
+                Assert.Equal("Shape", filter.GeometryField);
+                IEnvelope area = ((IPolygon)filter.Geometry).Envelope;
+                Assert.Equal(new[] { 0.0, 0, 10, 5 }, new[] { area.XMin, area.YMin, area.XMax, area.YMax });
+                Assert.False(Utilities.CreateSAGeometryFilter(fc, new[] { "POP" }, environments) is ISpatialFilter);
+                Assert.Null(Utilities.GetDocumentFocusMap());
+                Assert.Equal(3, Utilities.GetFeatureCount(new FeatureLayerClass { FeatureClass = fc }, false));
             }
         }
     }
