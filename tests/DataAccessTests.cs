@@ -270,5 +270,84 @@ namespace dalraRa.Common.Tests
                 Assert.Equal(3, Utilities.GetFeatureCount(new FeatureLayerClass { FeatureClass = fc }, false));
             }
         }
+
+        // B9
+        [Theory]
+        [InlineData("Projected", "102003", 102003)]
+        [InlineData("Geographic", "esriSRGeoCS_WGS1984", 4326)]
+        [InlineData("Geographic", "", 4269)]
+        public void DefaultSpatialReferenceIsBuiltFromTheProjectionsTask(string type, string id, int code)
+        {
+            var dataset = new BADatasetsManagerLib.DSDataset { ID = "d" };
+            var task = new BADatasetsManagerLib.DSTask { ID = "Projections" };
+            task.ArrayProperties.Add(Data.Array("DefaultSRParams", Data.Complex("p", "Type", type, "ID", id, "StandardParallel1", "29.5", "StandardParallel2", "45.5", "CentralMeridian", "-96")));
+            dataset.Tasks.Add(task);
+
+            ISpatialReference sr = SRUtilities.CreateDefaultSR(dataset);
+
+            Assert.Equal(code, sr.FactoryCode);
+            if (sr is IProjectedCoordinateSystem)
+                Assert.Equal(45.5, ((IProjectedCoordinateSystem)sr).StandardParallel2);
+        }
+
+        [Fact]
+        public void RegionAndIdentifyTasksAreReadFromTheDataset()
+        {
+            var dataset = new BADatasetsManagerLib.DSDataset { ID = "d" };
+            var region = new BADatasetsManagerLib.DSTask { ID = "RegionIDCalculation" };
+            region.SimpleProperties.Add("RegionsLayer", "States");
+            region.SimpleProperties.Add("RegionCodeField", "ST_ABBREV");
+            region.ArrayProperties.Add(Data.Array("HigherLevels", Data.Complex("Country"), Data.Complex("Division")));
+            var identify = new BADatasetsManagerLib.DSTask { ID = "Identify" };
+            identify.ArrayProperties.Add(Data.Array("LayerInfoList", Data.Complex("Tracts", "IDField", "ID", "NameField", "NAME")));
+            dataset.Tasks.AddRange(new[] { region, identify });
+            var regions = new Dataset.BADSRegionIDCalculationTask();
+            var identifyTask = new Dataset.IdentifyTask();
+
+            Assert.True(regions.Init(dataset));
+            Assert.True(identifyTask.Init(dataset));
+            Assert.Equal(new[] { "d", "States", "ST_ABBREV", "" }, new[] { regions.DatasetID, regions.RegionsLayer, regions.RegionCodeField, regions.RegionsDataLayer });
+            Assert.Equal(new[] { "Country", "Division" }, regions.HigherLevels.Select(l => l.Name));
+            Assert.Equal("Tracts ID NAME", string.Join(" ", identifyTask.LayerInfoList.Select(l => l.Name + " " + l.IDField + " " + l.NameField)));
+            dataset.Tasks.Clear();
+            Assert.False(new Dataset.BADSRegionIDCalculationTask().Init(dataset));
+            Assert.False(new Dataset.IdentifyTask().Init(dataset));
+        }
+
+        [Fact]
+        public void GeographyBranchesLeadFromTheWholeCountryToEachLevel()
+        {
+            using (var scope = new DatasetScope())
+            {
+                var levels = new BADatasetsManagerLib.DSTask { ID = "GeographyLevelCategory.StandartGeographyTA" };
+                scope.AddTask("GeographyLevelCategory").SubTasks.Add(levels);
+                levels.ArrayProperties.Add(Data.Array("GeographyUnitTables",
+                    Data.Complex("", "LevelID", "US", "SortedByLevelID", "", "GeographyUnitTableID", "T_US"),
+                    Data.Complex("", "LevelID", "ST", "SortedByLevelID", "US", "GeographyUnitTableID", "T_ST"),
+                    Data.Complex("", "LevelID", "CY", "SortedByLevelID", "ST", "GeographyUnitTableID", "T_CY"),
+                    Data.Complex("", "LevelID", "CY", "SortedByLevelID", "ST", "GeographyUnitTableID", "_T_CY")));
+                var path = Data.Complex("", "GeographyUnitTableID", "T_ST");
+                path.ComplexProperties.Add(Data.Complex("", "GeographyUnitTableID", "T_CY"));
+                var branch = Data.Complex("", "BranchID", "US-ST-CY");
+                branch.ComplexProperties.Add(path);
+                var counties = Data.Complex("", "LevelID", "CY");
+                counties.ArrayProperties.Add(Data.Array("GeographyTreeBranches", branch));
+                var country = Data.Complex("", "LevelID", "US", "IsWholeCountry", "true");
+                country.ArrayProperties.Add(Data.Array("GeographyTreeBranches"));
+                levels.ArrayProperties.Add(Data.Array("GeographyLevelLayers", counties, country));
+                GeoLevelBranchesInfo.geoLevelIDToInfo_ = null;
+                try
+                {
+                    Assert.Equal("US-ST-CY", GeoLevelBranchesInfo.GetBranchIDForGivenParentLevel("CY", "ST"));
+                    Assert.Null(GeoLevelBranchesInfo.GetBranchIDForGivenParentLevel("CY", "US"));
+                    Assert.Equal("US", GeoLevelBranchesInfo.WholeCountryLevelID);
+                    Assert.Equal(new[] { "T_CY" }, GeoLevelBranchesInfo.GeoLevelIDToInfo["CY"].GeoUnitTableIDToParentLevelID.Keys);
+                }
+                finally
+                {
+                    GeoLevelBranchesInfo.geoLevelIDToInfo_ = null;
+                }
+            }
+        }
     }
 }
