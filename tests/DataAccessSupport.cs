@@ -67,6 +67,7 @@ namespace dalraRa.Common.Tests
         {
             DSManagerFactoryClass.Datasets.Remove(Dataset);
             Registry.CurrentUser.DeleteSubKeyTree(RegistryPath);
+            BARegistryUtilities.DeleteDatasetsSubKey(Dataset.ID);
             GlobalProperties.DatasetID = oldID;
             Reset();
             Dir.Dispose();

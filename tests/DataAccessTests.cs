@@ -349,5 +349,27 @@ namespace dalraRa.Common.Tests
                 }
             }
         }
+
+        // B8
+        [Fact]
+        public void StreetsHierarchyIsUsableWhenTheNetworkOfTheSettingHasAHierarchyAttribute()
+        {
+            using (var scope = new DatasetScope())
+            {
+                File.WriteAllLines(scope.Dir["Streets.nd"], new[] { "Minutes,esriNAUTCost", "Hierarchy,esriNAUTHierarchy" });
+                File.WriteAllLines(scope.Dir["Walk.nd"], new[] { "Meters,esriNAUTCost" });
+                Assert.False(Utilities.StreetMapDataIsAvailable());
+
+                BARegistryUtilities.SetDatasetProperty(scope.Dataset.ID, "StreetsNetwork", scope.Dir["Streets.nd"]);
+                Assert.True(Utilities.CanUseStreetsHierarchy());
+                BARegistryUtilities.SetDatasetProperty(scope.Dataset.ID, "StreetsNetwork", scope.Dir["Walk.nd"]);
+                Assert.False(Utilities.CanUseStreetsHierarchy());
+                Assert.True(NWDataset.Instance().IsNetworkDatasetAvailable);
+
+                Assert.Null(NWDataset2.Instance().NetworkDataset);
+                BARegistryUtilities.SetDatasetProperty(scope.Dataset.ID, "StreetsNetwork2", scope.Dir["Streets.nd"]);
+                Assert.Equal(2, NWDataset2.Instance().NetworkDataset.AttributeCount);
+            }
+        }
     }
 }

@@ -56,7 +56,7 @@ namespace ESRI.ArcGIS.Geodatabase
     }
 
     /// <summary>A workspace of the in-memory geodatabase.</summary>
-    internal sealed class MemoryWorkspace : IWorkspace, IFeatureWorkspace, IFeatureWorkspaceManage, IDataset
+    internal sealed class MemoryWorkspace : IWorkspace, IFeatureWorkspace, IFeatureWorkspaceManage, IDataset, IWorkspaceExtensionManager
     {
         private static readonly Dictionary<string, MemoryWorkspace> ByPath = new Dictionary<string, MemoryWorkspace>(StringComparer.OrdinalIgnoreCase);
         private readonly List<MemoryTable> _tables = new List<MemoryTable>();
@@ -192,6 +192,12 @@ namespace ESRI.ArcGIS.Geodatabase
         internal void Remove(MemoryTable table)
         {
             _tables.Remove(table);
+        }
+
+        /// <summary>The network datasets of the workspace folder (Geodatabase.Network.cs); no other extension.</summary>
+        public object FindExtension(UID extensionClsid)
+        {
+            return extensionClsid != null && extensionClsid.Value == NetworkDatasets.ExtensionID ? new NetworkDatasets(this) : null;
         }
     }
 

@@ -100,6 +100,7 @@ namespace ESRI.ArcGIS.Geodatabase
 
     public enum esriNetworkAttributeUsageType
     {
+        esriNAUTCost,
         esriNAUTHierarchy,
     }
 
