@@ -367,7 +367,7 @@ namespace dalraRa.Common
         {
             // Only the cursor is released; the BDS reader is left as is, and the cursor cannot be
             // used afterwards.
-            if (cursor_ != null)
+            if (cursor_ != null && Marshal.IsComObject(cursor_))
             {
                 Marshal.ReleaseComObject(cursor_);
             }

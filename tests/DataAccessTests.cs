@@ -129,6 +129,24 @@ namespace dalraRa.Common.Tests
         }
 
         [Fact]
+        public void FeatureLayerWrapComputesStatisticsOfAnOrdinaryLayerField()
+        {
+            using (var dir = new TempDir())
+            {
+                IFeatureClass fc = Data.PointClass(new FileGDBWorkspaceFactoryClass().OpenFromFile(dir["a.gdb"], 0), "t", "POP");
+                for (int i = 1; i <= 3; i++)
+                    Data.Add(fc, i, i * 10);
+                var layer = new FeatureLayerWrap(new FeatureLayerClass { FeatureClass = fc });
+
+                var stats = layer.GetStatisticsForField("POP", new QueryFilterClass());
+
+                Assert.False(layer.IsBDS);
+                Assert.Equal(new[] { 3.0, 20 }, new[] { stats.Count, stats.Mean });
+                Assert.Equal(10, stats.StandardDeviation, 9);
+            }
+        }
+
+        [Fact]
         public void InMemoryFeatureClassCalculatesSummarizationsOfADataSetLayer()
         {
             using (var dir = new TempDir())
