@@ -176,6 +176,17 @@ namespace dalraRa.Common.Tests
         }
 
         [Fact]
+        public void SelectableFieldComesBackFromItsText()
+        {
+            var field = new FSFields { Name = "POP", Alias = "Population", Category = "People", FieldOrSumIndex = 3, Prc = 0.5, IsDemoField = true, LayerType = dalraRa.Shared.enumLayerType.PRIMARY };
+
+            var back = new FSFields(field.GetStringFromObject());
+
+            Assert.Equal(new object[] { "POP", "Population", "People", 3, 0.5, true, "0POP" },
+                new object[] { back.Name, back.Alias, back.Category, back.FieldOrSumIndex, back.Prc, back.IsDemoField, back.GetKey() });
+        }
+
+        [Fact]
         public void IndexBaseValueComesFromTheSummarizationThenItsFieldInTheCollection()
         {
             var own = new BDSSummarization { Name = "A", FieldName = "FA", IndexBaseValue = 7 };
