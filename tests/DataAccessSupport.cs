@@ -110,15 +110,25 @@ namespace dalraRa.Common.Tests
             return ((IFeatureWorkspace)workspace).CreateFeatureClass(name, PointFields(true, doubleFields), null, null, esriFeatureType.esriFTSimple, "Shape", "");
         }
 
-        /// <summary>
-        /// A data-set (.bds) point class "tracts" in the folder: POP 10, 20 and 30 at x = 1, 2 and
-        /// 3, and the summarization POP2 = POP * 2.
-        /// </summary>
+        /// <summary>A point class of the workspace with POP 10, 20 and 30 at x = 1, 2 and 3.</summary>
+        public static IFeatureClass Points(IWorkspace workspace, string name)
+        {
+            IFeatureClass fc = PointClass(workspace, name, "POP");
+            for (int i = 1; i <= 3; i++)
+                Add(fc, i, i * 10);
+            return fc;
+        }
+
+        /// <summary>Points "t" in a file geodatabase of the folder.</summary>
+        public static IFeatureClass Points(TempDir dir)
+        {
+            return Points(new ESRI.ArcGIS.DataSourcesGDB.FileGDBWorkspaceFactoryClass().OpenFromFile(dir["a.gdb"], 0), "t");
+        }
+
+        /// <summary>Points "tracts" of a data-set (.bds) file in the folder with the summarization POP2 = POP * 2.</summary>
         public static IFeatureClass Tracts(TempDir dir)
         {
-            IFeatureClass tracts = PointClass(new BDSLib.BDSWorkspaceFactoryClass().OpenFromFile(dir.Path, 0), "tracts", "POP");
-            for (int i = 1; i <= 3; i++)
-                Add(tracts, i, i * 10);
+            IFeatureClass tracts = Points(new BDSLib.BDSWorkspaceFactoryClass().OpenFromFile(dir.Path, 0), "tracts");
             var bds = new BDSLib.BDSReader();
             bds.Summarizations.Add(new BDSLib.BDSSummarization { Name = "POP2", Alias = "Twice POP", UsedFields = "POP", SummarizationScript = "POP * 2" });
             bds.Save(dir["tracts.bds"]);
@@ -128,14 +138,14 @@ namespace dalraRa.Common.Tests
         /// <summary>Every row of the class as its values after the shape field, with the shape's X first.</summary>
         public static double[][] Rows(IFeatureClass fc)
         {
-            var rows = new System.Collections.Generic.List<double[]>();
+            var rows = new List<double[]>();
             IFeatureCursor cursor = fc.Search(null, false);
             int shape = fc.FindField(fc.ShapeFieldName);
             for (IFeature f = cursor.NextFeature(); f != null; f = cursor.NextFeature())
             {
-                var row = new System.Collections.Generic.List<double> { ((IPoint)f.Shape).X };
+                var row = new List<double> { ((IPoint)f.Shape).X };
                 for (int i = shape + 1; i < f.Fields.FieldCount; i++)
-                    row.Add(System.Convert.ToDouble(f.get_Value(i)));
+                    row.Add(Convert.ToDouble(f.get_Value(i)));
                 rows.Add(row.ToArray());
             }
             return rows.ToArray();

@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Xml.Serialization;
 using BDSLib;
-using ESRI.ArcGIS.DataSourcesFile;
 using ESRI.ArcGIS.DataSourcesGDB;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geometry;
@@ -133,9 +132,7 @@ namespace dalraRa.Common.Tests
         {
             using (var dir = new TempDir())
             {
-                IFeatureClass fc = Data.PointClass(new FileGDBWorkspaceFactoryClass().OpenFromFile(dir["a.gdb"], 0), "t", "POP");
-                for (int i = 1; i <= 3; i++)
-                    Data.Add(fc, i, i * 10);
+                IFeatureClass fc = Data.Points(dir);
                 var layer = new FeatureLayerWrap(new FeatureLayerClass { FeatureClass = fc });
 
                 var stats = layer.GetStatisticsForField("POP", new QueryFilterClass());
@@ -245,9 +242,7 @@ namespace dalraRa.Common.Tests
         {
             using (var dir = new TempDir())
             {
-                IFeatureClass fc = Data.PointClass(new FileGDBWorkspaceFactoryClass().OpenFromFile(dir["a.gdb"], 0), "t", "POP");
-                for (int i = 1; i <= 3; i++)
-                    Data.Add(fc, i, i * 10);
+                IFeatureClass fc = Data.Points(dir);
                 int pop = fc.FindField("POP");
 
                 CursorUtilities.UpdateFeatures(fc, new QueryFilterClass { WhereClause = "POP >= 20" }, f => f.set_Value(pop, (double)f.get_Value(pop) + 1));
@@ -261,9 +256,7 @@ namespace dalraRa.Common.Tests
         {
             using (var dir = new TempDir())
             {
-                IFeatureClass fc = Data.PointClass(new FileGDBWorkspaceFactoryClass().OpenFromFile(dir["a.gdb"], 0), "t");
-                for (int i = 1; i <= 3; i++)
-                    Data.Add(fc, i);
+                IFeatureClass fc = Data.Points(dir);
                 var provider = CursorProvider.New(() => fc.Search(null, false));
                 provider.Cursor.NextFeature();
 
@@ -280,9 +273,7 @@ namespace dalraRa.Common.Tests
         {
             using (var dir = new TempDir())
             {
-                IFeatureClass fc = Data.PointClass(new FileGDBWorkspaceFactoryClass().OpenFromFile(dir["a.gdb"], 0), "t", "POP");
-                for (int i = 1; i <= 3; i++)
-                    Data.Add(fc, i, i);
+                IFeatureClass fc = Data.Points(dir);
                 var extent = new EnvelopeClass();
                 extent.PutCoords(0, 0, 10, 5);
                 var environments = new ToolEnvironments { { "BAAnalysisExtent", new GPEnvelope { Extent = extent } } };
