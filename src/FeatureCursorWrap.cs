@@ -166,8 +166,8 @@ namespace dalraRa.Common
 
             summsCalcs_ = new ScriptCalculator[layer_.SummarizationCount];
 
-            // A lone "*" means every real field and summarization.
-            if (subfields.Length == 1 && subfields[0] == "*")
+            // "*" means every real field and summarization.
+            if (subfields.Contains("*"))
             {
                 subfields = layer_.NamesOfRealFieldsAndSumms;
             }
@@ -367,7 +367,7 @@ namespace dalraRa.Common
         {
             // Only the cursor is released; the BDS reader is left as is, and the cursor cannot be
             // used afterwards.
-            if (cursor_ != null)
+            if (cursor_ != null && Marshal.IsComObject(cursor_))
             {
                 Marshal.ReleaseComObject(cursor_);
             }
