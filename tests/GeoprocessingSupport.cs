@@ -31,7 +31,7 @@ namespace dalraRa.Common.Tests
         public void Dispose() { BARegistryUtilities.SetGlobalProperty(m_name, m_old); }
     }
 
-    static class Data
+    static class GeoprocessingData
     {
         /// <summary>A polygon feature class (OBJECTID, SHAPE) in a new in-memory file geodatabase.</summary>
         public static IFeatureClass NewFeatureClass(string name)

@@ -137,7 +137,7 @@ namespace dalraRa.Common.Tests
         [Fact]
         public void AddFieldToFeatureClassRunsTheHostToolAndReportsItsErrors()
         {
-            IFeatureClass featureClass = Data.NewFeatureClass("Stores");
+            IFeatureClass featureClass = GeoprocessingData.NewFeatureClass("Stores");
             featureClass.CreateFeature();
             IGPValue value = new GPUtilitiesClass().MakeGPLayerFromLayer(new FeatureLayerClass { FeatureClass = featureClass });
 

@@ -46,7 +46,7 @@ namespace dalraRa.Common.Tests
         [Fact]
         public void LayerMetadataRoundTripsThroughTheFeatureClass()
         {
-            IFeatureClass featureClass = Data.NewFeatureClass("TA");
+            IFeatureClass featureClass = GeoprocessingData.NewFeatureClass("TA");
             var geoLevels = new MetadataValues.StdGeoLevelsMd { DSLayerID = "US.Tracts", UseDataFC = true };
             geoLevels.AddPair("A7", 3, "0601");
             geoLevels.AddPair("A7", null, "0602");
