@@ -465,10 +465,43 @@ namespace ESRI.ArcGIS.Geodatabase
         public IFeatureCursor Update(IQueryFilter filter, bool recycling) { return new MemoryCursor(this, Matching(filter)); }
         public IFeatureCursor Insert(bool useBuffering) { return new MemoryCursor(this, Enumerable.Empty<int>()); }
 
-        /// <summary>Selection sets are not kept by this stand-in.</summary>
+        /// <summary>A set of the object IDs the filter matches, or none with esriSelectionOptionEmpty.</summary>
         public ISelectionSet Select(IQueryFilter filter, esriSelectionType selectionType, esriSelectionOption selectionOption, IWorkspace selectionContainer)
         {
-            throw new NotSupportedException("Selection sets of in-memory feature classes are not supported.");
+            return new MemorySelectionSet(this, selectionOption == esriSelectionOption.esriSelectionOptionEmpty ? Enumerable.Empty<int>() : Matching(filter));
+        }
+    }
+
+    /// <summary>Object IDs of rows of an in-memory table; searches walk them in object-ID order.</summary>
+    internal sealed class MemorySelectionSet : ISelectionSet
+    {
+        private readonly MemoryTable _table;
+        private readonly SortedSet<int> _oids;
+
+        public MemorySelectionSet(MemoryTable table, IEnumerable<int> oids)
+        {
+            _table = table;
+            _oids = new SortedSet<int>(oids);
+        }
+
+        public int Count { get { return _oids.Count; } }
+
+        /// <summary>Adds count object IDs read on from oidList, the first of an array, as the host reads them.</summary>
+        public unsafe void AddList(int count, ref int oidList)
+        {
+            fixed (int* first = &oidList)
+                for (int i = 0; i < count; i++)
+                    _oids.Add(first[i]);
+        }
+
+        public void Search(IQueryFilter queryFilter, bool recycling, out ICursor cursor)
+        {
+            cursor = new MemoryCursor(_table, _table.Matching(queryFilter).Where(_oids.Contains));
+        }
+
+        public ISelectionSet Select(IQueryFilter queryFilter, esriSelectionType selType, esriSelectionOption selOption, IWorkspace selectionContainer)
+        {
+            return new MemorySelectionSet(_table, selOption == esriSelectionOption.esriSelectionOptionEmpty ? Enumerable.Empty<int>() : _table.Matching(queryFilter).Where(_oids.Contains));
         }
     }
 

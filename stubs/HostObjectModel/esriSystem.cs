@@ -3,6 +3,7 @@
 // with plain working bodies for the classes it creates.
 using System;
 using System.Collections.Generic;
+using Microsoft.Win32;
 
 namespace ESRI.ArcGIS.esriSystem
 {
@@ -156,16 +157,42 @@ namespace ESRI.ArcGIS.esriSystem
     }
 
     /// <summary>
-    /// Creates the components registered in a component category. Component registration is the
-    /// host's; nothing is registered here, so CreateNext gives null at once.
+    /// Creates, one at a time, the components registered in a component category: the classes
+    /// whose CLSID key lists the category under "Implemented Categories", in the user's classes and
+    /// then the machine's (the two halves of the host's classes root). Each is made from the
+    /// "Class" and "Assembly" values that .NET component registration writes under InprocServer32.
     /// </summary>
     public class CategoryFactoryClass : ICategoryFactory
     {
+        private IEnumerator<object> next;
+
         public UID CategoryID { get; set; }
 
         public object CreateNext()
         {
-            return null;
+            if (next == null)
+                next = Registered().GetEnumerator();
+            return next.MoveNext() ? next.Current : null;
+        }
+
+        private IEnumerable<object> Registered()
+        {
+            foreach (RegistryKey hive in new[] { Registry.CurrentUser, Registry.LocalMachine })
+            {
+                using (RegistryKey classes = hive.OpenSubKey(@"Software\Classes\CLSID"))
+                {
+                    foreach (string clsid in classes != null ? classes.GetSubKeyNames() : new string[0])
+                    {
+                        using (RegistryKey category = classes.OpenSubKey(clsid + @"\Implemented Categories\" + CategoryID.Value))
+                        using (RegistryKey server = classes.OpenSubKey(clsid + @"\InprocServer32"))
+                        {
+                            Type type = category != null && server != null ? Type.GetType(server.GetValue("Class") + ", " + server.GetValue("Assembly")) : null;
+                            if (type != null)
+                                yield return Activator.CreateInstance(type);
+                        }
+                    }
+                }
+            }
         }
     }
 
