@@ -17,7 +17,7 @@ namespace dalraRa.Common
         public void Dispose()
         {
             // Releases the wrapped COM cursor. The wrapper must not be enumerated after disposal.
-            Marshal.ReleaseComObject(Cursor);
+            if (Marshal.IsComObject(Cursor)) Marshal.ReleaseComObject(Cursor);
         }
 
         /// <summary>

@@ -279,9 +279,7 @@ namespace dalraRa.Common.BAOnlineTools.DesireLines
         // m_distances[0][2].
         var oid = (int)f.attributes[ODMServiceFieldName_OriginOID];
         var did = (int)f.attributes[ODMServiceFieldName_DestinationOID];
-        // The value is unboxed directly as decimal, so the JSON deserializer must yield decimal
-        // for this field or the cast throws.
-        decimal distance = (decimal)f.attributes[fieldName];
+        decimal distance = Convert.ToDecimal(f.attributes[fieldName]);
         m_distances[oid - 1][did - 1] = Convert.ToDouble(distance);
       }
     }

@@ -1,3 +1,7 @@
+using System;
+using System.Collections;
+using System.Linq;
+using System.Reflection;
 using System.Web.Script.Serialization;
 
 namespace dalraRa.BAOClient
@@ -12,12 +16,55 @@ namespace dalraRa.BAOClient
     {
         public static T Deserialize<T>(string json)
         {
-            return CreateSerializer().Deserialize<T>(json);
+            return (T)Untyped(CreateSerializer().Deserialize<T>(json));
         }
 
         public static string Serialize(object value)
         {
             return CreateSerializer().Serialize(value);
+        }
+
+        /// <summary>
+        /// Mono's serializer leaves a JSON array that lands in an untyped place (a member of type
+        /// object, a dictionary value) as an ArrayList, where the framework's gives object[]: this
+        /// turns those into object[], through the members and elements of what was read.
+        /// </summary>
+        private static object Untyped(object value)
+        {
+            if (value == null || value is string || value.GetType().IsValueType)
+                return value;
+            if (value is ArrayList)
+                return ((ArrayList)value).Cast<object>().Select(Untyped).ToArray();
+            if (value is IDictionary)
+            {
+                IDictionary dictionary = (IDictionary)value;
+                foreach (object key in dictionary.Keys.Cast<object>().ToList())
+                    dictionary[key] = Untyped(dictionary[key]);
+            }
+            else if (value is Array)
+            {
+                Array array = (Array)value;
+                for (int i = 0; i < array.Length; i++)
+                    array.SetValue(Untyped(array.GetValue(i)), i);
+            }
+            else
+            {
+                foreach (FieldInfo field in value.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+                {
+                    object member = field.GetValue(value), untyped = Untyped(member);
+                    if (untyped != member)
+                        field.SetValue(value, untyped);
+                }
+                foreach (PropertyInfo property in value.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance))
+                {
+                    if (!property.CanRead || !property.CanWrite || property.GetIndexParameters().Length > 0 || property.PropertyType.IsValueType)
+                        continue;
+                    object member = property.GetValue(value, null), untyped = Untyped(member);
+                    if (untyped != member)
+                        property.SetValue(value, untyped, null);
+                }
+            }
+            return value;
         }
 
         /// <summary>
