@@ -74,24 +74,8 @@ namespace OnlineServices
         {
             return new
             {
-                layerName = "ServiceArea",
-                layerType = "esriNAServerServiceAreaLayer",
                 impedance = "TravelTime",
-                networkDataset = new
-                {
-                    name = "Routing_ND",
-                    networkAttributes = s_costAttributes.Select(a => new { name = a[0], units = a[1], dataType = "esriNADTDouble", usageType = "esriNAUTCost" }),
-                },
-            };
-        }
-
-        private static Dictionary<string, object> ModeOf(string[] mode)
-        {
-            return new Dictionary<string, object>
-            {
-                { "id", mode[0] }, { "name", mode[1] }, { "type", mode[1].StartsWith("Walking") ? "WALK" : "AUTOMOBILE" },
-                { "impedanceAttributeName", mode[2] }, { "timeAttributeName", mode[2] == "Kilometers" ? "TravelTime" : mode[2] },
-                { "distanceAttributeName", "Kilometers" },
+                networkDataset = new { networkAttributes = s_costAttributes.Select(a => new { name = a[0], units = a[1], usageType = "esriNAUTCost" }) },
             };
         }
 
@@ -99,7 +83,7 @@ namespace OnlineServices
         {
             var rows = s_travelModes.Select(m => new
             {
-                attributes = new Dictionary<string, object> { { "Name", m[1] }, { "TravelModeId", m[0] }, { "TravelMode", Serialize(ModeOf(m)) } },
+                attributes = new Dictionary<string, object> { { "Name", m[1] }, { "TravelModeId", m[0] }, { "TravelMode", Serialize(new { id = m[0], name = m[1], impedanceAttributeName = m[2] }) } },
             });
             return new
             {
@@ -115,7 +99,7 @@ namespace OnlineServices
         {
             if (request["serviceName"] != "asyncODCostMatrix" || request["toolName"] != "GenerateOriginDestinationCostMatrix")
                 return OnlineServer.Error(400, "Unable to complete operation.", "Unknown tool " + request["serviceName"] + "/" + request["toolName"] + ".");
-            var limits = new { maximumOrigins = MaximumOrigins, maximumDestinations = MaximumDestinations, forceHierarchyBeyondDistance = 50, forceHierarchyBeyondDistanceUnits = "Miles" };
+            var limits = new { maximumOrigins = MaximumOrigins, maximumDestinations = MaximumDestinations };
             return new { results = new[] { new { paramName = "toolInfo", dataType = "GPString", value = new { serviceLimits = limits } } } };
         }
 
@@ -281,7 +265,6 @@ namespace OnlineServices
                     { "OID", f + 1 }, { "Name", p.Name }, { "FacilityOID", f + 1 }, { "Weight", p.Weight },
                     { "FacilityType", picked.Contains(f) && p.FacilityType == 0 ? 3 : p.FacilityType },
                     { "DemandCount", allocation.Count(a => a == f) },
-                    { "DemandWeight", Enumerable.Range(0, demands.Count).Where(d => allocation[d] == f).Sum(d => demands[d].Weight) },
                 },
                 geometry = new { x = p.X, y = p.Y },
             }).ToList<object>();
@@ -299,19 +282,18 @@ namespace OnlineServices
             {
                 attributes = new Dictionary<string, object>
                 {
-                    { "OID", i + 1 }, { "Name", facilities[allocation[d]].Name + " - " + demands[d].Name },
-                    { "FacilityOID", allocation[d] + 1 }, { "DemandOID", d + 1 }, { "Weight", demands[d].Weight },
+                    { "OID", i + 1 }, { "FacilityOID", allocation[d] + 1 }, { "DemandOID", d + 1 },
                     { "Total_Cost", cost[allocation[d], d] }, { "Total_Weighted_Cost", demands[d].Weight * transform(cost[allocation[d], d]) },
                 },
                 geometry = straight ? new { paths = new[] { new[] { facilities[allocation[d]].XY, demands[d].XY } } } : null,
             }).ToList<object>();
             int wkid = facilities[0].Wkid;
             job.Results["Output_Facilities"] = FeatureSet("esriGeometryPoint", wkid, facilityFeatures,
-                "OID", "OID", "Name", "String", "FacilityOID", "Integer", "Weight", "Double", "FacilityType", "SmallInteger", "DemandCount", "Integer", "DemandWeight", "Double");
+                "OID", "OID", "Name", "String", "FacilityOID", "Integer", "Weight", "Double", "FacilityType", "SmallInteger", "DemandCount", "Integer");
             job.Results["Output_Demand_Points"] = FeatureSet("esriGeometryPoint", wkid, demandFeatures,
                 "OID", "OID", "Name", "String", "DemandOID", "Integer", "Weight", "Double", "FacilityOID", "Integer");
             job.Results["Output_Allocation_Lines"] = FeatureSet("esriGeometryPolyline", wkid, lines,
-                "OID", "OID", "Name", "String", "FacilityOID", "Integer", "DemandOID", "Integer", "Weight", "Double", "Total_Cost", "Double", "Total_Weighted_Cost", "Double");
+                "OID", "OID", "FacilityOID", "Integer", "DemandOID", "Integer", "Total_Cost", "Double", "Total_Weighted_Cost", "Double");
         }
 
         private static double UnitOf(string name)
