@@ -153,11 +153,11 @@ namespace dalraRa.Common.GEClient
                 {
                     foreach (var feature in features)
                     {
-                        Marshal.FinalReleaseComObject(feature);
+                        if (Marshal.IsComObject(feature)) Marshal.FinalReleaseComObject(feature);
                     }
                 }
 
-                if (featureCursor != null)
+                if (featureCursor != null && Marshal.IsComObject(featureCursor))
                 {
                     Marshal.FinalReleaseComObject(featureCursor);
                 }

@@ -27,11 +27,12 @@ namespace ESRI.ArcGIS.Geodatabase
         esriDTTable,
     }
 
+    /// <summary>Drive-time units: numbered after the distance units of esriUnits, as callers pass both through one int.</summary>
     public enum esriDriveTimeUnits
     {
-        esriDriveTimeUnitsSeconds,
-        esriDriveTimeUnitsMinutes,
-        esriDriveTimeUnitsHours,
+        esriDriveTimeUnitsSeconds = 14,
+        esriDriveTimeUnitsMinutes = 15,
+        esriDriveTimeUnitsHours = 16,
     }
 
     public enum esriFieldType
