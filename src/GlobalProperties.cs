@@ -436,7 +436,7 @@ namespace dalraRa.Common
         static T getValue<T>(string propertyName, T defaultValue)
         {
             var value = BAGlobProps.GetProperty(propertyName);
-            if (string.IsNullOrEmpty(value as string))
+            if (value == null || value.Equals(string.Empty))
                 return defaultValue;
             return (T)value;
         }

@@ -55,17 +55,25 @@ namespace dalraRa.Common.Tests
         /// <summary>A polygon feature class of a new in-memory workspace, one feature per shape.</summary>
         public static IFeatureClass Polygons(params IGeometry[] shapes)
         {
+            return Areas(shapes.Select(shape => new object[] { shape }).ToArray());
+        }
+
+        /// <summary>Polygon features of the values (Shape, AREA, NAME, STORE, ADDR) of each row.</summary>
+        public static IFeatureClass Areas(params object[][] rows)
+        {
             var ws = (IFeatureWorkspace)new FileGDBWorkspaceFactoryClass().OpenFromFile("g6_" + Guid.NewGuid().ToString("N") + ".gdb", 0);
             var fields = new FieldsClass();
             fields.AddField(new FieldClass { Name = "OBJECTID", Type = esriFieldType.esriFieldTypeOID });
             fields.AddField(new FieldClass { Name = "Shape", Type = esriFieldType.esriFieldTypeGeometry, GeometryDef = new GeometryDefClass { GeometryType_2 = esriGeometryType.esriGeometryPolygon } });
-            fields.AddField(new FieldClass { Name = "NAME", Type = esriFieldType.esriFieldTypeString, Length = 50 });
+            foreach (string name in new[] { "AREA", "NAME", "STORE", "ADDR" })
+                fields.AddField(new FieldClass { Name = name, Type = name == "STORE" ? esriFieldType.esriFieldTypeInteger : esriFieldType.esriFieldTypeString, Length = 50 });
             IFeatureClass fc = ws.CreateFeatureClass("areas", fields, new UIDClass(), null, esriFeatureType.esriFTSimple, "Shape", "");
-            foreach (IGeometry shape in shapes)
+            foreach (object[] row in rows)
             {
                 IFeature feature = fc.CreateFeature();
-                feature.Shape = shape;
-                feature.set_Value(2, "Area " + (feature.OID));
+                feature.Shape = (IGeometry)row[0];
+                for (int i = 1; i < row.Length; i++)
+                    feature.set_Value(i + 1, row[i]);
                 feature.Store();
             }
             return fc;

@@ -1,9 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.InteropServices;
 using BABusinessObjectsLib;
 using dalraRa.BAOClient;
 using dalraRa.Common.GEClient;
+using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.esriSystem;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geometry;
@@ -16,6 +18,50 @@ namespace dalraRa.Common.Tests
     public class EnrichmentTests
     {
         static OnlineServer Server { get { return OnlineSession.Server; } }
+
+        // E3
+        [Fact]
+        public void CreditEstimateSumsThePortalRatesOfTheSetCountsAndIsCached()
+        {
+            using (new OnlineSession())
+            {
+                var parameters = new CreditConsumptionParameters { ReportCount = 3, VariableCount = 250, AddressCount = 0 };
+
+                CreditCalculationCompletedResult result = new CreditConsumptionCalculator().GetCreditConsumption(parameters);
+                int requests = Server.Requests.Length;
+                CreditCalculationCompletedResult again = new CreditConsumptionCalculator().GetCreditConsumption(new CreditConsumptionParameters(parameters));
+
+                Assert.Null(result.Error);
+                Assert.Equal(3 * 10 + 250 * 0.01, result.CreditsConsumption, 6);
+                Assert.EndsWith("&enrichReportCount=3&enrichVariableCount=250&f=json", Server.Requests[requests - 1].Body);
+                Assert.Equal(result.CreditsConsumption, again.CreditsConsumption);
+                Assert.Equal(requests, Server.Requests.Length);
+            }
+        }
+
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void FailedOrCancelledCreditEstimateGivesMinusOneAndIsNotCached(bool cancel)
+        {
+            using (var session = new OnlineSession())
+            {
+                session.Set("AGO_Token", "forged");
+                session.Set("AGO_Referer", Server.Url);
+                var token = new CancellationToken();
+                if (cancel)
+                    token.Cancel();
+                var parameters = new CreditConsumptionParameters { ServiceAreaCount = cancel ? 7 : 8 };
+
+                CreditCalculationCompletedResult result = new CreditConsumptionCalculator().GetCreditConsumption(parameters, token);
+                CreditCalculationCompletedResult again = new CreditConsumptionCalculator().GetCreditConsumption(parameters);
+
+                Assert.Equal(-1, result.CreditsConsumption);
+                Assert.Equal(cancel, result.Cancelled);
+                Assert.IsType(cancel ? typeof(System.Net.WebException) : typeof(BaoResponseException), result.Error);
+                Assert.NotNull(again.Error);
+            }
+        }
 
         // E8
         [Fact]
@@ -166,6 +212,52 @@ namespace dalraRa.Common.Tests
                 wanted.Add(Var("KeyUSFacts", "TOTPOP_CY"));
                 var e = Assert.Throws<COMException>(() => collection.CalculateFeatures(Polygons(Square(-117, 33, 1)).Search(null, false), wanted, new Cancelled(), null));
                 Assert.Equal(-2147467260, e.ErrorCode);
+            }
+        }
+
+        // E11
+        [Fact]
+        public void BoundariesOfALayerCarryTheSettingsFieldsUpToTheFeatureLimit()
+        {
+            using (var session = new OnlineSession())
+            {
+                session.Set("OnlineReportsFeatureLimit", 2);
+                IFeatureClass fc = Areas(new object[] { Square(-117, 33, 1), "A1", "North", 7, "1 Main St" },
+                    new object[] { Square(-112, 34, 1), "A2", "South \"Side\"", 8, null }, new object[] { Square(-100, 40, 1), "A3", "East", 9, "" });
+                var settings = new BoundariesSettings { AreaIdField = "AREA", AreaDescField = "NAME", StoreIdField = "STORE", StoreAddressField = "ADDR", LatitudeField = "LAT", SiteName = "Site" };
+                var builder = new BoundariesBuilder(settings, null, true);
+
+                builder.Append(new FeatureLayerClass { FeatureClass = fc }, settings);
+                Boundaries boundaries = builder.BuildBoundaries();
+
+                var recordSet = (Dictionary<string, object>)Json.Deserialize<Dictionary<string, object>>(System.Net.WebUtility.UrlDecode(boundaries.Json))["RecordSet"];
+                var features = ((System.Collections.IEnumerable)recordSet["features"]).Cast<Dictionary<string, object>>().Select(f => (Dictionary<string, object>)f["attributes"]).ToArray();
+                Assert.Equal("esriGeometryPolygon", recordSet["geometryType"]);
+                Assert.Equal(2, features.Length);
+                Assert.Equal(new object[] { 0, "A1", "1 Main St", "North", "North", 7, "", "Site" }, features[0].Values);
+                Assert.Equal(new[] { "OID", "AREA", "address", "NAME", "AREA_DESC", "STORE_ID", "LAT", "SITE_NAME" }, features[0].Keys);
+                Assert.Equal("A2 - South \"Side\"", features[1]["NAME"]);
+                Assert.Null(boundaries.Settings.LatitudeField);
+                Assert.Equal("STORE", boundaries.StoreIdField);
+            }
+        }
+
+        [Fact]
+        public void StandardGeographyBoundariesJoinTheGeographyIDsOfEachFeature()
+        {
+            using (Session())
+            {
+                var metadata = new MetadataValues.StdGeoLevelsMd { DSLayerID = "US.States", OnlineDatasetID = "USA_ESRI_2024", OnlineHierarchy = "esri" };
+                metadata.AddPair("1", null, "06");
+                metadata.AddPair("1", null, "32");
+                metadata.AddPair("2", null, "04");
+                IFeatureClass fc = Polygons(Square(-120, 35, 5), Square(-112, 33, 2));
+
+                StdGeoLevelBoundaries boundaries = StdGeoLevelBoundaries.Create(new[] { fc.GetFeature(1), fc.GetFeature(2) }, metadata);
+
+                Assert.Equal("[{\"sourceCountry\":\"US\",\"layer\":\"US.States\",\"ids\":[\"06,32\",\"04\"],\"hierarchy\":\"esri\"}]", boundaries.Json);
+                Assert.Equal(new[] { "US.States", "USA_ESRI_2024", "esri", "AREA_ID", "std.geo" },
+                    new[] { boundaries.LayerID, boundaries.DatasetID, boundaries.OnlineHierarchy, boundaries.AreaIdField, boundaries.LayerName });
             }
         }
 
