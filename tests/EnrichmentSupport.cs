@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using BADatasetsManagerLib;
 using ESRI.ArcGIS.DataSourcesGDB;
 using ESRI.ArcGIS.esriSystem;
 using ESRI.ArcGIS.Geodatabase;
@@ -17,6 +18,15 @@ namespace dalraRa.Common.Tests
         {
             var session = new OnlineSession();
             session.Set("DefaultGeoenrichmentCountry", country);
+            return session;
+        }
+
+        /// <summary>A signed-in session whose online reports service and data set are the stand-in's.</summary>
+        public static OnlineSession ReportsSession()
+        {
+            var session = new OnlineSession();
+            session.Set("OnlineTasksURL", OnlineSession.Server.Url);
+            session.Set("DefaultOnlineDatasetID", StdGeographiesService.DatasetID);
             return session;
         }
 
@@ -77,6 +87,56 @@ namespace dalraRa.Common.Tests
                 feature.Store();
             }
             return fc;
+        }
+    }
+
+    /// <summary>
+    /// A data set that the dataset manager lists and the session makes current, whose standard
+    /// geography task has the levels st (units sorted by co) and di (by st), and di in the branch
+    /// Admin; unlisted on dispose, with the caches of data set facts put back.
+    /// </summary>
+    sealed class StdGeoDataset : IDisposable
+    {
+        readonly DSDataset m_dataset = new DSDataset { ID = "G6_" + Guid.NewGuid().ToString("N") };
+        readonly bool m_notAvailable = DatasetUtilities.bDatasetNotAvailable;
+
+        public StdGeoDataset(OnlineSession session)
+        {
+            var tables = new DSArrayProperty { Name = "GeographyUnitTables" };
+            tables.Add(Property("LevelID", "st", "SortedByLevelID", "co", "GeographyUnitTableID", "st_by_co"));
+            tables.Add(Property("LevelID", "di", "SortedByLevelID", "st", "GeographyUnitTableID", "di_by_st"));
+            DSComplexProperty step = Property("GeographyUnitTableID", "st_by_co"), admin = Property("BranchID", "Admin");
+            step.ComplexProperties.Add(Property("GeographyUnitTableID", "di_by_st"));
+            admin.ComplexProperties.Add(step);
+            DSComplexProperty layer = Property("LevelID", "di", "IsWholeCountry", "false");
+            layer.ArrayProperties.Add(new DSArrayProperty { Name = "GeographyTreeBranches" });
+            layer.ArrayProperties[0].Add(admin);
+            var task = new DSTask { ID = "GeographyLevelCategory.StandartGeographyTA" };
+            task.ArrayProperties.Add(tables);
+            task.ArrayProperties.Add(new DSArrayProperty { Name = "GeographyLevelLayers" });
+            task.ArrayProperties[1].Add(layer);
+            var category = new DSTask { ID = "GeographyLevelCategory" };
+            category.SubTasks.Add(task);
+            m_dataset.Tasks.Add(category);
+            DSManagerFactoryClass.Datasets.Add(m_dataset);
+            session.Set("Default Dataset ID", m_dataset.ID);
+            DatasetUtilities.bDatasetNotAvailable = false;
+            GeoLevelBranchesInfo.geoLevelIDToInfo_ = null;
+        }
+
+        static DSComplexProperty Property(params string[] namesAndValues)
+        {
+            var property = new DSComplexProperty();
+            for (int i = 0; i < namesAndValues.Length; i += 2)
+                property.SimpleProperties.Add(namesAndValues[i], namesAndValues[i + 1]);
+            return property;
+        }
+
+        public void Dispose()
+        {
+            DSManagerFactoryClass.Datasets.Remove(m_dataset);
+            GeoLevelBranchesInfo.geoLevelIDToInfo_ = null;
+            DatasetUtilities.bDatasetNotAvailable = m_notAvailable;
         }
     }
 }

@@ -261,6 +261,54 @@ namespace dalraRa.Common.Tests
             }
         }
 
+        // E12
+        [Fact]
+        public void StandardGeographyTreeGivesUsableLevelsAndTheirChainsFromTheCountryDown()
+        {
+            bool notAvailable = DatasetUtilities.bDatasetNotAvailable;
+            using (ReportsSession())
+            {
+                StandardGeographyLevelInfo[] levels = BAOUtilities.GetUsableLevels().ToArray();
+                List<HierarchyInfo> hierarchies = BAOUtilities.GetHierarchies("pc");
+                DatasetUtilities.bDatasetNotAvailable = notAvailable;
+
+                Assert.Equal(new[] { "co:Country:True", "st:States:False", "di:Districts:False", "pa:Postal regions:False", "pc:Postcodes:False" },
+                    levels.Select(l => l.Level.ID + ":" + l.Level.Name + ":" + l.IsWholeCountry));
+                Assert.Equal(new[] { "Administrative: co/0 st/1 di/2 pc/3", "Postal: co/0 pa/1 pc/2" },
+                    hierarchies.Select(h => h.Name + ":" + string.Concat(h.Hierarchy.Select(l => " " + l.ID + "/" + l.Depth))));
+                Assert.Empty(BAOUtilities.GetHierarchies("co"));
+            }
+        }
+
+        [Fact]
+        public void StandardGeographiesAreFoundByNameLevelAndExtent()
+        {
+            using (ReportsSession())
+            {
+                Func<IEnumerable<FeatureInfo>, string> ids = features => string.Join(",", features.Select(f => f.FeatureID));
+                var extent = new BAOPolygon { rings = new[] { Corners(11, 48, 1) }, spatialReference = new BAOSpatialReference { wkid = 4326 } };
+
+                Assert.Equal("di,pc", ids(BAOUtilities.GetStdGeoLevelsWithSpecificGeoUnits(null, "Stutt,").results[0].FeaturesAsArray));
+                Assert.Equal("70173,80331", ids(BAOUtilities.BaseStdGeographiesByAttributes("pc", "Stutt,Muen,", null).results[0].Feature));
+                Assert.Equal("08,09", ids(BAOUtilities.AllStdGeographyFeatures("st")));
+                Assert.Equal("09162", ids(BAOUtilities.BaseStdGeographiesFromExtent("di", extent)));
+                Assert.Equal("co,st,di,pa,pc", string.Join(",", BAOUtilities.BaseBAOGetStandardGeographies().Select(l => l.ID)));
+            }
+        }
+
+        [Fact]
+        public void ChildUnitsOfALevelAreThoseUnderTheNamedParentsInTheDataSetsBranch()
+        {
+            using (var session = ReportsSession())
+            using (new StdGeoDataset(session))
+            {
+                StdGeoUnitsInfo units = BAOUtilities.GetChildGeoUnitsOfGivenStdGeoLevel("di", "Bay,", "st");
+
+                Assert.Equal(new[] { "09162" }, units.results[0].FeaturesAsArray.Select(f => f.FeatureID));
+                Assert.Null(BAOUtilities.GetChildGeoUnitsOfGivenStdGeoLevel("di", "Bay,", "pa"));
+            }
+        }
+
         class Cancelled : ITrackCancel
         {
             public IProgressor Progressor { get { return null; } }
