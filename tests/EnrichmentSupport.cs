@@ -91,6 +91,22 @@ namespace dalraRa.Common.Tests
     }
 
     /// <summary>
+    /// The host's part at a new start, made in an application domain of its own: statics of the
+    /// library (its debug log's options among them) begin anew there.
+    /// </summary>
+    public class FreshStart : MarshalByRefObject
+    {
+        /// <summary>Enriches squares (x, y, size) as features of the data collection; the number of results.</summary>
+        public int Enrich(double[][] squares)
+        {
+            IFeatureClass fc = EnrichmentData.Polygons(squares.Select(s => (IGeometry)EnrichmentData.Square(s[0], s[1], s[2])).ToArray());
+            IArray wanted = new ArrayClass();
+            wanted.Add(EnrichmentData.Var("KeyUSFacts", "TOTPOP_CY"));
+            return ((BADataCollectionCalcResults)new GEClient.GEDataCollection().CalculateFeatures(fc.Search(null, false), wanted, null, null)).Count;
+        }
+    }
+
+    /// <summary>
     /// A data set that the dataset manager lists and the session makes current, whose standard
     /// geography task has the levels st (units sorted by co) and di (by st), and di in the branch
     /// Admin; unlisted on dispose, with the caches of data set facts put back.

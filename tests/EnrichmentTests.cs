@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
 using BABusinessObjectsLib;
@@ -151,6 +152,19 @@ namespace dalraRa.Common.Tests
             }
         }
 
+        [Theory]
+        [InlineData(null, "US.WholeUSA,US.States,US.Counties")]
+        [InlineData("census", "US.WholeUSA,US.States")]
+        public void UsableLevelsOfACountryAreThoseOfTheHierarchyOfTheSettings(string hierarchy, string levels)
+        {
+            using (var session = Session())
+            {
+                session.Set("HierarchyForGeoEnrichmentCountry", hierarchy);
+
+                Assert.Equal(levels, string.Join(",", Geoenrichment.DefaultCountryInfo.UsableLevelIDs));
+            }
+        }
+
         // E9
         [Fact]
         public void DataCollectionOfDefaultCountryListsVisibleVariablesOnceAndCalculatesFeaturesByOID()
@@ -212,6 +226,51 @@ namespace dalraRa.Common.Tests
                 wanted.Add(Var("KeyUSFacts", "TOTPOP_CY"));
                 var e = Assert.Throws<COMException>(() => collection.CalculateFeatures(Polygons(Square(-117, 33, 1)).Search(null, false), wanted, new Cancelled(), null));
                 Assert.Equal(-2147467260, e.ErrorCode);
+            }
+        }
+
+        // E10
+        [Fact]
+        public void RetriesDebugLogFollowsTheOptionsFileFoundAtStart()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "g6_" + Guid.NewGuid().ToString("N")), log = Path.Combine(folder, "retries.log");
+            string workingFolder = Directory.GetCurrentDirectory();
+            AppDomain domain = null;
+            Directory.CreateDirectory(folder);
+            try
+            {
+                using (var session = Session())
+                {
+                    string token, referer;
+                    AGOUtilities.GetToken(out token, out referer);
+                    session.Set("AGO_Token", token);
+                    session.Set("AGO_Referer", referer);
+                    File.WriteAllText(log, "from an earlier run");
+                    // The logger names a Windows path: here a file of that name in the working folder.
+                    File.WriteAllLines(Path.Combine(folder, @"C:\Temp\_GERetriesLogOptions_"), new[] { log + "  # log file", "yes", "no // no times", "yes", "no" });
+                    Directory.SetCurrentDirectory(folder);
+                    domain = AppDomain.CreateDomain("g6", null, AppDomain.CurrentDomain.SetupInformation);
+                    var start = (FreshStart)domain.CreateInstanceAndUnwrap(typeof(FreshStart).Assembly.FullName, typeof(FreshStart).FullName);
+
+                    int results = start.Enrich(new[] { new[] { -117, 33, 1.0 }, new[] { 10, 50, 1.0 }, new[] { -100, 40, 1.0 } });
+
+                    string[] lines = File.ReadAllLines(log);
+                    Assert.Equal(2, results);
+                    Assert.Equal("Start the processing of 3 input features (features in the current extent).", lines[0]);
+                    Assert.Contains("    Start processing chunk with retries: [0..2] (3 features, OBJECTID: 1 - OBJECTID: 3)", lines);
+                    Assert.Contains("        chunk.LeftHalf: [1..1] (1 features, OBJECTID: 2 - OBJECTID: 2)", lines);
+                    Assert.Contains("            !Failure! 1 item in chunk - cannot split anymore.", lines);
+                    Assert.Contains("            !Success! After that the number of sucessfully processed features is 2", lines);
+                    Assert.Equal(5, lines.Count(l => l.StartsWith(Server.Url + "/geoenrichment/Geoenrichment/enrich?")));
+                    Assert.Equal(">>> End processing chunk", lines.Last());
+                }
+            }
+            finally
+            {
+                Directory.SetCurrentDirectory(workingFolder);
+                if (domain != null)
+                    AppDomain.Unload(domain);
+                Directory.Delete(folder, true);
             }
         }
 
