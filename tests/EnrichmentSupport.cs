@@ -101,7 +101,7 @@ namespace dalraRa.Common.Tests
         {
             IFeatureClass fc = EnrichmentData.Polygons(squares.Select(s => (IGeometry)EnrichmentData.Square(s[0], s[1], s[2])).ToArray());
             IArray wanted = new ArrayClass();
-            wanted.Add(EnrichmentData.Var("KeyUSFacts", "TOTPOP_CY"));
+            wanted.Add(EnrichmentData.Var("KeyFacts", "TOTPOP_CY"));
             return ((BADataCollectionCalcResults)new GEClient.GEDataCollection().CalculateFeatures(fc.Search(null, false), wanted, null, null)).Count;
         }
     }

@@ -70,7 +70,7 @@ namespace dalraRa.Common.Tests
         {
             using (Session())
             {
-                var method = new OnlineDemoCalcMethodGE(new[] { Var("KeyUSFacts", "TOTPOP_CY"), Var("KeyUSFacts", "AVGHHSZ_CY") });
+                var method = new OnlineDemoCalcMethodGE(new[] { Var("KeyFacts", "TOTPOP_CY"), Var("KeyFacts", "AVGHHSZ_CY") });
 
                 IBADemoCalcSummary[] summaries = method.CalculateGeoms(new IGeometry[] { Square(-117, 33, 0.5), Square(-112, 34, 1) }, false, false);
 
@@ -105,7 +105,7 @@ namespace dalraRa.Common.Tests
         {
             using (Session())
             {
-                OnlineDemocalcFeature[] features = GeoenrichmentDemoCalc.CalculateBoundaries("US", "US.States", new[] { "04", "06,32" }, new[] { Var("KeyUSFacts", "TOTHH_CY") }, false, true).ToArray();
+                OnlineDemocalcFeature[] features = GeoenrichmentDemoCalc.CalculateBoundaries("US", "US.States", new[] { "04", "06,32" }, new[] { Var("KeyFacts", "TOTHH_CY") }, false, true).ToArray();
 
                 double density = Service.Density("US", "TOTHH_CY");
                 Assert.Equal(2, features.Length);
@@ -121,7 +121,7 @@ namespace dalraRa.Common.Tests
         {
             using (Session())
             {
-                OnlineDemocalcFeature[] features = GeoenrichmentDemoCalc.GetStandardGeographiesByExtent(Square(-119, 34, 1), "US.Counties", new[] { Var("KeyUSFacts", "TOTPOP_CY") }).ToArray();
+                OnlineDemocalcFeature[] features = GeoenrichmentDemoCalc.GetStandardGeographiesByExtent(Square(-119, 34, 1), "US.Counties", new[] { Var("KeyFacts", "TOTPOP_CY") }).ToArray();
 
                 Assert.Single(features);
                 Assert.Equal("06037", features[0].Summary.Values["StdGeographyID"]);
@@ -135,15 +135,15 @@ namespace dalraRa.Common.Tests
         {
             using (Session(""))
             {
-                double world = GeoenrichmentDemoCalc.CalculateGeometries(new IGeometry[] { Square(10, 50, 1) }, new[] { Var("KeyGlobalFacts", "TOTPOP") }).Single().get_Value("TOTPOP");
+                double world = GeoenrichmentDemoCalc.CalculateGeometries(new IGeometry[] { Square(10, 50, 1) }, new[] { Var("WorldFacts", "TOTPOP") }).Single().get_Value("TOTPOP");
 
                 Assert.Equal(Count("", "TOTPOP", 10, 50, 1), world);
                 Assert.Null(Server.Requests.Last().Form["usedata"]);
             }
             using (Session())
             {
-                var rate = new Variable("AVGHHSZ_CY", "", "") { DataCollection = "KeyUSFacts", FieldType = esriFieldType.esriFieldTypeDouble };
-                var count = new Variable("TOTHH_CY", "", "") { DataCollection = "KeyUSFacts", FieldType = esriFieldType.esriFieldTypeInteger };
+                var rate = new Variable("AVGHHSZ_CY", "", "") { DataCollection = "KeyFacts", FieldType = esriFieldType.esriFieldTypeDouble };
+                var count = new Variable("TOTHH_CY", "", "") { DataCollection = "KeyFacts", FieldType = esriFieldType.esriFieldTypeInteger };
 
                 var summary = (SimpleDemoCalcSummary)GeoenrichmentDemoCalc.CalculateGeometries(new IGeometry[] { Square(-117, 33, 0) }, new[] { rate, count }).Single();
 
@@ -183,7 +183,7 @@ namespace dalraRa.Common.Tests
 
                 Assert.Equal("US", collection.CollectionName);
                 Assert.Equal(new[] { "TOTPOP_CY", "TOTHH_CY", "AVGHHSZ_CY", "POP65_CY" }, variables.Select(v => v.Name));
-                Assert.Equal("KeyUSFacts", variables[0].DataCollection);
+                Assert.Equal("KeyFacts", variables[0].DataCollection);
                 Assert.Equal(2, results.Count);
                 Assert.Equal(Count("US", "TOTPOP_CY", -112, 34, 1), results.GetResultByOID(2).Value("TOTPOP_CY"));
                 Assert.Null(results.GetResultByOID(3));
@@ -199,7 +199,7 @@ namespace dalraRa.Common.Tests
                 session.Set("MaxStudyAreasInEnrichRequest", "2");
                 IFeatureClass fc = Polygons(Square(-117, 33, 1), Square(-112, 34, 1), Square(-100, 40, 1), Square(10, 50, 1), Square(-90, 35, 1));
                 IArray wanted = new ArrayClass();
-                wanted.Add(Var("KeyUSFacts", "TOTPOP_CY"));
+                wanted.Add(Var("KeyFacts", "TOTPOP_CY"));
                 var messages = new GPMessages();
                 int before = Server.Requests.Count(r => r.Path.EndsWith("/enrich"));
 
@@ -223,7 +223,7 @@ namespace dalraRa.Common.Tests
 
                 collection.CollectionName = "";
                 IArray wanted = new ArrayClass();
-                wanted.Add(Var("KeyUSFacts", "TOTPOP_CY"));
+                wanted.Add(Var("KeyFacts", "TOTPOP_CY"));
                 var e = Assert.Throws<COMException>(() => collection.CalculateFeatures(Polygons(Square(-117, 33, 1)).Search(null, false), wanted, new Cancelled(), null));
                 Assert.Equal(-2147467260, e.ErrorCode);
             }
@@ -306,7 +306,7 @@ namespace dalraRa.Common.Tests
         {
             using (Session())
             {
-                var metadata = new MetadataValues.StdGeoLevelsMd { DSLayerID = "US.States", OnlineDatasetID = "USA_ESRI_2024", OnlineHierarchy = "esri" };
+                var metadata = new MetadataValues.StdGeoLevelsMd { DSLayerID = "US.States", OnlineDatasetID = "USA_2024", OnlineHierarchy = "main" };
                 metadata.AddPair("1", null, "06");
                 metadata.AddPair("1", null, "32");
                 metadata.AddPair("2", null, "04");
@@ -314,8 +314,8 @@ namespace dalraRa.Common.Tests
 
                 StdGeoLevelBoundaries boundaries = StdGeoLevelBoundaries.Create(new[] { fc.GetFeature(1), fc.GetFeature(2) }, metadata);
 
-                Assert.Equal("[{\"sourceCountry\":\"US\",\"layer\":\"US.States\",\"ids\":[\"06,32\",\"04\"],\"hierarchy\":\"esri\"}]", boundaries.Json);
-                Assert.Equal(new[] { "US.States", "USA_ESRI_2024", "esri", "AREA_ID", "std.geo" },
+                Assert.Equal("[{\"sourceCountry\":\"US\",\"layer\":\"US.States\",\"ids\":[\"06,32\",\"04\"],\"hierarchy\":\"main\"}]", boundaries.Json);
+                Assert.Equal(new[] { "US.States", "USA_2024", "main", "AREA_ID", "std.geo" },
                     new[] { boundaries.LayerID, boundaries.DatasetID, boundaries.OnlineHierarchy, boundaries.AreaIdField, boundaries.LayerName });
             }
         }

@@ -26,12 +26,12 @@ namespace OnlineServices
             {
                 Hierarchies =
                 {
-                    { "esri", new[] { "USA_ESRI_2024" }, new[] { "US.WholeUSA", "US.States", "US.Counties" } },
+                    { "main", new[] { "USA_2024" }, new[] { "US.WholeUSA", "US.States", "US.Counties" } },
                     { "census", new[] { "USA_ACS_2022" }, new[] { "US.WholeUSA", "US.States" } },
                 },
                 Collections =
                 {
-                    new Collection("KeyUSFacts", "Key US Facts") { { "TOTPOP_CY", 40 }, { "TOTHH_CY", 16 }, { "AVGHHSZ_CY", "TOTPOP_CY/TOTHH_CY" }, { "POPDENS_CY", "TOTPOP_CY/", true } },
+                    new Collection("KeyFacts", "Key facts") { { "TOTPOP_CY", 40 }, { "TOTHH_CY", 16 }, { "AVGHHSZ_CY", "TOTPOP_CY/TOTHH_CY" }, { "POPDENS_CY", "TOTPOP_CY/", true } },
                     new Collection("Age", "Age") { { "TOTPOP_CY", 40 }, { "POP65_CY", 6 } },
                 },
                 Units =
@@ -46,7 +46,7 @@ namespace OnlineServices
             },
             new Country("", "World", new[] { -180.0, -90, 180, 90 })
             {
-                Collections = { new Collection("KeyGlobalFacts", "Global Facts") { { "TOTPOP", 15 }, { "TOTHH", 5 } } },
+                Collections = { new Collection("WorldFacts", "World facts") { { "TOTPOP", 15 }, { "TOTHH", 5 } } },
             },
         };
 
