@@ -1,5 +1,5 @@
+using System;
 using System.Collections;
-using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Web.Script.Serialization;
@@ -19,42 +19,52 @@ namespace dalraRa.BAOClient
             return (T)Untyped(CreateSerializer().Deserialize<T>(json));
         }
 
+        public static string Serialize(object value)
+        {
+            return CreateSerializer().Serialize(value);
+        }
+
         /// <summary>
-        /// Mono's serializer leaves an array held by an untyped member (object, or a dictionary's
-        /// value) as an ArrayList, where the framework's gives object[]: this turns such arrays
-        /// into object[] throughout the deserialized tree.
+        /// Mono's serializer leaves a JSON array that lands in an untyped place (a member of type
+        /// object, a dictionary value) as an ArrayList, where the framework's gives object[]: this
+        /// turns those into object[], through the members and elements of what was read.
         /// </summary>
         private static object Untyped(object value)
         {
+            if (value == null || value is string || value.GetType().IsValueType)
+                return value;
             if (value is ArrayList)
                 return ((ArrayList)value).Cast<object>().Select(Untyped).ToArray();
-            if (value == null || value is string || value.GetType().IsPrimitive || value is decimal)
-                return value;
-            var dictionary = value as IDictionary<string, object>;
-            if (dictionary != null)
+            if (value is IDictionary)
             {
-                foreach (string key in dictionary.Keys.ToList())
+                IDictionary dictionary = (IDictionary)value;
+                foreach (object key in dictionary.Keys.Cast<object>().ToList())
                     dictionary[key] = Untyped(dictionary[key]);
             }
-            else if (value is IEnumerable)
+            else if (value is Array)
             {
-                foreach (object item in (IEnumerable)value)
-                    Untyped(item);
+                Array array = (Array)value;
+                for (int i = 0; i < array.Length; i++)
+                    array.SetValue(Untyped(array.GetValue(i)), i);
             }
             else
             {
                 foreach (FieldInfo field in value.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
-                    field.SetValue(value, Untyped(field.GetValue(value)));
+                {
+                    object member = field.GetValue(value), untyped = Untyped(member);
+                    if (untyped != member)
+                        field.SetValue(value, untyped);
+                }
                 foreach (PropertyInfo property in value.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance))
-                    if (property.CanRead && property.CanWrite && property.GetIndexParameters().Length == 0)
-                        property.SetValue(value, Untyped(property.GetValue(value, null)), null);
+                {
+                    if (!property.CanRead || !property.CanWrite || property.GetIndexParameters().Length > 0 || property.PropertyType.IsValueType)
+                        continue;
+                    object member = property.GetValue(value, null), untyped = Untyped(member);
+                    if (untyped != member)
+                        property.SetValue(value, untyped, null);
+                }
             }
             return value;
-        }
-
-        public static string Serialize(object value)
-        {
-            return CreateSerializer().Serialize(value);
         }
 
         /// <summary>
