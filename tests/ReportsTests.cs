@@ -50,6 +50,7 @@ namespace dalraRa.Common.Tests
             var geoLevels = new MetadataValues.StdGeoLevelsMd { DSLayerID = "US.Tracts", UseDataFC = true };
             geoLevels.AddPair("A7", 3, "0601");
             geoLevels.AddPair("A7", null, "0602");
+            geoLevels.AddPair("B2", 5, "0700");
             using (var written = new MetadataValues(featureClass))
             {
                 written.LayerType = MetadataValues.LayerTypes.TradeAreaLayer;
@@ -66,6 +67,7 @@ namespace dalraRa.Common.Tests
             Assert.Equal("US.Tracts", read.StdGeoLevelMetadata.DSLayerID);
             Assert.True(read.StdGeoLevelMetadata.UseDataFC);
             Assert.Equal(new[] { "3 0601", " 0602" }, read.StdGeoLevelMetadata.GetValuesByKey("A7").Select(p => p.OidGL + " " + p.Id).ToArray());
+            Assert.Equal(new[] { "5 0700" }, read.StdGeoLevelMetadata.GetValuesByKey("B2").Select(p => p.OidGL + " " + p.Id).ToArray());
             var abstractText = (object[])((IMetadata)featureClass).Metadata.GetProperty("idinfo/descript/abstract");
             Assert.EndsWith("\nComments: Q3", (string)abstractText[0]);
         }

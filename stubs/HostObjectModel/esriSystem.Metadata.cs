@@ -34,7 +34,8 @@ namespace ESRI.ArcGIS.esriSystem
 
     /// <summary>
     /// Setting a property or an attribute (esriXSPAAddOrReplace) makes the elements of its path
-    /// that are missing; esriXSPAReplaceIfExists only sets it on elements already there.
+    /// that are missing. With esriXSPAReplaceIfExists the attribute keys the elements of the path:
+    /// one that already has the value is kept, otherwise an element with it is added.
     /// </summary>
     public class XmlPropertySetClass : IPropertySet, IXmlPropertySet2, IClone
     {
@@ -126,8 +127,13 @@ namespace ESRI.ArcGIS.esriSystem
 
         public void SetAttribute(string elementPath, string attributeName, string value, esriXmlSetPropertyAction action)
         {
-            bool create = action == esriXmlSetPropertyAction.esriXSPAAddOrReplace;
-            foreach (XmlElement element in Select(elementPath, create))
+            if (action == esriXmlSetPropertyAction.esriXSPAReplaceIfExists)
+            {
+                if (!Select(elementPath, false).Any(e => e.GetAttribute(attributeName) == value))
+                    Select(elementPath + "[@" + attributeName + "=\"" + value + "\"]", true);
+                return;
+            }
+            foreach (XmlElement element in Select(elementPath, true))
                 element.SetAttribute(attributeName, value);
         }
 
