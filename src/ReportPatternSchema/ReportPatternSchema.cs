@@ -48,9 +48,8 @@ namespace ReportPatternSchema
         public AutoHeadingEnum AutoHeadingType { get; set; }
 
         /// <summary>
-        /// The cell's format, a CellValueFormat (dynamic while CellValueFormat.cs is left out of
-        /// the build).
+        /// The cell's format.
         /// </summary>
-        public dynamic ValueFormat { get; set; }
+        public dalraRa.Common.CellValueFormat ValueFormat { get; set; }
     }
 }

@@ -1,10 +1,7 @@
-using System;
-using System.Xml.Serialization;
-
 namespace esriBA.Core
 {
 
-    /// <summary>Used by ReportMetadata.cs.</summary>
+    /// <summary>The kinds of extra items a report carries.</summary>
     public enum esriBAExtType
     {
         /// <summary>The type of a sub-item none was set on; written to the report metadata XML.</summary>
