@@ -260,6 +260,7 @@ namespace dalraRa.Common.Tests
                     Assert.Contains("    Start processing chunk with retries: [0..2] (3 features, OBJECTID: 1 - OBJECTID: 3)", lines);
                     Assert.Contains("        chunk.LeftHalf: [1..1] (1 features, OBJECTID: 2 - OBJECTID: 2)", lines);
                     Assert.Contains("            !Failure! 1 item in chunk - cannot split anymore.", lines);
+                    Assert.Contains(lines, l => l.Contains("Feature OBJECTID: 2 failed"));
                     Assert.Contains("            !Success! After that the number of sucessfully processed features is 2", lines);
                     Assert.Equal(5, lines.Count(l => l.StartsWith(Server.Url + "/geoenrichment/Geoenrichment/enrich?")));
                     Assert.Equal(">>> End processing chunk", lines.Last());

@@ -101,7 +101,7 @@ namespace dalraRa.Common.GERetries
             // bisection is possible.
             WriteLine("!Failure! 1 item in chunk - cannot split anymore." +
                       Environment.NewLine +
-                      "Feature " + failedItem +
+                      "Feature " + failedItem.FeatureName +
                       " failed due to error from GE (it caused failure of processing any chunk containing it)." +
                       Environment.NewLine +
                       "After that the number of features failed on GE: " + currentTotalNumberOfFeaturesFailedOnGE,
