@@ -242,7 +242,7 @@ namespace dalraRa.Common.Tests
                 generator.StoreDETable = new StoreTable { Fields = storeFields };
 
             IFields fields;
-            using (new GlobalSetting("AttachStoreAttributesToTradeAreas", attach))
+            using (new TempGlobalValue("AttachStoreAttributesToTradeAreas", attach))
                 fields = generator.GenerateFields();
 
             Assert.Equal(expected, string.Join(" ", Enumerable.Range(0, fields.FieldCount).Select(i => fields.get_Field(i).Name)));

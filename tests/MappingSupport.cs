@@ -27,7 +27,10 @@ namespace dalraRa.Common.Tests
         public void Dispose() { Directory.Delete(Folder, true); }
     }
 
-    /// <summary>A global setting (registry value) set for a test; restored on dispose, its key dropped if it was made for it.</summary>
+    /// <summary>
+    /// A global setting (registry value) set for a test, or removed when the value is null; restored
+    /// on dispose, its key dropped if it was made for it.
+    /// </summary>
     sealed class TempGlobalValue : IDisposable
     {
         const string GlobalKey = @"Software\dalraRa\BA\GlobalProperties";
@@ -42,7 +45,8 @@ namespace dalraRa.Common.Tests
             using (var key = Registry.CurrentUser.CreateSubKey(GlobalKey))
             {
                 former = key.GetValue(name);
-                key.SetValue(name, value);
+                if (value == null) key.DeleteValue(name, false);
+                else key.SetValue(name, value);
             }
         }
 

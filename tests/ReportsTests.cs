@@ -16,8 +16,8 @@ namespace dalraRa.Common.Tests
         [Fact]
         public void TradeAreaItemOpensInFileBasedRepositoryWithCommentsLayersAndFreeNames()
         {
-            using (var root = new TempFolder())
-            using (new GlobalSetting("ServerRepositoryFileBasedRoot", root.Path))
+            using (var root = new TempDir())
+            using (new TempGlobalValue("ServerRepositoryFileBasedRoot", root.Path))
             {
                 Directory.CreateDirectory(Path.Combine(root.Path, "W", "P"));
                 var path = new FolderItemPath { Workspace = "W", Project = "P", Item = "Stores" };
@@ -83,8 +83,8 @@ namespace dalraRa.Common.Tests
         [Fact]
         public void ReportTemplateLoadsFromItsFolderAndCreatesReportTablesWithHeaderValues()
         {
-            using (var templateFolder = new TempFolder())
-            using (var reportFolder = new TempFolder())
+            using (var templateFolder = new TempDir())
+            using (var reportFolder = new TempDir())
             {
                 var template = new ReportTemplateMetadata();
                 template.TemplateInfos.Add(new ReportTemplateMetadata.ReportTemplateInfo
@@ -132,7 +132,7 @@ namespace dalraRa.Common.Tests
             template.DataTableInfos.Add(Table("Segments", "SEG"));
             template.HeaderTableInfos.Add(Table("Header", "HEADER"));
 
-            using (var root = new TempFolder())
+            using (var root = new TempDir())
             {
                 string folder = Path.Combine(root.Path, "Report 1");
                 var report = new ReportMetadata(template, folder) { SubTitle = "Site 1" };
@@ -157,7 +157,7 @@ namespace dalraRa.Common.Tests
         [Fact]
         public void SegmentationStudyRoundTripsWithSubReportParametersAndLoadsGeneratedSubReports()
         {
-            using (var root = new TempFolder())
+            using (var root = new TempDir())
             {
                 string folder = Path.Combine(root.Path, "Study A");
                 Directory.CreateDirectory(folder);
@@ -186,8 +186,8 @@ namespace dalraRa.Common.Tests
         [Fact]
         public void TerritoryLayerPathsInItsFolderMoveWithIt()
         {
-            using (var oldFolder = new TempFolder())
-            using (var newFolder = new TempFolder())
+            using (var oldFolder = new TempDir())
+            using (var newFolder = new TempDir())
             {
                 string elsewhere = Path.Combine(Path.GetTempPath(), "roads.lyr");
                 var territory = new TerritoryMetadata(oldFolder.Path, "main.lyr");
@@ -216,7 +216,7 @@ namespace dalraRa.Common.Tests
         [Fact]
         public void ProjectMetadataKeepsItsCreationTimeAndDataset()
         {
-            using (var root = new TempFolder())
+            using (var root = new TempDir())
             {
                 string folder = Path.Combine(root.Path, "Project");
                 var project = new esriBA.Core.ProjectMetadata();
@@ -236,7 +236,7 @@ namespace dalraRa.Common.Tests
         [Fact]
         public void HuffModelParametersKeepTravelTypeAndReopenTheirDriveTimeTable()
         {
-            using (var folder = new TempFolder())
+            using (var folder = new TempDir())
             {
                 var model = new HuffModelParametersMetadata(folder.Path) { TypeOfTravelTimeString = "DriveDistance", HuffModelVariablesFileName = "vars.hmv" };
                 ITable created = model.CreateDriveTimeTable();
@@ -261,7 +261,7 @@ namespace dalraRa.Common.Tests
         [InlineData("")]
         public void SuppressionInfoIsWrittenBesideTheGeodatabaseAndReadsBack(string geodatabase)
         {
-            using (var folder = new TempFolder())
+            using (var folder = new TempDir())
             {
                 string target = Path.Combine(folder.Path, geodatabase);
                 Directory.CreateDirectory(target);
