@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using ESRI.ArcGIS.DataSourcesGDB;
 using ESRI.ArcGIS.Geodatabase;
 
