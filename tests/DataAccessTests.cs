@@ -140,6 +140,9 @@ namespace dalraRa.Common.Tests
                 Assert.False(layer.IsBDS);
                 Assert.Equal(new[] { 3.0, 20 }, new[] { stats.Count, stats.Mean });
                 Assert.Equal(10, stats.StandardDeviation, 9);
+                string notNumeric = Assert.Throws<BAException>(() => layer.GetStatisticsForField("Shape", null)).Message;
+                string missing = Assert.Throws<BAException>(() => layer.GetFieldValues("NONE", null).First()).Message;
+                Assert.True(notNumeric.Contains("Shape") && missing.Contains("NONE") && missing.Contains(layer.FeatureClassPath), notNumeric + missing);
             }
         }
 

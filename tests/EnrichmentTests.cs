@@ -208,7 +208,7 @@ namespace dalraRa.Common.Tests
                 Assert.Equal(new[] { 1, 2, 3, 5 }, Enumerable.Range(0, results.Count).Select(i => results.GetResult(i).ObjectID));
                 Assert.Equal(Count("US", "TOTPOP_CY", -100, 40, 1), results.GetResultByOID(3).Value("TOTPOP_CY"));
                 Assert.Equal(5, Server.Requests.Count(r => r.Path.EndsWith("/enrich")) - before);
-                Assert.Equal(new[] { "Ge failed single feature processing by ge: OBJECTID: 4.", "Ge number of failed features: 1." },
+                Assert.Equal(new[] { "The enrichment service could not process the feature OBJECTID: 4.", "Number of features that could not be processed: 1." },
                     Enumerable.Range(0, messages.Count).Select(i => messages.GetMessage(i).Description));
             }
         }

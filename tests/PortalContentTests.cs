@@ -339,6 +339,7 @@ namespace dalraRa.Common.Tests
 
                 Assert.Equal(message == null, result.IsValid);
                 Assert.Equal(message == null ? null : string.Format(Text(message), " -"), result.Message);
+                Assert.Equal(message == "IDS_FSERVICE_VALIDATE_INVALID_CHARS", result.Message?.Contains("\" -\"") == true);
             }
         }
     }
