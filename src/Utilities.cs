@@ -1701,8 +1701,8 @@ namespace dalraRa.Common
                 }
                 else
                 {
-                    workspace = GlobalProperties.ActiveWorkspace ?? "Default Workspace";
-                    project = GlobalProperties.ActiveProject ?? Repository2.DefaultProjectName;
+                    workspace = string.IsNullOrEmpty(GlobalProperties.ActiveWorkspace) ? "Default Workspace" : GlobalProperties.ActiveWorkspace;
+                    project = string.IsNullOrEmpty(GlobalProperties.ActiveProject) ? Repository2.DefaultProjectName : GlobalProperties.ActiveProject;
                 }
             }
             catch
@@ -1822,6 +1822,8 @@ namespace dalraRa.Common
                     if (i == 5)
                         break;
                 }
+                while (i < 5)
+                    regKey.DeleteValue("Project" + (++i), false);
             }
         }
 

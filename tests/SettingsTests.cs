@@ -296,6 +296,8 @@ namespace dalraRa.Common.Tests
                 scope.SetGlobal("ActiveProject", null);
                 scope.SetGlobal("UseMXDProjectSetting", null);
                 Directory.CreateDirectory(Path.Combine(scope.Folder, "Projects", "Outlets"));
+                Directory.CreateDirectory(Path.Combine(scope.Folder, "Projects", "Default Project"));
+                Assert.Equal(Path.Combine(scope.Folder, "Projects", "Default Project", "Analyses"), Utilities.GetActiveProject().AnalysesFolder.Path);
 
                 foreach (string name in new[] { "Stores", "Outlets", "Stores", "Outlets" })
                     Utilities.SetProjectProperty(null, name);
@@ -305,6 +307,9 @@ namespace dalraRa.Common.Tests
                 Assert.Equal(Path.Combine(scope.Folder, "Projects", "Outlets", "Analyses"), Utilities.GetActiveProject().AnalysesFolder.Path);
                 GlobalProperties.ActiveProject = "Stores";
                 Assert.Null(Utilities.GetActiveProject());
+                Utilities.SetRecentProjects(new[] { "1", "2", "3", "4", "5" });
+                Utilities.SetRecentProjects(new[] { "Solo" });
+                Assert.Equal(new[] { "Solo" }, Utilities.GetRecentProjects());
             }
         }
 
