@@ -67,7 +67,7 @@ namespace dalraRa.Common
         {
             // The field is not cleared, so a later Cursor read returns the released COM object
             // rather than building a new one.
-            if (cursor_ != null)
+            if (cursor_ != null && Marshal.IsComObject(cursor_))
                 Marshal.ReleaseComObject(cursor_);
         }
 	}

@@ -157,10 +157,9 @@ namespace dalraRa.Common
                 IStepProgressor sp = trackCancel.Progressor as IStepProgressor;
                 if (sp != null)
                 {
-                    // The position is computed from the range width only, so it matches the
-                    // fraction only when MinRange is zero; e.g. a 0 to 200 range and rate 0.25
-                    // give position 50.
-                    sp.Position = (int)Math.Round((sp.MaxRange - sp.MinRange) * rate);
+                    // The position lies the fraction of the range past MinRange; e.g. a 100 to 300
+                    // range and rate 0.25 give position 150.
+                    sp.Position = sp.MinRange + (int)Math.Round((sp.MaxRange - sp.MinRange) * rate);
                 }
             }
         }

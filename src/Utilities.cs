@@ -1380,9 +1380,7 @@ namespace dalraRa.Common
 						strType = "LONG";
 						break;
 					case esriFieldType.esriFieldTypeSingle:
-						// The Single type is sent as SHORT, the same as SmallInteger, so float
-						// values added this way are stored as integers.
-						strType = "SHORT";
+						strType = "FLOAT";
 						break;
 					case esriFieldType.esriFieldTypeString:
 						strType = "TEXT";

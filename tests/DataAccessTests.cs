@@ -264,6 +264,7 @@ namespace dalraRa.Common.Tests
                     Assert.Equal(new[] { 1, 2, 3 }, features.Select(f => f.OID));
                 Assert.Equal(new[] { 2, 3 }, new EnumOIDsFromCursor(provider.Cursor).AsEnumerable());
                 Assert.Equal(new[] { 1, 2, 3 }, new EnumOIDsFromCursor(provider.CloneCursor()).AsEnumerable());
+                provider.Release();
             }
         }
 

@@ -149,6 +149,8 @@ namespace dalraRa.Common.Tests
             Assert.Equal(3, field.Scale);
             Assert.Equal(DBNull.Value, featureClass.GetFeature(1).get_Value(2));
             Assert.Contains("DIST", exception.Message);
+            Utilities.AddFieldToFeatureClass(value, "SHARE", esriFieldType.esriFieldTypeSingle, 6, 2);
+            Assert.Equal(esriFieldType.esriFieldTypeSingle, featureClass.Fields.get_Field(featureClass.FindField("SHARE")).Type);
         }
 
         [Fact]
@@ -345,6 +347,9 @@ namespace dalraRa.Common.Tests
             Assert.Equal(new[] { "Rings: ring 1" }, master.Messages);
             master.Cancelled = true;
             Assert.Throws<CancelException>(() => ProgressorUtilities.DoStep(phase));
+            var bar = new Progress { MinRange = 100, MaxRange = 300 };
+            ProgressorUtilities.SetRelativePosition(bar, 0.5);
+            Assert.Equal(200, bar.Position);
         }
 
         [Fact]
