@@ -454,10 +454,9 @@ namespace dalraRa.Common
                         {
                             File.Copy(Element, m_Target, true);
                             FileInfo m_FileInfo = new FileInfo(m_Target);
-                            // XOR toggles these flags instead of clearing them. A copied file that
-                            // was not read-only becomes read-only.
-                            m_FileInfo.Attributes ^= FileAttributes.ReadOnly;
-                            m_FileInfo.Attributes ^= FileAttributes.Archive;                            
+                            // Clears these flags, so the copy is writable.
+                            m_FileInfo.Attributes &= ~FileAttributes.ReadOnly;
+                            m_FileInfo.Attributes &= ~FileAttributes.Archive;                            
                         }
                         else
                         {

@@ -91,6 +91,9 @@ namespace dalraRa.Common.Tests
         {
             string id = AddDataset();
             SetGlobal("Default Dataset ID", id);
+            bool notAvailable = DatasetUtilities.bDatasetNotAvailable;
+            DatasetUtilities.bDatasetNotAvailable = false;
+            m_restore.Add(() => DatasetUtilities.bDatasetNotAvailable = notAvailable);
             return id;
         }
 

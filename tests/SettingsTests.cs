@@ -6,8 +6,8 @@ using System.Globalization;
 using System.Linq;
 using System.Threading;
 using System.Xml;
+using BADatasetsManagerLib;
 using BDSLib;
-using dalraRa.Shared;
 using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.esriSystem;
 using ESRI.ArcGIS.Geodatabase;
@@ -361,11 +361,13 @@ namespace dalraRa.Common.Tests
         [InlineData("TargetGroups", "Target groups", "TargetGroupMetadata")]
         public void SegmentationItemsAreCopiedIntoEachProjectUnlessFromTheSameSystem(string property, string folder, string metadata)
         {
-            string system = SegmentationTask.SegmentationSystem;
             using (var scope = new SettingsScope())
             {
                 scope.SetGlobal("RepositoryFolder", Path.Combine(scope.Folder, "repo"));
                 string id = scope.AddCurrentDataset();
+                var task = new DSTask { ID = "Segmentation" };
+                task.SimpleProperties.Add("SegmentationSystem", "Lifestyles");
+                DSManagerFactoryClass.Datasets.Last().Tasks.Add(task);
                 BARegistryUtilities.SetDatasetProperty(id, property, Path.Combine(scope.Folder, "predefined"));
                 string xml = "<" + metadata + "><SegmentationSystem>Lifestyles</SegmentationSystem></" + metadata + ">";
                 scope.WriteFile("predefined/Urban/metadata.xml", xml);
@@ -374,22 +376,12 @@ namespace dalraRa.Common.Tests
                 scope.WriteFile(mine + "metadata.xml", xml);
                 scope.WriteFile(mine + "item.txt", "mine");
                 Directory.CreateDirectory(Path.Combine(scope.Folder, "repo", "Projects", "B"));
-                SegmentationTask.SegmentationSystem = "Lifestyles";
-                try
-                {
-                    if (folder == "Profiles")
-                        Utilities.CopyProfilesIfNeeded();
-                    else
-                        Utilities.CopyTargetGroupsIfNeeded();
-                }
-                finally
-                {
-                    SegmentationTask.SegmentationSystem = system;
-                }
+                Utilities.UpdatePredefinedSegmentationItems();
 
                 string projects = Path.Combine(scope.Folder, "repo", "Projects");
                 Assert.Equal("mine", File.ReadAllText(Path.Combine(projects, "A", "Segmentation", folder, "Urban", "item.txt")));
                 Assert.Equal("predefined", File.ReadAllText(Path.Combine(projects, "B", "Segmentation", folder, "Urban", "item.txt")));
+                Assert.False(new FileInfo(Path.Combine(projects, "B", "Segmentation", folder, "Urban", "item.txt")).IsReadOnly);
             }
         }
         // B13

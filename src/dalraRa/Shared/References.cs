@@ -34,9 +34,21 @@ namespace dalraRa.Shared
         }
     }
 
+    /// <summary>The current dataset's "Segmentation" task (null without one) and the segmentation system it names.</summary>
     public class SegmentationTask
     {
-        public static object CurrentDSTask { get; set; }
-        public static string SegmentationSystem { get; set; }
+        public static BACommonInterfacesLib.IDSTask CurrentDSTask
+        {
+            get
+            {
+                var dataset = dalraRa.Common.DatasetUtilities.CurrentDataset;
+                return dataset == null ? null : dataset.Tasks.FindTaskByID("Segmentation");
+            }
+        }
+
+        public static string SegmentationSystem
+        {
+            get { return CurrentDSTask == null ? null : CurrentDSTask.SimpleProperties.GetValueByName("SegmentationSystem"); }
+        }
     }
 }
