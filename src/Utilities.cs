@@ -1380,9 +1380,7 @@ namespace dalraRa.Common
 						strType = "LONG";
 						break;
 					case esriFieldType.esriFieldTypeSingle:
-						// The Single type is sent as SHORT, the same as SmallInteger, so float
-						// values added this way are stored as integers.
-						strType = "SHORT";
+						strType = "FLOAT";
 						break;
 					case esriFieldType.esriFieldTypeString:
 						strType = "TEXT";
@@ -1701,8 +1699,8 @@ namespace dalraRa.Common
                 }
                 else
                 {
-                    workspace = GlobalProperties.ActiveWorkspace ?? "Default Workspace";
-                    project = GlobalProperties.ActiveProject ?? Repository2.DefaultProjectName;
+                    workspace = string.IsNullOrEmpty(GlobalProperties.ActiveWorkspace) ? "Default Workspace" : GlobalProperties.ActiveWorkspace;
+                    project = string.IsNullOrEmpty(GlobalProperties.ActiveProject) ? Repository2.DefaultProjectName : GlobalProperties.ActiveProject;
                 }
             }
             catch
@@ -1822,6 +1820,8 @@ namespace dalraRa.Common
                     if (i == 5)
                         break;
                 }
+                while (i < 5)
+                    regKey.DeleteValue("Project" + (++i), false);
             }
         }
 

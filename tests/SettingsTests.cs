@@ -6,8 +6,8 @@ using System.Globalization;
 using System.Linq;
 using System.Threading;
 using System.Xml;
+using BADatasetsManagerLib;
 using BDSLib;
-using dalraRa.Shared;
 using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.esriSystem;
 using ESRI.ArcGIS.Geodatabase;
@@ -296,6 +296,8 @@ namespace dalraRa.Common.Tests
                 scope.SetGlobal("ActiveProject", null);
                 scope.SetGlobal("UseMXDProjectSetting", null);
                 Directory.CreateDirectory(Path.Combine(scope.Folder, "Projects", "Outlets"));
+                Directory.CreateDirectory(Path.Combine(scope.Folder, "Projects", "Default Project"));
+                Assert.Equal(Path.Combine(scope.Folder, "Projects", "Default Project", "Analyses"), Utilities.GetActiveProject().AnalysesFolder.Path);
 
                 foreach (string name in new[] { "Stores", "Outlets", "Stores", "Outlets" })
                     Utilities.SetProjectProperty(null, name);
@@ -305,6 +307,9 @@ namespace dalraRa.Common.Tests
                 Assert.Equal(Path.Combine(scope.Folder, "Projects", "Outlets", "Analyses"), Utilities.GetActiveProject().AnalysesFolder.Path);
                 GlobalProperties.ActiveProject = "Stores";
                 Assert.Null(Utilities.GetActiveProject());
+                Utilities.SetRecentProjects(new[] { "1", "2", "3", "4", "5" });
+                Utilities.SetRecentProjects(new[] { "Solo" });
+                Assert.Equal(new[] { "Solo" }, Utilities.GetRecentProjects());
             }
         }
 
@@ -356,11 +361,13 @@ namespace dalraRa.Common.Tests
         [InlineData("TargetGroups", "Target groups", "TargetGroupMetadata")]
         public void SegmentationItemsAreCopiedIntoEachProjectUnlessFromTheSameSystem(string property, string folder, string metadata)
         {
-            string system = SegmentationTask.SegmentationSystem;
             using (var scope = new SettingsScope())
             {
                 scope.SetGlobal("RepositoryFolder", Path.Combine(scope.Folder, "repo"));
                 string id = scope.AddCurrentDataset();
+                var task = new DSTask { ID = "Segmentation" };
+                task.SimpleProperties.Add("SegmentationSystem", "Lifestyles");
+                DSManagerFactoryClass.Datasets.Last().Tasks.Add(task);
                 BARegistryUtilities.SetDatasetProperty(id, property, Path.Combine(scope.Folder, "predefined"));
                 string xml = "<" + metadata + "><SegmentationSystem>Lifestyles</SegmentationSystem></" + metadata + ">";
                 scope.WriteFile("predefined/Urban/metadata.xml", xml);
@@ -369,22 +376,12 @@ namespace dalraRa.Common.Tests
                 scope.WriteFile(mine + "metadata.xml", xml);
                 scope.WriteFile(mine + "item.txt", "mine");
                 Directory.CreateDirectory(Path.Combine(scope.Folder, "repo", "Projects", "B"));
-                SegmentationTask.SegmentationSystem = "Lifestyles";
-                try
-                {
-                    if (folder == "Profiles")
-                        Utilities.CopyProfilesIfNeeded();
-                    else
-                        Utilities.CopyTargetGroupsIfNeeded();
-                }
-                finally
-                {
-                    SegmentationTask.SegmentationSystem = system;
-                }
+                Utilities.UpdatePredefinedSegmentationItems();
 
                 string projects = Path.Combine(scope.Folder, "repo", "Projects");
                 Assert.Equal("mine", File.ReadAllText(Path.Combine(projects, "A", "Segmentation", folder, "Urban", "item.txt")));
                 Assert.Equal("predefined", File.ReadAllText(Path.Combine(projects, "B", "Segmentation", folder, "Urban", "item.txt")));
+                Assert.False(new FileInfo(Path.Combine(projects, "B", "Segmentation", folder, "Urban", "item.txt")).IsReadOnly);
             }
         }
         // B13
