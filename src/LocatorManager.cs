@@ -279,7 +279,7 @@ namespace dalraRa.Common
 
 			try
 			{
-				locator = LocatorUtilities.GetSegmentationLocator(false);
+				locator = LocatorUtilities.GetSegmentationLocator(datasetName, false);
 			}
 			catch
 			{

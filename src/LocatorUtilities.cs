@@ -235,7 +235,7 @@ namespace dalraRa.Common
 		/// Returns null when the manager lacks IBALocatorManager2, the dataset has no properties,
 		/// or any step throws; useZip4 picks the SegLocatorZip4 property instead of SegLocator.
 		/// </summary>
-		private static ILocator GetSegmentationLocator(string datasetName, bool useZip4)
+		internal static ILocator GetSegmentationLocator(string datasetName, bool useZip4)
 		{
 			try
 			{

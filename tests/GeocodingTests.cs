@@ -28,6 +28,8 @@ namespace dalraRa.Common.Tests
                 Assert.Equal(System.IO.Path.Combine(loc.Folder, "Streets"), manager.GetLocatorPath(locator));
                 Assert.Equal(loc.LocPath, LocatorUtilities.GetLocatorString(locator));
                 Assert.Equal("Seg", manager.GetSegmentationLocator().Name);
+                using (new TempDataset())
+                    Assert.Equal("Seg", manager.GetSegmentationLocatorByDataset(ds.ID)?.Name);
                 Assert.True(LocatorUtilities.AreLocatorsEqual(locator, LocatorUtilities.GetDefaultLocator()));
             }
         }
