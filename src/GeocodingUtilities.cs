@@ -13,8 +13,8 @@ namespace dalraRa.Common
     {
         /// <summary>
         /// Picks the output workspace from the current output format: the folder itself for
-        /// shapefiles, a file inside it for a personal geodatabase. Any failure, including an
-        /// unhandled format, yields null.
+        /// shapefiles, a geodatabase inside it for a personal or file geodatabase. Any failure
+        /// yields null.
         /// </summary>
         public static IFeatureClass GeocodeTable(string folderPath,
             string workspaceFileName, string featureClassName,
@@ -28,7 +28,7 @@ namespace dalraRa.Common
                 BAOutputFormatTypes CurrentModelOutputType = BAOutputFormatTypes.GetCurrentFormat();
                 if (CurrentModelOutputType == BAOutputFormatTypes.SHAPEFILE)
                     newClassWorkspace = (IFeatureWorkspace)DBUtilities.CreateWorkspace(folderPath);
-                else if (CurrentModelOutputType == BAOutputFormatTypes.PERSONAL_GEODATABASE)
+                else if (CurrentModelOutputType == BAOutputFormatTypes.PERSONAL_GEODATABASE || CurrentModelOutputType == BAOutputFormatTypes.FILE_GEODATABASE)
                     newClassWorkspace = (IFeatureWorkspace)DBUtilities.CreateWorkspace(folderPath + @"\" + workspaceFileName);
 
                 IFields fixedAddFields;

@@ -55,6 +55,10 @@ namespace dalraRa.Common.Tests
                 IFeature first = fc.GetFeature(1);
                 Assert.Equal("North", first.get_Value(fc.FindField("Name")));
                 Assert.Equal("U", first.get_Value(fc.FindField("Status")));
+
+                using (var dir = new TempDir())
+                using (new TempGlobalValue("Data Format", null))
+                    Assert.NotNull(GeocodingUtilities.GeocodeTable(dir.Path, "Out.gdb", "Stores_geocoded", table, locator, "Address", null, out fieldsToCopy));
             }
         }
 
