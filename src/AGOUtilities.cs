@@ -204,7 +204,7 @@ namespace dalraRa.Common
 
             string tokenUrl = agoPortal + "/sharing/generateToken";
 
-            string postData = "username=" + agoUser + "&password=" + agoPassword + "&client=referer&referer=" + referer + "&f=json";
+            string postData = "username=" + Uri.EscapeDataString(agoUser) + "&password=" + Uri.EscapeDataString(agoPassword) + "&client=referer&referer=" + Uri.EscapeDataString(referer) + "&f=json";
             bool ssl = false;
             string responseStr = ArcGISOnline.getResponse(tokenUrl, postData, null, ssl);
             TokenResponse tr = jss.Deserialize<TokenResponse>(responseStr);

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Reflection;
 using System.Resources;
 using dalraRa.BAOClient;
 using dalraRa.Common.GEClient;
@@ -18,7 +19,7 @@ namespace dalraRa.Common.Tests
         [Fact]
         public void ExternalSignInGetsTokenFromPortalForStoredUser()
         {
-            using (new OnlineSession())
+            using (var session = new OnlineSession())
             {
                 string token, referer;
                 AGOUtilities.GetToken(out token, out referer);
@@ -30,6 +31,15 @@ namespace dalraRa.Common.Tests
                 Assert.True(AGOUtilities.SignedIn);
                 Assert.Equal(OnlineSession.User, AGOUtilities.AGOUserName);
                 Assert.Equal(Server.Url + "/", AGOUtilities.Portal);
+
+                OnlineSession.Portal.AddUser("sea", "Sun&Sea+24", "2");
+                session.Set("AGO_User", "sea");
+                session.Set("AGO_Password", "Sun&Sea+24");
+                FieldInfo cachedTime = typeof(AGOUtilities).GetField("_cachedTime", BindingFlags.NonPublic | BindingFlags.Static);
+                cachedTime.SetValue(null, DateTime.MinValue);
+                try { AGOUtilities.GetToken(out token, out referer); }
+                finally { cachedTime.SetValue(null, DateTime.MinValue); }
+                Assert.Equal("sea", OnlineSession.Portal.TokenInfo(token)?.User);
             }
         }
 
