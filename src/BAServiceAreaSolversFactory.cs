@@ -65,7 +65,7 @@ namespace dalraRa.Common
                     // account; the StreetMap match ignores case.
                     if ((solverInfo.SolverID == arcgisOnlineDriveTimeSolver.SolverID && signedInWithSoldToAccount == false) || string.Compare(solverInfo.SolverID, "StreetMap", true) == 0)
                         continue;
-                    yield return new ServiceAreaDefaultAlgorithm(solverInfo);
+                    yield return solverInfo.SolverID == arcgisOnlineDriveTimeSolver.SolverID ? arcgisOnlineDriveTimeSolver : new ServiceAreaDefaultAlgorithm(solverInfo);
                 }
             }
             else if (DatasetUtilities.IsDatasetAvailable && Utilities.StreetMapDataIsAvailable())

@@ -72,14 +72,18 @@ namespace dalraRa.Common.Tests
 
         // E5
         [Theory]
-        [InlineData(true, "ArcGisOnlineDriveTimeEngine")]
-        [InlineData(false, "")]
-        public void OnlineSolverRegisteredInCategoryIsTheDefaultOnlyWhenSignedIn(bool signedIn, string solverId)
+        [InlineData(true, false, "ArcGisOnlineDriveTimeEngine")]
+        [InlineData(false, false, "")]
+        [InlineData(true, true, "ArcGisOnlineDriveTimeEngine")]
+        public void OnlineSolverRegisteredInCategoryIsTheDefaultOnlyWhenSignedIn(bool signedIn, bool streets, string solverId)
         {
+            using (var dir = new TempDir())
             using (var session = new OnlineSession(signedIn))
             using (new RegisteredComponent(typeof(AGOServiceAreaSolver), SolverCategory))
             {
                 session.Set("CurrentDriveTimeAlgorithmMethod", null);
+                System.IO.File.WriteAllLines(dir["Streets.nd"], new[] { "Minutes,esriNAUTCost" });
+                session.Set("StreetsNetwork", streets ? dir["Streets.nd"] : null);
                 // The catalogue reads the registered solvers once a process, as at the host's start.
                 typeof(BAServiceAreaSolversFactory).GetField("s_soverId2SolverInfo", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 
