@@ -97,6 +97,7 @@ namespace dalraRa.Common.Tests
         [Fact]
         public void LocationAllocationChoosesCandidateOnlineAndMapsResultsToInputFeatures()
         {
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
             using (new OnlineSession())
             {
                 var solver = new AGOLocationAllocationSolver();
@@ -104,11 +105,17 @@ namespace dalraRa.Common.Tests
                 solver.AddFacilities(baLAFacilityType.ExistingFacility, RoutingData.Layer(500), false, "", "");
                 solver.AddFacilities(baLAFacilityType.CandidateFacility, RoutingData.Layer(5000, 10500, 20000), false, "", "");
                 solver.SetDemands(RoutingData.Layer(0, 1000, 10000, 11000), false, "", "POP");
-                solver.PutImpedanceOptions("Minutes", 0, esriNAImpedanceTransformationType.esriNAImpedanceTransformationLinear, 1);
+                solver.PutImpedanceOptions("Minutes", 1.5, esriNAImpedanceTransformationType.esriNAImpedanceTransformationLinear, 2.5);
                 solver.ProblemType = esriNALocationAllocationProblemType.esriNALAMinimizeImpedance;
                 solver.NumberFacilitiesToLocate = 1;
+                solver.TargetMarketSharePercentage = 12.5;
 
-                solver.Solve();
+                System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+                try { solver.Solve(); }
+                finally { System.Threading.Thread.CurrentThread.CurrentCulture = culture; }
+
+                OnlineRequest sent = OnlineSession.Server.Requests.Last(r => r.Path.EndsWith("/submitJob"));
+                Assert.Equal(new[] { "1.5", "12.5", "2.5" }, new[] { "Default_Measurement_Cutoff", "Target_Market_Share", "Measurement_Transformation_Factor" }.Select(n => sent[n]));
 
                 List<object[]> lines = RoutingData.Rows(solver.OutputConnectingLinesFeatureClass, "FacilityOID", "DemandOID");
                 List<object[]> facilities = RoutingData.Rows(solver.OutputFacilitiesFeatureClass, "FacilityType");

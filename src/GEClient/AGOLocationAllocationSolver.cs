@@ -545,10 +545,10 @@ namespace dalraRa.Common.GEClient
             sb.Append(m_impedanceAttribute);
 
             sb.Append("&Default_Measurement_Cutoff=");
-            sb.Append(m_defaultImpedanceCutoff);
+            sb.Append(m_defaultImpedanceCutoff.ToString(System.Globalization.CultureInfo.InvariantCulture));
 
             sb.Append("&Target_Market_Share=");
-            sb.Append(TargetMarketSharePercentage);
+            sb.Append(TargetMarketSharePercentage.ToString(System.Globalization.CultureInfo.InvariantCulture));
 
             sb.Append("&Measurement_Transformation_Model=");
             switch (m_impedanceTransformationType)
@@ -566,7 +566,7 @@ namespace dalraRa.Common.GEClient
             }
 
             sb.Append("&Measurement_Transformation_Factor=");
-            sb.Append(m_transformationParameter);
+            sb.Append(m_transformationParameter.ToString(System.Globalization.CultureInfo.InvariantCulture));
 
             sb.Append("&Travel_Direction=");
             // Any other direction appends nothing, which leaves the parameter empty.
