@@ -69,7 +69,7 @@ namespace dalraRa.Common {
                 // If the layer is not among the usable levels, the features are still summarized,
                 // but by their shapes rather than by layer ID.
                 if (GeoLevels.Any(x => x.Id == stdBoundary.LayerID))
-                    return CalculateStdBoundaries(stdBoundary, summarizations);
+                    return CalculateStdBoundaries(stdBoundary, summarizations, useCheapRequest);
             }
 
             // If the features are polygons, just do the estimates

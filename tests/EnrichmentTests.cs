@@ -113,6 +113,16 @@ namespace dalraRa.Common.Tests
                 Assert.Equal(Math.Round(density * (Area(-124.4, 32.5, -114.1, 42.0) + Area(-120.0, 35.0, -114.0, 42.0))), features[1].Summary.get_Value("TOTHH_CY"));
                 Assert.Equal(2, ((IGeometryCollection)features[1].Geometry).GeometryCount);
                 Assert.Equal(4326, features[1].Geometry.SpatialReference.FactoryCode);
+
+                IFeatureClass fc = Polygons(Square(-114, 32, 1));
+                using (var md = new MetadataValues(fc) { StdGeoLevelMetadata = new MetadataValues.StdGeoLevelsMd { DSLayerID = "US.States" } })
+                {
+                    md.StdGeoLevelMetadata.AddPair("1", null, "04");
+                    md.Serialize();
+                }
+                IBADemoCalcSummary[] summaries = new OnlineDemoCalcMethodGE(new[] { Var("KeyFacts", "TOTHH_CY") }).CalculateFeatures(new[] { fc.GetFeature(1) }, false, true);
+                Assert.Equal(features[0].Summary.get_Value("TOTHH_CY"), summaries.Single().get_Value("TOTHH_CY"));
+                Assert.Equal("false", Server.Requests.Last().Form["forStorage"]);
             }
         }
 
