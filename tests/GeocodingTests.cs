@@ -28,6 +28,8 @@ namespace dalraRa.Common.Tests
                 Assert.Equal(System.IO.Path.Combine(loc.Folder, "Streets"), manager.GetLocatorPath(locator));
                 Assert.Equal(loc.LocPath, LocatorUtilities.GetLocatorString(locator));
                 Assert.Equal("Seg", manager.GetSegmentationLocator().Name);
+                using (new TempDataset())
+                    Assert.Equal("Seg", manager.GetSegmentationLocatorByDataset(ds.ID)?.Name);
                 Assert.True(LocatorUtilities.AreLocatorsEqual(locator, LocatorUtilities.GetDefaultLocator()));
             }
         }
@@ -53,6 +55,10 @@ namespace dalraRa.Common.Tests
                 IFeature first = fc.GetFeature(1);
                 Assert.Equal("North", first.get_Value(fc.FindField("Name")));
                 Assert.Equal("U", first.get_Value(fc.FindField("Status")));
+
+                using (var dir = new TempDir())
+                using (new TempGlobalValue("Data Format", null))
+                    Assert.NotNull(GeocodingUtilities.GeocodeTable(dir.Path, "Out.gdb", "Stores_geocoded", table, locator, "Address", null, out fieldsToCopy));
             }
         }
 

@@ -72,14 +72,18 @@ namespace dalraRa.Common.Tests
 
         // E5
         [Theory]
-        [InlineData(true, "ArcGisOnlineDriveTimeEngine")]
-        [InlineData(false, "")]
-        public void OnlineSolverRegisteredInCategoryIsTheDefaultOnlyWhenSignedIn(bool signedIn, string solverId)
+        [InlineData(true, false, "ArcGisOnlineDriveTimeEngine")]
+        [InlineData(false, false, "")]
+        [InlineData(true, true, "ArcGisOnlineDriveTimeEngine")]
+        public void OnlineSolverRegisteredInCategoryIsTheDefaultOnlyWhenSignedIn(bool signedIn, bool streets, string solverId)
         {
+            using (var dir = new TempDir())
             using (var session = new OnlineSession(signedIn))
             using (new RegisteredComponent(typeof(AGOServiceAreaSolver), SolverCategory))
             {
                 session.Set("CurrentDriveTimeAlgorithmMethod", null);
+                System.IO.File.WriteAllLines(dir["Streets.nd"], new[] { "Minutes,esriNAUTCost" });
+                session.Set("StreetsNetwork", streets ? dir["Streets.nd"] : null);
                 // The catalogue reads the registered solvers once a process, as at the host's start.
                 typeof(BAServiceAreaSolversFactory).GetField("s_soverId2SolverInfo", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 
@@ -93,6 +97,7 @@ namespace dalraRa.Common.Tests
         [Fact]
         public void LocationAllocationChoosesCandidateOnlineAndMapsResultsToInputFeatures()
         {
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
             using (new OnlineSession())
             {
                 var solver = new AGOLocationAllocationSolver();
@@ -100,11 +105,17 @@ namespace dalraRa.Common.Tests
                 solver.AddFacilities(baLAFacilityType.ExistingFacility, RoutingData.Layer(500), false, "", "");
                 solver.AddFacilities(baLAFacilityType.CandidateFacility, RoutingData.Layer(5000, 10500, 20000), false, "", "");
                 solver.SetDemands(RoutingData.Layer(0, 1000, 10000, 11000), false, "", "POP");
-                solver.PutImpedanceOptions("Minutes", 0, esriNAImpedanceTransformationType.esriNAImpedanceTransformationLinear, 1);
+                solver.PutImpedanceOptions("Minutes", 1.5, esriNAImpedanceTransformationType.esriNAImpedanceTransformationLinear, 2.5);
                 solver.ProblemType = esriNALocationAllocationProblemType.esriNALAMinimizeImpedance;
                 solver.NumberFacilitiesToLocate = 1;
+                solver.TargetMarketSharePercentage = 12.5;
 
-                solver.Solve();
+                System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+                try { solver.Solve(); }
+                finally { System.Threading.Thread.CurrentThread.CurrentCulture = culture; }
+
+                OnlineRequest sent = OnlineSession.Server.Requests.Last(r => r.Path.EndsWith("/submitJob"));
+                Assert.Equal(new[] { "1.5", "12.5", "2.5" }, new[] { "Default_Measurement_Cutoff", "Target_Market_Share", "Measurement_Transformation_Factor" }.Select(n => sent[n]));
 
                 List<object[]> lines = RoutingData.Rows(solver.OutputConnectingLinesFeatureClass, "FacilityOID", "DemandOID");
                 List<object[]> facilities = RoutingData.Rows(solver.OutputFacilitiesFeatureClass, "FacilityType");
