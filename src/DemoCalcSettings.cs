@@ -27,8 +27,8 @@ namespace dalraRa.Common
         #region Static members
 
         /// <summary>
-        /// Per-instance scratch settings; when present and switched on, they override the stored
-        /// settings for this instance.
+        /// The session's scratch settings; when present and switched on, they override the stored
+        /// settings.
         /// </summary>
         private BABusinessObjectsLib.IScratchDemoCalcSettings s_scratchDCSettings;
         #endregion

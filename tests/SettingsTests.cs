@@ -30,6 +30,15 @@ namespace dalraRa.Common.Tests
 
                 Assert.Equal("Outlets", BARegistryUtilities.GetGlobalProperty("ActiveProject"));
                 Assert.Equal("Regional", GlobalProperties.ActiveWorkspace);
+
+                var session = new dalraRa.BAInterfaces.ScratchGlobalPropertiesClass { UseIt = true };
+                try
+                {
+                    session.SetProperty("ActiveProject", "Session");
+                    Assert.Equal("Session", GlobalProperties.ActiveProject);
+                    Assert.Equal("Outlets", BARegistryUtilities.GetGlobalProperty("ActiveProject"));
+                }
+                finally { session.UseIt = false; session.DeleteSubProperty(""); }
             }
         }
 
@@ -122,6 +131,10 @@ namespace dalraRa.Common.Tests
                 Assert.Equal("4", cascading.GetProperty("ThresholdArea0"));
                 Assert.Equal("9", cascading.GetProperty("Threshold1"));
                 Assert.Equal("Tracts", cascading.GetProperty("DemoDataLayer1"));
+
+                var session = new BABusinessObjectsLib.ScratchDemoCalcSettingsClass { UseIt = true, MethodSelectionMode = "BlockApportionAlways" };
+                try { Assert.Equal("BlockApportionAlways", new DemoCalcSettings().GetPropertySet().GetProperty("MethodSelectionMode")); }
+                finally { session.UseIt = false; session.MethodSelectionMode = null; }
             }
         }
 

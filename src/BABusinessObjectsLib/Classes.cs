@@ -4,18 +4,22 @@ using ESRI.ArcGIS.esriSystem;
 namespace BABusinessObjectsLib
 {
     /// <summary>
-    /// Demographic-calculation settings held for the session. Until UseIt is switched on the
-    /// stored settings apply; a negative ThresholdsCount leaves the stored count in place.
+    /// Demographic-calculation settings held for the session, one store per session shared by
+    /// every instance. Until UseIt is switched on the stored settings apply; a negative
+    /// ThresholdsCount leaves the stored count in place.
     /// </summary>
     public class ScratchDemoCalcSettingsClass : IScratchDemoCalcSettings
     {
-        private readonly Dictionary<string, object> m_cascadingTolerance = new Dictionary<string, object>();
+        private static readonly Dictionary<string, object> m_cascadingTolerance = new Dictionary<string, object>();
+        private static bool s_useIt;
+        private static string s_methodSelectionMode;
+        private static int s_thresholdsCount = -1;
 
-        public bool UseIt { get; set; }
+        public bool UseIt { get { return s_useIt; } set { s_useIt = value; } }
 
-        public string MethodSelectionMode { get; set; }
+        public string MethodSelectionMode { get { return s_methodSelectionMode; } set { s_methodSelectionMode = value; } }
 
-        public int ThresholdsCount { get; set; } = -1;
+        public int ThresholdsCount { get { return s_thresholdsCount; } set { s_thresholdsCount = value; } }
 
         /// <summary>
         /// Returns null for a name never set.

@@ -40,14 +40,16 @@ namespace dalraRa.BAInterfaces
 
     /// <summary>
     /// Global settings held for the session only: values live in memory, keyed by sub-path and
-    /// name. It is in use only once UseIt is switched on; until then callers keep to the registry.
+    /// name, one store per session shared by every instance. It is in use only once UseIt is
+    /// switched on; until then callers keep to the registry.
     /// </summary>
     public class ScratchGlobalPropertiesClass : IScratchGlobalProperties
     {
-        private readonly Dictionary<string, Dictionary<string, object>> m_paths =
+        private static readonly Dictionary<string, Dictionary<string, object>> m_paths =
             new Dictionary<string, Dictionary<string, object>>(System.StringComparer.OrdinalIgnoreCase);
+        private static bool s_useIt;
 
-        public bool UseIt { get; set; }
+        public bool UseIt { get { return s_useIt; } set { s_useIt = value; } }
 
         public object GetProperty(string paramName)
         {
