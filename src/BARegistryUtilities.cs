@@ -223,7 +223,7 @@ namespace dalraRa.Common
                     else if (value is int || value is string || value is string[] || value is byte[])
                         key.SetValue(name, value);
                     else
-                        key.SetValue(name, Convert.ToString(value, CultureInfo.InvariantCulture));
+                        key.SetValue(name, Convert.ToString(value));
                 }
                 return true;
             }

@@ -192,6 +192,17 @@ namespace dalraRa.Common.Tests
                 Assert.Equal(new object[] { 0.5, 6.0, esriUnits.esriMiles }, new object[] { min, max, units });
                 Assert.Equal("6", BARegistryUtilities.GetGlobalProperty("SnapToleranceMax"));
                 Assert.Equal(((int)esriUnits.esriMiles).ToString(), BARegistryUtilities.GetGlobalProperty("SnapToleranceUnits"));
+
+                CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+                Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+                try
+                {
+                    scope.SetGlobal("SnapToleranceMin", 0.25);
+                    scope.SetGlobal("SnapToleranceMax", 4.5);
+                    BAPropertiesUtilities.GetSnapToleranceProperties(out min, out max, out units);
+                    Assert.Equal(new[] { 0.25, 4.5 }, new[] { min, max });
+                }
+                finally { Thread.CurrentThread.CurrentCulture = culture; }
             }
         }
 
