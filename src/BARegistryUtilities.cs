@@ -14,7 +14,7 @@ namespace dalraRa.Common
     /// </summary>
     public static class BARegistryUtilities
     {
-        public const string BA_KEY_PATH = @"Software\dalraRa\BA";
+        public static readonly string BA_KEY_PATH = IOUtilities.REG_PATH_BA;
         public const string BA_GLOBAL_PROPERTIES_KEY_NAME = "GlobalProperties";
         public const RegistryRoots BA_REG_ROOT_GLOBAL_PROPERTIES = RegistryRoots.CURRENT_USER;
 
@@ -22,8 +22,8 @@ namespace dalraRa.Common
         private const string UpdatesKeyName = "Updates";
         private const string DemoCalcSettingsKeyName = "DemoCalcSettings";
         private const string CurrentDatasetProperty = "Default Dataset ID";
-        private const string GlobalPath = BA_KEY_PATH + @"\" + BA_GLOBAL_PROPERTIES_KEY_NAME;
-        private const string DatasetsPath = BA_KEY_PATH + @"\" + DatasetsKeyName;
+        private static readonly string GlobalPath = BA_KEY_PATH + @"\" + BA_GLOBAL_PROPERTIES_KEY_NAME;
+        private static readonly string DatasetsPath = BA_KEY_PATH + @"\" + DatasetsKeyName;
 
         /// <summary>Taken before this process writes anything.</summary>
         private static readonly bool s_firstRun = !KeyExists(Registry.CurrentUser, GlobalPath);

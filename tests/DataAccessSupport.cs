@@ -5,7 +5,6 @@ using BADatasetsManagerLib;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geometry;
 using ESRI.ArcGIS.esriSystem;
-using Microsoft.Win32;
 
 namespace dalraRa.Common.Tests
 {
@@ -34,13 +33,10 @@ namespace dalraRa.Common.Tests
         public DatasetScope()
         {
             DSManagerFactoryClass.Datasets.Add(Dataset);
-            using (RegistryKey key = Registry.CurrentUser.CreateSubKey(RegistryPath))
-                key.SetValue("DemographyDataDir1", Dir.Path);
+            BARegistryUtilities.SetDatasetProperty(Dataset.ID, "DemographyDataDir1", Dir.Path);
             GlobalProperties.DatasetID = Dataset.ID;
             Reset();
         }
-
-        string RegistryPath { get { return IOUtilities.REG_PATH_BA_DATASETS + "\\" + Dataset.ID; } }
 
         public DSLayer AddLayer(string id, string workspaceType, string fileToFind)
         {
@@ -66,7 +62,6 @@ namespace dalraRa.Common.Tests
         public void Dispose()
         {
             DSManagerFactoryClass.Datasets.Remove(Dataset);
-            Registry.CurrentUser.DeleteSubKeyTree(RegistryPath);
             BARegistryUtilities.DeleteDatasetsSubKey(Dataset.ID);
             GlobalProperties.DatasetID = oldID;
             Reset();

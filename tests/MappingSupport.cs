@@ -33,7 +33,7 @@ namespace dalraRa.Common.Tests
     /// </summary>
     sealed class TempGlobalValue : IDisposable
     {
-        const string GlobalKey = @"Software\dalraRa\BA\GlobalProperties";
+        static readonly string GlobalKey = BARegistryUtilities.BA_KEY_PATH + @"\" + BARegistryUtilities.BA_GLOBAL_PROPERTIES_KEY_NAME;
         readonly string name;
         readonly object former;
         readonly bool keyMade;

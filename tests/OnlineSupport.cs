@@ -25,7 +25,7 @@ namespace dalraRa.Common.Tests
             return server;
         });
 
-        const string GlobalKey = BARegistryUtilities.BA_KEY_PATH + @"\" + BARegistryUtilities.BA_GLOBAL_PROPERTIES_KEY_NAME;
+        static readonly string GlobalKey = BARegistryUtilities.BA_KEY_PATH + @"\" + BARegistryUtilities.BA_GLOBAL_PROPERTIES_KEY_NAME;
         readonly Dictionary<string, object> m_saved = new Dictionary<string, object>();
         readonly RemoteCertificateValidationCallback m_savedCallback = ServicePointManager.ServerCertificateValidationCallback;
         readonly bool m_hadSettings;
