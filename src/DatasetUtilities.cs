@@ -193,11 +193,10 @@ namespace dalraRa.Common
                 }
                 IDataset mainDataset = FindDataset(datasetNameInWS, wsMain);
                 bool externalLicensed;
-                // Here the check is the reverse of IsLicensedDataset above: a zero return leads to
-                // false and the out flag is used only for non-zero returns. The two methods
-                // therefore treat the same return code differently.
+                // As in IsLicensedDataset above, a zero return is success, and only then is the out
+                // flag read.
                 if (mainDataset == null ||
-                    licenseChecker.IsLicensedDataset(mainDataset, out externalLicensed) == 0)
+                    licenseChecker.IsLicensedDataset(mainDataset, out externalLicensed) != 0)
                     return false;
                 else
                     return externalLicensed;
