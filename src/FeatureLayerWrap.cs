@@ -209,7 +209,7 @@ namespace dalraRa.Common
             FeatureWrap fw;
             while ((fw = cursor.NextFeature()) != null)
             {
-                bool overallSuccess = true;
+                bool overallSuccess = !filtersForSumms.ByOR;
                 foreach (KeyValuePair<int, Func<double, bool>> f in filters)
                 {
                     try
@@ -227,7 +227,10 @@ namespace dalraRa.Common
                             }
                         }
                         else if (filtersForSumms.ByOR && op( value ))
+                        {
+                            overallSuccess = true;
                             break;
+                        }
                     }
                     catch { }
                 }

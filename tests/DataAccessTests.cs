@@ -124,6 +124,11 @@ namespace dalraRa.Common.Tests
 
                 Assert.True(layer.IsBDS);
                 Assert.Equal(new[] { 2.0, 100, 40, 60 }, new[] { stats.Count, stats.Sum, stats.Minimum, stats.Maximum });
+
+                var or = new FiltersForSummarizations(SQLBooleanOperator.OR);
+                or.Add("POP2", v => v > 50);
+                stats = layer.GetStatisticsForField("POP2", new QueryFilterClass { WhereClause = "POP < 15" }, or);
+                Assert.Equal(new[] { 2.0, 80 }, new[] { stats.Count, stats.Sum });
             }
         }
 
