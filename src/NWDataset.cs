@@ -189,10 +189,9 @@ namespace dalraRa.Common
 					IDatasetContainer2 dsetCont = fdsExt as IDatasetContainer2;
 					IDataset NADataset = dsetCont.get_DatasetByName(esriDatasetType.esriDTNetworkDataset, datasetName );
 				
-					// The path is recorded, but m_network is assigned only by the NetworkDataset
-					// getter, so the cache applies only to calls made through that property.
+					// The path is recorded with the network opened from it, for the cache above.
 					m_lastPath = dataPath;
-					return (NADataset as INetworkDataset);
+					return m_network = (NADataset as INetworkDataset);
 				
 				case ".mdb":
 					dset = DBUtilities.OpenDataset(System.IO.Path.GetDirectoryName(dataPath));
@@ -202,7 +201,7 @@ namespace dalraRa.Common
 					NADataset = dsetCont.get_DatasetByName(esriDatasetType.esriDTNetworkDataset, datasetName );
 				
 					m_lastPath = dataPath;
-					return (NADataset as INetworkDataset);
+					return m_network = (NADataset as INetworkDataset);
 				
 				case ".nd":  
 					networkWExt = bafactory.GetWorkspaceFactory(esriBAWorkspaceFactoryTypes.esriBAShapefileWorkspaceFactory).OpenFromFile(System.IO.Path.GetDirectoryName(dataPath),0) as IWorkspaceExtensionManager;
@@ -221,8 +220,9 @@ namespace dalraRa.Common
 			// The network is looked up by name through the workspace's network dataset extension;
 			// a null extension or a missing name fails here or yields null.
 			IDatasetContainer2 nwDsetCont =  (networkWExt.FindExtension(wUID)) as IDatasetContainer2; 
+			m_network = nwDsetCont.get_DatasetByName(esriDatasetType.esriDTNetworkDataset, datasetName) as INetworkDataset;
 			m_lastPath = dataPath;
-			return nwDsetCont.get_DatasetByName(esriDatasetType.esriDTNetworkDataset, datasetName) as INetworkDataset;
+			return m_network;
 		}
 	}
 }

@@ -390,6 +390,10 @@ namespace dalraRa.Common.Tests
                 BARegistryUtilities.SetDatasetProperty(scope.Dataset.ID, "StreetsNetwork", scope.Dir["Walk.nd"]);
                 Assert.False(Utilities.CanUseStreetsHierarchy());
                 Assert.True(NWDataset.Instance().IsNetworkDatasetAvailable);
+                File.WriteAllLines(scope.Dir["Bike.nd"], new[] { "Meters,esriNAUTCost" });
+                NWDataset.Instance().OpenNADatasetByPath(scope.Dir["Bike.nd"], "Bike");
+                BARegistryUtilities.SetDatasetProperty(scope.Dataset.ID, "StreetsNetwork", scope.Dir["Bike.nd"]);
+                Assert.Equal("Bike", ((IDataset)NWDataset.Instance().NetworkDataset).Name);
 
                 Assert.Null(NWDataset2.Instance().NetworkDataset);
                 BARegistryUtilities.SetDatasetProperty(scope.Dataset.ID, "StreetsNetwork2", scope.Dir["Streets.nd"]);
