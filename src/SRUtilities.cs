@@ -196,9 +196,9 @@ namespace dalraRa.Common
         /// <returns>Small scale coordinate system.</returns>
         public static ISpatialReference CreateSmallScaleSR(IEnvelope extent, IDSDataset dataset, out int prjFactoryCode, out bool prjCentered, out bool prjProjectedCoordSystem)
         {
-            // These are the values reported when the dataset gives no usable small-scale settings;
-            // the system actually built in that case is the default one created further down.
-            prjFactoryCode = 54004;
+            // These are the values reported when the dataset gives no usable small-scale settings:
+            // those of the default system created further down.
+            prjFactoryCode = 102003;
             prjProjectedCoordSystem = true;
             prjCentered = false;
 

@@ -313,6 +313,11 @@ namespace dalraRa.Common.Tests
             Assert.Equal(code, sr.FactoryCode);
             if (sr is IProjectedCoordinateSystem)
                 Assert.Equal(45.5, ((IProjectedCoordinateSystem)sr).StandardParallel2);
+
+            int smallCode;
+            bool centered, projected;
+            ISpatialReference small = SRUtilities.CreateSmallScaleSR(null, dataset, out smallCode, out centered, out projected);
+            Assert.Equal(new[] { 102003, 102003 }, new[] { small.FactoryCode, smallCode });
         }
 
         [Fact]
