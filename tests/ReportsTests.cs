@@ -30,8 +30,8 @@ namespace dalraRa.Common.Tests
 
                 Folder folder = item.ParentFolder;
                 Assert.Equal(new[] { "Stores" }, folder.Items.Select(i => i.Name).ToArray());
-                string files = ((FileBasedFileContainer)item.Files).Directory.Replace('\\', Path.DirectorySeparatorChar);
-                Assert.Equal("3 mile ring", File.ReadAllText(Path.Combine(files, "Comments.txt")));
+                using (var comments = new StreamReader(item.Files.OpenRead("Comments.txt")))
+                    Assert.Equal("3 mile ring", comments.ReadToEnd());
                 Assert.Equal(new ILayer[] { layer }, item.Layers.Select(l => l.Layer).ToArray());
                 Assert.Equal("Stores (2)", folder.GetUnusedItemName("Stores/"));
                 Assert.Equal("noname", folder.GetUnusedItemName("/"));

@@ -141,8 +141,8 @@ namespace dalraRa.Common.DataAccess
 
             // The file folder is built from the folder type, not the display name, so localized
             // names never change paths on disk.
-            workspacePath = Path.Combine(workspacePath, ParentFolder.Project.Workspace.Name +
-                "\\" + ParentFolder.Project.Name + "\\" + ParentFolder.Type + "\\" + Name);
+            workspacePath = Path.Combine(workspacePath, ParentFolder.Project.Workspace.Name,
+                ParentFolder.Project.Name, ParentFolder.Type, Name);
 
             Files = new FileBasedFileContainer(workspacePath);
         }
