@@ -124,6 +124,11 @@ namespace dalraRa.Common.Tests
 
                 Assert.True(layer.IsBDS);
                 Assert.Equal(new[] { 2.0, 100, 40, 60 }, new[] { stats.Count, stats.Sum, stats.Minimum, stats.Maximum });
+
+                var or = new FiltersForSummarizations(SQLBooleanOperator.OR);
+                or.Add("POP2", v => v > 50);
+                stats = layer.GetStatisticsForField("POP2", new QueryFilterClass { WhereClause = "POP < 15" }, or);
+                Assert.Equal(new[] { 2.0, 80 }, new[] { stats.Count, stats.Sum });
             }
         }
 
@@ -312,6 +317,11 @@ namespace dalraRa.Common.Tests
             Assert.Equal(code, sr.FactoryCode);
             if (sr is IProjectedCoordinateSystem)
                 Assert.Equal(45.5, ((IProjectedCoordinateSystem)sr).StandardParallel2);
+
+            int smallCode;
+            bool centered, projected;
+            ISpatialReference small = SRUtilities.CreateSmallScaleSR(null, dataset, out smallCode, out centered, out projected);
+            Assert.Equal(new[] { 102003, 102003 }, new[] { small.FactoryCode, smallCode });
         }
 
         [Fact]
@@ -389,6 +399,10 @@ namespace dalraRa.Common.Tests
                 BARegistryUtilities.SetDatasetProperty(scope.Dataset.ID, "StreetsNetwork", scope.Dir["Walk.nd"]);
                 Assert.False(Utilities.CanUseStreetsHierarchy());
                 Assert.True(NWDataset.Instance().IsNetworkDatasetAvailable);
+                File.WriteAllLines(scope.Dir["Bike.nd"], new[] { "Meters,esriNAUTCost" });
+                NWDataset.Instance().OpenNADatasetByPath(scope.Dir["Bike.nd"], "Bike");
+                BARegistryUtilities.SetDatasetProperty(scope.Dataset.ID, "StreetsNetwork", scope.Dir["Bike.nd"]);
+                Assert.Equal("Bike", ((IDataset)NWDataset.Instance().NetworkDataset).Name);
 
                 Assert.Null(NWDataset2.Instance().NetworkDataset);
                 BARegistryUtilities.SetDatasetProperty(scope.Dataset.ID, "StreetsNetwork2", scope.Dir["Streets.nd"]);

@@ -30,6 +30,15 @@ namespace dalraRa.Common.Tests
 
                 Assert.Equal("Outlets", BARegistryUtilities.GetGlobalProperty("ActiveProject"));
                 Assert.Equal("Regional", GlobalProperties.ActiveWorkspace);
+
+                var session = new dalraRa.BAInterfaces.ScratchGlobalPropertiesClass { UseIt = true };
+                try
+                {
+                    session.SetProperty("ActiveProject", "Session");
+                    Assert.Equal("Session", GlobalProperties.ActiveProject);
+                    Assert.Equal("Outlets", BARegistryUtilities.GetGlobalProperty("ActiveProject"));
+                }
+                finally { session.UseIt = false; session.DeleteSubProperty(""); }
             }
         }
 
@@ -122,6 +131,10 @@ namespace dalraRa.Common.Tests
                 Assert.Equal("4", cascading.GetProperty("ThresholdArea0"));
                 Assert.Equal("9", cascading.GetProperty("Threshold1"));
                 Assert.Equal("Tracts", cascading.GetProperty("DemoDataLayer1"));
+
+                var session = new BABusinessObjectsLib.ScratchDemoCalcSettingsClass { UseIt = true, MethodSelectionMode = "BlockApportionAlways" };
+                try { Assert.Equal("BlockApportionAlways", new DemoCalcSettings().GetPropertySet().GetProperty("MethodSelectionMode")); }
+                finally { session.UseIt = false; session.MethodSelectionMode = null; }
             }
         }
 
@@ -179,6 +192,17 @@ namespace dalraRa.Common.Tests
                 Assert.Equal(new object[] { 0.5, 6.0, esriUnits.esriMiles }, new object[] { min, max, units });
                 Assert.Equal("6", BARegistryUtilities.GetGlobalProperty("SnapToleranceMax"));
                 Assert.Equal(((int)esriUnits.esriMiles).ToString(), BARegistryUtilities.GetGlobalProperty("SnapToleranceUnits"));
+
+                CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+                Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+                try
+                {
+                    scope.SetGlobal("SnapToleranceMin", 0.25);
+                    scope.SetGlobal("SnapToleranceMax", 4.5);
+                    BAPropertiesUtilities.GetSnapToleranceProperties(out min, out max, out units);
+                    Assert.Equal(new[] { 0.25, 4.5 }, new[] { min, max });
+                }
+                finally { Thread.CurrentThread.CurrentCulture = culture; }
             }
         }
 
