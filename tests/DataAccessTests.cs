@@ -66,7 +66,7 @@ namespace dalraRa.Common.Tests
                 var bds = new BDSReader();
                 bds.MainLayer.DataSourceInfo = new BDSDataSourceInfo { PathType = "Full", PathName = gdb, Dataset = "blocks", CLSID = "{71FE75F0-EA0C-4406-873E-B7D53748AE7E}" };
                 bds.Save(scope.Dir["blocks.bds"]);
-                scope.AddLayer("Blocks", "BDSWorkspace", "blocks");
+                var blocks = scope.AddLayer("Blocks", "BDSWorkspace", "blocks");
                 scope.AddLayer("Roads", "ShapefileWorkspace", "roads");
                 var layers = Data.Complex("Layers", "1", "Blocks", "2", "Roads", "3", "Gone");
                 scope.AddTask("Licensing", "LicensedLayers").ArrayProperties.Add(Data.Array("LayersList", layers));
@@ -79,7 +79,14 @@ namespace dalraRa.Common.Tests
                 Assert.Equal(new[] { "Gone" }, missing);
                 Assert.False(DatasetUtilities.IsDatasetAvailable);
                 Assert.Empty(DatasetUtilities.DemographyDataDirs);
+                // A checker that fails (non-zero return) refuses, whatever its out flag says.
+                Assert.False(DatasetUtilities.IsLicensedDataset(blocks, scope.Dataset, new FailingChecker()));
             }
+        }
+
+        class FailingChecker : BACommonInterfacesLib.ILicenseChecker
+        {
+            public int IsLicensedDataset(IDataset dataset, out bool licensed) { licensed = true; return 1; }
         }
 
         // B4
