@@ -1558,7 +1558,7 @@ namespace dalraRa.Common
                         // построение пути к файлу dBase
                         t = DBUtilities.WorkspaceType.Shapefile;
                         //  папка отчета, в ней шаблон .dbf
-                        tablePath = Path.Combine(path, Path.GetFileName(FileName));
+                        tablePath = path;
                     }
                     else if (FileName.IndexOf(".xls", StringComparison.OrdinalIgnoreCase) >= 0 ||
                              FileName.IndexOf(".xlsx", StringComparison.OrdinalIgnoreCase) >= 0)

@@ -44,12 +44,8 @@ namespace dalraRa.Common
 
         public HeaderCell Header(string Name)
         {
-            // Because the index is shared, a value's name returns its position in the values list,
-            // and the header at that position comes back, or null if it is not a header.
-            object o = m_idx[Name];
-            if (o == null) return null;
-
-            return (m_headers[Convert.ToInt32(o)] as HeaderCell);
+            foreach (HeaderCell cell in m_headers) if (cell.Name == Name) return cell;
+            return null;
         }
 
         [XmlElement("Value", typeof(ValueCell))]
@@ -73,10 +69,8 @@ namespace dalraRa.Common
 
         public ValueCell Value(string Name)
         {
-            object o = m_idx[Name];
-            if (o == null) return null;
-
-            return (m_values[Convert.ToInt32(o)] as ValueCell);
+            foreach (ValueCell cell in m_values) if (cell.Name == Name) return cell;
+            return null;
         }
         #endregion
 
@@ -144,8 +138,6 @@ namespace dalraRa.Common
             // With no resolver, external entities and DTDs named in the file are not fetched.
             reader.XmlResolver = null;
             XmlSerializer deserializer = new XmlSerializer(typeof(TemplateObjects));
-            // The name index is not rebuilt from the loaded lists, so Header and Value find
-            // nothing until cells are added again.
             TemplateObjects result = deserializer.Deserialize(reader) as TemplateObjects;
             reader.Close();
 

@@ -97,9 +97,14 @@ namespace dalraRa.Common.Tests
                     new ReportTemplateMetadata.ReportTableInfo.FieldInfo { Name = "AREA", Value = "" }));
                 template.DataTableInfos.Add(Table("Segments", "SEG",
                     new ReportTemplateMetadata.ReportTableInfo.FieldInfo { Name = "POP", MapTo = "TOTPOP" }));
+                template.DataTableInfos.Add(new ReportTemplateMetadata.ReportTableInfo { Name = "Seg_C", ProgName = "SEGC", FileName = "seg.dbf" });
                 template.Serialize(templateFolder.Path);
                 var objects = new TemplateObjects();
                 objects.AddHeader(new HeaderCell { Name = "h1", Heading = " Population " });
+                objects.AddHeader(new HeaderCell { Name = "h2" });
+                objects.AddValue(new ValueCell { Name = "v1" });
+                Assert.Null(objects.Header("v1"));
+                Assert.Null(objects.Value("h2"));
                 objects.Serialize(templateFolder.Path);
 
                 ReportTemplateMetadata loaded = ReportTemplateMetadata.Deserialize(templateFolder.Path);
@@ -114,8 +119,10 @@ namespace dalraRa.Common.Tests
                 Assert.Equal("Demographics", loaded.Comments);
                 Assert.Equal("Landscape", loaded.GetTempateByOrientation(true).Orientation);
                 Assert.Equal(new[] { "TOTPOP" }, loaded.FieldsMapTo);
-                Assert.Equal("Population", ((HeaderCell)loaded.ReportFields.Headers[0]).Heading);
-                Assert.Equal(2, files.Count);
+                Assert.Equal("Population", loaded.ReportFields.Header("h1").Heading);
+                Assert.Equal("v1", loaded.ReportFields.Value("v1").Name);
+                Assert.Equal(3, files.Count);
+                Assert.Equal(Path.Combine(reportFolder.Path, "Seg_C.dbf"), files[1]);
                 Assert.Equal(1, headerTable.RowCount(null));
                 Assert.Equal("Site 1", row.get_Value(headerTable.FindField("TITLE")));
                 Assert.Equal(System.DBNull.Value, row.get_Value(headerTable.FindField("AREA")));
