@@ -318,9 +318,9 @@ namespace dalraRa.Common
 			get
 			{
 				// An empty source name is filled from the last segment of the folder path and
-				// cached. Because Serialize sets the folder only after writing, a study that has
-				// never been loaded or saved has no folder to use at that point.
-				if (m_sourceName != "")
+				// cached. A study never loaded or saved has no folder yet, so its name is taken
+				// again once Serialize has set the folder.
+				if (!string.IsNullOrEmpty(m_sourceName))
 					return m_sourceName;
 				else
 				{

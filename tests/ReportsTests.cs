@@ -176,6 +176,7 @@ namespace dalraRa.Common.Tests
                 study.SubReports.Add(new SubReport("Sub 2", "Profile", SourceTypes.Unknown));
                 Assert.Throws<System.ArgumentException>(() => study.SubReports.Add(new SubReport("Sub 1", "Other", SourceTypes.Unknown)));
                 study.Serialize(folder);
+                Assert.Equal("Study A", study.SourceName);
                 new ReportMetadata { SubTitle = "North" }.Serialize(Path.Combine(folder, "Sub 1"));
 
                 SegStudyMetadata read = SegStudyMetadata.Deserialize(folder);
