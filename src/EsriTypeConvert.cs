@@ -14,9 +14,9 @@ namespace dalraRa.Common
         {
             switch (fieldType)
             {
-                // Blob and DATETIME map to each other in both directions, so a round trip keeps
+                // Date and DATETIME map to each other in both directions, so a round trip keeps
                 // the type.
-                case esriFieldType.esriFieldTypeBlob:
+                case esriFieldType.esriFieldTypeDate:
                     return DataType.DATETIME;
                 case esriFieldType.esriFieldTypeDouble:
                 // Single widens to DOUBLE and SmallInteger to INT, so going back gives Double and
@@ -42,7 +42,7 @@ namespace dalraRa.Common
                     case DataType.TEXT:
                         return esriFieldType.esriFieldTypeString;
                     case DataType.DATETIME:
-                        return esriFieldType.esriFieldTypeBlob;
+                        return esriFieldType.esriFieldTypeDate;
                     case DataType.DOUBLE:
                         return esriFieldType.esriFieldTypeDouble;
                     case DataType.INT:

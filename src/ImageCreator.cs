@@ -53,10 +53,10 @@ namespace dalraRa.Common
 			{
 				aspectRatio = (double)imageRect.right/(double)imageRect.bottom;
 			}
-			// Only the short side of the image gets stretched. For example, an image of 400x200
-			// gives an aspect ratio of 2. With an area of interest of 10x10, deltaX becomes 2, so
-			// the width is doubled and the height is left alone.
-			if (aspectRatio < 1.0)
+			// The side of the area that is short for the image's shape gets stretched. For example,
+			// an image of 400x200 gives an aspect ratio of 2. With an area of interest of 10x10,
+			// deltaX becomes 2, so the width is doubled and the height is left alone.
+			if (aspectRatio < envID1.Width / envID1.Height)
 			{
 				deltaY = (1.0 / aspectRatio) * (envID1.Width / envID1.Height);
 			}

@@ -179,15 +179,15 @@ namespace dalraRa.Common
                                 rgbColor = styleItem.Item as IRgbColor;
                                 break;
                             }
-                            Marshal.ReleaseComObject(styleItem);
+                            if (Marshal.IsComObject(styleItem)) Marshal.ReleaseComObject(styleItem);
                         }
-                        Marshal.ReleaseComObject(styleItemEnum);
+                        if (Marshal.IsComObject(styleItemEnum)) Marshal.ReleaseComObject(styleItemEnum);
                     }
 
                     Logger.Trace("Releasing StyleGallery", TraceSource, TraceLevel.Verbose);
                     // The gallery is released after every lookup, so each call to a GetBA* method
                     // creates and loads it again.
-                    Marshal.ReleaseComObject(styles);
+                    if (Marshal.IsComObject(styles)) Marshal.ReleaseComObject(styles);
                 }
 
                 // When the style has no colour of that name, the colour of the document's default
@@ -1682,7 +1682,7 @@ namespace dalraRa.Common
             {
                 // The feature class is released in finally, even on the early return. The caller's
                 // layer still holds its own reference.
-                Marshal.ReleaseComObject(pFC);
+                if (Marshal.IsComObject(pFC)) Marshal.ReleaseComObject(pFC);
             }
         }
 
@@ -1978,7 +1978,7 @@ namespace dalraRa.Common
                     // Null field values are grouped under the label "No value". The HashSet keeps
                     // each value once, in no guaranteed order, so colour assignment can vary
                     // between runs.
-                    values = new HashSet<string>(from feat in features select (feat.get_Value(fieldIndex) ?? "No value").ToString());
+                    values = new HashSet<string>(from feat in features let value = feat.get_Value(fieldIndex) select (value is DBNull ? "No value" : value).ToString());
 
                     foreach (string val in values)
                     {
@@ -2120,7 +2120,7 @@ namespace dalraRa.Common
                     dictionary.Add(lpFeature.get_Value(index));
                 }
 
-                Marshal.FinalReleaseComObject(lpFeatureCursor);
+                if (Marshal.IsComObject(lpFeatureCursor)) Marshal.FinalReleaseComObject(lpFeatureCursor);
                 lpFeatureCursor = null;
 
                 // The number of colours comes from featCount, not from the number of distinct

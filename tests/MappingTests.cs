@@ -42,6 +42,15 @@ namespace dalraRa.Common.Tests
             var outline = (IRgbColor)((IFillSymbol)renderer.get_Symbol("3")).Outline.Color;
             Assert.Equal(new[] { 255, 255, 0 }, new[] { outline.Red, outline.Green, outline.Blue });
             Assert.Equal("RING", layer.DisplayField);
+
+            RendererUtilities.CreateSymbolsThiessenPolygons(layer, "RING", false);
+            var thiessen = (IUniqueValueRenderer)layer.Renderer;
+            Assert.Equal(new[] { "1", "2", "3" }, Enumerable.Range(0, thiessen.ValueCount).Select(thiessen.get_Value).ToArray());
+            Assert.Equal(3, ((IUniqueValueRenderer)RendererUtilities.GetFindSimilarRenderer(layer, fc.FindField("RING"), 3)).ValueCount);
+            IFeatureClass customers = MappingData.FeatureClass(MappingData.NewWorkspace(), esriGeometryType.esriGeometryPoint,
+                new[] { MappingData.Field("STORE", esriFieldType.esriFieldTypeString) }, new object[] { "A" }, new object[] { null });
+            var byStore = (IUniqueValueRenderer)RendererUtilities.CreateSymbolsByAssignField(new FeatureLayerClass { FeatureClass = customers }, "STORE");
+            Assert.Equal(new[] { "A", "No value" }, Enumerable.Range(0, byStore.ValueCount).Select(byStore.get_Value).OrderBy(v => v).ToArray());
         }
 
         [Fact]
@@ -77,6 +86,11 @@ namespace dalraRa.Common.Tests
             Assert.Equal(400, view.Drawn.right);
             Assert.Equal(96, view.Dpi);
             Assert.Equal(new[] { 400, 200 }, new[] { BitConverter.ToInt32(bmp, 18), BitConverter.ToInt32(bmp, 22) });
+
+            view.Extent = MappingData.Envelope(100, 50, 300, 150);
+            new ImageCreator(view).CreateImage(file, MappingData.Envelope(100, 50, 300, 150), new tagRECT { right = 300, bottom = 300 });
+            System.IO.File.Delete(file);
+            Assert.Equal(new[] { 100.0, 0, 300, 200 }, new[] { view.Extent.XMin, view.Extent.YMin, view.Extent.XMax, view.Extent.YMax });
         }
 
         [Fact]
@@ -170,6 +184,8 @@ namespace dalraRa.Common.Tests
             Assert.Equal(30 / 0.05 + 1, ((IPointCollection)polygon).PointCount);
             Assert.Same(env.SpatialReference, polygon.SpatialReference);
             Assert.Null(GeomUtilities.BuildPolygon(MappingData.Envelope(0, 1, 10, 1)));
+            Assert.Equal(DataType.DATETIME, EsriTypeConvert.GetDataType(esriFieldType.esriFieldTypeDate));
+            Assert.Equal(esriFieldType.esriFieldTypeDate, EsriTypeConvert.GetEsriType(DataType.DATETIME));
         }
 
         [Theory]
