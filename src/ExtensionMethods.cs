@@ -171,7 +171,7 @@ namespace dalraRa.Common
             {
                 // The cursor is released even when the search throws, so the selection's COM
                 // cursor is not held open.
-                if (cursor != null)
+                if (cursor != null && Marshal.IsComObject(cursor))
                 {
                     Marshal.ReleaseComObject(cursor);
                 }

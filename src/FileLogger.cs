@@ -17,10 +17,10 @@ namespace dalraRa.Common
     public class FileLogger
     {
         /// <summary>
-        /// One append-mode log file per process id in TEMP, opened when the class is first used and
-        /// kept open for the life of the process.
+        /// One append-mode log file per process id in TEMP (the system's temporary folder when TEMP
+        /// is unset), opened when the class is first used and kept open for the life of the process.
         /// </summary>
-        private static StreamWriter m_sw = new StreamWriter(Path.Combine(Environment.GetEnvironmentVariable("TEMP"), string.Format("BAGPToolsLOG_{0}.txt", System.Diagnostics.Process.GetCurrentProcess().Id)), true);
+        private static StreamWriter m_sw = new StreamWriter(Path.Combine(Environment.GetEnvironmentVariable("TEMP") ?? Path.GetTempPath(), string.Format("BAGPToolsLOG_{0}.txt", System.Diagnostics.Process.GetCurrentProcess().Id)), true);
 
         public static void TraceLine(object obj, string message)
         {

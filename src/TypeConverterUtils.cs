@@ -61,13 +61,17 @@ namespace dalraRa.Common
         static bool TryConvertNonNull<T>(object value, out T result)
         {
             IConvertible convertible;
-            // Used only when T itself implements IConvertible; ToType throws rather than returning
-            // false on bad input such as unparsable text.
+            // Used only when T itself implements IConvertible; unparsable text gives false.
             if ((convertible = value as IConvertible) != null
                 && typeof (IConvertible).IsAssignableFrom(typeof (T)))
             {
-                result = (T)convertible.ToType(typeof (T), CultureInfo.InvariantCulture);
-                return true;
+                try {
+                    result = (T)convertible.ToType(typeof (T), CultureInfo.InvariantCulture);
+                    return true;
+                } catch (FormatException) {
+                    result = default(T);
+                    return false;
+                }
             }
 
             // The converter found is the one for the source type, converting to T, not one for T

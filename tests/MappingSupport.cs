@@ -104,6 +104,12 @@ namespace dalraRa.Common.Tests
         }
     }
 
+    /// <summary>The host's feature layer as the selection it holds.</summary>
+    sealed class HostSelection : IFeatureSelection
+    {
+        public ISelectionSet SelectionSet { get; set; }
+    }
+
     static class MappingData
     {
         public static IEnvelope Envelope(double xMin, double yMin, double xMax, double yMax)

@@ -536,6 +536,7 @@ namespace dalraRa.Common.Tests
             set.SetProperty("Count", "42");
             set.SetProperty("Id", id);
             set.SetProperty("Name", null);
+            set.SetProperty("Rings", "three");
             int count;
             string text;
 
@@ -544,8 +545,12 @@ namespace dalraRa.Common.Tests
             Assert.True(set.TryGetProperty("Name", out text) && text == null);
             Assert.False(set.TryGetProperty("Name", out count));
             Assert.False(set.TryGetProperty("Missing", out text));
+            Assert.False(set.TryGetProperty("Rings", out count));
+            IFeatureClass fc = GeoprocessingData.NewFeatureClass("Stores");
+            fc.CreateFeature().Store();
+            Assert.True(new HostSelection { SelectionSet = fc.Select(null, esriSelectionType.esriSelectionTypeIDSet, esriSelectionOption.esriSelectionOptionNormal, null) }.AnyFeatures(null));
             Dictionary<string, object> values = PropertySetUtils.ToDictionary(set);
-            Assert.Equal(new[] { "Count", "Id", "Name" }, values.Keys);
+            Assert.Equal(new[] { "Count", "Id", "Name", "Rings" }, values.Keys);
             Assert.Equal(7, PropertySetUtils.GetProperty(values, "Missing", 7));
         }
 
@@ -567,18 +572,29 @@ namespace dalraRa.Common.Tests
                 string temp = Environment.GetEnvironmentVariable("TEMP");
                 Environment.SetEnvironmentVariable("TEMP", scope.Folder);
                 Action trace = () => FileLogger.TraceLine(this, "started");
+                string name = "BAGPToolsLOG_" + Process.GetCurrentProcess().Id + ".txt";
+                AppDomain domain = AppDomain.CreateDomain("TEMP unset", null, AppDomain.CurrentDomain.SetupInformation);
                 try
                 {
                     trace();
+                    // With TEMP unset, a new start logs into the system's temporary folder.
+                    Environment.SetEnvironmentVariable("TEMP", null);
+                    domain.DoCallBack(() => FileLogger.TraceLine("unset"));
                 }
                 finally
                 {
                     Environment.SetEnvironmentVariable("TEMP", temp);
+                    AppDomain.Unload(domain);
                 }
 
-                string log = Path.Combine(scope.Folder, "BAGPToolsLOG_" + Process.GetCurrentProcess().Id + ".txt");
+                string log = Path.Combine(scope.Folder, name), systemLog = Path.Combine(Path.GetTempPath(), name);
                 using (var reader = new StreamReader(new FileStream(log, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
                     Assert.EndsWith(":  SettingsTests -- started", reader.ReadToEnd().TrimEnd());
+                using (var reader = new StreamReader(new FileStream(systemLog, FileMode.Open, FileAccess.Read, FileShare.ReadWrite | FileShare.Delete)))
+                {
+                    File.Delete(systemLog);
+                    Assert.EndsWith(":  unset", reader.ReadToEnd().TrimEnd());
+                }
             }
         }
     }
