@@ -1978,7 +1978,7 @@ namespace dalraRa.Common
                     // Null field values are grouped under the label "No value". The HashSet keeps
                     // each value once, in no guaranteed order, so colour assignment can vary
                     // between runs.
-                    values = new HashSet<string>(from feat in features let value = feat.get_Value(fieldIndex) select (value is DBNull ? "No value" : value).ToString());
+                    values = new HashSet<string>(from feat in features let value = feat.get_Value(fieldIndex) select (value == null || value is DBNull ? "No value" : value.ToString()));
 
                     foreach (string val in values)
                     {
