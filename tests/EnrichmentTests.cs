@@ -115,7 +115,7 @@ namespace dalraRa.Common.Tests
                 Assert.Equal(4326, features[1].Geometry.SpatialReference.FactoryCode);
 
                 IFeatureClass fc = Polygons(Square(-114, 32, 1));
-                using (var md = new MetadataValues(fc) { StdGeoLevelMetadata = new MetadataValues.StdGeoLevelsMd { DSLayerID = "US.States" } })
+                using (var md = new MetadataValues(fc) { StdGeoLevelMetadata = new MetadataValues.StdGeoLevelsMd { DSLayerID = "US.States", OnlineDatasetID = "USA_ACS_2022" } })
                 {
                     md.StdGeoLevelMetadata.AddPair("1", null, "04");
                     md.Serialize();
@@ -123,6 +123,7 @@ namespace dalraRa.Common.Tests
                 IBADemoCalcSummary[] summaries = new OnlineDemoCalcMethodGE(new[] { Var("KeyFacts", "TOTHH_CY") }).CalculateFeatures(new[] { fc.GetFeature(1) }, false, true);
                 Assert.Equal(features[0].Summary.get_Value("TOTHH_CY"), summaries.Single().get_Value("TOTHH_CY"));
                 Assert.Equal("false", Server.Requests.Last().Form["forStorage"]);
+                Assert.Contains("\"hierarchy\":\"census\"", Server.Requests.Last().Form["usedata"]);
             }
         }
 
