@@ -238,6 +238,20 @@ namespace dalraRa.Common.Tests
                 var e = Assert.Throws<COMException>(() => collection.CalculateFeatures(Polygons(Square(-117, 33, 1)).Search(null, false), wanted, new Cancelled(), null));
                 Assert.Equal(-2147467260, e.ErrorCode);
             }
+            // Standard geographies with the whole world are refused as such, not failed by the service.
+            using (Session(""))
+            {
+                IFeatureClass fc = Polygons(Square(-114, 32, 1));
+                using (var md = new MetadataValues(fc) { StdGeoLevelMetadata = new MetadataValues.StdGeoLevelsMd { DSLayerID = "US.States" } })
+                {
+                    md.StdGeoLevelMetadata.AddPair("1", null, "04");
+                    md.Serialize();
+                }
+                IArray wanted = new ArrayClass();
+                wanted.Add(Var("KeyFacts", "TOTPOP_CY"));
+                var e = Assert.Throws<BAUserInfoException>(() => new GEDataCollection().CalculateFeatures(fc.Search(null, false), wanted, null, null));
+                Assert.Contains("Choose a country", e.Message);
+            }
         }
 
         // E10

@@ -207,7 +207,7 @@ namespace dalraRa.Common.GEClient
         private static bool IsFailureOnGE(Exception e)
         {
             var web = e as WebException;
-            return e is BaoResponseException || e is BAException || (web != null && web.Status == WebExceptionStatus.ProtocolError);
+            return e is BaoResponseException || e is BAException && !(e is BAUserInfoException) || (web != null && web.Status == WebExceptionStatus.ProtocolError);
         }
 
         private static bool IsDisconnection(WebException e)
