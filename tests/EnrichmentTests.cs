@@ -368,7 +368,7 @@ namespace dalraRa.Common.Tests
         [Fact]
         public void StandardGeographiesAreFoundByNameLevelAndExtent()
         {
-            using (ReportsSession())
+            using (var session = ReportsSession())
             {
                 Func<IEnumerable<FeatureInfo>, string> ids = features => string.Join(",", features.Select(f => f.FeatureID));
                 var extent = new BAOPolygon { rings = new[] { Corners(11, 48, 1) }, spatialReference = new BAOSpatialReference { wkid = 4326 } };
@@ -378,6 +378,8 @@ namespace dalraRa.Common.Tests
                 Assert.Equal("08,09", ids(BAOUtilities.AllStdGeographyFeatures("st")));
                 Assert.Equal("09162", ids(BAOUtilities.BaseStdGeographiesFromExtent("di", extent)));
                 Assert.Equal("co,st,di,pa,pc", string.Join(",", BAOUtilities.BaseBAOGetStandardGeographies().Select(l => l.ID)));
+                session.Set("DefaultOnlineDatasetID", "FRA_2024");
+                Assert.Equal("Unknown data set: FRA_2024", Assert.Throws<BaoResponseException>(() => BAOUtilities.AllStdGeographyFeatures("st")).Message);
             }
         }
 

@@ -56,7 +56,8 @@ namespace dalraRa.BAOClient
         /// <summary>
         /// Posts postData (plus the token, when one is given) to endPointUrl, a path under
         /// Domain, and returns the reply text. An HTTP error status throws BaoResponseException
-        /// with the status as Code and the reply text. The request is attached to
+        /// with the status as Code and the reply text, an error reply (checkForError of the portal
+        /// transport) one with the service's error. The request is attached to
         /// cancellationToken while it runs.
         /// </summary>
         public static string GetResponse(string endPointUrl, string postData, string token, CancellationToken cancellationToken)
@@ -83,7 +84,9 @@ namespace dalraRa.BAOClient
                 }
                 using (WebResponse response = request.GetResponse())
                 {
-                    return ReadText(response);
+                    string text = ReadText(response);
+                    dalraRa.Common.GEClient.ArcGISOnline.checkForError(text, endPointUrl, postData);
+                    return text;
                 }
             }
             catch (WebException e)
