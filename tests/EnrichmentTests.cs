@@ -115,7 +115,7 @@ namespace dalraRa.Common.Tests
                 Assert.Equal(4326, features[1].Geometry.SpatialReference.FactoryCode);
 
                 IFeatureClass fc = Polygons(Square(-114, 32, 1));
-                using (var md = new MetadataValues(fc) { StdGeoLevelMetadata = new MetadataValues.StdGeoLevelsMd { DSLayerID = "US.States" } })
+                using (var md = new MetadataValues(fc) { StdGeoLevelMetadata = new MetadataValues.StdGeoLevelsMd { DSLayerID = "US.States", OnlineDatasetID = "USA_ACS_2022" } })
                 {
                     md.StdGeoLevelMetadata.AddPair("1", null, "04");
                     md.Serialize();
@@ -123,6 +123,7 @@ namespace dalraRa.Common.Tests
                 IBADemoCalcSummary[] summaries = new OnlineDemoCalcMethodGE(new[] { Var("KeyFacts", "TOTHH_CY") }).CalculateFeatures(new[] { fc.GetFeature(1) }, false, true);
                 Assert.Equal(features[0].Summary.get_Value("TOTHH_CY"), summaries.Single().get_Value("TOTHH_CY"));
                 Assert.Equal("false", Server.Requests.Last().Form["forStorage"]);
+                Assert.Contains("\"hierarchy\":\"census\"", Server.Requests.Last().Form["usedata"]);
             }
         }
 
@@ -236,6 +237,20 @@ namespace dalraRa.Common.Tests
                 wanted.Add(Var("KeyFacts", "TOTPOP_CY"));
                 var e = Assert.Throws<COMException>(() => collection.CalculateFeatures(Polygons(Square(-117, 33, 1)).Search(null, false), wanted, new Cancelled(), null));
                 Assert.Equal(-2147467260, e.ErrorCode);
+            }
+            // Standard geographies with the whole world are refused as such, not failed by the service.
+            using (Session(""))
+            {
+                IFeatureClass fc = Polygons(Square(-114, 32, 1));
+                using (var md = new MetadataValues(fc) { StdGeoLevelMetadata = new MetadataValues.StdGeoLevelsMd { DSLayerID = "US.States" } })
+                {
+                    md.StdGeoLevelMetadata.AddPair("1", null, "04");
+                    md.Serialize();
+                }
+                IArray wanted = new ArrayClass();
+                wanted.Add(Var("KeyFacts", "TOTPOP_CY"));
+                var e = Assert.Throws<BAUserInfoException>(() => new GEDataCollection().CalculateFeatures(fc.Search(null, false), wanted, null, null));
+                Assert.Contains("Choose a country", e.Message);
             }
         }
 
@@ -353,7 +368,7 @@ namespace dalraRa.Common.Tests
         [Fact]
         public void StandardGeographiesAreFoundByNameLevelAndExtent()
         {
-            using (ReportsSession())
+            using (var session = ReportsSession())
             {
                 Func<IEnumerable<FeatureInfo>, string> ids = features => string.Join(",", features.Select(f => f.FeatureID));
                 var extent = new BAOPolygon { rings = new[] { Corners(11, 48, 1) }, spatialReference = new BAOSpatialReference { wkid = 4326 } };
@@ -363,6 +378,8 @@ namespace dalraRa.Common.Tests
                 Assert.Equal("08,09", ids(BAOUtilities.AllStdGeographyFeatures("st")));
                 Assert.Equal("09162", ids(BAOUtilities.BaseStdGeographiesFromExtent("di", extent)));
                 Assert.Equal("co,st,di,pa,pc", string.Join(",", BAOUtilities.BaseBAOGetStandardGeographies().Select(l => l.ID)));
+                session.Set("DefaultOnlineDatasetID", "FRA_2024");
+                Assert.Equal("Unknown data set: FRA_2024", Assert.Throws<BaoResponseException>(() => BAOUtilities.AllStdGeographyFeatures("st")).Message);
             }
         }
 
