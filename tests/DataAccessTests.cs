@@ -3,7 +3,10 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Xml.Serialization;
+using BADatasetsManagerLib;
 using BDSLib;
+using ESRI.ArcGIS.Carto;
+using ESRI.ArcGIS.DataSourcesFile;
 using ESRI.ArcGIS.DataSourcesGDB;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geometry;
@@ -44,14 +47,20 @@ namespace dalraRa.Common.Tests
         {
             using (var scope = new DatasetScope())
             {
-                scope.AddLayer("Blocks", "SDCWorkspace", "blocks");
+                DSLayer blocks = scope.AddLayer("Blocks", "SDCWorkspace", "blocks");
+                blocks.LayerName = "blocks";
                 File.WriteAllText(scope.Dir["blocks.sdc"], "");
                 GlobalProperties.DatasetID = "no such dataset";
+                var layer = new FeatureLayerClass { FeatureClass = Data.PointClass(new SDCWorkspaceFactoryClass().OpenFromFile(scope.Dir.Path, 0), "blocks") };
+                var map = new MapClass();
+                map.AddLayer(layer);
 
                 Assert.Same(scope.Dataset, DatasetUtilities.CurrentDataset);
                 Assert.Equal(scope.Dataset.ID, DatasetUtilities.CurrentDatasetID);
                 Assert.Equal(new[] { scope.Dir.Path }, DatasetUtilities.DemographyDataDirs);
                 Assert.Equal(scope.Dir["blocks.sdc"], DatasetUtilities.GetFullPath("Blocks", scope.Dataset.ID));
+                Assert.Equal("SDCWorkspace", DatasetUtilities.GetStringWorkspaceDescription(layer));
+                Assert.Same(layer, DatasetUtilities.FindLayerInMapByDSLayer(blocks, map));
             }
         }
 
@@ -124,6 +133,7 @@ namespace dalraRa.Common.Tests
 
                 Assert.True(layer.IsBDS);
                 Assert.Equal(new[] { 2.0, 100, 40, 60 }, new[] { stats.Count, stats.Sum, stats.Minimum, stats.Maximum });
+                Assert.Equal("Twice POP", Utilities.GetBDSReader(new FeatureLayerClass { FeatureClass = tracts }).Summarizations[0].Alias);
             }
         }
 

@@ -33,8 +33,12 @@ namespace dalraRa.Common.Tests
             IFeatureClass fc = MappingData.FeatureClass(MappingData.NewWorkspace(), esriGeometryType.esriGeometryPolygon,
                 new[] { MappingData.Field("RING", esriFieldType.esriFieldTypeInteger) }, new object[] { 1 }, new object[] { 2 }, new object[] { 2 }, new object[] { 3 });
             var layer = new FeatureLayerClass { FeatureClass = fc };
+            var driven = new FeatureLayerClass { FeatureClass = fc, Renderer = new SimpleRendererClass() };
+            var target = new FeatureLayerClass { FeatureClass = fc };
 
             RendererUtilities.CreateSymbolsRings(layer, "RING", "Miles", false);
+            RendererUtilities.CreateSymbolDrivenRing(driven, true);
+            RendererUtilities.CreateSymbolsTargetMap(target, "RING", "1", "2", true);
 
             var renderer = (IUniqueValueRenderer)layer.Renderer;
             Assert.Equal(new[] { "3", "2", "1" }, Enumerable.Range(0, renderer.ValueCount).Select(renderer.get_Value).ToArray());
@@ -42,6 +46,8 @@ namespace dalraRa.Common.Tests
             var outline = (IRgbColor)((IFillSymbol)renderer.get_Symbol("3")).Outline.Color;
             Assert.Equal(new[] { 255, 255, 0 }, new[] { outline.Red, outline.Green, outline.Blue });
             Assert.Equal("RING", layer.DisplayField);
+            Assert.IsType<SimpleRendererClass>(driven.Renderer);
+            Assert.Equal(new[] { 50, 50 }, new[] { driven, target }.Select(l => ((ILayerEffects)l).Transparency));
         }
 
         [Fact]

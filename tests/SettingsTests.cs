@@ -265,6 +265,9 @@ namespace dalraRa.Common.Tests
             Assert.Equal("stores.lyr", layer.GetValue("Source"));
             Assert.Null(layer.GetValue("Missing"));
             Assert.Equal(1, ((ILayerExtensions)layer).ExtensionCount);
+            ILayer featureLayer = new FeatureLayerClass();
+            featureLayer.SetValue("Source", "blocks.lyr");
+            Assert.Equal("blocks.lyr", featureLayer.GetValue("Source"));
         }
 
         // A8

@@ -1,6 +1,7 @@
 // Stand-in for the GIS host's feature layers, which can't be had here. Every file that uses them
 // imports this namespace, one (BACommonInterfacesLib.cs) not Carto, so they are declared here. A
-// feature layer is a plain holder of its feature class and settings; drawing is the host's engine.
+// feature layer is a plain holder of its feature class, settings, extensions and transparency, and
+// is the dataset of its feature class; drawing is the host's engine.
 using System.Collections.Generic;
 using System.Linq;
 using ESRI.ArcGIS.Carto;
@@ -38,10 +39,12 @@ namespace ESRI.ArcGIS.Geodatabase
     /// <summary>
     /// A feature layer over a feature class. Searches add the definition expression to the
     /// filter's where clause; the layer shows every field of its class under the field's alias.
+    /// As a dataset it answers for its feature class.
     /// </summary>
-    public class FeatureLayer : IGeoFeatureLayer, IFeatureLayerDefinition, ITableFields
+    public class FeatureLayer : IGeoFeatureLayer, IFeatureLayerDefinition, ITableFields, IDataset, ILayerExtensions, ILayerEffects
     {
         private string _name;
+        private readonly List<object> _extensions = new List<object>();
 
         public FeatureLayer()
         {
@@ -64,6 +67,20 @@ namespace ESRI.ArcGIS.Geodatabase
         public string DefinitionExpression { get; set; }
         public IFeatureRenderer Renderer { get; set; }
         public UID RendererPropertyPageClassID { get; set; }
+        public int Transparency { get; set; }
+
+        public int ExtensionCount { get { return _extensions.Count; } }
+        public object get_Extension(int index) { return _extensions[index]; }
+        public void AddExtension(object extension) { _extensions.Add(extension); }
+
+        private IDataset Dataset { get { return (IDataset)FeatureClass; } }
+        string IDataset.BrowseName { get { return Dataset.BrowseName; } }
+        bool IDataset.CanDelete() { return Dataset.CanDelete(); }
+        void IDataset.Delete() { Dataset.Delete(); }
+        IName IDataset.FullName { get { return Dataset.FullName; } }
+        string IDataset.Name { get { return Dataset.Name; } }
+        IPropertySet IDataset.PropertySet { get { return Dataset.PropertySet; } }
+        IWorkspace IDataset.Workspace { get { return Dataset.Workspace; } }
 
         public IFeatureCursor Search(IQueryFilter filter, bool recycling)
         {
