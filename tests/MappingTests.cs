@@ -105,23 +105,31 @@ namespace dalraRa.Common.Tests
 
         // F8
         [Theory]
-        [InlineData("x", "y", "CODE", "x,y,z")]
-        [InlineData("x", "", "STORE_ID", "7,8,9")]
-        public void FindSimilarKeyIsTheFirstFieldOfUniqueValues(string code1, string code2, string expectedField, string expectedIds)
+        [InlineData("x", "y", "CODE", "x,y,z", "1,2,3", 0)]
+        [InlineData("x", "", "STORE_ID", "7,8,9", "1,2,3", 0)]
+        [InlineData("x", "x", "NAME", "A,B", "2,3", 15)]
+        public void FindSimilarKeyIsTheFirstFieldOfUniqueValues(string code1, string code2, string expectedField, string expectedIds, string expectedOids, double extentFrom)
         {
-            IFeatureClass fc = MappingData.FeatureClass(MappingData.NewWorkspace(), esriGeometryType.esriGeometryPolygon,
+            IFeatureClass fc = MappingData.FeatureClass(MappingData.NewWorkspace(), esriGeometryType.esriGeometryPoint,
                 new[] { MappingData.Field("NAME", esriFieldType.esriFieldTypeString), MappingData.Field("CODE", esriFieldType.esriFieldTypeString),
                         MappingData.Field("STORE_ID", esriFieldType.esriFieldTypeInteger) },
                 new object[] { "A", code1, 7 }, new object[] { "A", code2, 8 }, new object[] { "B", "z", 9 });
+            for (int oid = 1; oid <= 3; oid++)
+            {
+                IFeature feature = fc.GetFeature(oid);
+                feature.Shape = new PointClass { X = oid * 10 };
+                feature.Store();
+            }
             var ids = new Queue<string>();
             var oids = new Queue<string>();
             string field;
+            IGeometry extent = extentFrom > 0 ? MappingData.Envelope(extentFrom, -1, extentFrom + 20, 1) : null;
 
-            FindSimilarUtilities.GetIDs(new FeatureLayerClass { FeatureClass = fc }, null, ref ids, ref oids, out field);
+            FindSimilarUtilities.GetIDs(new FeatureLayerClass { FeatureClass = fc }, extent, ref ids, ref oids, out field);
 
             Assert.Equal(expectedField, field);
             Assert.Equal(expectedIds, string.Join(",", ids));
-            Assert.Equal("1,2,3", string.Join(",", oids));
+            Assert.Equal(expectedOids, string.Join(",", oids));
         }
 
         // F10

@@ -345,8 +345,11 @@ namespace ESRI.ArcGIS.Geodatabase
         internal IEnumerable<int> Matching(IQueryFilter filter)
         {
             var test = Compile(filter == null ? null : filter.WhereClause);
-            return _rows.Where(r => test(r.Value)).Select(r => r.Key).ToList();
+            return _rows.Where(r => test(r.Value) && Meets(r.Value, filter as ISpatialFilter)).Select(r => r.Key).ToList();
         }
+
+        /// <summary>A table has no shapes: its rows pass any filter geometry.</summary>
+        internal virtual bool Meets(object[] values, ISpatialFilter filter) { return true; }
 
         ICursor ITable.Search(IQueryFilter filter, bool recycling) { return new MemoryCursor(this, Matching(filter)); }
         ICursor ITable.Insert(bool useBuffering) { return new MemoryCursor(this, Enumerable.Empty<int>()); }
@@ -447,8 +450,8 @@ namespace ESRI.ArcGIS.Geodatabase
 
     /// <summary>
     /// A feature class of the in-memory geodatabase: a table whose shape field holds the geometry.
-    /// It gets an index on the shape field when made. Spatial filters select by their where clause
-    /// only: geometry relations are the host's engine.
+    /// It gets an index on the shape field when made. A spatial filter's geometry keeps the rows
+    /// whose shape's envelope meets its envelope; finer geometry relations are the host's engine.
     /// </summary>
     internal sealed class MemoryFeatureClass : MemoryTable, IFeatureClass, IGeoDataset, IFeatureClassLoad
     {
@@ -474,6 +477,26 @@ namespace ESRI.ArcGIS.Geodatabase
         private IGeometryDef Definition { get { return Fields.get_Field(ShapeIndex).GeometryDef; } }
         public esriGeometryType ShapeType { get { return Definition != null ? Definition.GeometryType : esriGeometryType.esriGeometryNull; } }
         public ISpatialReference SpatialReference { get { return Definition != null ? Definition.SpatialReference : null; } }
+
+        internal override bool Meets(object[] values, ISpatialFilter filter)
+        {
+            if (filter == null || filter.Geometry == null)
+                return true;
+            double[] a = Bounds(values[ShapeIndex] as IGeometry), b = Bounds(filter.Geometry);
+            return a != null && b != null && a[0] <= b[2] && b[0] <= a[2] && a[1] <= b[3] && b[1] <= a[3];
+        }
+
+        /// <summary>XMin, YMin, XMax and YMax of an envelope, a point or the vertices of a point collection; null when empty.</summary>
+        private static double[] Bounds(IGeometry geometry)
+        {
+            var envelope = geometry as IEnvelope;
+            if (envelope != null)
+                return envelope.IsEmpty ? null : new[] { envelope.XMin, envelope.YMin, envelope.XMax, envelope.YMax };
+            var collection = geometry as IPointCollection;
+            var points = geometry is IPoint ? new[] { (IPoint)geometry }
+                : collection != null ? Enumerable.Range(0, collection.PointCount).Select(collection.get_Point).ToArray() : new IPoint[0];
+            return points.Length == 0 ? null : new[] { points.Min(p => p.X), points.Min(p => p.Y), points.Max(p => p.X), points.Max(p => p.Y) };
+        }
 
         public IFeatureBuffer CreateFeatureBuffer() { return NewRow(); }
         public IFeature CreateFeature() { return AddRow(NewRow()); }
