@@ -740,7 +740,7 @@ namespace dalraRa.Common
             catch { }
 
             layerFile.Close();
-            Marshal.ReleaseComObject(layerFile);
+            if (Marshal.IsComObject(layerFile)) Marshal.ReleaseComObject(layerFile);
 
             if (makeSelectable)
             {

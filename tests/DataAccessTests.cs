@@ -298,6 +298,20 @@ namespace dalraRa.Common.Tests
                 Assert.False(Utilities.CreateSAGeometryFilter(fc, new[] { "POP" }, environments) is ISpatialFilter);
                 Assert.Null(Utilities.GetDocumentFocusMap());
                 Assert.Equal(3, Utilities.GetFeatureCount(new FeatureLayerClass { FeatureClass = fc }, false));
+
+                using (var scope = new SettingsScope())
+                {
+                    scope.SetGlobal("RepositoryFolder", scope.Folder);
+                    scope.SetGlobal("ActiveProject", "Outlets");
+                    scope.SetGlobal("UseMXDProjectSetting", null);
+                    var layerFile = new LayerFileClass();
+                    layerFile.ReplaceContents(new FeatureLayerClass { FeatureClass = fc });
+                    layerFile.SaveAs(scope.WriteFile("Projects/Outlets/StudyAreas/North/North.lyr", ""));
+                    var studyArea = new GPStringClass();
+                    studyArea.SetAsText("North");
+
+                    Assert.Equal(1, ((IPoint)Utilities.GetAnalysisExtent(new ToolEnvironments { { "BAStudyAreaName", studyArea } })).X);
+                }
             }
         }
 

@@ -2,8 +2,9 @@
 // which can't be had here. The repository is the folder of the "RepositoryFolder" setting: a
 // project is a folder under "Projects" (null when there is none), its folders are sub-folders
 // named after them, and the current dataset's report templates are "Report Templates_<dataset ID>".
-// Repository items are the host's: no folder here finds one.
+// An item is a sub-folder of its folder, its main layer the layer file named after it.
 using System.IO;
+using BABusinessObjectsLib;
 using BACommonInterfacesLib;
 using dalraRa.Common;
 using dalraRa.ReportTemplates;
@@ -65,9 +66,11 @@ namespace dalraRa.Repository
 
             public string Path { get; private set; }
 
+            /// <summary>The item held in the sub-folder of that name; null when there is none.</summary>
             public object GetItem(string name, string type)
             {
-                return null;
+                string item = System.IO.Path.Combine(Path, name);
+                return Directory.Exists(item) ? new BAItem(item) : null;
             }
 
             /// <summary>
@@ -77,6 +80,16 @@ namespace dalraRa.Repository
             {
                 return Directory.CreateDirectory(System.IO.Path.Combine(Path, System.IO.Path.GetRandomFileName())).FullName;
             }
+        }
+
+        private class BAItem : IBAStudyAreaItem, IBAMultiLayerItem
+        {
+            public BAItem(string path)
+            {
+                MainLayerPath = Path.Combine(path, Path.GetFileName(path) + ".lyr");
+            }
+
+            public string MainLayerPath { get; private set; }
         }
     }
 }
