@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Runtime.InteropServices;
 using System.Xml.Serialization;
 using BADatasetsManagerLib;
 using BDSLib;
@@ -226,6 +227,25 @@ namespace dalraRa.Common.Tests
 
                 Assert.True(DemoCalcIndexManager.IndexExists(tracts));
                 Assert.Equal(new[] { "Blocks=tracts" }, File.ReadAllLines(scope.Dir["tracts.pdi"]));
+
+                // A named blocks layer is the current dataset's; building it is refused (no licence).
+                // BuildIndex makes its index folder under the common application data: removed after.
+                scope.AddLayer("Blocks", "SDCWorkspace", "blocks").WorkspaceProperties.Add("DATABASE", "sdc");
+                Directory.CreateDirectory(scope.Dir["sdc"]);
+                File.WriteAllText(Path.Combine(scope.Dir["sdc"], "blocks.sdc"), "");
+                Data.PointClass(new SDCWorkspaceFactoryClass().OpenFromFile(scope.Dir["sdc"], 0), "blocks");
+                var named = new BDSHierarchyFile { FileName = scope.Dir["tracts.hrc"], BlocksLayer = { Name = "Blocks" } };
+                string common = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
+                string[] before = Directory.GetDirectories(common);
+                try
+                {
+                    Assert.Equal("The blocks data are not licensed.", Assert.Throws<COMException>(() => DemoCalcIndexManager.BuildIndex(named, null)).Message);
+                }
+                finally
+                {
+                    foreach (string made in Directory.GetDirectories(common).Except(before))
+                        Directory.Delete(made, true);
+                }
             }
         }
 

@@ -1,10 +1,12 @@
 // Stand-in for the sibling library that manages the installed demographic datasets and checks
 // their licences, which can't be had here. Its datasets are the ones registered in
 // DSManagerFactoryClass.Datasets (none until a caller adds one), built from the classes below.
-// The licence checker never grants a licence; the data query opens no layer.
+// The licence checker never grants a licence; the data query opens the layers of its datasets.
 using System;
 using System.Collections.Generic;
+using BABusinessObjectsLib;
 using BACommonInterfacesLib;
+using dalraRa.Common;
 using ESRI.ArcGIS.Geodatabase;
 
 namespace BADatasetsManagerLib
@@ -61,18 +63,33 @@ namespace BADatasetsManagerLib
     }
 
     /// <summary>
-    /// The data query of the dataset manager. Opening a dataset layer's feature class is the
-    /// manager's work: this one refuses, and callers go on without it.
+    /// The data query of the dataset manager: opens the feature class of a dataset layer, named by
+    /// its FileToFind property, in the first data folder of the dataset that holds the layer's file
+    /// (FileToFind with the extension of its workspace type).
     /// </summary>
     public class DataQueryClass : IDataQuery
     {
+        /// <summary>The workspace factory and file extension of each workspace type it opens.</summary>
+        private static readonly Dictionary<string, Tuple<esriBAWorkspaceFactoryTypes, string>> s_workspaceTypes = new Dictionary<string, Tuple<esriBAWorkspaceFactoryTypes, string>>
+        {
+            { "SDCWorkspace", Tuple.Create(esriBAWorkspaceFactoryTypes.esriBAWorkspaceFactorySde, ".sdc") },
+            { "BDSWorkspace", Tuple.Create(esriBAWorkspaceFactoryTypes.esriBABDSWorkspaceFactory, ".bds") },
+            { "ShapefileWorkspace", Tuple.Create(esriBAWorkspaceFactoryTypes.esriBAShapefileWorkspaceFactory, ".shp") },
+        };
+
         public DataQueryClass(int hWnd)
         {
         }
 
         public IFeatureClass get_FeatureClass(string layerID, string datasetID)
         {
-            throw new NotSupportedException("Dataset layers are opened by the dataset manager.");
+            IDSDataset dataset = DatasetUtilities.GetDataset(datasetID);
+            IDSLayer layer = dataset.Layers.FindLayerByID(layerID);
+            Tuple<esriBAWorkspaceFactoryTypes, string> type = s_workspaceTypes[layer.WorkspaceType];
+            string name = layer.WorkspaceProperties.GetValueByName("FileToFind");
+            string folder = DatasetUtilities.GetFilePath2(layer, dataset, name + type.Item2);
+            IWorkspace workspace = new BAWorkspaceFactoryProviderClass().GetWorkspaceFactory(type.Item1).OpenFromFile(folder, 0);
+            return ((IFeatureWorkspace)workspace).OpenFeatureClass(name);
         }
     }
 
