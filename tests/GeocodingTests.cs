@@ -3,6 +3,7 @@ using System.Linq;
 using dalraRa.BAInterfaces;
 using ESRI.ArcGIS.esriSystem;
 using ESRI.ArcGIS.Geodatabase;
+using ESRI.ArcGIS.Geometry;
 using Xunit;
 
 namespace dalraRa.Common.Tests
@@ -38,6 +39,7 @@ namespace dalraRa.Common.Tests
         {
             using (var loc = new TempLocatorFile())
             {
+                System.IO.File.WriteAllText(loc.LocPath, "1 MAIN ST\t5\t6\n9 Elm St\t1\t2\n");
                 ILocator locator = LocatorUtilities.GetLocatorByPath(loc.LocPath);
                 IFeatureWorkspace ws = MappingData.NewWorkspace();
                 ITable table = MappingData.Table(ws, "Stores",
@@ -50,9 +52,11 @@ namespace dalraRa.Common.Tests
                 Assert.Equal(2, fc.FeatureCount(null));
                 Assert.Equal("Name", fieldsToCopy.GetProperty("Name"));
                 Assert.Equal("Address", fieldsToCopy.GetProperty("Address"));
-                IFeature first = fc.GetFeature(1);
+                IFeature first = fc.GetFeature(1), second = fc.GetFeature(2);
                 Assert.Equal("North", first.get_Value(fc.FindField("Name")));
-                Assert.Equal("U", first.get_Value(fc.FindField("Status")));
+                Assert.Equal(new object[] { "M", 100.0, "U", 0.0 }, new[] { first, second }.SelectMany(f => new[] { f.get_Value(fc.FindField("Status")), f.get_Value(fc.FindField("Score")) }));
+                Assert.Equal(new[] { 5.0, 6 }, new[] { ((IPoint)first.Shape).X, ((IPoint)first.Shape).Y });
+                Assert.Null(second.Shape);
             }
         }
 

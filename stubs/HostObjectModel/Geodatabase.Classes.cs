@@ -419,8 +419,8 @@ namespace ESRI.ArcGIS.Geodatabase
     }
 
     /// <summary>
-    /// Finds locators by path. A locator here only carries its name and folder: geocoding is the
-    /// host's engine, which this stand-in does not have.
+    /// Finds locators by path. A locator here is its name and folder; its locator file lists the
+    /// addresses it knows with their coordinates.
     /// </summary>
     public class LocatorManagerClass : ILocatorManager, IParseNameString
     {
@@ -472,8 +472,8 @@ namespace ESRI.ArcGIS.Geodatabase
         }
 
         /// <summary>
-        /// Takes a whole address in one field. Matching an address to a place is the host's
-        /// engine: MatchTable writes every row unmatched (status U, score 0, no shape).
+        /// Takes a whole address in one field. Its locator file lists the addresses it knows, one a
+        /// line: the address, x and y, separated by tabs.
         /// </summary>
         private sealed class Locator : ILocator, ILocatorDataset, IAddressInputs, IAddressGeocoding
         {
@@ -506,10 +506,19 @@ namespace ESRI.ArcGIS.Geodatabase
             /// <summary>The locator file was there when the locator was opened.</summary>
             public void Validate() { }
 
-            /// <summary>outputFieldNames names the output's match fields in MatchFields order; fieldsToCopy maps output field names to table field names.</summary>
+            /// <summary>
+            /// addressFieldNames names the table's address field; a row whose address the locator
+            /// file lists (case aside) gets status M, score 100 and the listed point, any other
+            /// status U, score 0 and no shape. outputFieldNames names the output's match fields in
+            /// MatchFields order; fieldsToCopy maps output field names to table field names.
+            /// </summary>
             public void MatchTable(ITable addressTable, string addressFieldNames, string whereClause, IFeatureClass outputFeatureClass,
                 string outputFieldNames, IPropertySet fieldsToCopy, ITrackCancel cancelTracker)
             {
+                var places = File.ReadAllLines(Path.Combine(_name.Path, _name.Name + ".loc")).Select(line => line.Split('\t'))
+                    .Where(place => place.Length == 3).GroupBy(place => place[0], StringComparer.OrdinalIgnoreCase)
+                    .ToDictionary(g => g.Key, g => g.First(), StringComparer.OrdinalIgnoreCase);
+                int addressField = addressTable.FindField(addressFieldNames);
                 string[] matchNames = outputFieldNames.Split(',');
                 object names = new string[0], sources = new object[0];
                 if (fieldsToCopy != null)
@@ -518,8 +527,12 @@ namespace ESRI.ArcGIS.Geodatabase
                 for (IRow row = cursor.NextRow(); row != null && (cancelTracker == null || cancelTracker.Continue()); row = cursor.NextRow())
                 {
                     IFeature feature = outputFeatureClass.CreateFeature();
-                    feature.set_Value(outputFeatureClass.FindField(matchNames[1]), "U");
-                    feature.set_Value(outputFeatureClass.FindField(matchNames[2]), 0.0);
+                    string[] place;
+                    places.TryGetValue(Convert.ToString(row.get_Value(addressField), CultureInfo.InvariantCulture), out place);
+                    if (place != null)
+                        feature.Shape = new PointClass { X = double.Parse(place[1], CultureInfo.InvariantCulture), Y = double.Parse(place[2], CultureInfo.InvariantCulture) };
+                    feature.set_Value(outputFeatureClass.FindField(matchNames[1]), place != null ? "M" : "U");
+                    feature.set_Value(outputFeatureClass.FindField(matchNames[2]), place != null ? 100.0 : 0.0);
                     for (int i = 0; i < ((string[])names).Length; i++)
                         feature.set_Value(outputFeatureClass.FindField(((string[])names)[i]),
                             row.get_Value(addressTable.FindField((string)((object[])sources)[i])));
