@@ -24,7 +24,7 @@ namespace dalraRa.Common.Tests
         [Fact]
         public void CreditEstimateSumsThePortalRatesOfTheSetCountsAndIsCached()
         {
-            using (new OnlineSession())
+            using (var session = new OnlineSession())
             {
                 var parameters = new CreditConsumptionParameters { ReportCount = 3, VariableCount = 250, AddressCount = 0 };
 
@@ -37,6 +37,10 @@ namespace dalraRa.Common.Tests
                 Assert.EndsWith("&enrichReportCount=3&enrichVariableCount=250&f=json", Server.Requests[requests - 1].Body);
                 Assert.Equal(result.CreditsConsumption, again.CreditsConsumption);
                 Assert.Equal(requests, Server.Requests.Length);
+
+                // The portal address's own trailing slashes add to the one the library puts before "sharing".
+                session.Set("AGO_Portal", Server.Url + "//");
+                Assert.Equal(2, new CreditConsumptionCalculator().GetCreditConsumption(new CreditConsumptionParameters { ServiceAreaCount = 4 }).CreditsConsumption);
             }
         }
 

@@ -16,9 +16,7 @@ namespace OnlineServices
         public void Register(OnlineServer server)
         {
             PortalService portal = server.Service<PortalService>();
-            // The library joins the portal address, which ends in "/", and "/sharing/...": web
-            // servers take the doubled slash as one, so the route matches it.
-            server.Map("POST", "//sharing/rest/portals/self/cost", request =>
+            server.Map("POST", "/sharing/rest/portals/self/cost", request =>
             {
                 if (portal.UserOf(request["token"], request.Headers["Referer"]) == null)
                     return OnlineServer.Error(498, "Invalid token.");

@@ -74,7 +74,8 @@ namespace OnlineServices
         }
 
         /// <summary>
-        /// Answers method ("*" for any) on the path pattern: segments match case-insensitively, and a
+        /// Answers method ("*" for any) on the path pattern: segments match case-insensitively (in a
+        /// request path, as web servers take it, repeated slashes count as one), and a
         /// "{name}" segment matches any one segment, handed on in OnlineRequest.RouteValues. The
         /// handler's string is sent as text, a byte[] as binary, anything else as JSON.
         /// </summary>
@@ -215,6 +216,8 @@ namespace OnlineServices
 
         private static string[] Segments(string path)
         {
+            while (path.Contains("//"))
+                path = path.Replace("//", "/");
             return (path.StartsWith("/") ? path.Substring(1) : path).Split('/');
         }
 
