@@ -2,8 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Runtime.InteropServices;
 using System.Xml.Serialization;
+using BADatasetsManagerLib;
 using BDSLib;
+using ESRI.ArcGIS.Carto;
+using ESRI.ArcGIS.DataSourcesFile;
 using ESRI.ArcGIS.DataSourcesGDB;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geometry;
@@ -44,14 +48,20 @@ namespace dalraRa.Common.Tests
         {
             using (var scope = new DatasetScope())
             {
-                scope.AddLayer("Blocks", "SDCWorkspace", "blocks");
+                DSLayer blocks = scope.AddLayer("Blocks", "SDCWorkspace", "blocks");
+                blocks.LayerName = "blocks";
                 File.WriteAllText(scope.Dir["blocks.sdc"], "");
                 GlobalProperties.DatasetID = "no such dataset";
+                var layer = new FeatureLayerClass { FeatureClass = Data.PointClass(new SDCWorkspaceFactoryClass().OpenFromFile(scope.Dir.Path, 0), "blocks") };
+                var map = new MapClass();
+                map.AddLayer(layer);
 
                 Assert.Same(scope.Dataset, DatasetUtilities.CurrentDataset);
                 Assert.Equal(scope.Dataset.ID, DatasetUtilities.CurrentDatasetID);
                 Assert.Equal(new[] { scope.Dir.Path }, DatasetUtilities.DemographyDataDirs);
                 Assert.Equal(scope.Dir["blocks.sdc"], DatasetUtilities.GetFullPath("Blocks", scope.Dataset.ID));
+                Assert.Equal("SDCWorkspace", DatasetUtilities.GetStringWorkspaceDescription(layer));
+                Assert.Same(layer, DatasetUtilities.FindLayerInMapByDSLayer(blocks, map));
             }
         }
 
@@ -136,6 +146,7 @@ namespace dalraRa.Common.Tests
                 or.Add("POP2", v => v > 50);
                 stats = layer.GetStatisticsForField("POP2", new QueryFilterClass { WhereClause = "POP < 15" }, or);
                 Assert.Equal(new[] { 2.0, 80 }, new[] { stats.Count, stats.Sum });
+                Assert.Equal("Twice POP", Utilities.GetBDSReader(new FeatureLayerClass { FeatureClass = tracts }).Summarizations[0].Alias);
             }
         }
 
@@ -231,6 +242,25 @@ namespace dalraRa.Common.Tests
 
                 Assert.True(DemoCalcIndexManager.IndexExists(tracts));
                 Assert.Equal(new[] { "Blocks=tracts" }, File.ReadAllLines(scope.Dir["tracts.pdi"]));
+
+                // A named blocks layer is the current dataset's; building it is refused (no licence).
+                // BuildIndex makes its index folder under the common application data: removed after.
+                scope.AddLayer("Blocks", "SDCWorkspace", "blocks").WorkspaceProperties.Add("DATABASE", "sdc");
+                Directory.CreateDirectory(scope.Dir["sdc"]);
+                File.WriteAllText(Path.Combine(scope.Dir["sdc"], "blocks.sdc"), "");
+                Data.PointClass(new SDCWorkspaceFactoryClass().OpenFromFile(scope.Dir["sdc"], 0), "blocks");
+                var named = new BDSHierarchyFile { FileName = scope.Dir["tracts.hrc"], BlocksLayer = { Name = "Blocks" } };
+                string common = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
+                string[] before = Directory.GetDirectories(common);
+                try
+                {
+                    Assert.Equal("The blocks data are not licensed.", Assert.Throws<COMException>(() => DemoCalcIndexManager.BuildIndex(named, null)).Message);
+                }
+                finally
+                {
+                    foreach (string made in Directory.GetDirectories(common).Except(before))
+                        Directory.Delete(made, true);
+                }
             }
         }
 
@@ -304,6 +334,20 @@ namespace dalraRa.Common.Tests
                 Assert.False(Utilities.CreateSAGeometryFilter(fc, new[] { "POP" }, environments) is ISpatialFilter);
                 Assert.Null(Utilities.GetDocumentFocusMap());
                 Assert.Equal(3, Utilities.GetFeatureCount(new FeatureLayerClass { FeatureClass = fc }, false));
+
+                using (var scope = new SettingsScope())
+                {
+                    scope.SetGlobal("RepositoryFolder", scope.Folder);
+                    scope.SetGlobal("ActiveProject", "Outlets");
+                    scope.SetGlobal("UseMXDProjectSetting", null);
+                    var layerFile = new LayerFileClass();
+                    layerFile.ReplaceContents(new FeatureLayerClass { FeatureClass = fc });
+                    layerFile.SaveAs(scope.WriteFile("Projects/Outlets/StudyAreas/North/North.lyr", ""));
+                    var studyArea = new GPStringClass();
+                    studyArea.SetAsText("North");
+
+                    Assert.Equal(1, ((IPoint)Utilities.GetAnalysisExtent(new ToolEnvironments { { "BAStudyAreaName", studyArea } })).X);
+                }
             }
         }
 
