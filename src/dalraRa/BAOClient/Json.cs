@@ -57,7 +57,7 @@ namespace dalraRa.BAOClient
                 foreach (FieldInfo field in value.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
                 {
                     object member = field.GetValue(value), textMember = (text as IDictionary)?[field.Name];
-                    object untyped = Untyped(member ?? CreateSerializer().ConvertToType(textMember, field.FieldType), textMember);
+                    object untyped = Untyped(member ?? (textMember == null ? null : CreateSerializer().ConvertToType(textMember, field.FieldType)), textMember);
                     if (untyped != member)
                         field.SetValue(value, untyped);
                 }

@@ -48,7 +48,11 @@ namespace dalraRa.Shared
 
         public static string SegmentationSystem
         {
-            get { return CurrentDSTask == null ? null : CurrentDSTask.SimpleProperties.GetValueByName("SegmentationSystem"); }
+            get
+            {
+                var task = CurrentDSTask;
+                return task == null ? null : task.SimpleProperties.GetValueByName("SegmentationSystem");
+            }
         }
     }
 }
