@@ -260,17 +260,9 @@ namespace dalraRa.Common.Tests
         [Fact]
         public void ComponentProcessPassesToolArgumentsAsInvariantTextWithHashForMissing()
         {
-            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
-            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
             BAComponentProcess process;
-            try
-            {
+            using (new TempCulture("de-DE"))
                 process = new BAComponentProcess("RingTool", new object[] { "stores", null, 2.5, "", 3 }, true);
-            }
-            finally
-            {
-                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
-            }
             var result = new Result();
             IGeoProcessorResult executed = null;
             process.ComponentExecuted += (sender, e) => executed = e.GPResult;

@@ -1,5 +1,7 @@
 using System;
+using System.Globalization;
 using System.IO;
+using System.Threading;
 using BADatasetsManagerLib;
 using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.DataSourcesGDB;
@@ -60,6 +62,16 @@ namespace dalraRa.Common.Tests
             if (keyMade)
                 Registry.CurrentUser.DeleteSubKeyTree(GlobalKey, false);
         }
+    }
+
+    /// <summary>The thread's culture set for a test; restored on dispose.</summary>
+    sealed class TempCulture : IDisposable
+    {
+        readonly CultureInfo former = Thread.CurrentThread.CurrentCulture;
+
+        public TempCulture(string name) { Thread.CurrentThread.CurrentCulture = new CultureInfo(name); }
+
+        public void Dispose() { Thread.CurrentThread.CurrentCulture = former; }
     }
 
     /// <summary>

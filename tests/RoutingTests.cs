@@ -97,7 +97,6 @@ namespace dalraRa.Common.Tests
         [Fact]
         public void LocationAllocationChoosesCandidateOnlineAndMapsResultsToInputFeatures()
         {
-            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
             using (new OnlineSession())
             {
                 var solver = new AGOLocationAllocationSolver();
@@ -110,9 +109,8 @@ namespace dalraRa.Common.Tests
                 solver.NumberFacilitiesToLocate = 1;
                 solver.TargetMarketSharePercentage = 12.5;
 
-                System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
-                try { solver.Solve(); }
-                finally { System.Threading.Thread.CurrentThread.CurrentCulture = culture; }
+                using (new TempCulture("de-DE"))
+                    solver.Solve();
 
                 OnlineRequest sent = OnlineSession.Server.Requests.Last(r => r.Path.EndsWith("/submitJob"));
                 Assert.Equal(new[] { "1.5", "12.5", "2.5" }, new[] { "Default_Measurement_Cutoff", "Target_Market_Share", "Measurement_Transformation_Factor" }.Select(n => sent[n]));

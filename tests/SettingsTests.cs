@@ -193,16 +193,13 @@ namespace dalraRa.Common.Tests
                 Assert.Equal("6", BARegistryUtilities.GetGlobalProperty("SnapToleranceMax"));
                 Assert.Equal(((int)esriUnits.esriMiles).ToString(), BARegistryUtilities.GetGlobalProperty("SnapToleranceUnits"));
 
-                CultureInfo culture = Thread.CurrentThread.CurrentCulture;
-                Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
-                try
+                using (new TempCulture("de-DE"))
                 {
                     scope.SetGlobal("SnapToleranceMin", 0.25);
                     scope.SetGlobal("SnapToleranceMax", 4.5);
                     BAPropertiesUtilities.GetSnapToleranceProperties(out min, out max, out units);
                     Assert.Equal(new[] { 0.25, 4.5 }, new[] { min, max });
                 }
-                finally { Thread.CurrentThread.CurrentCulture = culture; }
             }
         }
 
