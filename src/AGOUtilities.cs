@@ -164,13 +164,12 @@ namespace dalraRa.Common
         /// cached token
         static string _cachedToken = "";
         static string _cachedReferer = "";
+        static string _cachedFor = "";
         static DateTime _cachedTime = DateTime.MinValue;
 
         static JavaScriptSerializer jss = new JavaScriptSerializer();
         /// <summary>
-        /// A token is reused for 30 minutes whatever portal and user are passed in. Because the
-        /// cache is read before the null checks, null arguments do not throw while a token is
-        /// cached.
+        /// A token is reused for 30 minutes for the portal and user it was generated for.
         /// </summary>
         public static void GetTokenViaREST(string agoPortal, string agoUser, string agoPassword, out string token, out string referer)
         {
@@ -180,7 +179,7 @@ namespace dalraRa.Common
             {
                 _cachedToken = "";
             }
-            if (!string.IsNullOrEmpty(_cachedToken))
+            if (!string.IsNullOrEmpty(_cachedToken) && _cachedFor == agoPortal + "\n" + agoUser)
             {
                 token = _cachedToken;
                 referer = _cachedReferer;
@@ -212,6 +211,7 @@ namespace dalraRa.Common
             token = tr.token;
             _cachedToken = token;
             _cachedReferer = referer;
+            _cachedFor = referer + "\n" + agoUser;
 
             _cachedTime = DateTime.Now;
         }

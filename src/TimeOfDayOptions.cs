@@ -298,7 +298,7 @@ namespace dalraRa.Common
             }
             catch
             {
-                // ignored
+                return false;
             }
 
             return true;

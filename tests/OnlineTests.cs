@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Reflection;
 using System.Resources;
 using dalraRa.BAOClient;
 using dalraRa.Common.GEClient;
@@ -35,28 +34,31 @@ namespace dalraRa.Common.Tests
                 OnlineSession.Portal.AddUser("sea", "Sun&Sea+24", "2");
                 session.Set("AGO_User", "sea");
                 session.Set("AGO_Password", "Sun&Sea+24");
-                FieldInfo cachedTime = typeof(AGOUtilities).GetField("_cachedTime", BindingFlags.NonPublic | BindingFlags.Static);
-                cachedTime.SetValue(null, DateTime.MinValue);
-                try { AGOUtilities.GetToken(out token, out referer); }
-                finally { cachedTime.SetValue(null, DateTime.MinValue); }
+                AGOUtilities.GetToken(out token, out referer);
                 Assert.Equal("sea", OnlineSession.Portal.TokenInfo(token)?.User);
             }
         }
 
         [Fact]
-        public void TokenFromPortalIsReusedWhateverPortalAndUserAreAsked()
+        public void TokenFromPortalIsReusedForItsUserOnly()
         {
-            using (new OnlineSession())
+            using (var session = new OnlineSession())
             {
                 string token, referer, again, againReferer;
                 AGOUtilities.GetToken(out token, out referer);
                 int requests = Server.Requests.Length;
-
-                AGOUtilities.GetTokenViaREST(null, "someone-else", null, out again, out againReferer);
-
+                AGOUtilities.GetToken(out again, out againReferer);
                 Assert.Equal(token, again);
-                Assert.Equal(referer, againReferer);
                 Assert.Equal(requests, Server.Requests.Length);
+
+                OnlineSession.Portal.AddUser("planner", "pw-planner", "2");
+                session.Set("AGO_User", "planner");
+                session.Set("AGO_Password", "pw-planner");
+                AGOUtilities.GetToken(out again, out againReferer);
+                Assert.Equal("planner", OnlineSession.Portal.TokenInfo(again)?.User);
+
+                session.Set("AGO_User", "auditor");
+                Assert.Equal(400, Assert.Throws<BaoResponseException>(() => AGOUtilities.GetToken(out again, out againReferer)).Code);
             }
         }
 

@@ -244,6 +244,7 @@ namespace dalraRa.Common.Tests
         [Theory]
         [InlineData(null, null, false)]
         [InlineData("Monday 08:30", "maybe", false)]
+        [InlineData("Someday 25:99", "True", false)]
         public void TimeOfDayOptionsNeedBothDatasetSettings(string timeOfDay, string useTimeOfDay, bool expected)
         {
             using (var scope = new SettingsScope())
