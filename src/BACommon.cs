@@ -363,6 +363,11 @@ namespace dalraRa.Common
 			}
 		}
 		
+		protected override void OnClearComplete()
+		{
+			m_byFolderName.Clear();
+		}
+
 		protected override void OnValidate(Object value)
 		{
 			if (!(value is SubReport))
