@@ -179,12 +179,12 @@ namespace dalraRa.Common
 
             baseData = baseData + "&BranchID=" + geoLevelBranchID;
             baseData = baseData + "&Depth=" + depthInTheBranch;
-            // Search values are joined into the form data exactly as given. The comma-list form is
+            // Search values are escaped and joined into the form data. The comma-list form is
             // shown in the example above.
             if (!string.IsNullOrEmpty(searchStringForGeoLevelName))
-                baseData = baseData + "&Criterion=" + searchStringForGeoLevelName;
+                baseData = baseData + "&Criterion=" + Uri.EscapeDataString(searchStringForGeoLevelName);
             if (!string.IsNullOrEmpty(searchStringForGeoLevelIDs))
-                baseData = baseData + "&IDCriterion=" + searchStringForGeoLevelIDs;
+                baseData = baseData + "&IDCriterion=" + Uri.EscapeDataString(searchStringForGeoLevelIDs);
 
             string response = Bao.GetResponse(endPointUrl, baseData + "&DatasetID=" + datasetID);
             var r = Json.Deserialize<StdGeoUnitsInfo>(response);
@@ -253,7 +253,7 @@ namespace dalraRa.Common
             baseData = baseData + "&DatasetID=" + datasetID;
             if (!string.IsNullOrEmpty(searchString))
             {
-                baseData = baseData + "&SearchString=" + searchString;
+                baseData = baseData + "&SearchString=" + Uri.EscapeDataString(searchString);
             }
             string response = Bao.GetResponse(endPointUrl, baseData);
             var r = Json.Deserialize<StdGeoUnitsInfo>(response);
@@ -271,7 +271,7 @@ namespace dalraRa.Common
 
             if (!string.IsNullOrEmpty(searchString))
             {
-                postData = postData + "&SearchString=" + searchString;
+                postData = postData + "&SearchString=" + Uri.EscapeDataString(searchString);
             }
             string response = Bao.GetResponse(endPointUrl, postData + "&DatasetID=" + datasetID);
             var r = Json.Deserialize<FeaturesSearchResponse>(response);
