@@ -14,11 +14,11 @@ namespace dalraRa.Common.BAOnlineTools.DesireLines
   public class ODMatrixOnline : ParamsOfDesireLinesOnline, IExternalODMatrixSolver, IExternalODMatrixSolver2
   {
     /// <summary>
-    /// Built from the portal URL when the class is first touched, so a portal or sign-in change
-    /// afterwards does not alter the submit and jobs URLs.
+    /// Built from the current portal URL on each access, so a portal or sign-in change
+    /// is reflected in the submit and jobs URLs.
     /// </summary>
-    private static string SubmitJobUrl = ODMatrixUrl + "/submitJob";
-    private static string JobsUrl = ODMatrixUrl + "/jobs";
+    private static string SubmitJobUrl { get { return ODMatrixUrl + "/submitJob"; } }
+    private static string JobsUrl { get { return ODMatrixUrl + "/jobs"; } }
     private static string ODMServiceFieldName_OriginOID = "OriginOID";
     private static string ODMServiceFieldName_DestinationOID = "DestinationOID";
     private static string ODMServiceFieldName_TotalDistance = "Total_Distance";
