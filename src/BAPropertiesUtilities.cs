@@ -151,8 +151,8 @@ namespace dalraRa.Common
             }
 
             bool useTimeOfDay = false;
-            // ToString throws if UseTimeOfDay is absent while TimeOfDay is present.
-            if (!Boolean.TryParse(BARegistryUtilities.GetDatasetProperty("UseTimeOfDay").ToString(), out useTimeOfDay)) //data on registry is corrupted
+            // A missing UseTimeOfDay value converts to an empty string and fails to parse.
+            if (!Boolean.TryParse(Convert.ToString(BARegistryUtilities.GetDatasetProperty("UseTimeOfDay")), out useTimeOfDay)) //data on registry is corrupted
             {
                 return false;
             }
