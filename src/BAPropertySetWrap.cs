@@ -36,11 +36,10 @@ namespace dalraRa.Common
         {
             get
             {
-                // With no property set, the getter returns a KeyValuePair holding the name rather
-                // than a property value.
+                // With no property set, the getter returns null.
                 if (m_ba9PropertySet == null)
                 {
-                    return new KeyValuePair<string, object>(propertyName, null);
+                    return null;
                 }
 
                 object result = null;
