@@ -236,6 +236,7 @@ namespace dalraRa.Common
                 IQueryFilter queryFilter = null;
 
                 IGPValue gpValue = (Parameters.get_Element(pos) as IGPParameter).Value;
+                if (gpValue == null || gpValue.IsEmpty()) return;
                 // Decoding can throw for layers that cannot be opened. The exception is ignored,
                 // and the null feature class that results is treated as bad input, with no message
                 // of its own.
