@@ -444,9 +444,9 @@ namespace dalraRa.Common
                 if (index < 0)
                     return false;
 
-                // Keeps the cursor on the same entry after removal: removing at or after the
+                // Keeps the cursor on the same entry after removal: removing at or before the
                 // cursor moves it back by one.
-                if (currentIndex <= index)
+                if (index <= currentIndex)
                     currentIndex--;
 
                 count--;
