@@ -109,7 +109,14 @@ namespace dalraRa.Common
             // Recycling is off, so the feature returned is its own object rather than a reused
             // buffer.
             var cursor = featureClass.Search(filter, false);
-            return cursor.NextFeature() != null;
+            try
+            {
+                return cursor.NextFeature() != null;
+            }
+            finally
+            {
+                if (Marshal.IsComObject(cursor)) Marshal.ReleaseComObject(cursor);
+            }
         }
 
         /// <summary>
