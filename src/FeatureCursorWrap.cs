@@ -263,6 +263,7 @@ namespace dalraRa.Common
                 }
                 
                 //next feature from BDS
+            nextBdsFeature:
                 if (!enumOIDs_.MoveNext())
                 {
                     return null;
@@ -296,9 +297,8 @@ namespace dalraRa.Common
                         //as soon as at least one the some values is not out of range => it is reason to stop processing the current feature
                         if (!filter(dValue))
                         {
-                            // Recursion skips the rejected feature; each rejection in a row adds
-                            // one stack frame.
-                            return NextFeature();
+                            // Skip the rejected feature and read the next id.
+                            goto nextBdsFeature;
                         }
                     }
                 }
