@@ -57,10 +57,11 @@ namespace dalraRa.Common
         {
             layer_ = layer;
             feature_ = feature;
+            Feature = feature;
         }
 
         /// <summary>
-        /// Not set by either constructor, so it is separate from the wrapped feature.
+        /// Set by the cursor constructor to the wrapped feature.
         /// </summary>
         public IFeature Feature{get; internal set; }
         
