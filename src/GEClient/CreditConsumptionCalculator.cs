@@ -113,8 +113,8 @@ namespace dalraRa.Common.GEClient
         }
 
         /// <summary>
-        /// Static and shared by all calculators, while lockObject belongs to each instance, so two
-        /// calculators can reach this cache at the same time. Entries are never removed.
+        /// Static and shared by all calculators, and guarded by the equally static lockObject.
+        /// Entries are never removed.
         /// </summary>
         private static Dictionary<CreditConsumptionParameters, double> s_cache =
             new Dictionary<CreditConsumptionParameters, double>();
@@ -124,7 +124,7 @@ namespace dalraRa.Common.GEClient
             public double transactionCreditCost = -1;
         }
 
-        private object lockObject = new object();
+        private static object lockObject = new object();
         public CreditCalculationCompletedResult GetCreditConsumption(CreditConsumptionParameters parameters, CancellationToken cancellationToken = null)
         {
             lock (lockObject)
@@ -173,10 +173,11 @@ namespace dalraRa.Common.GEClient
                         cancellationToken);
 
                     response = Json.Deserialize<AGOCostResponse>(strOpenWorkfolderResponse);
-                    // A reply without transactionCreditCost caches the default of -1. Add throws
-                    // if the key is already present, and that exception is returned as the
-                    // result's Error.
-                    s_cache.Add(parameters, response.transactionCreditCost);
+                    // A reply without transactionCreditCost keeps the default of -1 and is not
+                    // cached. Add throws if the key is already present, and that exception is
+                    // returned as the result's Error.
+                    if (response.transactionCreditCost != -1)
+                        s_cache.Add(parameters, response.transactionCreditCost);
 
                 }
                 catch (Exception ex)
