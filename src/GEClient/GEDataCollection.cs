@@ -77,7 +77,7 @@ namespace dalraRa.Common.GEClient
 
                 // Only the current default country can be used; any other collection name is
                 // refused before credentials are checked.
-                if (defaultCountry.id != CollectionName)
+                if (defaultCountry == null || defaultCountry.id != CollectionName)
                 {
                     throw new COMException("", -2147220139);  //DataCollection not available
                 }
