@@ -863,6 +863,14 @@ namespace dalraRa.Common
             }
             catch
             {
+                try
+                {
+                    if (outFC != null)
+                    {
+                        DBUtilities.DeleteDataset((IDataset)outFC);
+                    }
+                }
+                catch { }
                 throw new BAGPException(80077);
             }
 
