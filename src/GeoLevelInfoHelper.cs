@@ -21,8 +21,9 @@ namespace dalraRa.Common
         public static string GetBranchIDForGivenParentLevel(string geoLevelID, string parentGeoLevelID)
         {
             GeoLevelInfo geoLevelInfo;
+            Dictionary<string, GeoLevelInfo> geoLevelIDToInfo = GeoLevelIDToInfo;
 
-            if (GeoLevelIDToInfo.TryGetValue(geoLevelID, out geoLevelInfo) == false || geoLevelInfo == null)
+            if (geoLevelIDToInfo == null || geoLevelIDToInfo.TryGetValue(geoLevelID, out geoLevelInfo) == false || geoLevelInfo == null || geoLevelInfo.Branches == null)
             {
                 return null;
             }
@@ -91,16 +92,15 @@ namespace dalraRa.Common
                     return geoLevelIDToInfo_;
                 }
 
-                // The cache field is assigned before the build is complete. If the task lookup
-                // below fails, this call returns null, but later calls get the empty or partial
-                // dictionary.
-                geoLevelIDToInfo_ = new Dictionary<string, GeoLevelInfo>();
+                // The dictionary is built locally and stored in the cache field only once the
+                // build is complete. If the task lookup below fails, this call returns null and
+                // nothing is cached.
+                Dictionary<string, GeoLevelInfo> geoLevelIDToInfo = new Dictionary<string, GeoLevelInfo>();
 
                 IDSDataset datasetTasks = DatasetUtilities.GetDataset(DatasetUtilities.CurrentDatasetID);
                 IDSTask task = datasetTasks.Tasks.FindTaskByID("GeographyLevelCategory");
-                // FindTaskByID on task runs before the null check, so a missing category task
-                // fails here rather than returning null.
-                task = task.SubTasks.FindTaskByID("GeographyLevelCategory.StandartGeographyTA");
+                // A missing category task leaves task null, so the check below returns null.
+                task = task != null ? task.SubTasks.FindTaskByID("GeographyLevelCategory.StandartGeographyTA") : null;
                 if (task == null)
                 {
                     return null;
@@ -120,14 +120,14 @@ namespace dalraRa.Common
                     {
                         GeoLevelInfo geoLevelInfo;
 
-                        if (geoLevelIDToInfo_.TryGetValue(geoLevelID, out geoLevelInfo) == false)
+                        if (geoLevelIDToInfo.TryGetValue(geoLevelID, out geoLevelInfo) == false)
                         {
                             //add level to dictionary
                             geoLevelInfo = new GeoLevelInfo
                             {
                                 LevelID = geoLevelID
                             };
-                            geoLevelIDToInfo_.Add(geoLevelID, geoLevelInfo);
+                            geoLevelIDToInfo.Add(geoLevelID, geoLevelInfo);
                         }
 
                         if (geoLevelInfo != null)
@@ -154,7 +154,7 @@ namespace dalraRa.Common
 
                     // Layers whose level has no usable unit table are ignored, so those layers get
                     // no IsWholeCountry flag and no branches.
-                    if (geoLevelIDToInfo_.TryGetValue(geoLevelID, out geoLevelInfo) && geoLevelInfo != null)
+                    if (geoLevelIDToInfo.TryGetValue(geoLevelID, out geoLevelInfo) && geoLevelInfo != null)
                     {
                         bool isWholeCountryLevel;
 
@@ -194,7 +194,7 @@ namespace dalraRa.Common
 
                                 // The step takes the parent level of whichever level owns the
                                 // table. If no level owns the table, null is added at this depth.
-                                foreach (GeoLevelInfo tmpGLI in geoLevelIDToInfo_.Values)
+                                foreach (GeoLevelInfo tmpGLI in geoLevelIDToInfo.Values)
                                 {
                                     if (tmpGLI.GeoUnitTableIDToParentLevelID.TryGetValue(geoUnitTableID, out parentGeoLevelID) == true)
                                     {
@@ -224,6 +224,7 @@ namespace dalraRa.Common
                     }
                 }
 
+                geoLevelIDToInfo_ = geoLevelIDToInfo;
                 return geoLevelIDToInfo_;
             }
         }
