@@ -188,6 +188,9 @@ namespace dalraRa.Common {
 
             JSONEnrich enrichResponse = Enrich(p);
 
+            if (enrichResponse.results[0].value.FeatureSet.Length == 0)
+                return new string[0][];
+
             JSONFeature[] jSONFeatures = enrichResponse.results[0].value.FeatureSet[0].features;
 
             string geocontextAttribute = string.Format(geocontextTemplate, geocontextName, IDField);
@@ -223,8 +226,11 @@ namespace dalraRa.Common {
         {
             var extentBoundary = new Boundaries(extent);
 
-            // Only the first study area exists here, so only its ID list is used.
-            string[] ids = GetIntersectingFeaturesIDs(extentBoundary.Json, layerID, esriSpatialRelEnum.esriSpatialRelIntersects)[0];
+            // Only the first study area exists here, so only its ID list is used; a reply with no
+            // feature set gives no features.
+            string[] ids = GetIntersectingFeaturesIDs(extentBoundary.Json, layerID, esriSpatialRelEnum.esriSpatialRelIntersects).FirstOrDefault();
+            if (ids == null)
+                return new OnlineDemocalcFeature[0];
 
             return CalculateBoundaries(
                 Geoenrichment.DefaultCountryInfo.id,
