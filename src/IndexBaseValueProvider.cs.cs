@@ -54,9 +54,9 @@ namespace dalraRa.Common
                 if (!string.IsNullOrEmpty(summarization.UsedFields))
                 {
                     var splittedFields = summarization.UsedFields.Split(',');
-                    // The first-field retry only happens when there are at least two fields. A
-                    // single used field never triggers the retry.
-                    if (splittedFields.Length > 1)
+                    // The first-field retry happens whenever there is at least one used field,
+                    // including the usual case of a single used field.
+                    if (splittedFields.Length > 0)
                     {
                         // only first field will be used, because there is only one field is used normally:
                         // usually field name is calculated using other summarization 
