@@ -797,7 +797,7 @@ namespace dalraRa.Common
 
                 // A Feature element is keyed by its oid attribute. Its GLFeature children are
                 // numbered from 0 again for every key.
-                xmlSerializer.SetAttribute(@"Esri/BusinessAnalyst/StdGeoLevels/Feature", "oid", keys[i].ToString(), esriXmlSetPropertyAction.esriXSPAReplaceIfExists);
+                xmlSerializer.SetAttribute(string.Format(@"Esri/BusinessAnalyst/StdGeoLevels/Feature[{0}]", keyCounter), "oid", keys[i].ToString(), esriXmlSetPropertyAction.esriXSPAAddOrReplace);
                 int innerKeyCounter = 0;
                 foreach (StdGeoLevelsMd.IdPair pair in pairList)
                 {

@@ -34,8 +34,7 @@ namespace ESRI.ArcGIS.esriSystem
 
     /// <summary>
     /// Setting a property or an attribute (esriXSPAAddOrReplace) makes the elements of its path
-    /// that are missing. With esriXSPAReplaceIfExists the attribute keys the elements of the path:
-    /// one that already has the value is kept, otherwise an element with it is added.
+    /// that are missing. With esriXSPAReplaceIfExists only elements already there are changed.
     /// </summary>
     public class XmlPropertySetClass : IPropertySet, IXmlPropertySet2, IClone
     {
@@ -127,13 +126,7 @@ namespace ESRI.ArcGIS.esriSystem
 
         public void SetAttribute(string elementPath, string attributeName, string value, esriXmlSetPropertyAction action)
         {
-            if (action == esriXmlSetPropertyAction.esriXSPAReplaceIfExists)
-            {
-                if (!Select(elementPath, false).Any(e => e.GetAttribute(attributeName) == value))
-                    Select(elementPath + "[@" + attributeName + "=\"" + value + "\"]", true);
-                return;
-            }
-            foreach (XmlElement element in Select(elementPath, true))
+            foreach (XmlElement element in Select(elementPath, action != esriXmlSetPropertyAction.esriXSPAReplaceIfExists))
                 element.SetAttribute(attributeName, value);
         }
 
