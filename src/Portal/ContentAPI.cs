@@ -186,9 +186,10 @@ namespace dalraRa.Common.Portal
 
         static public async Task<string> MoveItemAsync(string itemID, string folder)
         {
-            // Only the root item path is used, whatever folder the item is in now. The raw
+            // The item is read first so the path includes its current owner folder. The raw
             // response text is returned unparsed.
-            var moveRequestUri = new System.Uri(GetUserItemUri(itemID), "move/");
+            var item = await GetItemAsync(itemID).ConfigureAwait(false);
+            var moveRequestUri = new System.Uri(GetUserItemUri(itemID, item.ownerFolder), "move/");
 
             var parameters = Connection.CreateCommonParameters();
             parameters.Add("folder", folder);
