@@ -183,19 +183,19 @@ namespace dalraRa.Common
                     val = prop.SimpleProperties.GetValueByName("FalseX");
                     if (val == string.Empty)
                         val = null;
-                    projInfo.m_falseX = val == null ? defFalseX : Convert.ToDouble(val);
+                    projInfo.m_falseX = val == null ? defFalseX : Convert.ToDouble(val, System.Globalization.CultureInfo.InvariantCulture);
 
                     val = prop.SimpleProperties.GetValueByName("FalseY");
                     if (val == string.Empty)
                         val = null;
-                    projInfo.m_falseY = val == null ? defFalseY : Convert.ToDouble(val);
+                    projInfo.m_falseY = val == null ? defFalseY : Convert.ToDouble(val, System.Globalization.CultureInfo.InvariantCulture);
                     
                     val = prop.SimpleProperties.GetValueByName("ScaleFactor");
                     if (val == string.Empty)
                         val = null;
                     // The ScaleFactor read here replaces the field's own default of 1,000,000 in
                     // every case.
-                    projInfo.m_scaleFactor = val == null ? defScale : Convert.ToDouble(val);
+                    projInfo.m_scaleFactor = val == null ? defScale : Convert.ToDouble(val, System.Globalization.CultureInfo.InvariantCulture);
                 }
             }
         }
