@@ -422,10 +422,9 @@ namespace dalraRa.Common
 
                     if (uniqueRenderer.ValueCount != 0)
                     {
-                        // Only the most recently added value is compared. A value is merged only
-                        // when equal values arrive one after another; equal values that are not
-                        // adjacent would reach AddValue again.
-                        changeValue = uniqueRenderer.get_Value(uniqueRenderer.ValueCount - 1) == val;
+                        // Every value already added is compared, so each distinct value is
+                        // added once whatever the order.
+                        changeValue = RendererContainsValue(uniqueRenderer, val);
                     }
 
                     if (!changeValue)
