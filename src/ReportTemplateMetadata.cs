@@ -312,7 +312,8 @@ namespace dalraRa.Common
                 // Report fields exist only for Table templates of version BA92 or BA931. For any
                 // other template the result is null, and it is also null when TemplateInfo itself
                 // is null.
-                if (TemplateInfo.Type != BAInterfaces.esriBAReportTemplateType.esriBAReportTemplateTypeTable ||
+                if (TemplateInfo == null ||
+                    TemplateInfo.Type != BAInterfaces.esriBAReportTemplateType.esriBAReportTemplateTypeTable ||
                     TemplateInfo.Version != BAInterfaces.esriBAReportTemplateVersion.esriBAReportVersionBA92 &&
                     TemplateInfo.Version != BAInterfaces.esriBAReportTemplateVersion.esriBAReportVersionBA931)
                     return null;
