@@ -64,7 +64,7 @@ namespace dalraRa.Common
                         // Sample standard deviation from running sums: (mean of squares - squared
                         // mean) * n/(n-1). For 1 and 3: mean 2, mean of squares 5, (5-4)*2/1 = 2,
                         // sqrt gives about 1.414.
-                        m_stat.StandardDeviation = Math.Sqrt((sum_x2_div_count - m_stat.Mean * m_stat.Mean) * m_stat.Count / (m_stat.Count - 1));
+                        m_stat.StandardDeviation = Math.Sqrt(Math.Max(0.0, (sum_x2_div_count - m_stat.Mean * m_stat.Mean) * m_stat.Count / (m_stat.Count - 1)));
                     }
                 }
                 return m_stat;
