@@ -33,6 +33,7 @@ namespace dalraRa.BAOClient
 					// Error responses still carry a body, which is checked below for an error
 					// object.
 					result = e.ResponseString;
+					if (result == null || !result.StartsWith("{\"error\":", System.StringComparison.Ordinal)) throw;
 				}
 				// A response that starts with an error object is turned into an exception with
 				// that code, so token expiry is handled the same way as a failed request.
