@@ -429,9 +429,9 @@ namespace dalraRa.BAOClient
 
                     object value = attribute.Value;
 
-                    // A null value is written as an empty string. Non-string values are written
-                    // unquoted in their invariant-culture text form.
-                    if (value == null)
+                    // A null or database-null value is written as an empty string. Non-string values
+                    // are written unquoted in their invariant-culture text form.
+                    if (value == null || value is DBNull)
                     {
                         writer.WriteString("");
                     }
@@ -500,9 +500,10 @@ namespace dalraRa.BAOClient
             // therefore it seemed reasonable to avoid using it here:
             double metersPerUnit;
             // metersPerUnit actually holds coordinate units per metre, so minTolerance and
-            // maxTolerance end up in the polygon's own units. For a projected system in feet this
-            // gives about 3.28. For a geographic system it is the degree equivalent of one metre.
-            IProjectedCoordinateSystem jsonProjectedSr = polycurve.SpatialReference as IProjectedCoordinateSystem;
+            // maxTolerance end up in the units the polygon is generalized in. For a projected system
+            // in feet this gives about 3.28. For a geographic system it is the degree equivalent of
+            // one metre.
+            IProjectedCoordinateSystem jsonProjectedSr = (hasCurveSegments && mapSpatialReference != null ? mapSpatialReference : polycurve.SpatialReference) as IProjectedCoordinateSystem;
             if (jsonProjectedSr != null)
             {
                 metersPerUnit = 1.0 / jsonProjectedSr.CoordinateUnit.MetersPerUnit;
@@ -694,7 +695,7 @@ namespace dalraRa.BAOClient
             foreach (char c1 in s)
             {
                 c = c1;
-                if (invalidChars.Contains(c))
+                if (invalidChars.Contains(c) || c < ' ')
                 {
                     if (EncodeForUrl)
                     {
@@ -703,6 +704,21 @@ namespace dalraRa.BAOClient
                     else
                     {
                         write('\\');
+                    }
+
+                    switch (c)
+                    {
+                        case '\b': c = 'b'; break;
+                        case '\f': c = 'f'; break;
+                        case '\n': c = 'n'; break;
+                        case '\r': c = 'r'; break;
+                        case '\t': c = 't'; break;
+                    }
+
+                    if (c < ' ')
+                    {
+                        write("u" + ((int)c).ToString("x4", CultureInfo.InvariantCulture));
+                        continue;
                     }
                 }
 
