@@ -171,9 +171,10 @@ namespace dalraRa.Common.Portal.ManagingYourOrganization
         {
             var parameters = Connection.CreateCommonParameters();
             parameters.Add("folder", folder);
-            // No folder is passed here, so the Uri targets the item under the user's root content
-            // path, whatever folder it is in now. The destination goes in the folder parameter.
-            var userItemUri = GetUserItemUri(itemID);
+            // The item is read first so the Uri targets it under its current owner folder. The
+            // destination goes in the folder parameter.
+            var userItem = await ItemAsync(itemID).ConfigureAwait(false);
+            var userItemUri = GetUserItemUri(itemID, userItem.ownerFolder);
             var userItemMoveUri = new Uri(userItemUri, "move/");
             return await Connection.GetResponseAsync(userItemMoveUri, parameters).ConfigureAwait(false);
         }
