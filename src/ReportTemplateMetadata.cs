@@ -2390,6 +2390,12 @@ namespace dalraRa.Common
                 }
             }
 
+            protected override void OnClearComplete()
+            {
+                m_byProgName.Clear();
+                m_byName.Clear();
+            }
+
             protected override void OnValidate(Object value)
             {
                 if (!(value is TextObjectInfo))
@@ -2641,6 +2647,12 @@ namespace dalraRa.Common
                 {
                     throw new ArgumentException("ReportVariableInfo metadata with ProgName " + progName + "already exist.", exp);
                 }
+            }
+
+            protected override void OnClearComplete()
+            {
+                m_byProgName.Clear();
+                m_byName.Clear();
             }
 
             protected override void OnValidate(Object value)
