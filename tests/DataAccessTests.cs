@@ -40,6 +40,11 @@ namespace dalraRa.Common.Tests
             factory.Keys.Remove(2);
             Assert.Null(items[2]);
             Assert.Equal(new[] { 1, 3 }, items.Select(p => p.Key).ToArray());
+
+            IEnumerator<KeyValuePair<int, string>> walk = items.GetEnumerator();
+            items.Remove(1);
+            Assert.True(walk.MoveNext());
+            Assert.Equal("1", walk.Current.Value);
         }
 
         // B1
@@ -163,6 +168,7 @@ namespace dalraRa.Common.Tests
                 Assert.False(layer.IsBDS);
                 Assert.Equal(new[] { 3.0, 20 }, new[] { stats.Count, stats.Mean });
                 Assert.Equal(10, stats.StandardDeviation, 9);
+                Assert.Equal(0, new StatisticsCalculator(new[] { 0.1, 0.1, 0.1 }).Result.StandardDeviation);
                 string notNumeric = Assert.Throws<BAException>(() => layer.GetStatisticsForField("Shape", null)).Message;
                 string missing = Assert.Throws<BAException>(() => layer.GetFieldValues("NONE", null).First()).Message;
                 Assert.True(notNumeric.Contains("Shape") && missing.Contains("NONE") && missing.Contains(layer.FeatureClassPath), notNumeric + missing);
@@ -360,7 +366,7 @@ namespace dalraRa.Common.Tests
         {
             var dataset = new BADatasetsManagerLib.DSDataset { ID = "d" };
             var task = new BADatasetsManagerLib.DSTask { ID = "Projections" };
-            task.ArrayProperties.Add(Data.Array("DefaultSRParams", Data.Complex("p", "Type", type, "ID", id, "StandardParallel1", "29.5", "StandardParallel2", "45.5", "CentralMeridian", "-96")));
+            task.ArrayProperties.Add(Data.Array("DefaultSRParams", Data.Complex("p", "Type", type, "ID", id, "StandardParallel1", "29.5", "StandardParallel2", "45.5", "CentralMeridian", "-96", "FalseX", "-400.5")));
             dataset.Tasks.Add(task);
 
             ISpatialReference sr = SRUtilities.CreateDefaultSR(dataset);
@@ -373,6 +379,8 @@ namespace dalraRa.Common.Tests
             bool centered, projected;
             ISpatialReference small = SRUtilities.CreateSmallScaleSR(null, dataset, out smallCode, out centered, out projected);
             Assert.Equal(new[] { 102003, 102003 }, new[] { small.FactoryCode, smallCode });
+            using (new TempCulture("de-DE"))
+                Assert.Equal(-400.5, new ProjectionsTask(task).DefaultProjectionInfo.FalseX);
         }
 
         [Fact]
@@ -405,7 +413,7 @@ namespace dalraRa.Common.Tests
             using (var scope = new DatasetScope())
             {
                 var levels = new BADatasetsManagerLib.DSTask { ID = "GeographyLevelCategory.StandartGeographyTA" };
-                scope.AddTask("GeographyLevelCategory").SubTasks.Add(levels);
+                var category = scope.AddTask("GeographyLevelCategory");
                 levels.ArrayProperties.Add(Data.Array("GeographyUnitTables",
                     Data.Complex("", "LevelID", "US", "SortedByLevelID", "", "GeographyUnitTableID", "T_US"),
                     Data.Complex("", "LevelID", "ST", "SortedByLevelID", "US", "GeographyUnitTableID", "T_ST"),
@@ -423,6 +431,8 @@ namespace dalraRa.Common.Tests
                 GeoLevelBranchesInfo.geoLevelIDToInfo_ = null;
                 try
                 {
+                    Assert.Null(GeoLevelBranchesInfo.GetBranchIDForGivenParentLevel("CY", "ST"));
+                    category.SubTasks.Add(levels);
                     Assert.Equal("US-ST-CY", GeoLevelBranchesInfo.GetBranchIDForGivenParentLevel("CY", "ST"));
                     Assert.Null(GeoLevelBranchesInfo.GetBranchIDForGivenParentLevel("CY", "US"));
                     Assert.Equal("US", GeoLevelBranchesInfo.WholeCountryLevelID);

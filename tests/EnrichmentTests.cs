@@ -311,7 +311,7 @@ namespace dalraRa.Common.Tests
             using (var session = new OnlineSession())
             {
                 session.Set("OnlineReportsFeatureLimit", 2);
-                IFeatureClass fc = Areas(new object[] { Square(-117, 33, 1), "A1", "North", 7, "1 Main St" },
+                IFeatureClass fc = Areas(new object[] { Square(-117, 33, 1), "A1", "North", 7, "1 Main St\nSuite 2" },
                     new object[] { Square(-112, 34, 1), "A2", "South \"Side\"", 8, null }, new object[] { Square(-100, 40, 1), "A3", "East", 9, "" });
                 var settings = new BoundariesSettings { AreaIdField = "AREA", AreaDescField = "NAME", StoreIdField = "STORE", StoreAddressField = "ADDR", LatitudeField = "LAT", SiteName = "Site" };
                 var builder = new BoundariesBuilder(settings, null, true);
@@ -323,7 +323,7 @@ namespace dalraRa.Common.Tests
                 var features = ((System.Collections.IEnumerable)recordSet["features"]).Cast<Dictionary<string, object>>().Select(f => (Dictionary<string, object>)f["attributes"]).ToArray();
                 Assert.Equal("esriGeometryPolygon", recordSet["geometryType"]);
                 Assert.Equal(2, features.Length);
-                Assert.Equal(new object[] { 0, "A1", "1 Main St", "North", "North", 7, "", "Site" }, features[0].Values);
+                Assert.Equal(new object[] { 0, "A1", "1 Main St\nSuite 2", "North", "North", 7, "", "Site" }, features[0].Values);
                 Assert.Equal(new[] { "OID", "AREA", "address", "NAME", "AREA_DESC", "STORE_ID", "LAT", "SITE_NAME" }, features[0].Keys);
                 Assert.Equal("A2 - South \"Side\"", features[1]["NAME"]);
                 Assert.Null(boundaries.Settings.LatitudeField);

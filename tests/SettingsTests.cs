@@ -245,6 +245,7 @@ namespace dalraRa.Common.Tests
         [InlineData(null, null, false)]
         [InlineData("Monday 08:30", "maybe", false)]
         [InlineData("Someday 25:99", "True", false)]
+        [InlineData("Monday 08:30", null, false)]
         public void TimeOfDayOptionsNeedBothDatasetSettings(string timeOfDay, string useTimeOfDay, bool expected)
         {
             using (var scope = new SettingsScope())
