@@ -312,7 +312,8 @@ namespace dalraRa.Common
                 // Report fields exist only for Table templates of version BA92 or BA931. For any
                 // other template the result is null, and it is also null when TemplateInfo itself
                 // is null.
-                if (TemplateInfo.Type != BAInterfaces.esriBAReportTemplateType.esriBAReportTemplateTypeTable ||
+                if (TemplateInfo == null ||
+                    TemplateInfo.Type != BAInterfaces.esriBAReportTemplateType.esriBAReportTemplateTypeTable ||
                     TemplateInfo.Version != BAInterfaces.esriBAReportTemplateVersion.esriBAReportVersionBA92 &&
                     TemplateInfo.Version != BAInterfaces.esriBAReportTemplateVersion.esriBAReportVersionBA931)
                     return null;
@@ -2389,6 +2390,12 @@ namespace dalraRa.Common
                 }
             }
 
+            protected override void OnClearComplete()
+            {
+                m_byProgName.Clear();
+                m_byName.Clear();
+            }
+
             protected override void OnValidate(Object value)
             {
                 if (!(value is TextObjectInfo))
@@ -2640,6 +2647,12 @@ namespace dalraRa.Common
                 {
                     throw new ArgumentException("ReportVariableInfo metadata with ProgName " + progName + "already exist.", exp);
                 }
+            }
+
+            protected override void OnClearComplete()
+            {
+                m_byProgName.Clear();
+                m_byName.Clear();
             }
 
             protected override void OnValidate(Object value)
