@@ -47,7 +47,6 @@ namespace dalraRa.Common.Tests
             Assert.Equal("1", walk.Current.Value);
         }
 
-        // B1
         [Fact]
         public void CurrentDatasetFallsBackToFirstListedDatasetAndFindsItsRegisteredFiles()
         {
@@ -70,7 +69,6 @@ namespace dalraRa.Common.Tests
             }
         }
 
-        // B2
         [Fact]
         public void RequiredLayersCheckFailsOnUnlicensedAndMissingLayersAndHidesTheDataset()
         {
@@ -104,7 +102,6 @@ namespace dalraRa.Common.Tests
             public int IsLicensedDataset(IDataset dataset, out bool licensed) { licensed = true; return 1; }
         }
 
-        // B4
         [Fact]
         public void InMemoryFeatureClassCopiesChosenFieldsOfTheFeaturesGiven()
         {
@@ -131,7 +128,6 @@ namespace dalraRa.Common.Tests
             }
         }
 
-        // B5
         [Fact]
         public void FeatureLayerWrapComputesStatisticsOfAFilteredSummarization()
         {
@@ -189,7 +185,6 @@ namespace dalraRa.Common.Tests
             }
         }
 
-        // B6
         [Theory]
         [InlineData(esriFieldType.esriFieldTypeString)]
         [InlineData(esriFieldType.esriFieldTypeInteger)]
@@ -230,7 +225,6 @@ namespace dalraRa.Common.Tests
             Assert.Throws<InvalidOperationException>(() => IndexBaseValueProvider.GetIndexBaseValue(new BDSSummarization { FieldName = "FZ" }, all));
         }
 
-        // B7
         [Fact]
         public void IndexBuiltForACustomDataSetLayerSitsNextToIt()
         {
@@ -287,7 +281,6 @@ namespace dalraRa.Common.Tests
                 "Field HH is missing in IndexedFields section" }, message.Split('\n'));
         }
 
-        // B15
         [Fact]
         public void UpdateFeaturesWritesBackEachMatchingFeature()
         {
@@ -319,7 +312,6 @@ namespace dalraRa.Common.Tests
             }
         }
 
-        // B14
         [Fact]
         public void ToolAnalysisExtentBecomesTheGeometryOfTheSearchFilter()
         {
@@ -357,7 +349,6 @@ namespace dalraRa.Common.Tests
             }
         }
 
-        // B9
         [Theory]
         [InlineData("Projected", "102003", 102003)]
         [InlineData("Geographic", "esriSRGeoCS_WGS1984", 4326)]
@@ -445,7 +436,6 @@ namespace dalraRa.Common.Tests
             }
         }
 
-        // B8
         [Fact]
         public void StreetsHierarchyIsUsableWhenTheNetworkOfTheSettingHasAHierarchyAttribute()
         {

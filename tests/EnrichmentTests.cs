@@ -20,7 +20,6 @@ namespace dalraRa.Common.Tests
     {
         static OnlineServer Server { get { return OnlineSession.Server; } }
 
-        // E3
         [Fact]
         public void CreditEstimateSumsThePortalRatesOfTheSetCountsAndIsCached()
         {
@@ -68,7 +67,6 @@ namespace dalraRa.Common.Tests
             }
         }
 
-        // E8
         [Fact]
         public void OnlineMethodEnrichesGeometriesWithValuesOfTheirArea()
         {
@@ -180,7 +178,6 @@ namespace dalraRa.Common.Tests
             }
         }
 
-        // E9
         [Fact]
         public void DataCollectionOfDefaultCountryListsVisibleVariablesOnceAndCalculatesFeaturesByOID()
         {
@@ -258,7 +255,6 @@ namespace dalraRa.Common.Tests
             }
         }
 
-        // E10
         [Fact]
         public void RetriesDebugLogFollowsTheOptionsFileFoundAtStart()
         {
@@ -304,7 +300,6 @@ namespace dalraRa.Common.Tests
             }
         }
 
-        // E11
         [Fact]
         public void BoundariesOfALayerCarryTheSettingsFieldsUpToTheFeatureLimit()
         {
@@ -350,7 +345,6 @@ namespace dalraRa.Common.Tests
             }
         }
 
-        // E12
         [Fact]
         public void StandardGeographyTreeGivesUsableLevelsAndTheirChainsFromTheCountryDown()
         {

@@ -10,7 +10,6 @@ namespace dalraRa.Common.Tests
 {
     public class GeocodingTests
     {
-        // D1
         [Fact]
         public void LocatorManagerOpensTheLocatorsADatasetNames()
         {
@@ -35,7 +34,6 @@ namespace dalraRa.Common.Tests
             }
         }
 
-        // D2
         [Fact]
         public void GeocodeTableWritesEveryRowWithItsCopiedFields()
         {
@@ -66,7 +64,6 @@ namespace dalraRa.Common.Tests
             }
         }
 
-        // D3
         [Fact]
         public void AddressesRoundTripThroughText()
         {

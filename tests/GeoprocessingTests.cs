@@ -75,7 +75,6 @@ namespace dalraRa.Common.Tests
             return null;
         }
 
-        // C1
         [Fact]
         public void ToolExecuteRefusesWithoutExtensionLicence()
         {
@@ -133,7 +132,6 @@ namespace dalraRa.Common.Tests
             Assert.Equal("ID", choice.Value.GetAsText());
         }
 
-        // C2
         [Fact]
         public void AddFieldToFeatureClassRunsTheHostToolAndReportsItsErrors()
         {
@@ -213,7 +211,6 @@ namespace dalraRa.Common.Tests
             Assert.Equal(Path.Combine(root, layer), layerPath);
         }
 
-        // C3
         [Fact]
         public void MessageCodesAreUniqueInTheirRangeAndClassIDsGiveTheRegistryKey()
         {
@@ -230,7 +227,6 @@ namespace dalraRa.Common.Tests
             public IFields Fields { get; set; }
         }
 
-        // C4
         [Theory]
         [InlineData("false", true, "Shape AREA_ID STORE_NUM RING RING_DEFN AREA_DESC TA_DESC")]
         [InlineData("false", false, "Shape AREA_ID STORE_ID RING RING_DEFN AREA_DESC TA_DESC")]
@@ -256,7 +252,6 @@ namespace dalraRa.Common.Tests
             public IGPMessages GetResultMessages() { return null; }
         }
 
-        // C5
         [Fact]
         public void ComponentProcessPassesToolArgumentsAsInvariantTextWithHashForMissing()
         {
@@ -292,7 +287,6 @@ namespace dalraRa.Common.Tests
             public void Step() { Position += StepValue; }
         }
 
-        // C6
         [Fact]
         public void ProgressHandlerMovesTheBarThroughItsActionsAndStopsOnCancel()
         {

@@ -14,7 +14,6 @@ namespace dalraRa.Common.Tests
 {
     public class MappingTests
     {
-        // B3
         [Fact]
         public void ExtensionLicenceChecksRefuse()
         {
@@ -26,7 +25,6 @@ namespace dalraRa.Common.Tests
             Assert.Throws<BAUserInfoException>(() => Utilities.CheckNetworkAnalystExtension());
         }
 
-        // F6
         [Fact]
         public void RingsGetOneSymbolAndUnitLabelPerRing()
         {
@@ -76,7 +74,6 @@ namespace dalraRa.Common.Tests
             Assert.IsType<SimpleMarkerSymbolClass>(renderer.get_Symbol(2));
         }
 
-        // F7
         [Fact]
         public void ImageExportWidensTheViewToTheImageShape()
         {
@@ -117,7 +114,6 @@ namespace dalraRa.Common.Tests
             Assert.Equal(esriUnits.esriMiles, view.FocusMap.DistanceUnits);
         }
 
-        // F8
         [Theory]
         [InlineData("x", "y", "CODE", "x,y,z", "1,2,3", 0)]
         [InlineData("x", "", "STORE_ID", "7,8,9", "1,2,3", 0)]
@@ -146,7 +142,6 @@ namespace dalraRa.Common.Tests
             Assert.Equal(expectedOids, string.Join(",", oids));
         }
 
-        // F10
         [Theory]
         [InlineData(esriBAScriptLanguage.esriBASL_Python, "[POP] * 2 + [REGION_ID]", "")]
         [InlineData(esriBAScriptLanguage.esriBASL_VBScript, "!POP! + !HH!", "Unknown field names: HH")]
@@ -162,7 +157,6 @@ namespace dalraRa.Common.Tests
             Assert.Equal(language, ScriptServiceDesktop.ConvertLangEnum(service.ScriptLanguage));
         }
 
-        // F12
         [Theory]
         [InlineData("29.5", 102003, 29.5)]
         [InlineData("Center", 102003, 0)]

@@ -14,7 +14,6 @@ namespace dalraRa.Common.Tests
     {
         static OnlineServer Server { get { return OnlineSession.Server; } }
 
-        // E1
         [Fact]
         public void ExternalSignInGetsTokenFromPortalForStoredUser()
         {
@@ -94,7 +93,6 @@ namespace dalraRa.Common.Tests
             }
         }
 
-        // E2
         [Fact]
         public void PortalDescriptionNamesSignedInUserAndHelperServices()
         {

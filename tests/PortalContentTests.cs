@@ -37,7 +37,6 @@ namespace dalraRa.Common.Tests
             return new ResourceManager("dalraRa.Common.res.localization", typeof(AGOUtilities).Assembly).GetString(name);
         }
 
-        // E13
         [Fact]
         public void MapRequestOfAnotherAssemblyIsRefusedBeforeSigningOn()
         {
@@ -52,7 +51,6 @@ namespace dalraRa.Common.Tests
             }
         }
 
-        // E14
         [Fact]
         public void DatasetListOfAnotherAssemblyIsRefusedBeforeAnyRequest()
         {
@@ -67,7 +65,6 @@ namespace dalraRa.Common.Tests
             }
         }
 
-        // E15
         [Fact]
         public async Task ItemMovedToFolderKeepsItsDataAndResourcesUntilDeleted()
         {
@@ -227,7 +224,6 @@ namespace dalraRa.Common.Tests
             Assert.Equal("census", meta.Metadata.Hierarchy);
         }
 
-        // E16
         [Fact]
         public async Task ProjectGroupIsAmongOwnGroupsAndRepositoriesUntilDeleted()
         {
@@ -255,7 +251,6 @@ namespace dalraRa.Common.Tests
             }
         }
 
-        // E17
         [Fact]
         public async Task LayerAddedToHostedServiceIsDescribedWithItsFields()
         {
@@ -301,7 +296,6 @@ namespace dalraRa.Common.Tests
             }
         }
 
-        // E18
         [Fact]
         public async Task ServiceNameIsRefusedWhenOwnOrTakenInPortal()
         {

@@ -12,7 +12,6 @@ namespace dalraRa.Common.Tests
 {
     public class ReportsTests
     {
-        // B10
         [Fact]
         public void TradeAreaItemOpensInFileBasedRepositoryWithCommentsLayersAndFreeNames()
         {
@@ -42,7 +41,6 @@ namespace dalraRa.Common.Tests
             }
         }
 
-        // F1
         [Fact]
         public void LayerMetadataRoundTripsThroughTheFeatureClass()
         {
@@ -79,7 +77,6 @@ namespace dalraRa.Common.Tests
             return table;
         }
 
-        // F2
         [Fact]
         public void ReportTemplateLoadsFromItsFolderAndCreatesReportTablesWithHeaderValues()
         {
@@ -130,7 +127,6 @@ namespace dalraRa.Common.Tests
             }
         }
 
-        // F3
         [Fact]
         public void ReportMetadataTakesTemplateTablesAndRoundTripsThroughItsFolder()
         {
@@ -160,7 +156,6 @@ namespace dalraRa.Common.Tests
             }
         }
 
-        // F4
         [Fact]
         public void SegmentationStudyRoundTripsWithSubReportParametersAndLoadsGeneratedSubReports()
         {
@@ -240,7 +235,6 @@ namespace dalraRa.Common.Tests
             }
         }
 
-        // F5
         [Fact]
         public void HuffModelParametersKeepTravelTypeAndReopenTheirDriveTimeTable()
         {
@@ -263,7 +257,6 @@ namespace dalraRa.Common.Tests
             }
         }
 
-        // F9
         [Theory]
         [InlineData("out.gdb")]
         [InlineData("")]

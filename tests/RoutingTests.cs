@@ -21,7 +21,7 @@ namespace dalraRa.Common.Tests
 
         static RoutingService Routing { get { return OnlineSession.Server.Service<RoutingService>(); } }
 
-        // E4: 60 km/h makes 1000 m a minute; distance breaks are miles.
+        // 60 km/h makes 1000 m a minute; distance breaks are miles.
         [Theory]
         [InlineData(esriBAServiceAreaCalcMethod.esriBAServiceAreaByTime, 1000.0)]
         [InlineData(esriBAServiceAreaCalcMethod.esriBAServiceAreaByDistance, 1609.344)]
@@ -70,7 +70,6 @@ namespace dalraRa.Common.Tests
             }
         }
 
-        // E5
         [Theory]
         [InlineData(true, false, "ArcGisOnlineDriveTimeEngine")]
         [InlineData(false, false, "")]
@@ -93,7 +92,6 @@ namespace dalraRa.Common.Tests
             }
         }
 
-        // E6
         [Fact]
         public void LocationAllocationChoosesCandidateOnlineAndMapsResultsToInputFeatures()
         {
@@ -133,7 +131,6 @@ namespace dalraRa.Common.Tests
             }
         }
 
-        // E7
         [Theory]
         [InlineData(esriDistanceCalcType.CenterToCenterDriveTime, esriUnits.esriMiles, 1000.0)]
         [InlineData(esriDistanceCalcType.esriDistanceCalcStraightLine, esriUnits.esriKilometers, 1000.0)]

@@ -17,7 +17,6 @@ namespace dalraRa.Common.Tests
 {
     public class SettingsTests
     {
-        // A1
         [Fact]
         public void GlobalPropertiesReadAndWriteTheRegistrySettings()
         {
@@ -61,7 +60,6 @@ namespace dalraRa.Common.Tests
             }
         }
 
-        // A2
         [Fact]
         public void DatasetPropertiesAreKeptPerInstalledDataset()
         {
@@ -86,7 +84,6 @@ namespace dalraRa.Common.Tests
             public void Write(object value) { Values.Enqueue(value); }
         }
 
-        // A3
         [Fact]
         public void PersistentPropertiesTravelThroughTheDocumentStream()
         {
@@ -106,7 +103,6 @@ namespace dalraRa.Common.Tests
             Assert.Null(loaded.GetProperty("Repository_ActiveProject"));
         }
 
-        // A4
         [Fact]
         public void DemoCalcSettingsComeFromTheCurrentDataset()
         {
@@ -158,7 +154,6 @@ namespace dalraRa.Common.Tests
             }
         }
 
-        // A5
         [Fact]
         public void PropertySetWrapReadsEachNamedSettingOnce()
         {
@@ -175,7 +170,6 @@ namespace dalraRa.Common.Tests
             }
         }
 
-        // A6
         [Fact]
         public void SnapToleranceMissingValuesGetDefaultsThatAreStored()
         {
@@ -215,7 +209,6 @@ namespace dalraRa.Common.Tests
             public bool UseTimeOfDay { get; set; }
         }
 
-        // A6
         [Fact]
         public void DriveTimeToolsGetTheNetworkRestrictionsAndRoadSpeeds()
         {
@@ -274,7 +267,6 @@ namespace dalraRa.Common.Tests
             Assert.Equal(options.DateAndTime, TimeOfDayOptions.FromProperties(options.Properties).DateAndTime);
         }
 
-        // A7
         [Fact]
         public void LayerKeepsAttachedValuesInOnePropertySetExtension()
         {
@@ -293,7 +285,6 @@ namespace dalraRa.Common.Tests
             Assert.Equal("blocks.lyr", featureLayer.GetValue("Source"));
         }
 
-        // A8
         [Fact]
         public void ChartPreferencesRoundTripThroughXmlFile()
         {
@@ -311,7 +302,6 @@ namespace dalraRa.Common.Tests
             Assert.True(read.IsTrendLineShow(2));
             Assert.Null(ChartPreferences.DeserializeFromXml(path));
         }
-        // B11
         [Fact]
         public void ActiveProjectComesFromTheRepositoryAndLeadsTheRecentProjects()
         {
@@ -358,7 +348,6 @@ namespace dalraRa.Common.Tests
             }
         }
 
-        // B12
         [Fact]
         public void ReportTemplatesAreCopiedIntoTheRepositoryKeepingNewerUserFiles()
         {
@@ -410,7 +399,6 @@ namespace dalraRa.Common.Tests
                 Assert.False(new FileInfo(Path.Combine(projects, "B", "Segmentation", folder, "Urban", "item.txt")).IsReadOnly);
             }
         }
-        // B13
         [Fact]
         public void StartUpTasksApplyWhatIsInstalledOnceAndSetTheUICulture()
         {
@@ -456,7 +444,6 @@ namespace dalraRa.Common.Tests
             Assert.Equal("foot", Utilities.DISTANCE_UNITS_SINGLE_NAMES[(int)esriUnits.esriFeet]);
             Assert.Equal("minute", Utilities.DRIVE_TIME_UNITS[0].NameSingleLowerCased);
         }
-        // F11
         [Fact]
         public void ErrorMessagesListTheMessageStackWithoutNullReferences()
         {
@@ -511,7 +498,6 @@ namespace dalraRa.Common.Tests
             Assert.Equal(1, items[0].CompareTo(null));
         }
 
-        // F13
         [Fact]
         public void XmlPropertiesAndAttributesAreWrittenAlongPathsTheyCreate()
         {

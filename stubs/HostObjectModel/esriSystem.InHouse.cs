@@ -1,8 +1,8 @@
 // Not the GIS host's: types of the project's own (in-house) libraries that the first declarations
 // placed in the host's ESRI.ArcGIS.esriSystem namespace, which every file that uses them imports.
-// They stay here, as small as their users allow, until their owners declare them under src/ (see
-// the report of issue 3). The OD matrix solver interfaces stay in this assembly for good, because
-// ILocatorAnalysisParameters refers to them.
+// They stay here, as small as their users allow, until their owners declare them under src/. The
+// OD matrix solver interfaces stay in this assembly for good, because ILocatorAnalysisParameters
+// refers to them.
 using System;
 using System.Collections.Generic;
 using ESRI.ArcGIS.Geodatabase;
