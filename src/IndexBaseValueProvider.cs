@@ -42,12 +42,12 @@ namespace dalraRa.Common
                 return baseValue;
             }
 
-            int indeBaseValuexShaperIndex = -1;
+            int baseValueIndex = -1;
             try
             {
                 // Find signals a missing name by throwing, not by returning -1. The catch block is
                 // therefore the path taken when the name is not found.
-                indeBaseValuexShaperIndex = Instance.Find(summarization.Name);
+                baseValueIndex = Instance.Find(summarization.Name);
             }
             catch
             {
@@ -63,7 +63,7 @@ namespace dalraRa.Common
                         // eg.: HAA_H = 100*HHAGEH1/HH;
                         try
                         {
-                            indeBaseValuexShaperIndex = Instance.Find(splittedFields[0]);
+                            baseValueIndex = Instance.Find(splittedFields[0]);
                         }
                         catch
                         {
@@ -75,9 +75,9 @@ namespace dalraRa.Common
 
             // The index stays at -1 whenever both lookups failed. In that case baseValue is still
             // the 0 read from the collection, and 0 is what gets returned.
-            if (indeBaseValuexShaperIndex >= 0)
+            if (baseValueIndex >= 0)
             {
-                baseValue = Instance.get_BaseValueValue(indeBaseValuexShaperIndex);
+                baseValue = Instance.get_BaseValueValue(baseValueIndex);
             }
 
             return baseValue;
@@ -101,19 +101,19 @@ namespace dalraRa.Common
                 return baseValue;
             }
 
-            int indeBaseValuexShaperIndex = -1;
+            int baseValueIndex = -1;
             try
             {
-                indeBaseValuexShaperIndex = Instance.Find(summarizationName);
+                baseValueIndex = Instance.Find(summarizationName);
             }
             catch
             {
                 // suppress errors if field is not found - index base summarization will not be applied
             }
 
-            if (indeBaseValuexShaperIndex >= 0)
+            if (baseValueIndex >= 0)
             {
-                baseValue = Instance.get_BaseValueValue(indeBaseValuexShaperIndex);
+                baseValue = Instance.get_BaseValueValue(baseValueIndex);
             }
 
             return baseValue;
