@@ -204,8 +204,8 @@ namespace dalraRa.Common
             string tokenUrl = agoPortal + "/sharing/generateToken";
 
             string postData = "username=" + Uri.EscapeDataString(agoUser) + "&password=" + Uri.EscapeDataString(agoPassword) + "&client=referer&referer=" + Uri.EscapeDataString(referer) + "&f=json";
-            bool ssl = false;
-            string responseStr = ArcGISOnline.getResponse(tokenUrl, postData, null, ssl);
+            bool useToken = false;
+            string responseStr = ArcGISOnline.getResponse(tokenUrl, postData, null, useToken);
             TokenResponse tr = jss.Deserialize<TokenResponse>(responseStr);
 
             token = tr.token;

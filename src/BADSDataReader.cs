@@ -308,10 +308,10 @@ namespace dalraRa.Common
           executor.BeginAddScript();
 
           // Only summarizations that expose IBDSSummarization7 carry a script language.
-          var scriptLanguage = Summmarization as BDSLib.IBDSSummarization7;
-          if (scriptLanguage != null)
+          var summarization7 = Summmarization as BDSLib.IBDSSummarization7;
+          if (summarization7 != null)
           {
-              executor.AddScript(subName, scriptLanguage.ScriptLanguage, Summmarization.SummarizationScript);
+              executor.AddScript(subName, summarization7.ScriptLanguage, Summmarization.SummarizationScript);
           }
           else
           {

@@ -97,10 +97,10 @@ namespace dalraRa.Common
                         for (int i = 0; i < sp.Count; i++)
                         {
                             string baoID = sp.PropertyName[i];
-                            string bad = sp.PropertyValue[i];
+                            string desktopLevelID = sp.PropertyValue[i];
                             if (!s_baoLevelIDToDesktopLevelID.ContainsKey(baoID))
                             {
-                                s_baoLevelIDToDesktopLevelID.Add(baoID, bad);
+                                s_baoLevelIDToDesktopLevelID.Add(baoID, desktopLevelID);
                             }
                         }
                     }
@@ -293,26 +293,26 @@ namespace dalraRa.Common
         {
             string endPointUrl = "/rest/report/StdGeographiesFromExtent";
 
-            var beginObj = new BAOReportCommon.BAOPolygonDataContract(extent);
+            var extentContract = new BAOReportCommon.BAOPolygonDataContract(extent);
             // The extent goes in as JSON text inside the form data. Units of the given level that
             // intersect it are returned.
-            string postData = "f=JSON&AnalysisExtent=" + Json.Serialize(beginObj) + "&GeoLevelID=" + stdLvlID
+            string postData = "f=JSON&AnalysisExtent=" + Json.Serialize(extentContract) + "&GeoLevelID=" + stdLvlID
                 + "&SpatialRelationship=esriSpatialRelIntersects";
 
             string response = GetResponse(endPointUrl, postData);
 
             var r = Json.Deserialize<FeaturesInfosResult>(response);
 
-            List<FeatureInfo> resFta = new List<FeatureInfo>();
+            List<FeatureInfo> features = new List<FeatureInfo>();
             // A response without results gives an empty list, not null.
             if (r.results != null)
             {
                 foreach (FeaturesInfo fts in r.results)
                 {
-                    resFta.AddRange(fts.Feature);
+                    features.AddRange(fts.Feature);
                 }
             }
-            return resFta;
+            return features;
         }
 
         /// <summary>
@@ -526,8 +526,8 @@ namespace dalraRa.Common
                                                         foreach (FeatureInfo ftr in unitsWhichNamesBeginsWithSearchString.results[0].FeaturesAsArray)
                                                         {
                                                             string lvlCntIDToFind = ftr.FeatureID;
-                                                            var intabl = BaseStdGeographiesByAttributes(lvlCntIDToFind, parentLevelString + ",", null);
-                                                            foreach (FeatureInfo f in intabl.results[0].Feature)
+                                                            var levelSearchResponse = BaseStdGeographiesByAttributes(lvlCntIDToFind, parentLevelString + ",", null);
+                                                            foreach (FeatureInfo f in levelSearchResponse.results[0].Feature)
                                                             {
                                                                 if (f.FeatureID == parentLevelID)
                                                                 {

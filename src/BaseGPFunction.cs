@@ -247,11 +247,11 @@ namespace dalraRa.Common
 			if (!gpValue.IsEmpty())
 			{
 				DBUtilities.WorkspaceType possibleOutputWSType = DBUtilities.WorkspaceType.FileBasedGeodatabase;
-				string inputFCname1 = "";
+				string workspacePath = "";
 				string outputFCname1 = "";
-				GPFunctionUtilities.ParseOutputDEFeatureClass(gpValue, m_paramsSupport.EnvManager, ref possibleOutputWSType, ref inputFCname1, ref outputFCname1, ref layerPath);
+				GPFunctionUtilities.ParseOutputDEFeatureClass(gpValue, m_paramsSupport.EnvManager, ref possibleOutputWSType, ref workspacePath, ref outputFCname1, ref layerPath);
 
-				IWorkspace ws = CreateWorkspace(inputFCname1, possibleOutputWSType);
+				IWorkspace ws = CreateWorkspace(workspacePath, possibleOutputWSType);
 				return GetFeatureClassNameObject(ws, outputFCname1);
 			}
 			return null;

@@ -96,8 +96,8 @@ namespace dalraRa.Common
             // not just the values already cached.
             get
             {
-                var keys = this.GetEnumerator();
-                while (keys.MoveNext()) { yield return keys.Current.Value; }
+                var enumerator = this.GetEnumerator();
+                while (enumerator.MoveNext()) { yield return enumerator.Current.Value; }
             }
 		}
 		

@@ -1037,10 +1037,10 @@ namespace dalraRa.Common
                 }
 
                 IDataLayer dl = FL as IDataLayer;
-                // A true value means the layer is NOT from a feature service. The cast gives null
-                // for a layer that is not a dataset, and GetWorkspaceType then throws.
-                bool feature_services = (GetWorkspaceType(FL as IDataset) != WorkspaceTypeEx.FeatureService);
-                if (feature_services)
+                // The cast gives null for a layer that is not a dataset, and GetWorkspaceType then
+                // throws.
+                bool isNotFeatureService = (GetWorkspaceType(FL as IDataset) != WorkspaceTypeEx.FeatureService);
+                if (isNotFeatureService)
                 {
                     // While saving, RelativeBase is set to the .lyr folder so data paths are
                     // stored relative to it, and it is reset to "" after the save. On an exception
@@ -1057,7 +1057,7 @@ namespace dalraRa.Common
                 lf.Close();
                 System.Runtime.InteropServices.Marshal.ReleaseComObject(lf);
                 
-                if (feature_services)
+                if (isNotFeatureService)
                 {
                     dl.RelativeBase = "";
                 }

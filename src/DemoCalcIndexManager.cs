@@ -148,11 +148,11 @@ namespace dalraRa.Common
                 string pathRoot = Path.GetPathRoot(folder);
                 DriveInfo drive = new DriveInfo(pathRoot);
 
-                long freeMiB = indexingParams.DiskSpaceRequired;
+                long requiredBytes = indexingParams.DiskSpaceRequired;
                 // Converted to bytes on a long, e.g. 500 MiB gives 524288000 bytes; the
                 // multiplication happens after widening, so it cannot overflow int.
-                freeMiB *= 1024 * 1024;
-                if (drive.AvailableFreeSpace < freeMiB)
+                requiredBytes *= 1024 * 1024;
+                if (drive.AvailableFreeSpace < requiredBytes)
                 {
                     throw new BAUserInfoException(string.Format(RMW.GetStr("IDS_CANT_BUILD_NOT_ENOUGH_SPACE", typeof(DemoCalcIndexManager)),
                                                                 indexingParams.DiskSpaceRequired, pathRoot));
@@ -410,13 +410,13 @@ namespace dalraRa.Common
             System.IO.File.Copy(oldBDSPath, newBDSPath);
 
             //check if there is bdr file
-            string bldBDRPath = System.IO.Path.ChangeExtension(oldBDSPath, "bdr");
+            string oldBDRPath = System.IO.Path.ChangeExtension(oldBDSPath, "bdr");
             // A .bdr file next to the BDS, when present, is copied with the same base name as the
             // new BDS.
-            if (File.Exists(bldBDRPath))
+            if (File.Exists(oldBDRPath))
             {
                 string newBDRPath = System.IO.Path.ChangeExtension(newBDSPath, "bdr");
-                System.IO.File.Copy(bldBDRPath, newBDRPath);
+                System.IO.File.Copy(oldBDRPath, newBDRPath);
             }
 
             //Open BDS

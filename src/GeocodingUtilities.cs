@@ -195,10 +195,10 @@ namespace dalraRa.Common
                     fieldsToCopy.SetProperty(to, from);
                 }
 
-                IAddressInputs aInputs22 = locator as IAddressInputs;
+                IAddressInputs addressInputs = locator as IAddressInputs;
                 string fields = "";
-                for (int f = 0; f < aInputs22.AddressFields.FieldCount; f++)
-                    fields += "," + aInputs22.AddressFields.get_Field(f).AliasName;
+                for (int f = 0; f < addressInputs.AddressFields.FieldCount; f++)
+                    fields += "," + addressInputs.AddressFields.get_Field(f).AliasName;
 
                 try //IUnknown error can be thrown from the MatchTable. It is done that way to avoid geocoding to 15 String[Number] error
                 {

@@ -279,9 +279,9 @@ namespace dalraRa.Common
                     throw new BAException("Invalid path to metadata folder");
                 }
                 string filename = System.IO.Path.Combine(folderPath, HuffModelParametersMetadata.DEFAULT_METADATA_FILENAME);
-                XmlSerializer deserializer = new XmlSerializer(this.GetType());
+                XmlSerializer serializer = new XmlSerializer(this.GetType());
                 TextWriter textWriter = new StreamWriter(filename);
-                deserializer.Serialize(textWriter, this);
+                serializer.Serialize(textWriter, this);
                 // The object takes on the folder it was last saved to.
                 m_folderPath = folderPath;
                 textWriter.Close();

@@ -143,15 +143,15 @@ namespace dalraRa.Common
 				{
 					msg = RMW.GetStr("IDS_THE_GEOCODING_SERVICE2", typeof(LocatorUtilities)) + dataset + RMW.GetStr("IDS__DATASET_IS_DAMAGED_DO", typeof(LocatorUtilities));
 				}
-				// A locator that does not implement IAddressGeocoding leaves check null, so
+				// A locator that does not implement IAddressGeocoding leaves addressGeocoding null, so
 				// Validate throws and the user is asked to repair it.
-				IAddressGeocoding check = (locator as IAddressGeocoding);
+				IAddressGeocoding addressGeocoding = (locator as IAddressGeocoding);
 				while(true)
 				{
 					try
 					{
 						Logger.Trace("addressGeocoding.Validate() invokation [start]", "Locators", System.Diagnostics.TraceLevel.Error);
-						check.Validate();
+						addressGeocoding.Validate();
 						Logger.Trace("addressGeocoding.Validate() invokation [finish]", "Locators", System.Diagnostics.TraceLevel.Error);
 						break;
 					}

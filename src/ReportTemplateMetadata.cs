@@ -1462,14 +1462,14 @@ namespace dalraRa.Common
             /// </summary>
             public static void GetTableNameAndShortTableFileName(string longtableFilename, out string tableFilename, out string tablePhysicalName)
             {
-                const string mds = ".mdb";
+                const string mdbExtension = ".mdb";
 
                 tableFilename = longtableFilename;
                 tablePhysicalName = "";
-                int pos = tableFilename.ToLower(CultureInfo.InvariantCulture).IndexOf(mds);
+                int pos = tableFilename.ToLower(CultureInfo.InvariantCulture).IndexOf(mdbExtension);
                 if (pos >= 0)
                 {
-                    tableFilename = tableFilename.Substring(0, pos + mds.Length);
+                    tableFilename = tableFilename.Substring(0, pos + mdbExtension.Length);
                     tableFilename = Utilities.GetShortPathName(tableFilename);
                     tablePhysicalName = Path.GetFileNameWithoutExtension(longtableFilename);
                 }

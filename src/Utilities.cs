@@ -1072,7 +1072,7 @@ namespace dalraRa.Common
 				return false;
 
 			INetworkDataset ND = NWDataset.Instance().NetworkDataset;
-			bool blEves = false;
+			bool hasHierarchyAttribute = false;
 			try
 			{
 				int numAttribute = ND.AttributeCount;
@@ -1081,16 +1081,16 @@ namespace dalraRa.Common
 					INetworkAttribute NA = ND.get_Attribute(i);
 					if (NA.UsageType == esriNetworkAttributeUsageType.esriNAUTHierarchy)
 					{
-						blEves = true;
+						hasHierarchyAttribute = true;
 						break;
 					}
 				}
 			}
 			catch
 			{
-				blEves = false;
+				hasHierarchyAttribute = false;
 			}
-			return blEves;
+			return hasHierarchyAttribute;
 		}
 
 		public static bool StreetMapDataIsAvailable()
@@ -2016,15 +2016,15 @@ namespace dalraRa.Common
 			object mProp = null;
 			try
 			{
-				IBA9Properties androidExt;
+				IBA9Properties baExtProperties;
 				if (application != null)
-					androidExt = GetBAExtension(application) as IBA9Properties;
+					baExtProperties = GetBAExtension(application) as IBA9Properties;
 				else
-					androidExt = GetBAExtension() as IBA9Properties;
+					baExtProperties = GetBAExtension() as IBA9Properties;
 				
 				IBA9PropertySet persistProps;
-				if (androidExt != null)
-					persistProps = androidExt.PersistentProperties;
+				if (baExtProperties != null)
+					persistProps = baExtProperties.PersistentProperties;
 				else
 					return defaultValue;
 
@@ -2054,15 +2054,15 @@ namespace dalraRa.Common
 		{
 			try
 			{
-				IBA9Properties androidExt;
+				IBA9Properties baExtProperties;
 				if (application != null)
-					androidExt = GetBAExtension(application) as IBA9Properties;
+					baExtProperties = GetBAExtension(application) as IBA9Properties;
 				else
-					androidExt = GetBAExtension() as IBA9Properties;
+					baExtProperties = GetBAExtension() as IBA9Properties;
 
-				// When no extension is found, androidExt is null and the call throws; the catch
+				// When no extension is found, baExtProperties is null and the call throws; the catch
 				// below ignores it, so the value is not saved.
-				IBA9PropertySet persistProps = androidExt.PersistentProperties;
+				IBA9PropertySet persistProps = baExtProperties.PersistentProperties;
 				persistProps.SetProperty(propName, propValue);
 			}
 			catch
@@ -3317,9 +3317,9 @@ namespace dalraRa.Common
             var ht = new HashSet<string>();
 
             // hash previously added datasets
-            foreach (var xxx in fld)
+            foreach (var folder in fld)
             {
-                ht.Add(Path.GetFileName(xxx));
+                ht.Add(Path.GetFileName(folder));
             }
 
             var predefinedFolder = GetPredefinedProfilesFolderName();
@@ -3405,9 +3405,9 @@ namespace dalraRa.Common
             var ht = new Hashtable(fld.Length);
 
             // hash previously added datasets
-            foreach (var xxx in fld)
+            foreach (var folder in fld)
             {
-                ht.Add(Path.GetFileName(xxx), null);
+                ht.Add(Path.GetFileName(folder), null);
             }
 
             var predefinedFolder = GetPredefinedTargetGroupsFolderName();
@@ -4697,8 +4697,8 @@ namespace dalraRa.Common
                 return false;
             }
 
-			IDENetworkDataset2 lhs = (networkDataset as IDatasetComponent).DataElement as IDENetworkDataset2;
-			if (lhs != null && lhs.TrafficData is IHistoricalTrafficData)
+			IDENetworkDataset2 deNetworkDataset = (networkDataset as IDatasetComponent).DataElement as IDENetworkDataset2;
+			if (deNetworkDataset != null && deNetworkDataset.TrafficData is IHistoricalTrafficData)
 			{
 				return true;
 			}
@@ -4791,9 +4791,9 @@ namespace dalraRa.Common
 		public static IPolygon CreateAngularUnitsCircle(IPoint pPnt, double dDistance)
 		{
 			// Works on a clone so the caller's point is not projected in place.
-			IClone clname = pPnt as IClone;
+			IClone clonablePoint = pPnt as IClone;
 			
-			IPoint WGS84Pt = clname.Clone() as IPoint;
+			IPoint WGS84Pt = clonablePoint.Clone() as IPoint;
 
 			ISpatialReference WGS84SR = SRUtilities.CreateWGS84SR();
 			

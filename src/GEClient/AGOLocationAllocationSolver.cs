@@ -656,9 +656,9 @@ namespace dalraRa.Common.GEClient
 
         public int[] GetInputFacilitiesOIDsCorrespondingToNetworkFacilitiesOIDs(baLAFacilityType eTypeOfFacilities, int[] saNetworkFeaturesOIDs)
         {
-            Facility type = m_facilities.FirstOrDefault(f => f.Type==eTypeOfFacilities);
+            Facility facility = m_facilities.FirstOrDefault(f => f.Type==eTypeOfFacilities);
             // Throws NullReferenceException when no facility set of this type was added.
-            return GetInputOIDsCorrespondingToNetworkOIDs(m_fcNAFacilities, saNetworkFeaturesOIDs, FacilityIDFieldName, type.NetworkOidToOriginalOid);
+            return GetInputOIDsCorrespondingToNetworkOIDs(m_fcNAFacilities, saNetworkFeaturesOIDs, FacilityIDFieldName, facility.NetworkOidToOriginalOid);
         }
 
         /// <summary>

@@ -143,7 +143,7 @@ namespace dalraRa.Common.GEClient
                         return new CreditCalculationCompletedResult(parameters, res, null, false);
                     }
                     
-                    string strOpenWorkfolderUrl = string.Format(
+                    string costUrl = string.Format(
                         "{0}/sharing/rest/portals/self/cost", AGOUtilities.Portal);
 
                     StringBuilder postData = new StringBuilder();
@@ -168,11 +168,11 @@ namespace dalraRa.Common.GEClient
                     }
                     postData.Append("f=json");
 
-                    string strOpenWorkfolderResponse = ArcGISOnline.getResponse(
-                        strOpenWorkfolderUrl, postData.ToString(),
+                    string costResponse = ArcGISOnline.getResponse(
+                        costUrl, postData.ToString(),
                         cancellationToken);
 
-                    response = Json.Deserialize<AGOCostResponse>(strOpenWorkfolderResponse);
+                    response = Json.Deserialize<AGOCostResponse>(costResponse);
                     // A reply without transactionCreditCost keeps the default of -1 and is not
                     // cached. Add throws if the key is already present, and that exception is
                     // returned as the result's Error.

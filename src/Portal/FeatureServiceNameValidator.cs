@@ -43,14 +43,14 @@ namespace dalraRa.Common.Portal
             // The name is taken as the second-to-last non-empty URL segment, e.g.
             // ".../services/Roads/FeatureServer" gives "Roads". A URL with fewer than two segments
             // makes the index negative and throws.
-            var serviceToTokens = serviceItems.Select(serviceItem =>
+            var serviceNames = serviceItems.Select(serviceItem =>
                     new
                     {
                         serviceItem = serviceItem,
                         urlTokens = serviceItem.url.Split(new[] {"/"}, System.StringSplitOptions.RemoveEmptyEntries)
                     })
                 .Select(item => item.urlTokens[item.urlTokens.Length - 2]);
-            _ownServicesNames.UnionWith(serviceToTokens);
+            _ownServicesNames.UnionWith(serviceNames);
         }
 
         public async Task<ValidateResult> FinalValidateAsync(string name)

@@ -172,12 +172,12 @@ namespace dalraRa.Common.BAOnlineTools.DesireLines
     {
       // все originы прописываются как есть, потому что их не может быть больше, чем maximumOrigins
       var numSentPoints = points.Length;
-      var polylines = new OnlineFeature[numSentPoints];
+      var features = new OnlineFeature[numSentPoints];
       for (var i = 0; i < numSentPoints; ++i)
       {
         var p = points[i];
         var atts = new Dictionary<string, object>();
-        polylines[i] = new OnlineFeature(new JSONPointGeometry(){x=p.X,y=p.Y}, atts);
+        features[i] = new OnlineFeature(new JSONPointGeometry(){x=p.X,y=p.Y}, atts);
       }
       // The spatial reference is taken from the first point only and all points are assumed to
       // share it; with no points, factory code 4326 is sent.
@@ -186,7 +186,7 @@ namespace dalraRa.Common.BAOnlineTools.DesireLines
       {
         spatialReference =  new OnlineSpatialReference(sr != null ? sr.SpatialReference.FactoryCode : 4326),
         displayFieldName = "",
-        features = polylines,
+        features = features,
         fields = new OnlineField[] { },
         geometryType = "esriGeometryPoint"
       };

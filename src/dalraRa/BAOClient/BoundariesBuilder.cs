@@ -498,23 +498,23 @@ namespace dalraRa.BAOClient
 
             // GetMetersPerUnit() extension method uses esriUnits.esriMeters case to return 1.0
             // therefore it seemed reasonable to avoid using it here:
-            double metersPerUnit;
-            // metersPerUnit actually holds coordinate units per metre, so minTolerance and
+            double unitsPerMeter;
+            // unitsPerMeter holds coordinate units per metre, so minTolerance and
             // maxTolerance end up in the units the polygon is generalized in. For a projected system
             // in feet this gives about 3.28. For a geographic system it is the degree equivalent of
             // one metre.
             IProjectedCoordinateSystem jsonProjectedSr = (hasCurveSegments && mapSpatialReference != null ? mapSpatialReference : polycurve.SpatialReference) as IProjectedCoordinateSystem;
             if (jsonProjectedSr != null)
             {
-                metersPerUnit = 1.0 / jsonProjectedSr.CoordinateUnit.MetersPerUnit;
+                unitsPerMeter = 1.0 / jsonProjectedSr.CoordinateUnit.MetersPerUnit;
             }
             else
             {
                 esriSystem.IUnitConverter unitConverter = new esriSystem.UnitConverterClass();
-                metersPerUnit = unitConverter.ConvertUnits(1.0, esriSystem.esriUnits.esriMeters, esriSystem.esriUnits.esriDecimalDegrees);
+                unitsPerMeter = unitConverter.ConvertUnits(1.0, esriSystem.esriUnits.esriMeters, esriSystem.esriUnits.esriDecimalDegrees);
             }
-            double minTolerance = 1.0 * metersPerUnit;
-            double maxTolerance = 1000000 * metersPerUnit;
+            double minTolerance = 1.0 * unitsPerMeter;
+            double maxTolerance = 1000000 * unitsPerMeter;
             IPolycurve bestGeneralized = null;
             IPolycurve generalized = null;
             for (int i = 0; i < 8; i++)
