@@ -149,7 +149,7 @@ namespace dalraRa.Common
               existingFields.Add(f, existingFields.Count);
           }
           
-          dataReader = ((IBDSInfo)bdsinfo).GetBDSDataReader(source);
+          dataReader = bdsinfo.GetBDSDataReader(source);
           dataReader.SetFields(
               (from x in set select availableFieldsIndexes[x]).ToArray() 
           );

@@ -270,7 +270,7 @@ namespace dalraRa.Common
 
                 // bdsFC is set only when every check passed; in every other case the caller gets
                 // null.
-                bdsFC = featureClass as IFeatureClass;
+                bdsFC = featureClass;
             }
 
             public void ValidateValue(string name, bool testRequired, ref bool badParameter)
@@ -816,7 +816,7 @@ namespace dalraRa.Common
                 // Field names are also matched in qualified form, as table file name, a dot, then
                 // the field name. For example, "POP" in "stores.shp" also matches
                 // "stores.shp.POP". Names that already contain a dot are used as they are.
-                string tableName = System.IO.Path.GetFileName((string)tablePath);
+                string tableName = System.IO.Path.GetFileName(tablePath);
 
                 IFields flds = pTable.Fields;
                 if (flds != null)

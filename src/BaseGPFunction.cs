@@ -553,8 +553,7 @@ namespace dalraRa.Common
 			IName outputTableName = pGPUtilities.CreateTableName(filePath);
 			if (outputTableName != null)
 			{
-				string outputName = filePath;
-				string tableFileName = System.IO.Path.GetFileName(outputName);
+				string tableFileName = System.IO.Path.GetFileName(filePath);
 				IDatasetName pDataSetName = outputTableName as IDatasetName;
 				if (pDataSetName != null)
 				{
@@ -591,9 +590,8 @@ namespace dalraRa.Common
 										string subName = currSubDataset.Name;
 										if (subName.ToUpper().Equals(tableFileName.ToUpper()))
 										{
-											string dataSetPath = workspacePath;
 											throw new BAException(
-											string.Format("Internal error: Output {0} already exists within {1}", tableFileName, dataSetPath));
+											string.Format("Internal error: Output {0} already exists within {1}", tableFileName, workspacePath));
 										}
 
 										currSubDataset = enumSubDataset.Next();

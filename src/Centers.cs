@@ -149,7 +149,7 @@ namespace dalraRa.Common
             {
                 if (valueObject is short || valueObject is int || valueObject is long || valueObject is decimal || valueObject is float || valueObject is double)
                 {
-                    result = (double)Convert.ToDouble(valueObject);
+                    result = Convert.ToDouble(valueObject);
                 }
                 else if (valueObject is string)
                 {

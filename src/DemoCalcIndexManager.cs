@@ -316,11 +316,11 @@ namespace dalraRa.Common
 
                 // Clears bit 27 of the HRESULT before comparing, so both forms of the same error
                 // code match 0x80040200.
-                code &= (uint)0x87FFFFFF;
+                code &= 0x87FFFFFF;
 
                 // This code is reported to the user as an unsupported fully custom BDS; any other
                 // COM error is rethrown unchanged.
-                if (code == (uint)0x80040200)
+                if (code == 0x80040200)
                     throw new BAUserInfoException(RMW.GetStr("IDS_FULLY_CUSROM_BDS_NOT_SUPPORTED", typeof(DemoCalcIndexManager)), cex);
                 else
                     throw;

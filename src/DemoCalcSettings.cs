@@ -255,8 +255,7 @@ namespace dalraRa.Common
                     cascadingProps.SetProperty(METHOD_PROP_NAME + j, calcMethod);
 
                     string demoDataLayer = (string)props.GetSubProperty(cascadingTolerancePropName, DEMO_LAYER_PROP_NAME + j);
-                    string stable = demoDataLayer;
-                    cascadingProps.SetProperty(DEMO_LAYER_PROP_NAME + j, stable);
+                    cascadingProps.SetProperty(DEMO_LAYER_PROP_NAME + j, demoDataLayer);
                 }
                 else
                 {

@@ -435,7 +435,7 @@ namespace dalraRa.Common
                 // For example, "%2" sets argumentIndex to 1. A following "%s" then takes
                 // arguments[2], because the index continues after the last numbered one.
                 if (typeOfArgument >= '1' && typeOfArgument <= '9')
-                    argumentIndex = (int)(typeOfArgument - '1');
+                    argumentIndex = typeOfArgument - '1';
 
                 // Asking for more markers than there are arguments throws
                 // IndexOutOfRangeException.
@@ -768,7 +768,7 @@ namespace dalraRa.Common
             IGPParameterEdit ipGPParameterEdit = parameter as IGPParameterEdit;
             IGPValue ipString = new GPStringClass();
             ipString.SetAsText(strThField);
-            ipGPParameterEdit.Value = ipString as IGPValue;
+            ipGPParameterEdit.Value = ipString;
         }
 
         /// <summary>

@@ -223,8 +223,7 @@ namespace dalraRa.Common
             }
             catch (Exception e)
             {
-                string s = e.ToString();
-                Logger.Trace("Exception in GeocodeTable: " + s);
+                Logger.Trace("Exception in GeocodeTable: " + e.ToString());
             }
             return null;
         }

@@ -71,8 +71,7 @@ namespace dalraRa.Common
             // loads. Any other string leaves the current type unchanged and raises no error.
             set
             {
-                string typeStr = value;
-                switch (typeStr)
+                switch (value)
                 {
                     case "esriDistanceCalcTypeUnknown":
                         TypeOfTravelTime = esriDistanceCalcType.esriDistanceCalcTypeUnknown;

@@ -2098,7 +2098,6 @@ namespace dalraRa.Common
             uniRenderer.UseDefaultSymbol = false;
             uniRenderer.DefaultLabel = "";
 
-            IFeatureClass lpClonedFC = pFC;
             {
                 IFeature lpFeature;
                 IFeatureCursor lpFeatureCursor;
@@ -2109,7 +2108,7 @@ namespace dalraRa.Common
                 // index is still used to read the value.
                 lpQFilter.SubFields = pFC.Fields.get_Field(index).Name;
 
-                lpFeatureCursor = lpClonedFC.Search(lpQFilter, true);
+                lpFeatureCursor = pFC.Search(lpQFilter, true);
                 // The set holds boxed field values, so each distinct value gets one renderer
                 // entry.
                 HashSet<object> dictionary = new HashSet<object>();

@@ -578,9 +578,7 @@ namespace dalraRa.Common
                         obj.Comments = obj.TemplateInfo.Title;
 
                     // The template name is the last element of the folder path.
-                    string tname = Path.GetFileName(folderPath);
-
-                    obj.TemplateName = tname;
+                    obj.TemplateName = Path.GetFileName(folderPath);
 
                     return obj;
                 }
@@ -1641,14 +1639,13 @@ namespace dalraRa.Common
                     m_itable = fWorkspace.CreateTable(validTableName, validFields, null, null, "");
 
                     // проиндексировать поля по списку Fields
-                    IFields Xfields = fields;
                     // Each field's FieldIndex is looked up by the validated name, because the
                     // field checker may have renamed it. The name is first found in the
                     // unvalidated list, whose order matches validFields, and the validated name at
                     // that position is then found in the created table. A field renamed from "a b"
                     // to "a_b", for example, is still found.
                     foreach (FieldInfo fieldInfoObject in Fields)
-                        fieldInfoObject.FieldIndex = m_itable.Fields.FindField(validFields.get_Field(Xfields.FindField(fieldInfoObject.Name)).Name);
+                        fieldInfoObject.FieldIndex = m_itable.Fields.FindField(validFields.get_Field(fields.FindField(fieldInfoObject.Name)).Name);
                     // Шейп-файл
                     switch (t)
                     {
@@ -1793,7 +1790,7 @@ namespace dalraRa.Common
                     {
                         try
                         {
-                            Type = (esriFieldType)Enum.Parse(typeof(esriFieldType), (string)value);
+                            Type = (esriFieldType)Enum.Parse(typeof(esriFieldType), value);
                         }
                         catch
                         {
@@ -1972,7 +1969,7 @@ namespace dalraRa.Common
                             fieldedit.AliasName = Alias;
                         }
                         
-                        fieldedit.Type = (esriFieldType)Type;
+                        fieldedit.Type = Type;
 
                         // Precision and scale are set only for Double fields, and length only for
                         // String fields. Other types use the defaults of the ESRI field.

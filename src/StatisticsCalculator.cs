@@ -13,8 +13,7 @@ namespace dalraRa.Common
         {
             foreach (var doubleValue in values)
             {
-                var value = (double)doubleValue;
-                Add(value);
+                Add(doubleValue);
             }
         }
 

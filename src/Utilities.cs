@@ -131,7 +131,6 @@ namespace dalraRa.Common
 					esriFieldType fType = (esriFieldType)arrField.GetValue(i);
 					try
 					{
-						ListItem listHeaderItem = new ListItem(igdbu.GetFieldTypeDescription(fType), (int)fType);
 						FIELD_TYPES[i] = new ListItem(igdbu.GetFieldTypeDescription(fType), (int)fType);
 					}
 					catch
@@ -1630,7 +1629,7 @@ namespace dalraRa.Common
 					{
                         uid = new UIDClass();
 						uid.Value = "{E156D7E5-22AF-11D3-9F99-00C04F6BC78E}";
-						BALayers = pMap.get_Layers((UID)uid, true);
+						BALayers = pMap.get_Layers(uid, true);
 						BALayers.Reset();
 					}
 					catch

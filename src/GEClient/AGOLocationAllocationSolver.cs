@@ -618,8 +618,7 @@ namespace dalraRa.Common.GEClient
             sb.Append("&allocation_line_shape=");
             
             // This is always the straight-line default, because nothing in this class changes it.
-            var outputLine = m_outputLineType;
-            switch (outputLine)
+            switch (m_outputLineType)
             {
                 case esriNAOutputLineType.esriNAOutputLineStraight:
                     sb.Append("Straight Line");

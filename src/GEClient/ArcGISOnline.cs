@@ -573,7 +573,7 @@ namespace dalraRa.Common.GEClient
             }
             else
             {
-                writer.Write((int)0);
+                writer.Write(0);
             }
         }
 

@@ -89,8 +89,7 @@ namespace dalraRa.Common.Portal
             parameters.Add("sortOrder", "asc");
             parameters.Add("sortField", "title");
             parameters.Add("start", "1");
-            var response = await GetResponseAsync(searchUri, parameters).ConfigureAwait(false);
-            string json = response;
+            string json = await GetResponseAsync(searchUri, parameters).ConfigureAwait(false);
 
             // Throws if the response cannot be deserialized; a result with null results would fail
             // at AddRange.

@@ -98,7 +98,7 @@ namespace dalraRa.Common.BAOnlineTools.DesireLines
 
     public static OutputFeatures GetOutputFeatures(OutputFeaturesType outputFeaturesType, string jobId)
     {
-      var shortname = ((OutputFeaturesType)outputFeaturesType).ToString();
+      var shortname = outputFeaturesType.ToString();
       var url = JobsUrl + "/" + jobId + "/results/" + shortname;
       var parameters = "f=pjson";
       var r = Utils.GetRESTResponse(url, parameters);
