@@ -399,7 +399,7 @@ namespace dalraRa.Common
 				// Both cases use the same error code; only the message tells a wrong account apart
 				// from no sign-in.
 				if (SignedIn)
-					throw new AGOException(RMW.GetStr("IDS_MISSING_BAO_CREDENTIALS_NON_ORG", typeof(Utilities)), null, -2147220220);
+					throw new AGOException(RMW.GetStr("IDS_MISSING_BAO_CREDENTIALS_NON_ORG", typeof(Utilities)), null, Utilities.agoNotOrganizationalExceptionCode);
 				throw new AGOException(RMW.GetStr("IDS_MISSING_BAO_CREDENTIALS", typeof(Utilities)), null, -2147220220);
 			}
 		}

@@ -6,7 +6,7 @@ namespace dalraRa.Common
 {
   public class BAException : COMException
   {
-    private const int DefaultErrorId = 80001;
+    private const int DefaultErrorId = GPMessageIDs.GPM_UNKNOWN_ERROR;
 
     private int m_id = DefaultErrorId;
 

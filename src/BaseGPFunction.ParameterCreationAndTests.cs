@@ -262,7 +262,7 @@ namespace dalraRa.Common
                     bool derived = (GPUtilities.IsDerived(gpValue) && checkDerived);
                     esriGPMessageType type = derived ? esriGPMessageType.esriGPMessageTypeWarning : esriGPMessageType.esriGPMessageTypeError;
 
-                    GPFunctionUtilities.MessageManager.SetMessageText(type, 80013, GPFunctionUtilities.GetMessage(80013) + ".", pos, ParamMessages);
+                    GPFunctionUtilities.MessageManager.SetMessageText(type, GPMessageIDs.GPM_FEATURE_LAYER_IS_NOT_BDS, GPFunctionUtilities.GetMessage(GPMessageIDs.GPM_FEATURE_LAYER_IS_NOT_BDS) + ".", pos, ParamMessages);
 
                     badParameters = true;
                     return;
@@ -346,7 +346,7 @@ namespace dalraRa.Common
                 catch
                 {
                     badParameters = true;  // Set this no matter what
-                    GPFunctionUtilities.MessageManager.SetMessage1Args(esriGPMessageType.esriGPMessageTypeError, 80066,
+                    GPFunctionUtilities.MessageManager.SetMessage1Args(esriGPMessageType.esriGPMessageTypeError, GPMessageIDs.GPM_0_INVALID_GEOMETRY,
                         Name2DisplayName(paramName), Name2Index(paramName), ParamMessages);
                 }
             }
@@ -386,7 +386,7 @@ namespace dalraRa.Common
                 if (!foundMatch)
                 {
                     badParameters = true;
-                    GPFunctionUtilities.MessageManager.SetMessage1Args(esriGPMessageType.esriGPMessageTypeError, 80066,
+                    GPFunctionUtilities.MessageManager.SetMessage1Args(esriGPMessageType.esriGPMessageTypeError, GPMessageIDs.GPM_0_INVALID_GEOMETRY,
                         Name2DisplayName(paramName), Name2Index(paramName), ParamMessages);
                 }
             }
@@ -421,7 +421,7 @@ namespace dalraRa.Common
                 if (!Directory.Exists(path))
                 {
                     badParameters = true;
-                    SetBadParameter(name, 80055);
+                    SetBadParameter(name, GPMessageIDs.GPM_FOLDER_DOESNT_EXIST);
                 }
             }
 
@@ -433,7 +433,7 @@ namespace dalraRa.Common
                 if (!System.IO.File.Exists(path))
                 {
                     badParameters = true;
-                    SetBadParameter(name, 80026);
+                    SetBadParameter(name, GPMessageIDs.GPM_FILE_DOESNT_EXIST);
                 }
             }
 
@@ -449,7 +449,7 @@ namespace dalraRa.Common
                 if (Directory.Exists(path))
                 {
                     badParameters = true;
-                    SetBadParameter(name, 80057);
+                    SetBadParameter(name, GPMessageIDs.GPM_FOLDER_ALREADY_EXIST);
                 }
             }
 
@@ -461,7 +461,7 @@ namespace dalraRa.Common
                 if (System.IO.File.Exists(path))
                 {
                     badParameters = true;
-                    SetBadParameter(name, 80056);
+                    SetBadParameter(name, GPMessageIDs.GPM_FILE_ALREADY_EXIST);
                 }
             }
 
@@ -625,7 +625,7 @@ namespace dalraRa.Common
                         string testName = val.GetAsText();
                         if (fieldNames.Contains(testName))
                         {
-                            SetBadParameter(inputName, 80024, val.GetAsText());
+                            SetBadParameter(inputName, GPMessageIDs.GPM_IS_A_DUPLICATE_VALUE, val.GetAsText());
                             badParameters = true;
                             return;
                         }
@@ -796,11 +796,11 @@ namespace dalraRa.Common
                         // parameter is marked bad.
                         if (derived)
                         {
-                            SetWarningParameter(80058, new string[] { field.Name }, inputPos, pMessages);
+                            SetWarningParameter(GPMessageIDs.GPM_0_DOES_NOT_EXIST_WITHIN_TABLE, new string[] { field.Name }, inputPos, pMessages);
                         }
                         else
                         {
-                            SetBadParameter(80058, new string[] { field.Name }, inputPos, pMessages);
+                            SetBadParameter(GPMessageIDs.GPM_0_DOES_NOT_EXIST_WITHIN_TABLE, new string[] { field.Name }, inputPos, pMessages);
                             badParameters = true;
                         }
                     }
@@ -879,11 +879,11 @@ namespace dalraRa.Common
                     {
                         if (derived)
                         {
-                            SetWarningParameter(80058, new string[] { inputName }, inputPos, pMessages);
+                            SetWarningParameter(GPMessageIDs.GPM_0_DOES_NOT_EXIST_WITHIN_TABLE, new string[] { inputName }, inputPos, pMessages);
                         }
                         else
                         {
-                            SetBadParameter(80058, new string[] { inputName }, inputPos, pMessages);
+                            SetBadParameter(GPMessageIDs.GPM_0_DOES_NOT_EXIST_WITHIN_TABLE, new string[] { inputName }, inputPos, pMessages);
                             badParameters = true;
                         }
                     }

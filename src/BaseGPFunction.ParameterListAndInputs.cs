@@ -636,7 +636,7 @@ public abstract partial class BaseGPFunction : IGPFunction
             string defVal = null;
             foreach (ListItem item in Utilities.DISTANCE_UNITS_WITH_NAMES)
             {
-                if (item.Value == 5)
+                if (item.Value == (int)esriUnits.esriMiles)
                 {
                     defVal = item.ID;
                     break;

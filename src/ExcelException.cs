@@ -8,7 +8,7 @@ namespace dalraRa.Common
 	public class ExcelException : BAGPException
 	{
         public ExcelException()
-            : base(80272)
+            : base(GPMessageIDs.GPM_EXCEL_EXCEPTION)
         {
         }
 	}

@@ -80,7 +80,7 @@ namespace dalraRa.Common
 
         public static IFeatureLayer ValidateInputLayer(IGPValue gpValue, IGPMessages messages, esriGeometryType[] validTypes, string paramName) {
             if (Utilities.UnwrapGPValue(gpValue).IsEmpty()) {
-                MessageManager.AddMessage1Args(esriGPMessageType.esriGPMessageTypeError, 80078, paramName, messages);
+                MessageManager.AddMessage1Args(esriGPMessageType.esriGPMessageTypeError, GPMessageIDs.GPM_ENTER_NAME_OF, paramName, messages);
                 return null;
             }
             IFeatureLayer fLayer = DBUtilities.GetFeatureLayer(Utilities.UnwrapGPValue(gpValue));
@@ -90,13 +90,13 @@ namespace dalraRa.Common
                     return null;
                 }
                 else {
-                    MessageManager.AddMessage(esriGPMessageType.esriGPMessageTypeError, 80079, messages);
+                    MessageManager.AddMessage(esriGPMessageType.esriGPMessageTypeError, GPMessageIDs.GPM_INPUT_PARAMETER_IS_NOT_FC, messages);
                     return null;
                 }
 
             }
             if (fLayer.FeatureClass == null){
-                MessageManager.AddMessage(esriGPMessageType.esriGPMessageTypeError, 80080, messages);
+                MessageManager.AddMessage(esriGPMessageType.esriGPMessageTypeError, GPMessageIDs.GPM_FEATURE_LAYER_IS_INVALID, messages);
                 return null;
             }
             esriGeometryType geomType = fLayer.FeatureClass.ShapeType;
@@ -108,7 +108,7 @@ namespace dalraRa.Common
                 }
             }
             if (!isValidType) {
-                MessageManager.AddMessage1Args(esriGPMessageType.esriGPMessageTypeError, 80066, paramName, messages);
+                MessageManager.AddMessage1Args(esriGPMessageType.esriGPMessageTypeError, GPMessageIDs.GPM_0_INVALID_GEOMETRY, paramName, messages);
                 return null;
             }
             return fLayer;
@@ -124,7 +124,7 @@ namespace dalraRa.Common
             // The value must be a feature-class data element with non-empty text. Otherwise error
             // 80083 is reported and the ref outputs are left as passed in.
             if (deFC == null || gpValue.GetAsText() == "") {
-                MessageManager.AddMessage(esriGPMessageType.esriGPMessageTypeError, 80083, messages);
+                MessageManager.AddMessage(esriGPMessageType.esriGPMessageTypeError, GPMessageIDs.GPM_ENTER_NAME_OF_OUTPUT_FEATURE_LAYER, messages);
                 return false;
             }
             string fname = gpValue.GetAsText();
@@ -166,12 +166,12 @@ namespace dalraRa.Common
                     // A directory named like the .shp target would clash with the shapefile being
                     // written.
                     if (Directory.Exists(fname)) {
-                        MessageManager.AddMessage(esriGPMessageType.esriGPMessageTypeError, 80084, messages);
+                        MessageManager.AddMessage(esriGPMessageType.esriGPMessageTypeError, GPMessageIDs.GPM_CANT_CREATE_SHAPEFILE_ALREADY_EXIST, messages);
                         return false;
                     }
                 }
                 else {
-                    MessageManager.AddMessage(esriGPMessageType.esriGPMessageTypeError, 80085, messages);
+                    MessageManager.AddMessage(esriGPMessageType.esriGPMessageTypeError, GPMessageIDs.GPM_FUNCTION_SUPPORTS_SHAPEFILE_AND_PERSONAL_GEODATABASE, messages);
                     return false;
                 }
             }
@@ -241,7 +241,7 @@ namespace dalraRa.Common
             catch { }
 
             if (fcExists) {
-                MessageManager.AddMessage1Args(esriGPMessageType.esriGPMessageTypeError, 80086, fname, messages);
+                MessageManager.AddMessage1Args(esriGPMessageType.esriGPMessageTypeError, GPMessageIDs.GPM_OUT_FC_DATASET_EXISTS, fname, messages);
                 return false;
             }
             return true;
@@ -840,7 +840,7 @@ namespace dalraRa.Common
             }
             catch
             {
-                throw new BAGPException(80076);
+                throw new BAGPException(GPMessageIDs.GPM_DISSOLVE_CANT_GET_RESULT_FEATURE);
             }
             try
             {
@@ -871,7 +871,7 @@ namespace dalraRa.Common
                     }
                 }
                 catch { }
-                throw new BAGPException(80077);
+                throw new BAGPException(GPMessageIDs.GPM_DISSOLVE_CANT_OPEN_GEOMETRY);
             }
 
             //remove junk
@@ -1013,7 +1013,7 @@ namespace dalraRa.Common
                     }
                     catch
                     {
-                        throw new BAGPException(80073);
+                        throw new BAGPException(GPMessageIDs.GPM_DISSOLVE_CANT_SET_PARAMS);
                     }
 
                     IGPMessages gpMessages = gpFunction.Validate(parameters, true, null);
@@ -1025,7 +1025,7 @@ namespace dalraRa.Common
                             IGPMessage message = gpMessages.GetMessage(j);
                             if (message.IsError())
                             {
-                                throw new BAGPUserInfoException(80074, null, message.Description);
+                                throw new BAGPUserInfoException(GPMessageIDs.GPM_DISSOLVE_ERROR, null, message.Description);
                             }
                         }
                     }
@@ -1052,7 +1052,7 @@ namespace dalraRa.Common
                             IGPMessage message = gpMessages.GetMessage(j);
                             if (message.IsError())
                             {
-                                throw new BAGPUserInfoException(80074, null, message.Description);
+                                throw new BAGPUserInfoException(GPMessageIDs.GPM_DISSOLVE_ERROR, null, message.Description);
                             }
                         }
                     }
@@ -1065,7 +1065,7 @@ namespace dalraRa.Common
                 {
                     // Every failure, including the specific BAGP errors above, is wrapped once
                     // more as 80071 with the original as the inner exception.
-                    throw new BAGPException(80071, ex);
+                    throw new BAGPException(GPMessageIDs.GPM_DISSOLVE_CANT_BUILD_GEOMETRY, ex);
                 }
             }
             finally

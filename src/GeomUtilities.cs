@@ -141,9 +141,9 @@ namespace dalraRa.Common
             toPt = ((IClone)toPt).Clone() as IPoint;
 
             // projecting to WGS 1984
-            if (fromPt.SpatialReference == null || fromPt.SpatialReference.FactoryCode != 4326)
+            if (fromPt.SpatialReference == null || fromPt.SpatialReference.FactoryCode != (int)esriSRGeoCSType.esriSRGeoCS_WGS1984)
                 SRUtilities.ProjectGeom(fromPt, SRUtilities.CreateWGS84SR());
-            if (toPt.SpatialReference == null || toPt.SpatialReference.FactoryCode != 4326)
+            if (toPt.SpatialReference == null || toPt.SpatialReference.FactoryCode != (int)esriSRGeoCSType.esriSRGeoCS_WGS1984)
                 SRUtilities.ProjectGeom(toPt, SRUtilities.CreateWGS84SR());
 
             // calculating direction

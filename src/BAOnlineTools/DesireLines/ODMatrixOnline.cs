@@ -184,7 +184,7 @@ namespace dalraRa.Common.BAOnlineTools.DesireLines
       var sr = points.FirstOrDefault();
       var inputFeatures = new InputFeatures()
       {
-        spatialReference =  new OnlineSpatialReference(sr != null ? sr.SpatialReference.FactoryCode : 4326),
+        spatialReference =  new OnlineSpatialReference(sr != null ? sr.SpatialReference.FactoryCode : (int)esriSRGeoCSType.esriSRGeoCS_WGS1984),
         displayFieldName = "",
         features = features,
         fields = new OnlineField[] { },

@@ -15,7 +15,7 @@ namespace dalraRa.BAOClient
 			// Logs on lazily on first use; the token is shared by all callers.
 			if (token == null) logon();
 			try { return getResponse(endPointUrl, postData, cancellationToken); }
-			catch (BAOnlineException e) { if (e.ErrorCode == -2147220222) { logon(); return getResponse(endPointUrl, postData, cancellationToken); } throw; }
+			catch (BAOnlineException e) { if (e.ErrorCode == Utilities.baoResponseExceptionCode) { logon(); return getResponse(endPointUrl, postData, cancellationToken); } throw; }
 			catch (BaoResponseException e) { if (e.Code == 498) { logon(); return getResponse(endPointUrl, postData, cancellationToken); } throw; }
 		}
 

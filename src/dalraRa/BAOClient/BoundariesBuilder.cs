@@ -61,7 +61,7 @@ namespace dalraRa.BAOClient
 
             json = new StringBuilder();
             writer = new JsonWriter(json);
-            int wkid = 4326;
+            int wkid = (int)esriSRGeoCSType.esriSRGeoCS_WGS1984;
 
             ISpatialReferenceFactory srFactory = new SpatialReferenceEnvironmentClass();
             sr = srFactory.CreateGeographicCoordinateSystem(wkid);
@@ -90,7 +90,7 @@ namespace dalraRa.BAOClient
         public BoundariesBuilder() {
             json = new StringBuilder();
             writer = new JsonWriter(json);
-            int wkid = 4326;
+            int wkid = (int)esriSRGeoCSType.esriSRGeoCS_WGS1984;
 
             ISpatialReferenceFactory srFactory = new SpatialReferenceEnvironmentClass();
             sr = srFactory.CreateGeographicCoordinateSystem(wkid);
