@@ -855,23 +855,16 @@ namespace dalraRa.Common
                     System.Runtime.InteropServices.Marshal.ReleaseComObject(iFeatureCursor);
                 }
             }
+            bool shapeRead = true;
             try
             {
                 // If the input was empty, dissolvedFeature is null and this surfaces as error
-                // 80077.
+                // 80077, after the output is removed below.
                 tempGeometry = (IGeometry)dissolvedFeature.ShapeCopy;
             }
             catch
             {
-                try
-                {
-                    if (outFC != null)
-                    {
-                        DBUtilities.DeleteDataset((IDataset)outFC);
-                    }
-                }
-                catch { }
-                throw new BAGPException(GPMessageIDs.GPM_DISSOLVE_CANT_OPEN_GEOMETRY);
+                shapeRead = false;
             }
 
             //remove junk
@@ -889,6 +882,9 @@ namespace dalraRa.Common
                 }
             }
             catch { }
+
+            if (!shapeRead)
+                throw new BAGPException(GPMessageIDs.GPM_DISSOLVE_CANT_OPEN_GEOMETRY);
 
             return tempGeometry;
         }
