@@ -61,25 +61,32 @@ namespace dalraRa.Common
         static bool TryConvertNonNull<T>(object value, out T result)
         {
             IConvertible convertible;
-            // Used only when T itself implements IConvertible; unparsable text gives false.
+            // Used only when T itself implements IConvertible; unparsable text, a number out of
+            // range or a conversion IConvertible lacks (text to an enum) gives false.
             if ((convertible = value as IConvertible) != null
                 && typeof (IConvertible).IsAssignableFrom(typeof (T)))
             {
                 try {
                     result = (T)convertible.ToType(typeof (T), CultureInfo.InvariantCulture);
                     return true;
-                } catch (FormatException) {
+                } catch (Exception e) when (e is FormatException || e is OverflowException || e is InvalidCastException) {
                     result = default(T);
                     return false;
                 }
             }
 
-            // The converter found is the one for the source type, converting to T, not one for T
-            // converting from the source.
+            // The source type's converter is asked first, then T's converter, for example a Guid's
+            // from text; T's converter gives false for a value it cannot read.
             var converter = TypeDescriptor.GetConverter(value.GetType());
 
             if (converter.CanConvertTo(typeof(T))) {
                 result = (T)converter.ConvertTo(value, typeof(T));
+                return true;
+            }
+
+            converter = TypeDescriptor.GetConverter(typeof(T));
+            if (converter.IsValid(value)) {
+                result = (T)converter.ConvertFrom(null, CultureInfo.InvariantCulture, value);
                 return true;
             }
 

@@ -561,6 +561,13 @@ namespace dalraRa.Common.Tests
             Dictionary<string, object> values = PropertySetUtils.ToDictionary(set);
             Assert.Equal(new[] { "Count", "Id", "Name", "Rings" }, values.Keys);
             Assert.Equal(7, PropertySetUtils.GetProperty(values, "Missing", 7));
+            set.SetProperty("Count", "4200000000");
+            set.SetProperty("Id", id.ToString());
+            esriFieldType kind;
+            Guid read;
+            Assert.False(set.TryGetProperty("Count", out count));
+            Assert.False(set.TryGetProperty("Rings", out kind));
+            Assert.True(set.TryGetProperty("Id", out read) && read == id);
         }
 
         [Fact]
