@@ -539,7 +539,7 @@ namespace dalraRa.Common
                     if (string.IsNullOrEmpty(bt.BaseField))
                         errors.Add(string.Format("Base type {0} doesn't have a Base Field", bt.Name));
 
-                    if (!indexedFields.Contains(bt.BaseField.ToUpper()))
+                    else if (!indexedFields.Contains(bt.BaseField.ToUpper()))
                         errors.Add(string.Format("Field {0} is missing in IndexedFields section", bt.BaseField));
                 }
                 else

@@ -271,6 +271,7 @@ namespace dalraRa.Common.Tests
             hierarchy.IndexedBlockFields.Add(new BDSIndexedBlockField { Name = "Pop" });
             hierarchy.IndexedBlockFields.Add(new BDSIndexedBlockField { Name = "POP" });
             hierarchy.BaseTypes.Add(new BDSBaseType { Name = "Households", BaseTypeType = esriBaseTypeType.esriBaseTypeTypeBS, BaseField = "HH" });
+            hierarchy.BaseTypes.Add(new BDSBaseType { Name = "Workers", BaseTypeType = esriBaseTypeType.esriBaseTypeTypeBS });
             string message;
 
             Assert.False(DemoCalcIndexManager.CheckHierarchy(hierarchy, out message));
@@ -278,7 +279,8 @@ namespace dalraRa.Common.Tests
                 "Both Name and FileName attributes of Blocks layer are empty",
                 "No indexed geography levels found in the hierarchy",
                 "Indexed field POP is listed more than once",
-                "Field HH is missing in IndexedFields section" }, message.Split('\n'));
+                "Field HH is missing in IndexedFields section",
+                "Base type Workers doesn't have a Base Field" }, message.Split('\n'));
         }
 
         [Fact]
