@@ -581,10 +581,11 @@ namespace dalraRa.Common
                 if (namesOfRealFieldsAndSumms_ == null)
                 {
                     // Order matches the index space: real names, including appended OID and Shape,
-                    // then summarization names.
+                    // then summarization names, which an ordinary layer has none of.
                     List<string> names = new List<string>(FieldsCountWithSumms);
                     names.AddRange( NamesOfRealFields );
-                    names.AddRange( NamesOfSummarizations );
+                    if (isBds_)
+                        names.AddRange( NamesOfSummarizations );
                     namesOfRealFieldsAndSumms_ = names.ToArray();
                 }
                 return namesOfRealFieldsAndSumms_;

@@ -162,6 +162,7 @@ namespace dalraRa.Common.Tests
                 var stats = layer.GetStatisticsForField("POP", new QueryFilterClass());
 
                 Assert.False(layer.IsBDS);
+                Assert.Equal(layer.FieldsCountWithSumms, layer.NamesOfRealFieldsAndSumms.Length);
                 Assert.Equal(new[] { 3.0, 20 }, new[] { stats.Count, stats.Mean });
                 Assert.Equal(10, stats.StandardDeviation, 9);
                 Assert.Equal(0, new StatisticsCalculator(new[] { 0.1, 0.1, 0.1 }).Result.StandardDeviation);
