@@ -1195,10 +1195,8 @@ namespace dalraRa.Common
 			}
 			else
 			{
-				// Unsupported boxed types are parsed from the text of retDouble, which is still 0
-				// at this point, not from variantVal, so this branch always yields 0 and returns
-				// true.
-				string val = retDouble.ToString();
+				// Other boxed types, such as a string or a decimal, are parsed from their text.
+				string val = variantVal.ToString();
 				double value = 0;
 
 				if ( double.TryParse(val, out value) )
@@ -2349,9 +2347,8 @@ namespace dalraRa.Common
 			XmlSerializer serializer = new XmlSerializer(typeof(T));
 			MemoryStream stream = new MemoryStream();
 			serializer.Serialize(stream, o);
-			// ASCII encoding replaces any non-ASCII character with '?', so the XML survives a
-			// round trip unchanged only for ASCII text.
-			string xml = Encoding.ASCII.GetString(stream.ToArray());
+			// The serializer writes UTF-8, so the text is read back as UTF-8.
+			string xml = Encoding.UTF8.GetString(stream.ToArray());
 			return xml;
 		}
 
@@ -2361,9 +2358,9 @@ namespace dalraRa.Common
 			if (!string.IsNullOrEmpty(xml))
 			{
 				MemoryStream stream = new MemoryStream();
-				// Deserialization uses the same ASCII encoding as SerializeToXml so the two stay
+				// Deserialization uses the same UTF-8 encoding as SerializeToXml so the two stay
 				// symmetric.
-				stream.Write(Encoding.ASCII.GetBytes(xml), 0, Encoding.ASCII.GetByteCount(xml));
+				stream.Write(Encoding.UTF8.GetBytes(xml), 0, Encoding.UTF8.GetByteCount(xml));
 				stream.Position = 0;
 				XmlSerializer serializer = new XmlSerializer(typeof(T));
 				result = (T)serializer.Deserialize(stream);
@@ -4460,11 +4457,9 @@ namespace dalraRa.Common
 			if (param.Value is IGPVariable)
 			{
 				IGPVariable variable = param.Value as IGPVariable;
-				// The loop stops at the innermost variable, and a null there means the value
-				// cannot be set.
-				do
+				// The loop stops at the innermost variable, whose value is set.
+				while (variable.Value is IGPVariable)
 					variable = variable.Value as IGPVariable;
-				while (variable != null && variable.Value is IGPVariable);
 
 				if (variable != null)
 					variable.Value = val;
