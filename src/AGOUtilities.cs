@@ -482,9 +482,9 @@ namespace dalraRa.Common
 			get 
 			{
 				// Values of 0 or below count as unset. For example, with global 50, optimal 100
-				// and max 200 the result is 50. With only optimal 100 and max 80 it is 80. With
-				// only global 300 and max 200 it is 100, half of max. With neither set it is half
-				// of max, but never below 1.
+				// and max 200 the result is 50. With only optimal 100 and max 80 it is 80, and
+				// with no max it is 100. With only global 300 and max 200 it is 100, half of max.
+				// With neither set it is half of max, but never below 1.
 				int batchSizeFromGlobalProps = BAGlobalProperties.MaxStudyAreasInEnrichRequest;
 				int batchSizeFromBackend = ServiceLimits.OptimalStudyAreasNumberInRequest;
                 int batchSizeFromBackendMax = ServiceLimits.MaxStudyAreasNumberInRequest;
@@ -492,6 +492,8 @@ namespace dalraRa.Common
 				int halfOfMaxBatchSizeFromBackend = batchSizeFromBackendMax / 2;
 				if (halfOfMaxBatchSizeFromBackend < 1)
 					halfOfMaxBatchSizeFromBackend = 1;
+				if (batchSizeFromBackendMax < 1)
+					batchSizeFromBackendMax = int.MaxValue;
 
                 if (batchSizeFromGlobalProps > 0 && batchSizeFromBackend > 0)
                     return Math.Min(Math.Min(batchSizeFromGlobalProps, batchSizeFromBackend), batchSizeFromBackendMax);
