@@ -102,7 +102,7 @@ namespace dalraRa.Common.Tests
                 solver.AddFacilities(baLAFacilityType.ExistingFacility, RoutingData.Layer(500), false, "", "");
                 solver.AddFacilities(baLAFacilityType.CandidateFacility, RoutingData.Layer(5000, 10500, 20000), false, "", "");
                 solver.SetDemands(RoutingData.Layer(0, 1000, 10000, 11000), false, "", "POP");
-                solver.PutImpedanceOptions("Minutes", 1.5, esriNAImpedanceTransformationType.esriNAImpedanceTransformationLinear, 2.5);
+                solver.PutImpedanceOptions("Minutes", 1.5, esriNAImpedanceTransformationType.esriNAImpedanceTransformationExponential, 2.5);
                 solver.ProblemType = esriNALocationAllocationProblemType.esriNALAMinimizeImpedance;
                 solver.NumberFacilitiesToLocate = 1;
                 solver.TargetMarketSharePercentage = 12.5;

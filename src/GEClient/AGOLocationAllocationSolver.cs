@@ -195,8 +195,7 @@ namespace dalraRa.Common.GEClient
             int maxLoops = 10 * 60 * 2;
             int iteration = 0;
             // Any other status, whether succeeded, failed or cancelled, ends the loop. Only
-            // success is handled below; any other outcome leaves the output classes unset without
-            // an error.
+            // success is handled below; any other outcome throws.
             while (job_status.jobStatus == "esriJobSubmitted"
                 || job_status.jobStatus == "esriJobExecuting")
             {
@@ -286,6 +285,8 @@ namespace dalraRa.Common.GEClient
 
                 m_fcNASpider = CreateNAFeatureClassFromJSONRecordSet(lines_layer);
             }
+            else
+                throw new BAUserInfoException("Online Location-Allocation failed with the status " + job_status.jobStatus);
 
             actEnum.Current.Finish();
 
@@ -560,8 +561,7 @@ namespace dalraRa.Common.GEClient
                     sb.Append("Power");
                     break;
                 case esriNAImpedanceTransformationType.esriNAImpedanceTransformationExponential:
-                    // The trailing space is sent as part of the value.
-                    sb.Append("Exponential ");
+                    sb.Append("Exponential");
                     break;
             }
 

@@ -230,7 +230,9 @@ namespace OnlineServices
             if (!double.TryParse(request["Default_Measurement_Cutoff"], NumberStyles.Float, CultureInfo.InvariantCulture, out cutoff) || cutoff <= 0)
                 cutoff = double.MaxValue;
             double.TryParse(request["Measurement_Transformation_Factor"], NumberStyles.Float, CultureInfo.InvariantCulture, out factor);
-            string model = (request["Measurement_Transformation_Model"] ?? "Linear").Trim();
+            string model = request["Measurement_Transformation_Model"] ?? "Linear";
+            if (model != "Linear" && model != "Power" && model != "Exponential")
+                throw new JobFailure("Invalid value for the measurement transformation model: " + model + ".");
             Func<double, double> transform = c => model == "Power" ? Math.Pow(c, factor) : model == "Exponential" ? Math.Exp(factor * c) : c;
             double[,] cost = new double[facilities.Count, demands.Count];
             for (int f = 0; f < facilities.Count; f++)
