@@ -13,8 +13,8 @@ namespace dalraRa.Common
 
         #region public methods
         /// <summary>
-        /// Compares factory codes only, so two custom systems that both report the same code count
-        /// as equal even when their parameters differ.
+        /// Projection is needed when the factory codes differ, or when the definitions differ under
+        /// one code, as two custom systems built from the same code about different areas do.
         /// </summary>
         public static bool NeedToProject(ISpatialReference srSource, ISpatialReference srTarget)
         {
@@ -23,7 +23,7 @@ namespace dalraRa.Common
 
             bool bResult = false;
 
-            if (srSource.FactoryCode != srTarget.FactoryCode)
+            if (srSource.FactoryCode != srTarget.FactoryCode || !((ICompareCoordinateSystems)srSource).IsEqualNoVCS(srTarget))
                 bResult = true;
 
             return bResult;

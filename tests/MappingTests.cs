@@ -112,6 +112,10 @@ namespace dalraRa.Common.Tests
             Assert.Equal(new[] { 45, 45 - 0.000001 }, new[] { sr.StandardParallel1, sr.StandardParallel2 });
             Assert.Same(sr, view.Extent.SpatialReference);
             Assert.Equal(esriUnits.esriMiles, view.FocusMap.DistanceUnits);
+            IEnvelope east = MappingData.Envelope(20, 40, 30, 50);
+            east.SpatialReference = SRUtilities.CreateEquidistantConicCS(east);
+            SRUtilities.ProjectGeom(east, sr);
+            Assert.Same(sr, east.SpatialReference);
         }
 
         [Theory]

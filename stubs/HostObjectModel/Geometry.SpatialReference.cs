@@ -31,7 +31,7 @@ namespace ESRI.ArcGIS.Geometry
         }
     }
 
-    internal abstract class SpatialReference : ISpatialReference
+    internal abstract class SpatialReference : ISpatialReference, ICompareCoordinateSystems
     {
         private static int lastImpl;
         private readonly int impl = Interlocked.Increment(ref lastImpl);
@@ -53,6 +53,13 @@ namespace ESRI.ArcGIS.Geometry
             FalseOriginX = falseX;
             FalseOriginY = falseY;
             XYUnits = xyUnits;
+        }
+
+        /// <summary>The same kind of system with the same code and name.</summary>
+        public virtual bool IsEqualNoVCS(ISpatialReference other)
+        {
+            return other != null && other.GetType() == GetType() && other.FactoryCode == FactoryCode
+                && ((SpatialReference)other).Name == Name;
         }
 
         protected void DefineName(object name)
@@ -105,6 +112,14 @@ namespace ESRI.ArcGIS.Geometry
             ref object geographicCoordinateSystem, ref object projectedUnit, ref object projection, ref object parameters)
         {
             DefineName(name);
+        }
+
+        /// <summary>Also the same central meridian and standard parallels.</summary>
+        public override bool IsEqualNoVCS(ISpatialReference other)
+        {
+            var system = other as ProjectedCoordinateSystem;
+            return base.IsEqualNoVCS(other) && system.CentralMeridian == CentralMeridian
+                && system.StandardParallel1 == StandardParallel1 && system.StandardParallel2 == StandardParallel2;
         }
 
         private sealed class Meter : ILinearUnit

@@ -147,6 +147,12 @@ namespace ESRI.ArcGIS.Geometry
         void SetFalseOriginAndUnits(double falseX, double falseY, double xyUnits);
     }
 
+    public interface ICompareCoordinateSystems
+    {
+        /// <summary>Whether the other system has the same definition, leaving out vertical systems.</summary>
+        bool IsEqualNoVCS(ISpatialReference other);
+    }
+
     public interface IGeographicCoordinateSystem : ISpatialReference
     {
     }
