@@ -4461,8 +4461,7 @@ namespace dalraRa.Common
 				while (variable.Value is IGPVariable)
 					variable = variable.Value as IGPVariable;
 
-				if (variable != null)
-					variable.Value = val;
+				variable.Value = val;
 			}
 			else
 			{
